@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using TORMETO.BaseFramework;
+using TORMETO.BaseFramework.ClientProxy;
+using TORMETO.Pay.BusinessEntity.Master;
+using TORMETO.Pay.ClCommon;
+using TORMETO.Pay.ClientProxy;
+
+namespace TORMETO.Pay.ClTools
+{
+	/// <summary>
+	/// 雇用保険計算情報の取得を行います
+	/// </summary>
+	public class KoyoHokenLoadFunction : IMasterLoad
+	{
+        /// <summary>
+        /// ローダクラス インスタンスの初期化
+        /// </summary>
+        public KoyoHokenLoadFunction()
+        {
+            this.CpKoyoHoken = CPKoyoHokenFactory.Create();
+        }
+		
+		// ClientProxy
+		protected CPKoyoHoken CpKoyoHoken { get; set; }
+
+		#region IMasterLoadTypeプロパティ
+
+		public virtual LoadMasterType LoadMasterType { get { return LoadMasterType.KoyoHoken; } }
+
+		/// <summary>
+		/// 読み込み結果実体の取得
+		/// </summary>
+		public Object LoadedEntity { get; protected set; }
+
+		/// <summary>
+		/// 前年読込み専用クラスかどうか
+		/// </summary>
+		public bool IsZennen { get { return false; } }
+
+		/// <summary>
+		/// 検索時の条件作成イベント
+		/// </summary>
+		public event EventHandler<DemandConditionEventArgs> DemandCondition;
+
+		#endregion IMasterLoadTypeプロパティ
+
+		#region IMasterLoad関数
+
+		/// <summary>
+		/// 検索時の条件作成
+		/// </summary>
+		public Object GetCondition(LoadMasterState state)
+		{
+			// マスタ最新化のための条件
+			var conditon = new BEKoyoHokenCondition()
+				{
+					OrderBy = BEKoyoHokenCondition.OrderByType.Code
+					,ByCache = true
+				};
+
+			// 検索条件作成イベントが登録されている場合は実行して、取得条件を上書き
+			if (DemandCondition != null)
+			{
+				var param = new DemandConditionEventArgs(this.LoadMasterType, state) { Condition = conditon };
+				DemandCondition(this, param);
+			}
+
+			return conditon;
+		}
+
+        /// <summary>
+		/// 取込読込みの非同期コール開始
+		/// </summary>
+		public virtual IAsyncResult BeginLoad(string callerId, LoadMasterState state)
+		{
+			BEKoyoHokenCondition condition = (BEKoyoHokenCondition)GetCondition(state);// 条件作成
+
+			return CpKoyoHoken.BeginFind(callerId, condition, null, null);
+		}
+
+		/// <summary>
+		/// 取込読込みの非同期コール終了
+		/// </summary>
+		public virtual BusinessResult EndLoad(IAsyncResult asysncResult)
+		{
+			BusinessEntityResult<List<BEKoyoHoken>> result = CpKoyoHoken.EndFind(asysncResult);
+			
+			this.LoadedEntity = result.Target;
+			
+			return result;
+		}
+
+		#endregion IMasterLoad関数
+	}
+}

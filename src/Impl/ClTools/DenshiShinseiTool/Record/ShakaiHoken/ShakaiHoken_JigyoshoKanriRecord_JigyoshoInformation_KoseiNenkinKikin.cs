@@ -1,0 +1,70 @@
+using TORMETO.Pay.BusinessEntity.Master;
+using TORMETO.Pay.BusinessEntity.Shain;
+using TORMETO.Pay.ClTools.DenshiShinsei;
+using System.Collections.Generic;
+
+namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.ShakaiHoken
+{
+    /// <summary>
+    /// 事業所管理レコード：事業所情報レコード（厚生年金基金）
+    /// </summary>
+    internal static class ShakaiHoken_JigyoshoKanriRecord_JigyoshoInformation_KoseiNenkinKikin
+    {
+        /// <summary>
+        /// データのリストを取得する
+        /// </summary>
+        /// <param name="shakaiHoken">社会保険登録情報</param>
+        /// <returns>データのリスト</returns>
+        public static List<string> GetDataList(BEShakaiHoken shakaiHoken, FdUsableCharactorCodeType usableCharactorCodeType)
+        {
+            List<string> result = new List<string>();
+
+            // 基金番号
+            string data = ShakaiHoken_Record_KikinBango.GetData(shakaiHoken);
+            result.Add(data);
+
+            // 事業主の名称基金記号
+            data = ShakaiHoken_Record_JigyoshoBango.GetData(shakaiHoken, TeishutsuModes.Kikin);
+            result.Add(data);
+
+            result.AddRange(ShakaiHoken_Record_JigyoshoInformation.GetDataList(shakaiHoken, usableCharactorCodeType));
+
+            return result;
+        }
+
+        /// <summary>
+        /// エラーチェック
+        /// </summary>
+        /// <param name="shakaiHoken">社会保険登録情報</param>
+        /// <param name="additionalChecksDenshiShinsei">追加チェックフラグ（必須入力のエラーチェック行うフラグ）</param>
+        /// <returns>エラーメッセージリスト</returns>
+        public static List<string> ErrorCheck(BEShakaiHoken shakaiHoken, bool additionalChecksDenshiShinsei, FdUsableCharactorCodeType usableCharactorCodeType)
+        {
+            List<string> result = new List<string>();
+            string errorMessage = string.Empty;
+
+            errorMessage = ShakaiHoken_Record_KikinBango.ErrorCheck(shakaiHoken);
+            if (false == string.IsNullOrEmpty(errorMessage))
+            {
+                result.Add(errorMessage);
+            }
+
+            if (false == string.IsNullOrEmpty(shakaiHoken.ShakaiHokenDenshiShinsei.SharoshiNo))
+            {
+                errorMessage = ShakaiHoken_Record_JigyoshoBango.ErrorCheck(shakaiHoken, TeishutsuModes.Kikin);
+                if (false == string.IsNullOrEmpty(errorMessage))
+                {
+                    result.Add(errorMessage);
+                }
+            }
+
+            List<string> errorMessageList = ShakaiHoken_Record_JigyoshoInformation.ErrorCheck(shakaiHoken, additionalChecksDenshiShinsei, usableCharactorCodeType);
+            if (0 < errorMessageList.Count)
+            {
+                result.AddRange(errorMessageList);
+            }
+
+            return result;
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using TORMETO.Pay.BusinessEntity.Shain;
+
+namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.ShakaiHoken
+{
+    /// <summary>加算の適応の有無</summary>
+    /// <note>
+    /// 数字２桁　半角（任意）
+    /// </note>
+    internal static class ShakaiHoken_Record_KasanTekiyo
+    {
+        /// <summary>
+        /// 加算の適応の有無を返却します。
+        /// </summary>
+        /// <param name="koyuKoumoku">社保固有項目</param>
+        /// <returns>加算の適応の有無</returns>
+        public static string GetData(BEShahoFdKoyukoumoku koyuKoumoku)
+        {
+            if (null == koyuKoumoku)
+            {
+                return string.Empty;
+            }
+
+            return koyuKoumoku.KasanTekiyoKubun;
+        }
+
+        /// <summary>
+        /// 加算の適応の有無の妥当性チェックを行います。
+        /// </summary>
+        /// <param name="koyuKoumoku">社保固有項目</param>
+        /// <returns>
+        /// 入力値。空白なら妥当性の問題なし。
+        /// </returns>
+        public static string ErrorCheck(BEShahoFdKoyukoumoku koyuKoumoku)
+        {
+            if (null == koyuKoumoku) { return string.Empty; }
+
+            var name = "「加算適用の有無」";
+            var message = string.Empty;
+
+            // 形式チェック
+            if (false == FdDataConverter.CheckFdData(koyuKoumoku.KasanTekiyoKubun,
+                name, 2, true, false, FdDataAllowTextFlags.NumberOnly, ref message))
+            {
+                return string.Format("電子媒体固有項目の設定ダイアログで{0}", message);
+            }
+
+            return string.Empty;
+        }
+    }
+}

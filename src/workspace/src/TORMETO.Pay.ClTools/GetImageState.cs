@@ -1,0 +1,9 @@
+namespace TORMETO.Pay.ClTools
+{
+    public enum GetImageState
+    {
+        Success,
+        Failure,
+        NoImage
+    }
+}
