@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace PayHost
+{
+    /// <summary>
+    /// Plays the Pay program: reads the data file into the stand-ins and starts one job of TORMETO.Pay.ClTools by a verb.
+    /// </summary>
+    public static class Program
+    {
+        /// <summary>A job: the host's context and the verb's own arguments; returns the exit code.</summary>
+        public delegate int Job(HostContext host, string[] args);
+
+        private static readonly Dictionary<string, (string Usage, Job Job)> s_Verbs = new Dictionary<string, (string, Job)>
+        {
+            ["kikan"] = ("kikan [data] <K|S>-<Z|T><round>...   period string of the rounds (K-T1 = 当年 給与1回目)", AreaAJobs.Kikan),
+            ["sikyukai"] = ("sikyukai [data]                     one label per payment round", AreaAJobs.Sikyukai),
+            ["image"] = ("image <file> [saas]                 shrink an image to JPEG <file>.resized.jpg", AreaAJobs.Image),
+            ["shain-age"] = ("shain-age [data] <yyyymmdd>          age and 70-over check of each staff", AreaAJobs.ShainAge),
+        };
+
+        [STAThread]
+        public static int Main(string[] args)
+        {
+            return Run(args, Console.Out);
+        }
+
+        /// <summary>Runs one verb, writing what the job computed to <paramref name="output"/>.</summary>
+        public static int Run(string[] args, TextWriter output)
+        {
+            if (args.Length == 0 || !s_Verbs.TryGetValue(args[0], out var verb))
+            {
+                output.WriteLine("usage: PayHost.exe <verb> [data-file] [args...]");
+                foreach (var v in s_Verbs.Values)
+                {
+                    output.WriteLine("  " + v.Usage);
+                }
+                return 1;
+            }
+            var rest = args.Skip(1).ToList();
+            string dataFile = null;
+            if (rest.Count > 0 && rest[0].EndsWith(".json", StringComparison.OrdinalIgnoreCase))
+            {
+                dataFile = rest[0];
+                rest.RemoveAt(0);
+            }
+            var host = new HostContext(HostData.Load(dataFile), output);
+            return verb.Job(host, rest.ToArray());
+        }
+    }
+
+    /// <summary>What a job gets from the host.</summary>
+    public class HostContext
+    {
+        public HostContext(HostData data, TextWriter output)
+        {
+            Data = data;
+            Output = output;
+        }
+
+        public HostData Data { get; }
+        public TextWriter Output { get; }
+    }
+}

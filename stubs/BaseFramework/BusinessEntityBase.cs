@@ -1,0 +1,10 @@
+// Stand-in for TORMETO.BaseFramework.BusinessEntityBase: the base of the maker's entity classes.
+using System;
+
+namespace TORMETO.BaseFramework
+{
+    [Serializable]
+    public abstract class BusinessEntityBase
+    {
+    }
+}
