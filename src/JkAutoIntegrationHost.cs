@@ -127,7 +127,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 
             // 連携対象がインストールされているか確認する。
             var ret = ValidateJkInstalledCore(m_IntegrationFactory);
-            if (ret.Status == BusinessStatus.Failed)
+            if (ret.Status == BusinessStatus.Error)
             {
                 result.SetErrorInfo(ret.ErrorCode, ret.ErrorMessage);
                 result.JkInstalled = false;
@@ -210,7 +210,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             if (m_ValidatedApplication == null && m_Application == null)
             {
                 var ret = ValidateIntegratedApplicationCore(checkVersion: isBuiltinUser);
-                if (ret.Status == BusinessStatus.Failed)
+                if (ret.Status == BusinessStatus.Error)
                 {
                     result.SetErrorInfo(ret.ErrorCode, ret.ErrorMessage);
                     return result;

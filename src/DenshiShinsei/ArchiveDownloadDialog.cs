@@ -114,7 +114,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
         private bool ValidateFormItemValues()
         {
             var validationResult = this.PathSetFolder.CheckPath();
-            if (validationResult.Status != BusinessStatus.NORMAL)
+            if (validationResult.Status != BusinessStatus.Success)
             {
                 TormetoMessageBox.ShowExclamation(this, validationResult.ErrorMessage, m_ClientInfo.Caption);
                 this.PathSetFolder.Focus();

@@ -4,7 +4,7 @@ using System;
 namespace TORMETO.BaseFramework
 {
     [Serializable]
-    public abstract class BusinessEntityBase
+    public abstract partial class BusinessEntityBase
     {
     }
 }

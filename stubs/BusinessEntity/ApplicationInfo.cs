@@ -1,7 +1,7 @@
 // Stand-in for TORMETO.Pay.BusinessEntity.Tool.ApplicationInfo: the product names the Pay program is installed under.
 namespace TORMETO.Pay.BusinessEntity.Tool
 {
-    public static class ApplicationInfo
+    public static partial class ApplicationInfo
     {
         /// <summary>給与のアプリケーション名（ホストが設定します）。</summary>
         public static string AppName { get; set; } = "TORMETO給与";

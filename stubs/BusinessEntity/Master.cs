@@ -22,7 +22,7 @@ namespace TORMETO.Pay.BusinessEntity.Master
 
     /// <summary>会社。</summary>
     [Serializable]
-    public class BEKaisha : BusinessEntityBase
+    public partial class BEKaisha : BusinessEntityBase
     {
         public int Id { get; set; }
         public string Code { get; set; }
@@ -35,7 +35,7 @@ namespace TORMETO.Pay.BusinessEntity.Master
 
     /// <summary>支給日の給与（1～18回目）または賞与（1～6回目）の1回分。</summary>
     [Serializable]
-    public class BESikyubiKyuyo
+    public partial class BESikyubiKyuyo
     {
         public IntDate Sikyubi { get; set; }
         public short Gatsubun { get; set; }
@@ -43,7 +43,7 @@ namespace TORMETO.Pay.BusinessEntity.Master
 
     /// <summary>支給日。</summary>
     [Serializable]
-    public class BESikyubi : BusinessEntityBase
+    public partial class BESikyubi : BusinessEntityBase
     {
         public int Id { get; set; }
         public string Code { get; set; }

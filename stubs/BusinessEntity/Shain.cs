@@ -97,7 +97,7 @@ namespace TORMETO.Pay.BusinessEntity.Shain
 
     /// <summary>社員。</summary>
     [Serializable]
-    public class BEShain : BusinessEntityBase
+    public partial class BEShain : BusinessEntityBase
     {
         public int Id { get; set; }
         public string Code { get; set; }
@@ -109,7 +109,7 @@ namespace TORMETO.Pay.BusinessEntity.Shain
 
     /// <summary>社員扶養。</summary>
     [Serializable]
-    public class BEShainFuyou : BusinessEntityBase
+    public partial class BEShainFuyou : BusinessEntityBase
     {
         public short FuyouNo { get; set; }
         public FuyouType FuyouFlg { get; set; }
@@ -119,7 +119,7 @@ namespace TORMETO.Pay.BusinessEntity.Shain
 
     /// <summary>社員年調（年末調整等所得情報）。</summary>
     [Serializable]
-    public class BEShainNencho : BusinessEntityBase
+    public partial class BEShainNencho : BusinessEntityBase
     {
         public bool FuyouCalc { get; set; }
         public HaigushaShogaiKubunType HaigushaShogaiKubun { get; set; }
@@ -137,14 +137,14 @@ namespace TORMETO.Pay.BusinessEntity.Shain
 
     /// <summary>社員年調明細。</summary>
     [Serializable]
-    public class BEShainNenchoMeisai : BusinessEntityBase
+    public partial class BEShainNenchoMeisai : BusinessEntityBase
     {
         public KanpuType KanpuFlg { get; set; }
     }
 
     /// <summary>社員計算済み。</summary>
     [Serializable]
-    public class BEShainKeisanzumi : BusinessEntityBase
+    public partial class BEShainKeisanzumi : BusinessEntityBase
     {
         /// <summary>給与の支給回ごとの入力済み。</summary>
         public bool[] KyuyoInputed { get; set; } = new bool[18];
@@ -158,37 +158,37 @@ namespace TORMETO.Pay.BusinessEntity.Shain
         public short GetMaxInputedShoyo() => (short)(Array.LastIndexOf(ShoyoInputed, true) + 1);
     }
 
-    [Serializable] public class BEShainFlg : BusinessEntityBase { }
-    [Serializable] public class BEShainFusen : BusinessEntityBase { }
-    [Serializable] public class BEShainHokyu : BusinessEntityBase { }
-    [Serializable] public class BEShainImage : BusinessEntityBase { }
-    [Serializable] public class BEShainJinjiKoka : BusinessEntityBase { }
-    [Serializable] public class BEShainJuminzei : BusinessEntityBase { }
-    [Serializable] public class BEShainKingakuK : BusinessEntityBase { }
-    [Serializable] public class BEShainKingakuS : BusinessEntityBase { }
-    [Serializable] public class BEShainKingakuT : BusinessEntityBase { }
-    [Serializable] public class BEShainKubunWariate : BusinessEntityBase { }
-    [Serializable] public class BEShainKyukincho : BusinessEntityBase { }
-    [Serializable] public class BEShainName : BusinessEntityBase { }
-    [Serializable] public class BEShainKoyo : BusinessEntityBase { }
+    [Serializable] public partial class BEShainFlg : BusinessEntityBase { }
+    [Serializable] public partial class BEShainFusen : BusinessEntityBase { }
+    [Serializable] public partial class BEShainHokyu : BusinessEntityBase { }
+    [Serializable] public partial class BEShainImage : BusinessEntityBase { }
+    [Serializable] public partial class BEShainJinjiKoka : BusinessEntityBase { }
+    [Serializable] public partial class BEShainJuminzei : BusinessEntityBase { }
+    [Serializable] public partial class BEShainKingakuK : BusinessEntityBase { }
+    [Serializable] public partial class BEShainKingakuS : BusinessEntityBase { }
+    [Serializable] public partial class BEShainKingakuT : BusinessEntityBase { }
+    [Serializable] public partial class BEShainKubunWariate : BusinessEntityBase { }
+    [Serializable] public partial class BEShainKyukincho : BusinessEntityBase { }
+    [Serializable] public partial class BEShainName : BusinessEntityBase { }
+    [Serializable] public partial class BEShainKoyo : BusinessEntityBase { }
 
     /// <summary>社員社会保険。</summary>
     [Serializable]
-    public class BEShainShaho : BusinessEntityBase
+    public partial class BEShainShaho : BusinessEntityBase
     {
         public IntDate KenkoHokenShutokubi { get; set; }
         public IntDate KoseiNenkinShutokubi { get; set; }
     }
 
-    [Serializable] public class BEShainShiharai : BusinessEntityBase { }
-    [Serializable] public class BEShainShogaiBiko : BusinessEntityBase { }
-    [Serializable] public class BEShainTekiyo : BusinessEntityBase { }
-    [Serializable] public class BEShainTsukinhi : BusinessEntityBase { }
-    [Serializable] public class BEShainYukyu : BusinessEntityBase { }
+    [Serializable] public partial class BEShainShiharai : BusinessEntityBase { }
+    [Serializable] public partial class BEShainShogaiBiko : BusinessEntityBase { }
+    [Serializable] public partial class BEShainTekiyo : BusinessEntityBase { }
+    [Serializable] public partial class BEShainTsukinhi : BusinessEntityBase { }
+    [Serializable] public partial class BEShainYukyu : BusinessEntityBase { }
 
     /// <summary>社員情報（社員とその各部）。</summary>
     [Serializable]
-    public class BEShainInformation : BusinessEntityBase
+    public partial class BEShainInformation : BusinessEntityBase
     {
         public BEShain Shain { get; set; } = new BEShain();
         public BEShainFlg ShainFlg { get; set; }
@@ -218,7 +218,7 @@ namespace TORMETO.Pay.BusinessEntity.Shain
 
     /// <summary>最新の計算開始月。</summary>
     [Serializable]
-    public class BELatestKeisanKaishiTsuki : BusinessEntityBase
+    public partial class BELatestKeisanKaishiTsuki : BusinessEntityBase
     {
         public int KeisanKaishiNenGetsu { get; set; }
     }

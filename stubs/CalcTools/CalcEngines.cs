@@ -7,7 +7,7 @@ using TORMETO.Pay.BusinessEntity.Shain;
 namespace TORMETO.Pay.CalcTools
 {
     /// <summary>年齢計算。</summary>
-    public static class AgeCalcEngine
+    public static partial class AgeCalcEngine
     {
         /// <summary>
         /// 基準日時点の年齢を計算します。
@@ -33,7 +33,7 @@ namespace TORMETO.Pay.CalcTools
     }
 
     /// <summary>月次の扶養人数計算。</summary>
-    public class GetsujiFuyouCalcEngine
+    public partial class GetsujiFuyouCalcEngine
     {
         /// <summary>
         /// 月次扶養計算フラグにかかわらず、源泉徴収税額表の扶養親族等の数を計算します。

@@ -11,7 +11,7 @@ namespace TORMETO.UITools
     public delegate void WaitDialogCallback(WaitContext context, object executeState);
 
     /// <summary>待機ダイアログの処理から見た、ダイアログの状態。</summary>
-    public class WaitContext
+    public partial class WaitContext
     {
         private readonly WaitDialog m_Dialog;
 
@@ -28,7 +28,7 @@ namespace TORMETO.UITools
         }
     }
 
-    public class WaitDialog : Form
+    public partial class WaitDialog : Form
     {
         private readonly Label m_Label = new Label { Dock = DockStyle.Top, Height = 40, TextAlign = ContentAlignment.MiddleCenter };
         private readonly ProgressBar m_ProgressBar = new ProgressBar { Dock = DockStyle.Bottom };

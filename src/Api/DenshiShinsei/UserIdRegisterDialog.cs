@@ -234,7 +234,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
 
 			// パスのチェック
 			var result = this.PathSetFile.CheckPath();
-			if (result.Status != BusinessStatus.NoErrors)
+			if (result.Status != BusinessStatus.Success)
 			{
 				TormetoMessageBox.ShowExclamation(this, result.ErrorMessage, this.m_ClientInfo.Caption);
 				this.PathSetFile.Focus();
@@ -253,7 +253,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
 		private bool ValidateCertificate(string filePath, SecureString password)
 		{
 			var result = PayX509CertTool.Validate(filePath, password);
-			if (result.Status != BusinessStatus.NoErrors)
+			if (result.Status != BusinessStatus.Success)
 			{
 				switch (result.ErrorCode)
 				{

@@ -79,7 +79,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.API
             if (JkAutoApplication == null)
             {
                 BusinessResult result = this.Intialize();
-                if (result.Status == BusinessStatus.ERR)
+                if (result.Status == BusinessStatus.Error)
                 {
                     list.SetErrorInfo(result.ErrorCode, result.ErrorMessage);
                     return list;
@@ -110,7 +110,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.API
             if (JkAutoApplication == null)
             {
                 BusinessResult result = this.Intialize();
-                if (result.Status == BusinessStatus.ERR)
+                if (result.Status == BusinessStatus.Error)
                 {
                     businessResult.SetErrorInfo(result.ErrorCode, result.ErrorMessage);
                     return businessResult;

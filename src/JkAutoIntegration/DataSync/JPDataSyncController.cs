@@ -116,7 +116,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                 TypeOperator = WhereQueryOperator.In
             };
             BusinessEntityResult<List<BEShainImage>> imageResult = CPShainImageFactory.Create().Find(m_ClientInfo.CallerId, condition);
-            if (imageResult.Status != BusinessStatus.Succeeded)
+            if (imageResult.Status != BusinessStatus.Success)
             {
                 return imageResult;
             }
@@ -170,14 +170,14 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                 }
             }
             BusinessResult syncResult = SyncCacheMastersPay(loadHelperList);
-            if (syncResult.Status != BusinessStatus.Succeeded)
+            if (syncResult.Status != BusinessStatus.Success)
             {
                 return syncResult;
             }
             loadHelperList.RunDataLoad(null, false); // 不足分のマスタの読み込み
             IDataLoadHelper abNormalHelper = loadHelperList.Find(helper =>
             {
-                if (helper.Result.Status != BusinessStatus.Succeeded) return true;
+                if (helper.Result.Status != BusinessStatus.Success) return true;
                 helper.SetData();
                 return false;
             });
@@ -189,7 +189,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             if (recreateFlg)
             {
                 BusinessEntityResult<BEKanpuChoshuSettei> result = GetDefaultKanpuChoshuSettei();
-                if (result.Status != BusinessStatus.Succeeded)
+                if (result.Status != BusinessStatus.Success)
                 {
                     return result;
                 }
@@ -247,7 +247,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                     }
                 })).ToArray());
 
-            BusinessResult abnormalResult = resultList.Find(target => target.Status != BusinessStatus.Succeeded);
+            BusinessResult abnormalResult = resultList.Find(target => target.Status != BusinessStatus.Success);
             if (abnormalResult != null)
             {
                 return abnormalResult;
@@ -304,7 +304,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                     }
                 })).ToArray());
 
-            BusinessResult abnormalResult = resultList.Find(target => target.Status != BusinessStatus.Succeeded);
+            BusinessResult abnormalResult = resultList.Find(target => target.Status != BusinessStatus.Success);
             if (abnormalResult != null)
             {
                 return abnormalResult;
@@ -423,7 +423,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                     }
                 })).ToArray());
 
-            BusinessResult abnormalResult = resultList.Find(target => target.Status != BusinessStatus.Succeeded);
+            BusinessResult abnormalResult = resultList.Find(target => target.Status != BusinessStatus.Success);
             if (abnormalResult != null)
             {
                 return abnormalResult;
@@ -450,7 +450,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                     }
                 })).ToArray());
 
-            BusinessResult abnormalResult = resultList.Find(target => target.Status != BusinessStatus.Succeeded);
+            BusinessResult abnormalResult = resultList.Find(target => target.Status != BusinessStatus.Success);
             if (abnormalResult != null)
             {
                 return abnormalResult;

@@ -77,7 +77,7 @@ namespace TORMETO.Pay.ClTools
             {
                 Cursor.Current = Cursors.WaitCursor;
 
-                if (result.Status == BusinessStatus.Failure)
+                if (result.Status == BusinessStatus.Error)
                 {
                     TormetoBusinessErrorBox.Show(owner, result, caption);
                     return;

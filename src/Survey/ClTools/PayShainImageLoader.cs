@@ -41,7 +41,7 @@ namespace TORMETO.Pay.ClTools
                 condition.ShainIdCollection = shainIds.Skip(index).Take(PayTool.FindShainImageBlockCount).ToList();
                 condition.ShainIdOperator = BaseFramework.WhereQueryOperator.ExactMatch;
                 var findResult = clientProxy.Find(callerId, condition);
-                if (findResult.Status == BaseFramework.BusinessStatus.Fail)
+                if (findResult.Status == BaseFramework.BusinessStatus.Error)
                 {
                     return findResult;
                 }

@@ -59,7 +59,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 
             // 法人情報のロック
             BusinessEntityResult<BILockJPCompResult> lockCompResult = new JPCompAccessor(IntegratedApplication).Lock(false, isCheckExist);
-            if (lockCompResult.Status == BusinessStatus.ERROR)
+            if (lockCompResult.Status == BusinessStatus.Error)
             {
                 returnResult.SetErrorInfo(lockCompResult.ErrorCode, lockCompResult.ErrorMessage);
                 return returnResult;
@@ -68,7 +68,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 
             // 組織履歴のロック
             BusinessEntityResult<BILockOrgHistoryResult> lockHistoryResult = new OrgHistoryAccessor(IntegratedApplication).Lock(false, isCheckExist);
-            if (lockHistoryResult.Status == BusinessStatus.ERROR)
+            if (lockHistoryResult.Status == BusinessStatus.Error)
             {
                 Unlock(lockCompResult.Target.BELock, null);
                 returnResult.SetErrorInfo(lockHistoryResult.ErrorCode, lockHistoryResult.ErrorMessage);
@@ -103,12 +103,12 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                 historyResult = new OrgHistoryAccessor(IntegratedApplication).Unlock(historyLock, false);
             }
 
-            if (compResult != null && compResult.Status == BusinessStatus.ERROR)
+            if (compResult != null && compResult.Status == BusinessStatus.Error)
             {
                 return compResult;
             }
 
-            if (historyResult != null && historyResult.Status == BusinessStatus.ERROR)
+            if (historyResult != null && historyResult.Status == BusinessStatus.Error)
             {
                 return historyResult;
             }

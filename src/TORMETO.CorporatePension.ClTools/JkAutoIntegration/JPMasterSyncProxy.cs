@@ -53,7 +53,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                 MasterId = masterId
             };
             BusinessEntityResult<List<BEIntegrationMasterSync>> findBvResult = new JPMasterSyncAccessor(IntegratedApplication).FindByCondition(condition);
-            if (findBvResult.Status == BusinessStatus.ERROR)
+            if (findBvResult.Status == BusinessStatus.Error)
             {
                 result.SetErrorInfo(findBvResult.ErrorCode, findBvResult.ErrorMessage);
                 return result;

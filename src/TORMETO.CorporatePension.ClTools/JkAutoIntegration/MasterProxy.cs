@@ -54,7 +54,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 
             // 区分マスタ種別の取得
             BusinessEntityResult<List<BEMasterKind>> findMKResult = FindMasterKind(masterKindDefinitionNumberList);
-            if (findMKResult.Status == BusinessStatus.ERROR)
+            if (findMKResult.Status == BusinessStatus.Error)
             {
                 returnResult.SetErrorInfo(findMKResult.ErrorCode, findMKResult.ErrorMessage);
                 return returnResult;
@@ -70,7 +70,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             }
 
             BusinessEntityResult<List<BEMasterData>> findMDResult = FindMasterData(condition);
-            if (findMDResult.Status == BusinessStatus.ERROR)
+            if (findMDResult.Status == BusinessStatus.Error)
             {
                 returnResult.SetErrorInfo(findMDResult.ErrorCode, findMDResult.ErrorMessage);
                 return returnResult;

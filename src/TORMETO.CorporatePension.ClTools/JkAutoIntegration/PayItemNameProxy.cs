@@ -149,7 +149,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             if (lockList != null && lockList.Count > 0)
             {
                 BusinessResult businessResult = new PayItemNameAccessor(IntegratedApplication).Unlock(lockList, false);
-                if (businessResult.Status == BusinessStatus.ERROR)
+                if (businessResult.Status == BusinessStatus.Error)
                     return businessResult;
             }
 

@@ -43,7 +43,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             BusinessEntitiesResult<BEMasterKind, List<BEMasterData>> returnResult = new BusinessEntitiesResult<BEMasterKind, List<BEMasterData>>();
 
             BusinessEntitiesResult<List<BEMasterKind>, List<BEMasterData>> findResult = Find(new List<int> { 27 });
-            if (findResult.Status == BusinessStatus.ERROR)
+            if (findResult.Status == BusinessStatus.Error)
             {
                 returnResult.SetErrorInfo(findResult.ErrorCode, findResult.ErrorMessage);
                 return returnResult;
@@ -65,7 +65,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 
             // 区分マスタ種別の取得
             BusinessEntitiesResult<List<BEMasterKind>, List<BEMasterData>> findResult = this.FindByCondition(new List<int> { 27 }, idList);
-            if (findResult.Status == BusinessStatus.ERROR)
+            if (findResult.Status == BusinessStatus.Error)
             {
                 returnResult.SetErrorInfo(findResult.ErrorCode, findResult.ErrorMessage);
                 return returnResult;
@@ -86,7 +86,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 
             // 区分マスタ種別の取得しかしないのでここで処理完了
             BusinessEntityResult<List<BEMasterKind>> findResult = FindMasterKind(new List<int> { 27 });
-            if (findResult.Status == BusinessStatus.ERROR)
+            if (findResult.Status == BusinessStatus.Error)
             {
                 returnResult.SetErrorInfo(findResult.ErrorCode, findResult.ErrorMessage);
                 return returnResult;
@@ -112,7 +112,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 
             // 区分マスタ種別のロック
             BusinessEntityResult<BILockMasterKindResult> lockMkBvResult = new MasterKindAccessor(IntegratedApplication).Lock(new List<BEMasterKind> { masterKind }, false, isCheckExist);
-            if (lockMkBvResult.Status == BusinessStatus.ERROR)
+            if (lockMkBvResult.Status == BusinessStatus.Error)
             {
                 returnResult.SetErrorInfo(lockMkBvResult.ErrorCode, lockMkBvResult.ErrorMessage);
                 return returnResult;
@@ -124,7 +124,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             {
                 // 区分マスタデータの取得（ロックしないので、findの呼び出し）
                 findMdBvResult = FindMasterData(new List<int> { 27 });
-                if (findMdBvResult.Status == BusinessStatus.ERROR)
+                if (findMdBvResult.Status == BusinessStatus.Error)
                 {
                     Unlock(lockMkBvResult.Target.BELockList[0]);
                     returnResult.SetErrorInfo(findMdBvResult.ErrorCode, findMdBvResult.ErrorMessage);

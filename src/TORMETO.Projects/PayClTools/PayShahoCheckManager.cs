@@ -289,7 +289,7 @@ namespace TORMETO.Pay.ClTools
                         this.m_ClientInfo.CallerId,
                         checkShahoTaishoCheckInfoCondition);
 
-                    if (checkResult.Status == BusinessStatus.Failure)
+                    if (checkResult.Status == BusinessStatus.Error)
                     {
                         this.InvokeMainThread(() => PayHelpLinkedMessageBox.ShowExclamation(
                             this.m_Owner,
@@ -308,7 +308,7 @@ namespace TORMETO.Pay.ClTools
                         this.m_ClientInfo.CallerId,
                         checkShahoTaishoCheckInfoCondition);
 
-                    if (checkResult.Status == BusinessStatus.Failure)
+                    if (checkResult.Status == BusinessStatus.Error)
                     {
                         this.InvokeMainThread(() => PayHelpLinkedMessageBox.ShowExclamation(
                             this.m_Owner,
@@ -752,7 +752,7 @@ namespace TORMETO.Pay.ClTools
                                                           2000)
                         : CPShainInformationFactory.Create().BatchReflectJikaiHyojunHoshu(this.m_ClientInfo.CallerId, jikaiHyojunHoshuCondition);
 
-                    if (biResult.Status == BusinessStatus.Failure)
+                    if (biResult.Status == BusinessStatus.Error)
                     {
                         this.InvokeMainThread(() => TormetoBusinessErrorBox.Show(this.m_Owner, biResult, this.m_ClientInfo.Caption));
                         result.IsContinuationInput = false;

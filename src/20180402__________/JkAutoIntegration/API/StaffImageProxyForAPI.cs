@@ -41,7 +41,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.API
 
             BusinessEntityResult<BEJPStaffImage> registerResult = accessor.Create(staffImage, false);
 
-            if (registerResult.Status == BusinessStatus.ERR)
+            if (registerResult.Status == BusinessStatus.Error)
             {
                 result.SetErrorInfo(registerResult.ErrorCode, registerResult.ErrorMessage);
                 return result;
@@ -72,7 +72,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.API
 
             BusinessEntityResult<BEJPStaffImage> modifyResult = accessor.Modify(staffImage, false);
 
-            if (modifyResult.Status == BusinessStatus.ERR)
+            if (modifyResult.Status == BusinessStatus.Error)
             {
                 result.SetErrorInfo(modifyResult.ErrorCode, modifyResult.ErrorMessage);
                 return result;
@@ -102,7 +102,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.API
 
             BusinessDateTimeResult eraseResult = accessor.Erase(staffImage, false);
 
-            if (eraseResult.Status == BusinessStatus.ERR)
+            if (eraseResult.Status == BusinessStatus.Error)
             {
                 result.SetErrorInfo(eraseResult.ErrorCode, eraseResult.ErrorMessage);
                 return result;

@@ -215,7 +215,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 			//Modify実行
 			PayIntegrationSettingProxy setting = this.IntegrationHost.CreatePayIntegrationSettingProxy();
 			KG.BusinessEntityResult<BEPayIntegrationSetting> result = setting.Modify(jkEntity, outputOpLog);
-			if (result.Status != KG.BusinessStatus.Normal)
+			if (result.Status != KG.BusinessStatus.Success)
 			{
 				return result;
 			}
@@ -639,7 +639,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 			MasterProxy master = this.IntegrationHost.CreateMasterProxy();
 			BusinessEntitiesResult<List<BEMasterKind>, List<BEMasterData>> result
 				= master.Find(masterKindDefinitionNumberList.ConvertAll(target => (int)target));
-			if (result.Status != KG.BusinessStatus.Normal)
+			if (result.Status != KG.BusinessStatus.Success)
 			{
 				return result;
 			}
@@ -708,7 +708,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 		{
 			KG.BusinessResult apiResult = new KG.BusinessResult();
 
-			if (selectDataAreaResult.Status == KG.BusinessStatus.Normal)
+			if (selectDataAreaResult.Status == KG.BusinessStatus.Success)
 			{
 				//正常終了の場合、何もせずEmptyInstanceを返却。
 				return apiResult;
@@ -795,7 +795,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 			//取得
 			StaffProxy staff = this.IntegrationHost.CreateStaffProxy();
 			KG.BusinessEntityResult<List<BEJPStaff>> result = staff.Find(condition);
-			if (result.Status != KG.BusinessStatus.Normal)
+			if (result.Status != KG.BusinessStatus.Success)
 			{
 				return result;
 			}
@@ -825,7 +825,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 			//取得
 			StaffProxy staff = this.IntegrationHost.CreateStaffProxy();
 			KG.BusinessEntityResult<List<BEJPStaff>> result = staff.Find(condition);
-			if (result.Status != KG.BusinessStatus.Normal)
+			if (result.Status != KG.BusinessStatus.Success)
 			{
 				return result;
 			}

@@ -85,7 +85,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                 if (isLockEntities)
                 {
                     var lockResult = LockEntities(owerForm, payMasterIdDict, jkMasterIdDict);
-                    if (lockResult.Status != BusinessStatus.Normal)
+                    if (lockResult.Status != BusinessStatus.Success)
                     {
                         JkAutoIntegrationTool.ShowBusinessErrorBox(owner, lockResult, m_ClientInfo.Caption);
                         return detailUpdatedInfo;
@@ -93,7 +93,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                 }
 
                 var loadResult = LoadEntities(owerForm, payMasterIdDict, jkMasterIdDict);
-                if (loadResult.Status != BusinessStatus.Normal)
+                if (loadResult.Status != BusinessStatus.Success)
                 {
                     JkAutoIntegrationTool.ShowBusinessErrorBox(owner, loadResult, m_ClientInfo.Caption);
                     return detailUpdatedInfo;

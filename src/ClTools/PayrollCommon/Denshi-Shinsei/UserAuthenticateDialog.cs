@@ -307,7 +307,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
 
             // PCAの共通パス妥当性チェック
             BusinessResult result = this.PathSetFile.CheckPath();
-            if (result.Status != BusinessStatus.Normal)
+            if (result.Status != BusinessStatus.Success)
             {
                 TormetoMessageBox.ShowExclamation(this, result.ErrorMessage, this.m_ClientInfo.Caption);
                 this.PathSetFile.Focus();
@@ -321,7 +321,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
             SecureString password)
         {
             BusinessResult certificateTestResult = PayX509CertTool.Validate(filePath, password);
-            if (certificateTestResult.Status != BusinessStatus.Normal)
+            if (certificateTestResult.Status != BusinessStatus.Success)
             {
                 switch (certificateTestResult.ErrorCode)
                 {

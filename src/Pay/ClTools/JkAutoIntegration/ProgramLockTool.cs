@@ -86,7 +86,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             foreach (int processId in processIds.Where(id => id > 0))
             {
                 BusinessResult result = unlockPayProgram(processId);
-                if (result.Status != BusinessStatus.Normal)
+                if (result.Status != BusinessStatus.Success)
                 {
                     failedResult = result;
                 }

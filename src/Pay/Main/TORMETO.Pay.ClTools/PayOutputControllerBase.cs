@@ -542,7 +542,7 @@ namespace TORMETO.Pay.ClTools
         e.Result = CPKaishaFactory.Create().Get(base.CallerId, false);
       }
 
-      if (e.Result.Status == BusinessStatus.Succeeded)
+      if (e.Result.Status == BusinessStatus.Success)
         e.Items = new List<BEKaisha>() { ((BusinessEntityResult<BEKaisha>)e.Result).Target };
     }
 
@@ -1021,7 +1021,7 @@ namespace TORMETO.Pay.ClTools
     {
       e.Result = CPKaishaFactory.Create().GetCacheZennen(base.CallerId);
 
-      if (e.Result.Status == BusinessStatus.Succeeded)
+      if (e.Result.Status == BusinessStatus.Success)
         e.Items = new List<BEKaisha>() { ((BusinessEntityResult<BEKaisha>)e.Result).Target };
     }
 

@@ -174,7 +174,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
 
             // パスチェック
             BusinessResult check = this.PathSetFile.CheckPath();
-            if ( check.Status != BusinessStatus.Ok )
+            if ( check.Status != BusinessStatus.Success )
             {
                 TormetoMessageBox.ShowExclamation( this, check.ErrorMessage, m_ClientInfo.Caption );
                 this.PathSetFile.Focus();
@@ -193,7 +193,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
         private bool ValidateCertificate( string filePath, SecureString password )
         {
             BusinessResult result = PayX509CertTool.Validate( filePath, password );
-            if ( result.Status != BusinessStatus.Ok )
+            if ( result.Status != BusinessStatus.Success )
             {
                 switch ( result.ErrorCode )
                 {

@@ -35,7 +35,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
 			var doc = new EGovLoginXmlDocument();
 			doc.CreateHttpBody( userId, cert );
 			var executeResult = await ExecuteCoreAsync( m_EGovApiTool.LoginAsync( doc.OuterXml ), doc ).ConfigureAwait( false );
-			if ( executeResult.Status == BusinessStatus.Failed )
+			if ( executeResult.Status == BusinessStatus.Error )
 			{
 				result.SetErrorInfo( executeResult.ErrorCode, executeResult.ErrorMessage );
 				return result;
@@ -91,7 +91,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
 			doc.CreateHttpBody( zipName, Convert.ToBase64String( zipData ) );
 			var executeResult = await ExecuteCoreAsync( m_EGovApiTool.BatchApplyAsync( new string( accessKey ), doc.OuterXml ), doc ).ConfigureAwait( false );
 
-			if ( executeResult.Status == BusinessStatus.Failed )
+			if ( executeResult.Status == BusinessStatus.Error )
 			{
 				var errorMessage = doc.GetErrorMessage( conditionList.ConvertAll( condition => condition.SendItemType ) );
 				if ( string.IsNullOrEmpty( errorMessage ) )
@@ -262,7 +262,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
 		public virtual async Task<BusinessEntityResult<List<BEEGovSendItem>>> FindSendItemListAsync( char[] accessKey, BEEGovSendItemCondition condition )
 		{
 			var result = await FindCoreAsync<List<BEEGovSendItem>, EGovSendItemListXmlDocument>( m_EGovApiTool.FindSentListAsync( new string( accessKey ), (DateTime)condition.SendDateFrom, (DateTime)condition.SendDateTo ) ).ConfigureAwait( false );
-			if ( result.Status == BusinessStatus.Succeeded && condition.SendItemType != SendItemType.None )
+			if ( result.Status == BusinessStatus.Success && condition.SendItemType != SendItemType.None )
 			{
 				result.Target.ForEach( be =>
 				{
@@ -299,7 +299,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
 			var errorFileFullPath = await OutputFileAsync( doc.ErrorFileName, doc.ErrorFile, "ErrorReports" ).ConfigureAwait( false );
 
 			doc.RetrieveResult( result );
-			if ( result.Status == BusinessStatus.Failed || apiResult.StatusCode != doc.ResponseSuccessCode )
+			if ( result.Status == BusinessStatus.Error || apiResult.StatusCode != doc.ResponseSuccessCode )
 			{
 				SetApiErrorInfo( result, apiResult.StatusCode );
 				if ( !string.IsNullOrEmpty( errorFileFullPath ) )
@@ -341,7 +341,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
 			var doc = new EGovCompleteOfficialDocumentXmlDocument();
 			doc.CreateHttpBody( arriveId, noticeSubID );
 			var executeResult = await ExecuteCoreAsync( m_EGovApiTool.CompleteOfficialDocumentAsync( new string( accessKey ), doc.OuterXml ), doc ).ConfigureAwait( false );
-			if ( executeResult.Status == BusinessStatus.Failed )
+			if ( executeResult.Status == BusinessStatus.Error )
 			{
 				result.SetErrorInfo( executeResult.ErrorCode, executeResult.ErrorMessage );
 				return result;
@@ -369,7 +369,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
 			var doc = new EGovCompleteCommentXmlDocument();
 			doc.CreateHttpBody( arriveId, noticeSubID );
 			var executeResult = await ExecuteCoreAsync( m_EGovApiTool.CompleteCommentAsync( new string( accessKey ), doc.OuterXml ), doc ).ConfigureAwait( false );
-			if ( executeResult.Status == BusinessStatus.Failed )
+			if ( executeResult.Status == BusinessStatus.Error )
 			{
 				result.SetErrorInfo( executeResult.ErrorCode, executeResult.ErrorMessage );
 				return result;
@@ -421,7 +421,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
 			var doc = new U();
 			doc.InitializeDocument( apiResult.GetXmlDocument() );
 			doc.RetrieveResult( result );
-			if ( result.Status == BusinessStatus.Failed || apiResult.StatusCode != doc.ResponseSuccessCode )
+			if ( result.Status == BusinessStatus.Error || apiResult.StatusCode != doc.ResponseSuccessCode )
 			{
 				SetApiErrorInfo( result, apiResult.StatusCode );
 				return result;
@@ -449,7 +449,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
 
 			doc.InitializeDocument( apiResult.GetXmlDocument() );
 			doc.RetrieveResult( result );
-			if ( result.Status == BusinessStatus.Failed || apiResult.StatusCode != doc.ResponseSuccessCode )
+			if ( result.Status == BusinessStatus.Error || apiResult.StatusCode != doc.ResponseSuccessCode )
 			{
 				SetApiErrorInfo( result, apiResult.StatusCode );
 				return result;

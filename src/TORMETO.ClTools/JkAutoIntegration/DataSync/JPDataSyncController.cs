@@ -37,7 +37,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
 
 			// 給与の部課ツリー全体のリスト、給与部課同期情報リストの一括更新制約チェックを行います。
             var checkResult = m_JkIntegrationController.CheckConstraintsOrg(allTreeBumonList, payMasterSyncList);
-            if (checkResult.Status != BusinessStatus.Ok) {
+            if (checkResult.Status != BusinessStatus.Success) {
                 target.SetErrorInfo(checkResult.ErrorCode, checkResult.ErrorMessage);
                 return target;
             }
@@ -47,7 +47,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
 
             // 相手製品の部課一覧の一括更新を行います。
             var bulkLinkMasterResult = m_JkIntegrationController.BatchUpdateOrg(orgJkList);
-            if (bulkLinkMasterResult.Status != BusinessStatus.Ok) {
+            if (bulkLinkMasterResult.Status != BusinessStatus.Success) {
                 target.SetErrorInfo(bulkLinkMasterResult.ErrorCode, bulkLinkMasterResult.ErrorMessage);
                 return target;
             }
@@ -98,7 +98,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
             }
             // 指定の給与部課同期情報リスト、相手部課同期情報リストを使って、給与部課同期情報一括更新処理を行います。
             var updateResult = UpdateJPMasterSync(allPaySyncList, allJkSyncList);
-            if (updateResult.Status != BusinessStatus.Ok) {
+            if (updateResult.Status != BusinessStatus.Success) {
                 state.Result = updateResult;
                 return false;
             }
@@ -148,7 +148,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
 				// 給与情報がある場合は社員画像情報を取得します。
 				if (targetEntity.PayEntity != null) {
 					var retrieveResult = this.RetrieveShainImage(imageMasterTypeList, targetEntity.PayEntity);
-					if (retrieveResult.Status != BusinessStatus.Ok) {
+					if (retrieveResult.Status != BusinessStatus.Success) {
 						JkAutoIntegrationTool.ShowBusinessErrorBox(owner, new BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult>(retrieveResult, new BusinessResult()), Caption);
 						return false;
 					}
@@ -157,7 +157,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
 				// 給振情報がある場合は社員画像情報を取得します。
 				if (targetEntity.JkEntity != null) {
 					var retrieveResult = this.RetrieveStaffImage(imageMasterTypeList, targetEntity.JkEntity);
-					if (retrieveResult.Status != BusinessStatus.Ok) {
+					if (retrieveResult.Status != BusinessStatus.Success) {
 						JkAutoIntegrationTool.ShowBusinessErrorBox(owner, new BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult>(new BusinessResult(), retrieveResult), Caption);
 						return false;
 					}
@@ -434,7 +434,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
 				context.Message = ChangeCodeContextMessage;
 				var changeCodeState = new CurrentWorkerState { Owner = context.Owner };
 				var changeCodeResult = BatchChangeCodeStaffs(changeCodeState, state.ChangeCodeTargetList);
-				if (changeCodeResult.Status != BusinessStatus.Ok || changeCodeState.IsCancel) {
+				if (changeCodeResult.Status != BusinessStatus.Success || changeCodeState.IsCancel) {
 					state.IsCancel = changeCodeState.IsCancel;
 					state.Result = changeCodeState.Result;
 					return false;
@@ -458,7 +458,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
 				var currentState = new CurrentWorkerState { Owner = context.Owner };
 				var successList = ModifyStaff(currentState, entity);
 				state.SuccessEntityList.AddRange(successList);
-				if (currentState.Result.Status != BusinessStatus.Ok || currentState.IsCancel) {
+				if (currentState.Result.Status != BusinessStatus.Success || currentState.IsCancel) {
 					state.IsCancel = currentState.IsCancel;
 					state.Result = currentState.Result;
 					return false;
@@ -507,7 +507,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
 					MasterKindDefinitionNumber.Job,
 					MasterKindDefinitionNumber.Relation
 				});
-				if (findResult.Status != BusinessStatus.Ok) {
+				if (findResult.Status != BusinessStatus.Success) {
 					state.Result = new BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult>(new BusinessResult(), findResult);
 					return false;
 				}
@@ -535,7 +535,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
 				// 社員登録で参照イメージを使用する場合は、事前に給振情報に画像を取得して付加します。
 				if (imageMasterTypeList.Count > 0) {
 					var retrieveResult = this.RetrieveStaffImage(imageMasterTypeList, jkEntity);
-					if (retrieveResult.Status != BusinessStatus.Ok) {
+					if (retrieveResult.Status != BusinessStatus.Success) {
 						state.SetResult(new BusinessResult(), retrieveResult);
 						return false;
 					}
@@ -543,7 +543,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
 
 				// 社員情報の新規登録処理を行います。
 				var createResult = this.CreateShainCore(jkEntity, masterTypeList, entity);
-				if (createResult.Status != BusinessStatus.Ok) {
+				if (createResult.Status != BusinessStatus.Success) {
 					state.SetResult(createResult, new BusinessResult());
 					return false;
 				}
@@ -553,7 +553,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
 				// 社員登録で参照イメージを使用する場合は、事前に給与情報に画像を取得して付加します。
 				if (imageMasterTypeList.Count > 0) {
 					var retrieveResult = this.RetrieveShainImage(imageMasterTypeList, payEntity);
-					if (retrieveResult.Status != BusinessStatus.Ok) {
+					if (retrieveResult.Status != BusinessStatus.Success) {
 						state.SetResult(retrieveResult, new BusinessResult());
 						return false;
 					}
@@ -561,7 +561,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
 
 				// 給振の社員情報の作成処理を行います。
 				var createResult = this.CreateStaffCore(payEntity);
-				if (createResult.Status != BusinessStatus.Ok) {
+				if (createResult.Status != BusinessStatus.Success) {
 					state.SetResult(new BusinessResult(), createResult);
 					return false;
 				}
@@ -613,7 +613,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
 
 			// 画像情報検索処理を行った結果、給与情報の画像情報データに設定します。
 			var findResult = this.FindShainImage(notFoundTypeList, payEntity.Shain.Id);
-			if (findResult.Status != BusinessStatus.Ok) {
+			if (findResult.Status != BusinessStatus.Success) {
 				return findResult;
 			}
 			this.SetShainImageByteData(payEntity, findResult.Target);
@@ -652,7 +652,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
 			// 参照イメージ情報のハッシュを取得し、画像情報検索処理を行います。
 			var imageHashDict = jkEntity.ImageList.ToDictionary(target => target.BuiltinType, target => target.ImageHash);
 			var findResult = this.FindStaffImage(imageMasterTypeList, jkEntity.Id);
-			if (findResult.Status != BusinessStatus.Ok) {
+			if (findResult.Status != BusinessStatus.Success) {
 				return findResult;
 			}
 

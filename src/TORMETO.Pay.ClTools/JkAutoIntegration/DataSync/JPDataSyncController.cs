@@ -21,9 +21,9 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
         /// </summary>
         /// <param name="toJkEntityList">同期（jkへ）情報</param>
         /// <returns>
-        /// BusinessStatus.Ok　　　　    ：正常終了
+        /// BusinessStatus.Success　　　　    ：正常終了
         /// BusinessStatus.Warning       ：警告エラー
-        /// BusinessStatus.FatalError     ：致命的なエラー（システム継続不可）
+        /// BusinessStatus.Exception     ：致命的なエラー（システム継続不可）
         /// BusinessStatus.UpdateConflict：更新競合
         /// </returns>
         private BusinessEntityResult<List<BEJPStaff>> BatchChangeCodeStaff(List<BESyncInfo<BEShainInformation, BEJPStaff>> toJkEntityList) {
@@ -46,7 +46,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
             });
 
             var result = m_JkIntegrationController.BatchChangeCodeStaff(sourcePayEntityList, soucePayStaffBasicMasterSyncList);
-            if (result.Status != BusinessStatus.Ok) {
+            if (result.Status != BusinessStatus.Success) {
                 return result;
             }
 
@@ -95,7 +95,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
             var jkEntity = entity.JkEntity;
             if (toPayList.Count > 0) {
                 var modifyResults = ModifyShainValues(toPayList, payEntity, jkEntity, copyEntity);
-                if (modifyResults.Status != BusinessStatus.Ok) {
+                if (modifyResults.Status != BusinessStatus.Success) {
                     state.SetResult(modifyResults.PayResult, modifyResults.JkResult);
                     return syncContentList;
                 }
@@ -106,7 +106,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
             }
             if (toJkList.Count > 0) {
                 var modifyResults = ModifyStaffValues(toJkList, payEntity, jkEntity, copyEntity);
-                if (modifyResults.Status != BusinessStatus.Ok) {
+                if (modifyResults.Status != BusinessStatus.Success) {
                     state.SetResult(modifyResults.PayResult, modifyResults.JkResult);
                     return syncContentList;
                 }
@@ -123,9 +123,9 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
         /// <param name="jkEntity">jp-data側社員情報</param>
         /// <param name="entity">同期情報</param>
         /// <returns>
-        /// BusinessStatus.Ok　　　　    ：正常終了
+        /// BusinessStatus.Success　　　　    ：正常終了
         /// BusinessStatus.Warning       ：警告エラー
-        /// BusinessStatus.FatalError     ：致命的なエラー（システム継続不可）
+        /// BusinessStatus.Exception     ：致命的なエラー（システム継続不可）
         /// BusinessStatus.UpdateConflict：更新競合
         /// </returns>
         private BIPayJkAutoIntegrationResult<BusinessEntityResult<BEShainInformation>, BusinessEntityResult<BEJPStaff>> ModifyShainValues(List<JPIntegrationMasterType> toPayList, BEShainInformation payEntity, BEJPStaff jkEntity, BESyncInfo<BEShainInformation, BEJPStaff> entity) {
@@ -135,14 +135,14 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
                 var toPayNotImageMaterTypeList = imageMasterTypeList.Except(toPayImageMasterTypeList).ToList();
                 if (toPayNotImageMaterTypeList.Count > 0) {
                     var retrieveShainResult = RetrieveShainImage(toPayNotImageMaterTypeList, payEntity);
-                    if (retrieveShainResult.Status != BusinessStatus.Ok) {
+                    if (retrieveShainResult.Status != BusinessStatus.Success) {
                         var result = new BusinessEntityResult<BEShainInformation>();
                         result.SetErrorInfo(retrieveShainResult.ErrorCode, retrieveShainResult.ErrorMessage);
                         return new BIPayJkAutoIntegrationResult<BusinessEntityResult<BEShainInformation>, BusinessEntityResult<BEJPStaff>>(result, new BusinessEntityResult<BEJPStaff>());
                     }
                 }
                 var retreiveStaffResult = RetrieveStaffImage(toPayImageMasterTypeList, jkEntity);
-                if (retreiveStaffResult.Status != BusinessStatus.Ok) {
+                if (retreiveStaffResult.Status != BusinessStatus.Success) {
                     var result = new BusinessEntityResult<BEJPStaff>();
                     result.SetErrorInfo(retreiveStaffResult.ErrorCode, retreiveStaffResult.ErrorMessage);
                     return new BIPayJkAutoIntegrationResult<BusinessEntityResult<BEShainInformation>, BusinessEntityResult<BEJPStaff>>(new BusinessEntityResult<BEShainInformation>(), result);
@@ -155,7 +155,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
             var payResult = new BusinessEntityResult<BEShainInformation> { Target = payEntityForClone };
             var jkResult = new BusinessEntityResult<BEJPStaff> { Target = jkEntityForClone };
             var copyResult = ModifyShainCore(toPayList, payResult.Target, jkResult.Target, entity);
-            if (copyResult.Status != BusinessStatus.Ok) {
+            if (copyResult.Status != BusinessStatus.Success) {
                 return copyResult;
             }
             copyResult.PayResult.Target.CopyToWithoutMasterEntity(payResult.Target);
@@ -172,9 +172,9 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
         /// <param name="jkEntity">jp-data側職員情報</param>
         /// <param name="entity">同期情報</param>
         /// <returns>
-        /// BusinessStatus.Ok　　　　    ：正常終了
+        /// BusinessStatus.Success　　　　    ：正常終了
         /// BusinessStatus.Warning       ：警告エラー
-        /// BusinessStatus.FatalError     ：致命的なエラー（システム継続不可）
+        /// BusinessStatus.Exception     ：致命的なエラー（システム継続不可）
         /// BusinessStatus.UpdateConflict：更新競合
         /// </returns>
         private BIPayJkAutoIntegrationResult<BusinessEntityResult<BEShainInformation>, BusinessEntityResult<BEJPStaff>> ModifyShainCore(List<JPIntegrationMasterType> toPayList, BEShainInformation payEntity, BEJPStaff jkEntity, BESyncInfo<BEShainInformation, BEJPStaff> entity) {
@@ -207,7 +207,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
 
             var payMasterSyncEntityList = FindRelatedToStaffPayMasterSync(m_PayJPMasterSyncDict.Values);
             var checkResult = m_JkIntegrationController.CheckConstraintsShain(toPayList, jkEntity, payMasterSyncEntityList);
-            if (checkResult.Status != BusinessStatus.Ok) {
+            if (checkResult.Status != BusinessStatus.Success) {
                 var payResult = new BusinessEntityResult<BEShainInformation>();
                 payResult.SetErrorInfo(checkResult.ErrorCode, checkResult.ErrorMessage);
                 return new BIPayJkAutoIntegrationResult<BusinessEntityResult<BEShainInformation>, BusinessEntityResult<BEJPStaff>>(payResult, new BusinessEntityResult<BEJPStaff>());
@@ -227,7 +227,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
                     sourcePayMasterSyncEntityList: new List<BEJPMasterSync>(),
                     targetPayMasterInformation: m_MasterInfo,
                     familyImageIdList: null);
-                if (jkResult1.Status != BusinessStatus.Ok) {
+                if (jkResult1.Status != BusinessStatus.Success) {
                     return new BIPayJkAutoIntegrationResult<BusinessEntityResult<BEShainInformation>, BusinessEntityResult<BEJPStaff>>(new BusinessEntityResult<BEShainInformation>(), jkResult1);
                 }
                 jkResult1.Target.CopyTo(modifyStaffMasterTypes, jkEntityClone);
@@ -235,7 +235,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
             }
 
             payResult1 = ClientProxy.CPShainInformationFactory.Create().Modify(m_ClientInfo.CallerId, payEntityClone, GetModifyShainAquireType(toPayList));
-            if (payResult1.Status == BusinessStatus.Ok) {
+            if (payResult1.Status == BusinessStatus.Success) {
                 payResult1.Target.CopyToWithoutMasterEntity(payEntityClone);
                 var index = m_ShainInfoList.FindIndex(target => target.Shain.Id == payEntityClone.Shain.Id);
                 m_ShainInfoList.RemoveAt(index);
@@ -271,16 +271,16 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
         /// <param name="jkEntity">jp-data側職員情報</param>
         /// <param name="entity">同期情報</param>
         /// <returns>
-        /// BusinessStatus.Ok　　　　    ：正常終了
+        /// BusinessStatus.Success　　　　    ：正常終了
         /// BusinessStatus.Warning       ：警告エラー
-        /// BusinessStatus.FatalError     ：致命的なエラー（システム継続不可）
+        /// BusinessStatus.Exception     ：致命的なエラー（システム継続不可）
         /// BusinessStatus.UpdateConflict：更新競合
         /// </returns>
         private BIPayJkAutoIntegrationResult<BusinessEntityResult<BEShainInformation>, BusinessEntityResult<BEJPStaff>> ModifyStaffValues(List<JPIntegrationMasterType> toJkList, BEShainInformation payEntity, BEJPStaff jkEntity, BESyncInfo<BEShainInformation, BEJPStaff> entity) {
             var imageMasterTypeList = toJkList.FindAll(target => JPDataSyncTool.IsStaffImageMasterType(target));
             if (imageMasterTypeList.Count > 0) {
                 var retreiveStaffResult = RetrieveShainImage(imageMasterTypeList, payEntity);
-                if (retreiveStaffResult.Status != BusinessStatus.Ok) {
+                if (retreiveStaffResult.Status != BusinessStatus.Success) {
                     var result = new BusinessEntityResult<BEShainInformation>();
                     result.SetErrorInfo(retreiveStaffResult.ErrorCode, retreiveStaffResult.ErrorMessage);
                     return new BIPayJkAutoIntegrationResult<BusinessEntityResult<BEShainInformation>, BusinessEntityResult<BEJPStaff>>(result, new BusinessEntityResult<BEJPStaff>());
@@ -293,7 +293,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
             var payResult = new BusinessEntityResult<BEShainInformation> { Target = payEntityForClone };
             var jkResult = new BusinessEntityResult<BEJPStaff> { Target = jkEntityForClone };
             var copyResult = ModifyStaffCore(toJkList, payEntity, jkEntity, entity);
-            if (copyResult.Status != BusinessStatus.Ok) {
+            if (copyResult.Status != BusinessStatus.Success) {
                 return copyResult;
             }
             copyResult.PayResult.Target.CopyToWithoutMasterEntity(payResult.Target);

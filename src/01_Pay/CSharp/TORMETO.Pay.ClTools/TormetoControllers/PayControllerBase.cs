@@ -427,7 +427,7 @@ namespace TORMETO.Pay.ClTools
             var lockResult = result as StartUpWithLockProgramResult;
             if (lockResult != null)
             {
-                if (lockResult.Status != BusinessStatus.Ok)
+                if (lockResult.Status != BusinessStatus.Success)
                 {
                     if (lockResult.GetJkFailureType() == JkResultFailureType.ExclusiveProcess)
                     {
@@ -451,7 +451,7 @@ namespace TORMETO.Pay.ClTools
             }
 
             // 結果の判定
-            if (result.Status != BusinessStatus.Ok)
+            if (result.Status != BusinessStatus.Success)
             {
                 var jkStartupResult = new BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult>(new BusinessResult(), result);
                 JkAutoIntegrationTool.ShowBusinessErrorBox(this.MainForm, jkStartupResult, this.Caption);
@@ -492,7 +492,7 @@ namespace TORMETO.Pay.ClTools
 
             // マスタの比較を行う
             var compareResult = jkBaseController.CompareMasterSync(filerdTargetList, this.MainForm);
-            if (compareResult.Status != BusinessStatus.Ok)
+            if (compareResult.Status != BusinessStatus.Success)
             {
                 JkAutoIntegrationTool.ShowExclamation(this.MainForm, compareResult, this.Caption);
 

@@ -64,7 +64,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
             // 事前チェックを行う
             var checkResult = this.m_JkIntegrationController.CheckConstraintsStaffForModify_SyncData(toJkList, payEntityList, payEntityList, jpMasterSyncList, this.m_MasterInfo);
-            if (checkResult.Status != BusinessStatus.Ok)
+            if (checkResult.Status != BusinessStatus.Success)
             {
                 // NGの場合は失敗
                 BusinessEntityResult<BEJPStaff> jkErrorResult = new BusinessEntityResult<BEJPStaff>();
@@ -90,7 +90,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                     clonedPayEntity,
                     this.GetModifyShainAquireType(new List<JPIntegrationMasterType> { JPIntegrationMasterType.Fuyou }),
                     false);
-                if (payResult.Status != BusinessStatus.Ok)
+                if (payResult.Status != BusinessStatus.Success)
                 {
                     // NGの場合は失敗
                     return new BIPayJkAutoIntegrationResult<BusinessEntityResult<BEShainInformation>, BusinessEntityResult<BEJPStaff>>(
@@ -101,7 +101,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             }
 
             BusinessEntityResult<BEJPStaff> jkResult = this.m_JkIntegrationController.ModifyStaff(toJkList, clonedJkEntity);
-            if (jkResult.Status == BusinessStatus.Ok)
+            if (jkResult.Status == BusinessStatus.Success)
             {
                 // 見本からコピーするとJP_MASTER_SYNCやLAST_UPDATE_TIMEがずれることがあるので、クローンしたやつを代入
                 jkResult.Target.CopyTo(toJkList, clonedJkEntity);
@@ -258,7 +258,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             if (direction == AutoIntegrationDirectionType.OnlyPayAutoIntegration)
             {
                 BusinessResult payResult = this.EraseShainCore(payEntity);
-                if (payResult.Status != BusinessStatus.Ok)
+                if (payResult.Status != BusinessStatus.Success)
                 {
                     state.SetResult(payResult, new BusinessResult());
                     return false;
@@ -267,7 +267,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             else if (direction == AutoIntegrationDirectionType.OnlyJkAutoIntegration)
             {
                 BusinessResult jkResult = this.EraseStaffCore(jkEntity);
-                if (jkResult.Status != BusinessStatus.Ok)
+                if (jkResult.Status != BusinessStatus.Success)
                 {
                     state.SetResult(new BusinessResult(), jkResult);
                     return false;
@@ -292,7 +292,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             payEntity.ExceptValidateByErase = true;
 
             BusinessResult payResult = CPShainInformationFactory.Create().Erase(this.m_ClientInfo.CallerId, payEntity);
-            if (payResult.Status != BusinessStatus.Ok)
+            if (payResult.Status != BusinessStatus.Success)
             {
                 // NGの場合は失敗
                 return payResult;
@@ -345,7 +345,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                 CurrentWorkerState state = new CurrentWorkerState { Owner = context.Owner };
                 var result = ExecuteStaffReserve(state, entity);
 
-                if (state.Result.Status != BusinessStatus.Ok || state.IsCancel)
+                if (state.Result.Status != BusinessStatus.Success || state.IsCancel)
                 {
                     arg.IsCancel = state.IsCancel;
                     arg.Result = state.Result;
@@ -428,7 +428,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
             // 予約情報の追加と削除を行います。
             var reserveResult = ModifyShainReserveCore(createTargetList, new List<BEShainReserve>(), eraseTargetList, payMasterSyncList);
-            if (reserveResult.Status != BusinessStatus.Ok)
+            if (reserveResult.Status != BusinessStatus.Success)
             {
                 state.SetResult(reserveResult, new BusinessResult());
                 return new List<BESyncContent>();
@@ -472,7 +472,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                 payMasterSyncList,
                 this.m_MasterInfo.YakushokuList);
 
-            if (shainReserveCheckResult.Status != BusinessStatus.Ok)
+            if (shainReserveCheckResult.Status != BusinessStatus.Success)
             {
                 // NGの場合は失敗
                 BusinessEntityResult<List<BEShainReserve>> checkErrorResult = new BusinessEntityResult<List<BEShainReserve>>();
@@ -488,7 +488,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                 eraseTargetList,
                 null);
 
-            if (shainReserveResult.Status != BusinessStatus.Ok)
+            if (shainReserveResult.Status != BusinessStatus.Success)
             {
                 // NGの場合は失敗
                 return shainReserveResult;
@@ -577,7 +577,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
             // 人給マスター同期情報に登録
             var jpMasterSyncResult = this.UpdateJPMasterSyncPay(payMasterSyncList);
-            if (jpMasterSyncResult.Status != BusinessStatus.Ok)
+            if (jpMasterSyncResult.Status != BusinessStatus.Success)
             {
                 state.Result = new BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult>(
                     jpMasterSyncResult,

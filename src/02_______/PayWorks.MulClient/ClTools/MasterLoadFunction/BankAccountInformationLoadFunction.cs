@@ -59,7 +59,7 @@ namespace TORMETO.Pay.ClTools
 
 				// 銀行を辞書で持つ
 				var dicBank = new Dictionary<int, BEBank>();
-				if (endBank.Status == BusinessStatus.Normal)
+				if (endBank.Status == BusinessStatus.Success)
 				{
 					// 銀行情報を辞書に格納する
 					endBank.Target.ForEach(bank => dicBank.Add(bank.Id, bank));
@@ -73,7 +73,7 @@ namespace TORMETO.Pay.ClTools
 
 				// 支店を辞書で持つ
 				var dicBankBranch = new Dictionary<int, BEBankBranch>();
-				if (endBankBranch.Status == BusinessStatus.Normal)
+				if (endBankBranch.Status == BusinessStatus.Success)
 				{
 					// 支店情報を辞書に格納する
 					endBankBranch.Target.ForEach(bank => dicBankBranch.Add(bank.Id, bank));
@@ -86,7 +86,7 @@ namespace TORMETO.Pay.ClTools
 				}
 
 				// 口座情報を取得する
-				if (endAccount.Status == BusinessStatus.Normal)
+				if (endAccount.Status == BusinessStatus.Success)
 				{
 				}
 				else

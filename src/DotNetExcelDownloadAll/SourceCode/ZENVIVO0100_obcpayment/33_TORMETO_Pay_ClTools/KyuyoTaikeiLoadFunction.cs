@@ -345,7 +345,7 @@ namespace TORMETO.Pay.ClTools
 				Dictionary<int, BETaikeiMeisaishoLayout> dicMeisaisho = new Dictionary<int, BETaikeiMeisaishoLayout>();
 				if (keisanshikiResult != null)
 				{
-					if (keisanshikiResult.Status == BusinessStatus.Ok)
+					if (keisanshikiResult.Status == BusinessStatus.Success)
 					{
 						keisanshikiResult.Target.ForEach(entity =>
 						{
@@ -369,7 +369,7 @@ namespace TORMETO.Pay.ClTools
 				}
 				if (keisanTableResult != null)
 				{
-					if (keisanTableResult.Status == BusinessStatus.Ok)
+					if (keisanTableResult.Status == BusinessStatus.Success)
 					{
 						keisanTableResult.Target.ForEach(entity =>
 						{
@@ -393,7 +393,7 @@ namespace TORMETO.Pay.ClTools
 				}
 				if (koumokuResult != null)
 				{
-					if (koumokuResult.Status == BusinessStatus.Ok)
+					if (koumokuResult.Status == BusinessStatus.Success)
 					{
 						dicKoumoku = koumokuResult.Target.ToDictionary(entity => entity.KyuyoTaikeiId);
 					}
@@ -405,7 +405,7 @@ namespace TORMETO.Pay.ClTools
 				}
 				if (meisaishoResult != null)
 				{
-					if (meisaishoResult.Status == BusinessStatus.Ok)
+					if (meisaishoResult.Status == BusinessStatus.Success)
 					{
 						dicMeisaisho = meisaishoResult.Target.ToDictionary(entity => entity.KyuyoTaikeiId);
 					}

@@ -122,7 +122,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 
         public bool IsFailureOneSideProduct()
         {
-            if ((this.PayResult.Status == BusinessStatus.Normal && this.JkResult.Status == BusinessStatus.Normal)
+            if ((this.PayResult.Status == BusinessStatus.Success && this.JkResult.Status == BusinessStatus.Success)
                 || (this.PayResult.Status == BusinessStatus.Error && this.JkResult.Status == BusinessStatus.Error))
             {
                 return false;

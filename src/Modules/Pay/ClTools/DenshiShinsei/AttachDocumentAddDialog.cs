@@ -294,7 +294,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
             }
 
             BusinessResult result = PathSetFile.CheckPath();
-            if (result.Status != BusinessStatus.NoProblem)
+            if (result.Status != BusinessStatus.Success)
             {
                 TormetoMessageBox.ShowExclamation(this, result.ErrorMessage, m_ClientInfo.Caption);
                 PathSetFile.Focus();

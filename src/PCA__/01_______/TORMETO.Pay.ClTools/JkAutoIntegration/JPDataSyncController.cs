@@ -105,7 +105,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                 }
             })).ToArray());
 
-            var fResult = resultList.Find(result => result.Status != BusinessStatus.Ok);
+            var fResult = resultList.Find(result => result.Status != BusinessStatus.Success);
 
             if (fResult != null)
             {
@@ -193,7 +193,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             /* キャッシュの同期 */
             var cacheResult = SyncCacheMastersPay(loadHelpers);
 
-            if (cacheResult.Status != BusinessStatus.Ok)
+            if (cacheResult.Status != BusinessStatus.Success)
             {
                 return cacheResult;
             }          
@@ -202,7 +202,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
             var errorHelper = loadHelpers.Find(helper =>
             {
-                if (helper.Result.Status != BusinessStatus.Ok)
+                if (helper.Result.Status != BusinessStatus.Success)
                 {
                     return true;
                 }

@@ -20,7 +20,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
         {
             OrgProxy orgProxy = IntegrationHost.CreateOrgProxy();
             var result = orgProxy.LockAll(isLockEntity: true);
-            if (result.Status != BusinessStatus.OK)
+            if (result.Status != BusinessStatus.Success)
             {
                 return result;
             }
@@ -39,7 +39,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 
             // 人給連動マスター情報同期
             BusinessResult refreshJPMasterSyncResult = RefreshJPMasterSync(JPIntegrationMasterType.Org);
-            if (refreshJPMasterSyncResult.Status != BusinessStatus.OK)
+            if (refreshJPMasterSyncResult.Status != BusinessStatus.Success)
             {
                 UnlockOrg();
                 return refreshJPMasterSyncResult;
@@ -56,7 +56,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
         {
             OrgProxy orgProxy = IntegrationHost.CreateOrgProxy();
             var result = orgProxy.LockAll(isLockEntity: false);
-            if (result.Status != BusinessStatus.OK)
+            if (result.Status != BusinessStatus.Success)
             {
                 return result;
             }
@@ -82,7 +82,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             }
 
             BusinessResult result = IntegrationHost.CreateOrgProxy().Unlock(this.DataCache.OrgHistory.LockEntity);
-            if (result.Status != BusinessStatus.OK)
+            if (result.Status != BusinessStatus.Success)
             {
                 return result;
             }
@@ -120,7 +120,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 
             OrgProxy orgProxy = IntegrationHost.CreateOrgProxy();
             var result = orgProxy.BatchUpdate(jpOrgList, this.DataCache.OrgHistory.Target.Id);
-            if (result.Status != BusinessStatus.OK)
+            if (result.Status != BusinessStatus.Success)
             {
                 return result;
             }
@@ -318,7 +318,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
         {
             PayItemNameProxy payItemNameProxy = IntegrationHost.CreatePayItemNameProxy();
             var result = payItemNameProxy.Find();
-            if (result.Status != BusinessStatus.OK)
+            if (result.Status != BusinessStatus.Success)
             {
                 return result;
             }
@@ -340,7 +340,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
         {
             PayItemNameProxy payItemNameProxy = IntegrationHost.CreatePayItemNameProxy();
             var result = payItemNameProxy.FindByCondition(payItemNameIdList);
-            if (result.Status != BusinessStatus.OK)
+            if (result.Status != BusinessStatus.Success)
             {
                 return result;
             }
@@ -378,7 +378,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             
             PayItemNameProxy payItemNameProxy = IntegrationHost.CreatePayItemNameProxy();
             var result = payItemNameProxy.BatchLock(loclTargetList, isLockEntity: true);
-            if (result.Status != BusinessStatus.OK)
+            if (result.Status != BusinessStatus.Success)
             {
                 return result;
             }
@@ -396,7 +396,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 
             // 人給連動マスター情報同期
             BusinessResult refreshJPMasterSyncResult = RefreshJPMasterSync(JPIntegrationMasterType.PayItemName);
-            if (refreshJPMasterSyncResult.Status != BusinessStatus.OK)
+            if (refreshJPMasterSyncResult.Status != BusinessStatus.Success)
             {
                 UnlockPayItemName();
                 return refreshJPMasterSyncResult;
@@ -420,7 +420,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 
             PayItemNameProxy payItemNameProxy = IntegrationHost.CreatePayItemNameProxy();
             var result = payItemNameProxy.BatchLock(loclTargetList, isLockEntity: false);
-            if (result.Status != BusinessStatus.OK)
+            if (result.Status != BusinessStatus.Success)
             {
                 return result;
             }
@@ -446,7 +446,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             }
 
             BusinessResult result = IntegrationHost.CreatePayItemNameProxy().Unlock(this.DataCache.PayItemName.LockEntityList);
-            if (result.Status != BusinessStatus.OK)
+            if (result.Status != BusinessStatus.Success)
             {
                 return result;
             }
@@ -482,7 +482,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             }
 
             BusinessResult result = IntegrationHost.CreatePayItemNameProxy().Unlock(lockList);
-            if (result.Status != BusinessStatus.OK)
+            if (result.Status != BusinessStatus.Success)
             {
                 return result;
             }
@@ -515,7 +515,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 
             PayItemNameProxy payItemNameProxy = IntegrationHost.CreatePayItemNameProxy();
             var result = payItemNameProxy.Create(jpPayItemName);
-            if (result.Status != BusinessStatus.OK)
+            if (result.Status != BusinessStatus.Success)
             {
                 return result;
             }
@@ -549,7 +549,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 
             PayItemNameProxy payItemNameProxy = IntegrationHost.CreatePayItemNameProxy();
             var result = payItemNameProxy.Create(jpPayItemName);
-            if (result.Status != BusinessStatus.OK)
+            if (result.Status != BusinessStatus.Success)
             {
                 return result;
             }
@@ -597,7 +597,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             // IDなどの情報はセットされているはず
             PayItemNameProxy payItemNameProxy = IntegrationHost.CreatePayItemNameProxy();
             var result = payItemNameProxy.Modify(cloneEntity);
-            if (result.Status != BusinessStatus.OK)
+            if (result.Status != BusinessStatus.Success)
             {
                 return result;
             }
@@ -652,7 +652,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 
             PayItemNameProxy payItemNameProxy = IntegrationHost.CreatePayItemNameProxy();
             var updateResult = payItemNameProxy.BatchModify(upateList);
-            if (updateResult.Status != BusinessStatus.OK)
+            if (updateResult.Status != BusinessStatus.Success)
             {
                 return updateResult;
             }
@@ -684,7 +684,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             }
 
             BusinessResult result = IntegrationHost.CreatePayItemNameProxy().Erase(jkEntity);
-            if (result.Status != BusinessStatus.OK)
+            if (result.Status != BusinessStatus.Success)
             {
                 return result;
             }

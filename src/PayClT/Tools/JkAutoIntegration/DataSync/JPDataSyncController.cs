@@ -167,7 +167,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                 var updateResult = UpdateSyncIdOnlySyncedMasters(onlySyncIdContentList);
 
                 //結果チェック
-                if (updateResult.Status != BusinessStatus.Completed)
+                if (updateResult.Status != BusinessStatus.Success)
                 {
                     var jkResult = new BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult>(updateResult, new BusinessResult());
                     JkAutoIntegrationTool.ShowBusinessErrorBox(owner, jkResult, m_ClientInfo.Caption);
@@ -206,7 +206,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                 List<JPIntegrationMasterType>(payTargetMasterSyncList.Select(target => target.MasterType)
                     .Union(jkTargetMasterSyncList.Select(target => target.MasterType)));
             BusinessResult spResult = SupplementMasters(activeMasterType, syncInfoContainer.ShainInfoEntityList, m_MasterInfo);
-            if (spResult.Status != BusinessStatus.Completed)
+            if (spResult.Status != BusinessStatus.Success)
             {
                 TormetoBusinessErrorBox.Show(owner, spResult);
                 return false;
@@ -370,7 +370,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
         {
             var cpPayAreaUser = CPPayAreaUserFactory.Create();
             var logOnPayUserResult = cpPayAreaUser.GetLogOnPayUser(m_ClientInfo.CallerId);
-            if (logOnPayUserResult.Status != BusinessStatus.Completed)
+            if (logOnPayUserResult.Status != BusinessStatus.Success)
             {
                 TormetoBusinessErrorBox.Show(owner, logOnPayUserResult, Caption);
                 return false;
@@ -425,7 +425,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                 ProgramLockTool.ShowConflictedClientsDialog(owner, lockResult);
                 return false;
             }
-            else if (lockResult.Status != BusinessStatus.Completed)
+            else if (lockResult.Status != BusinessStatus.Success)
             {
                 JkAutoIntegrationTool.ShowBusinessErrorBox(owner, lockResult, Caption);
                 return false;

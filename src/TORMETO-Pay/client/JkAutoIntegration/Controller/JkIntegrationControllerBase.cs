@@ -64,7 +64,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             BusinessEntityResult<System.Collections.Generic.List<BEIntegrationMasterSync>> result =
                 proxy.FindByCondition(new System.Collections.Generic.List<JPIntegrationMasterType> { masterType });
 
-            if (result.Status == BusinessStatus.Succeeded)
+            if (result.Status == BusinessStatus.Success)
             {
                 this.DataCache.JPMasterSync.LockScope(() =>
                 {
@@ -89,7 +89,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             BusinessEntityResult<BEIntegrationMasterSync> result =
                 proxy.Get(masterType, masterId);
 
-            if (result.Status == BusinessStatus.Succeeded)
+            if (result.Status == BusinessStatus.Success)
             {
                 this.DataCache.JPMasterSync.LockScope(() =>
                 {
@@ -114,7 +114,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             BusinessEntityResult<System.Collections.Generic.List<BEIntegrationMasterSync>> result =
                 proxy.FindByCondition(masterTypeList, masterIdList);
 
-            if (result.Status == BusinessStatus.Succeeded)
+            if (result.Status == BusinessStatus.Success)
             {
                 this.DataCache.JPMasterSync.LockScope(() =>
                 {
@@ -224,7 +224,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 
             BusinessEntityResult<System.Collections.Generic.List<BEIntegrationMasterSync>> getListResult = proxy.FindByCondition(masterTypeList);
 
-            if (getListResult.Status != BusinessStatus.Succeeded)
+            if (getListResult.Status != BusinessStatus.Success)
             {
                 findResult.SetErrorInfo(getListResult.ErrorCode, getListResult.ErrorMessage);
 
@@ -316,13 +316,13 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
                     () => this.FindJPMasterSync(masterTypeList),
                     owner, "データを読み込み中です...");
 
-            if (getListBeResult.Status == BusinessStatus.Failed)
+            if (getListBeResult.Status == BusinessStatus.Error)
             {
-                if (getListBeResult.PayResult.Status == BusinessStatus.Failed)
+                if (getListBeResult.PayResult.Status == BusinessStatus.Error)
                 {
                     result.SetErrorInfo(getListBeResult.PayResult.ErrorCode, getListBeResult.PayResult.ErrorMessage);
                 }
-                else if (getListBeResult.JkResult.Status == BusinessStatus.Failed)
+                else if (getListBeResult.JkResult.Status == BusinessStatus.Error)
                 {
                     // 人給でエラーとなった場合は、人給のエラーメッセージを付加してエラー扱いとします。
                     getListBeResult.JkResult.ErrorMessage.Insert(0, $"{JkAutoIntegrationDefine.JkAppName}でエラーが発生しました。" + Environment.NewLine);
@@ -340,7 +340,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             {
                 var bumonSecurityShainIdResult = CPShainInformationFactory.Create()
                     .FindShainIdListCaughtByBumonSecurity(this.m_PayProcessInfo.CallerId);
-                if (bumonSecurityShainIdResult.Status != BusinessStatus.Succeeded)
+                if (bumonSecurityShainIdResult.Status != BusinessStatus.Success)
                 {
                     result.SetErrorInfo(bumonSecurityShainIdResult.ErrorCode, bumonSecurityShainIdResult.ErrorMessage);
                     return result;
@@ -385,7 +385,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             {
                 var bumonSecurityShainIdResult = CPShainInformationFactory.Create()
                     .FindShainIdListCaughtByBumonSecurity(this.m_PayProcessInfo.CallerId);
-                if (bumonSecurityShainIdResult.Status != BusinessStatus.Succeeded)
+                if (bumonSecurityShainIdResult.Status != BusinessStatus.Success)
                 {
                     result.SetErrorInfo(bumonSecurityShainIdResult.ErrorCode, bumonSecurityShainIdResult.ErrorMessage);
                     return result;
@@ -412,7 +412,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
                 AutoSetUpdateTime = autoSetUpdateTime,
             });
 
-            if (result.Status == BusinessStatus.Succeeded)
+            if (result.Status == BusinessStatus.Success)
             {
                 this.DataCache.JPMasterSync.LockScope(() =>
                 {
@@ -437,7 +437,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             JPMasterSyncProxy proxy = IntegrationHost.CreateJPMasterSyncProxy();
             BusinessEntityResult<System.Collections.Generic.List<BEIntegrationMasterSync>> result = proxy.BatchModify(masterSyncList, true);
 
-            if (result.Status == BusinessStatus.Succeeded)
+            if (result.Status == BusinessStatus.Success)
             {
                 this.DataCache.JPMasterSync.LockScope(() =>
                 {
@@ -463,7 +463,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             JPMasterSyncProxy proxy = IntegrationHost.CreateJPMasterSyncProxy();
             BusinessEntityResult<System.Collections.Generic.List<BEIntegrationMasterSync>> result = proxy.BatchModify(masterSyncList, false);
 
-            if (result.Status == BusinessStatus.Succeeded)
+            if (result.Status == BusinessStatus.Success)
             {
                 this.DataCache.JPMasterSync.LockScope(() =>
                 {
@@ -485,7 +485,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             BusinessEntitiesResult<BEOrgHistory, System.Collections.Generic.List<BEJPOrg>>
                 result = orgProxy.Find();
 
-            if (result.Status != BusinessStatus.Succeeded)
+            if (result.Status != BusinessStatus.Success)
                 return result;
 
             this.DataCache.OrgHistory.LockScope(() =>

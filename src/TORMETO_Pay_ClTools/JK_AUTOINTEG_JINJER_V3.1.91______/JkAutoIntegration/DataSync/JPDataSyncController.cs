@@ -20,7 +20,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 			List<BEJPMasterSync> list = this.FindRelatedToStaffPayMasterSync(this.m_PayJPMasterSyncDict.Values);
 			BusinessResult businessResult = this.m_JkIntegrationController.CheckConstraintsShain(targetMasterTypeList, jkEntity, list);
 			BusinessEntityResult<BEShainInformation> result;
-			if (businessResult.Status != BusinessStatus.Normal)
+			if (businessResult.Status != BusinessStatus.Success)
 			{
 				BusinessEntityResult<BEShainInformation> businessEntityResult = new BusinessEntityResult<BEShainInformation>();
 				businessEntityResult.SetErrorInfo(businessResult.ErrorCode, businessResult.ErrorMessage);
@@ -33,7 +33,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 			this.SetShainNenchoValues(targetMasterTypeList, bEShainInformation, initialShainInfo);
 			bEShainInformation.SetNewSyncId(BEShainInformation.StaffJPIntegrationMasterTypes.ToList<JPIntegrationMasterType>());
 			BusinessEntityResult<BEShainInformation> businessEntityResult2 = CPShainInformationFactory.Create().Create(this.m_ClientInfo.CallerId, bEShainInformation);
-			if (businessEntityResult2.Status != BusinessStatus.Normal)
+			if (businessEntityResult2.Status != BusinessStatus.Success)
 			{
 				result = businessEntityResult2;
 			}
@@ -132,7 +132,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 				payEntity
 			}, related, this.m_MasterInfo);
 			BusinessEntityResult<BEJPStaff> result;
-			if (businessResult.Status != BusinessStatus.Normal)
+			if (businessResult.Status != BusinessStatus.Success)
 			{
 				BusinessEntityResult<BEJPStaff> businessEntityResult = new BusinessEntityResult<BEJPStaff>();
 				businessEntityResult.SetErrorInfo(businessResult.ErrorCode, businessResult.ErrorMessage);
@@ -184,7 +184,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 			}
 			BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult> businessResult = this.UpdateJPMasterSync(list2, jkJPMasterSyncEntityList);
 			bool result;
-			if (businessResult.Status != BusinessStatus.Normal)
+			if (businessResult.Status != BusinessStatus.Success)
 			{
 				state.Result = businessResult;
 				result = false;
@@ -208,7 +208,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 			{
 				Dictionary<int, BESyncInfo<BEShainInformation, BEJPStaff>> toPayEntityDict = list.ToDictionary((BESyncInfo<BEShainInformation, BEJPStaff> target) => target.PayEntity.Shain.Id);
 				BusinessEntityResult<List<BEShainInformation>> businessEntityResult2 = this.BatchChangeCodeShain(list);
-				if (businessEntityResult2.Status != BusinessStatus.Normal)
+				if (businessEntityResult2.Status != BusinessStatus.Success)
 				{
 					state.SetResult(businessEntityResult2, new BusinessResult());
 					businessEntityResult.SetErrorInfo(businessEntityResult2.ErrorCode, businessEntityResult2.ErrorMessage);
@@ -227,7 +227,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 			{
 				Dictionary<int, BESyncInfo<BEShainInformation, BEJPStaff>> toJkEntityDict = list2.ToDictionary((BESyncInfo<BEShainInformation, BEJPStaff> target) => target.JkEntity.Id);
 				BusinessEntityResult<List<BEJPStaff>> businessEntityResult3 = this.BatchChangeCodeStaff(list2);
-				if (businessEntityResult3.Status != BusinessStatus.Normal)
+				if (businessEntityResult3.Status != BusinessStatus.Success)
 				{
 					state.SetResult(new BusinessResult(), businessEntityResult3);
 					businessEntityResult.SetErrorInfo(businessEntityResult3.ErrorCode, businessEntityResult3.ErrorMessage);
@@ -261,7 +261,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 				return payEntity;
 			});
 			BusinessEntityResult<List<BEShainInformation>> businessEntityResult = CPShainInformationFactory.Create().BatchChangeCode(this.m_ClientInfo.CallerId, shainInfoList.ToList<BEShainInformation>());
-			if (businessEntityResult.Status != BusinessStatus.Normal)
+			if (businessEntityResult.Status != BusinessStatus.Success)
 			{
 				return businessEntityResult;
 			}

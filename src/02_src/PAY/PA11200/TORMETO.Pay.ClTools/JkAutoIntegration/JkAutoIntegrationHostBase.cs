@@ -181,7 +181,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                 var targetProgramName = pair.Value;
                 var isTargetBackupLast = targetProgram == lastProgramId;
                 var ret = new JkProgramLockAccessor(JkAutoApplication).Start(targetProgram, targetProgramName, isTargetBackupLast);
-                if (ret.Status == BusinessStatus.Succeeded)
+                if (ret.Status == BusinessStatus.Success)
                 {
                     lockIdSet.Add(ret.Target.First().Id);
                     continue;
@@ -227,7 +227,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 
             var programName = caption + "（" + JkAutoIntegrationDefine.PayAppName + "で実行中）";
             var ret = new JkProgramLockAccessor(JkAutoApplication).Start(programId, programName, outputOpLog);
-            if (ret.Status == BusinessStatus.Succeeded)
+            if (ret.Status == BusinessStatus.Success)
             {
                 m_ProcessLockIdHash.Add(ret.Target.First().Id);
                 result.StartedProcess = ConvertToBEExclusiveProcess(ret.Target.First());
@@ -269,7 +269,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 
             var programName = PayProcessInfo.Caption + "（" + JkAutoIntegrationDefine.PayAppName + "で実行中）";
             var ret = new JkProgramLockAccessor(JkAutoApplication).Start(programId, programName, outputOpLog: true);
-            if (ret.Status == BusinessStatus.Succeeded)
+            if (ret.Status == BusinessStatus.Success)
             {
                 m_ProcessLockIdHash.Add(ret.Target.First().Id);
             }
@@ -418,7 +418,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             foreach (var lockId in lockIdHash)
             {
                 var isLast = lockId == lockIdLast;
-                var isBrstNotSet = brst == null || brst.Status == BusinessStatus.Succeeded;
+                var isBrstNotSet = brst == null || brst.Status == BusinessStatus.Success;
                 var opLog = outputOpLog && isLast && isBrstNotSet;
 
                 var ret = accessor.End(lockId, opLog);

@@ -484,7 +484,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             public BaseFramework.BusinessEntityResult<BEMasterData> Create(string text)
             {
                 BaseFramework.BusinessStringResult newCodeResult = this.CreateCode(this.m_LatestCode, this.m_CodeLength);
-                if (newCodeResult.Status == BaseFramework.BusinessStatus.Fail)
+                if (newCodeResult.Status == BaseFramework.BusinessStatus.Error)
                 {
                     return new BaseFramework.BusinessEntityResult<BEMasterData>()
                     {
@@ -494,7 +494,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
                 }
 
                 var createResult = this.m_Proxy.Create(this.m_CreateEntityFunc(newCodeResult.BusinessValue, text));
-                if (createResult.Status == BaseFramework.BusinessStatus.Fail)
+                if (createResult.Status == BaseFramework.BusinessStatus.Error)
                 {
                     return new BaseFramework.BusinessEntityResult<BEMasterData>()
                     {

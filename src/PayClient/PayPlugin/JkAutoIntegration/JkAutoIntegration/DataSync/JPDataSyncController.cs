@@ -249,7 +249,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
         private BusinessResult BatchUnlockPay()
         {
             var result = BatchUnlockPay(m_ClientInfo.CallerId, m_LockEntities);
-            if (result.Status == BusinessStatus.Ok)
+            if (result.Status == BusinessStatus.Success)
             {
                 m_LockEntities.Clear();
             }
@@ -290,7 +290,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             var readShainReserveList = new List<BEShainReserve>();
             var readMasterSyncList = new List<BEJPMasterSync>();
             var result = LoadMastersPay(payIdListDict, readShainInfoList, readMasterInfo, readShainReserveList, readMasterSyncList);
-            if (result.Status == BusinessStatus.Ok)
+            if (result.Status == BusinessStatus.Success)
             {
                 UpdateLoadedMasterPay(readShainInfoList, readMasterInfo, readShainReserveList, readMasterSyncList);
             }
@@ -404,7 +404,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             bizResult.LockedRecords = new List<BEExclusiveRecord>();
             foreach (var result in resultList)
             {
-                if (result.Status == BusinessStatus.Ok)
+                if (result.Status == BusinessStatus.Success)
                 {
                     if (result.ExclusiveRecords != null)
                     {

@@ -107,7 +107,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 
             // 人事製品へログオン
             BusinessEntityResult<List<BECommonDataArea>> entityResult = this.IntegrationHost.LogOnSystemCurrentUser();
-            if (entityResult.Status == BusinessStatus.Succeed)
+            if (entityResult.Status == BusinessStatus.Success)
             {
                 // 人事製品へログオン済み状態とする。
                 this.HasLogOn = true;
@@ -156,7 +156,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 
             // 連動対象のソフトの存在やインストールされているバージョンのチェック
             IntegratedApplicationValidateResult validateResult = this.IntegrationHost.ValidateIntegratedApplication();
-            if (validateResult.Status == BusinessStatus.Failed)
+            if (validateResult.Status == BusinessStatus.Error)
             {
                 logonResult.SetErrorInfo(validateResult.ErrorCode, validateResult.ErrorMessage);
                 logonResult.ErrorLevel = validateResult.ErrorLevel;
@@ -175,7 +175,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 
             // 対象ソフトのバージョンチェック
             BusinessResult versionValidateResult = this.CheckVersion();
-            if (versionValidateResult.Status == BusinessStatus.Failed)
+            if (versionValidateResult.Status == BusinessStatus.Error)
             {
                 logonResult.SetErrorInfo(versionValidateResult.ErrorCode, versionValidateResult.ErrorMessage);
                 logonResult.ErrorLevel = versionValidateResult.ErrorLevel;
@@ -185,14 +185,14 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 
             // ビルドイン組織コードチェック
             BusinessBoolResult systemAreaValidateResult = this.CheckSystemArea();
-            if (systemAreaValidateResult.Status == BusinessStatus.Failed || systemAreaValidateResult.BusinessValue == false)
+            if (systemAreaValidateResult.Status == BusinessStatus.Error || systemAreaValidateResult.BusinessValue == false)
             {
                 return systemAreaValidateResult;
             }
 
             // 人事製品へログオン
             BusinessEntityResult<List<BECommonDataArea>> entityResult = this.IntegrationHost.LogOnSystemBuiltinUser();
-            if (entityResult.Status == BusinessStatus.Failed)
+            if (entityResult.Status == BusinessStatus.Error)
             {
                 logonResult.SetErrorInfo(entityResult.ErrorCode, entityResult.ErrorMessage);
                 logonResult.ErrorLevel = entityResult.ErrorLevel;
@@ -310,7 +310,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
                     logonResult = this.LogOnSystemCurrentUser();
                 }
 
-                if (logonResult.Status == BusinessStatus.Failed)
+                if (logonResult.Status == BusinessStatus.Error)
                 {
                     return logonResult;
                 }
@@ -424,7 +424,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             StartUpWithLockProgramResult result = new StartUpWithLockProgramResult();
 
             BIExclusiveProcessResult lockResult = this.IntegrationHost.LockProgramSetting();
-            if (lockResult.Status == BusinessStatus.Failed)
+            if (lockResult.Status == BusinessStatus.Error)
             {
                 result.SetErrorInfo(lockResult.ErrorCode, lockResult.ErrorMessage);
                 result.ConflictedClients = lockResult.ConflictedPrograms;
@@ -440,7 +440,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
         public BusinessResult RefreshCommonDataArea()
         {
             BusinessEntityResult<List<BECommonDataArea>> result = this.IntegrationHost.FindDataAreaList();
-            if (result.Status == BusinessStatus.Succeed)
+            if (result.Status == BusinessStatus.Success)
             {
                 this.CommonDataAreaList.Clear();
 
@@ -466,7 +466,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             BusinessResult valildateResult = new BusinessResult();
 
             BusinessResult versionValidateResult = this.CheckVersion();
-            if (versionValidateResult.Status == BusinessStatus.Failed)
+            if (versionValidateResult.Status == BusinessStatus.Error)
             {
                 valildateResult.SetErrorInfo(versionValidateResult.ErrorCode, versionValidateResult.ErrorMessage);
 

@@ -324,7 +324,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
 
                 BusinessEntityResult<List<Entity>> batchResult = funcBatch.Invoke(entityList.GetRange(index, blockCount));
 
-                if (batchResult.Status != BusinessStatus.Normal) {
+                if (batchResult.Status != BusinessStatus.Success) {
                     result.ErrorCode = batchResult.ErrorCode;
                     result.ErrorMessage = batchResult.ErrorMessage;
                     return batchResult;

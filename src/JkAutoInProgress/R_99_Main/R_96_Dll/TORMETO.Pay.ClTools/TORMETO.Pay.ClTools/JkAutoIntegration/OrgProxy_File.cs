@@ -33,7 +33,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 
             //最新の部課履歴を取得
             BusinessEntityResult<List<BEOrgHistory>> findResult = orgHistoryAccessor.Find();
-            if (findResult.Status == BusinessStatus.Critical)
+            if (findResult.Status == BusinessStatus.Exception)
             {
                 target.SetErrorInfo(findResult.ErrorCode, findResult.ErrorMessage);
                 return target;
@@ -48,7 +48,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             //使用日の部課を検索
             BusinessEntityResult<List<BEJPOrg>> jpOrgResult = new JPOrgAccessor(IntegratedApplication).FindByCondition(condition);
 
-            if (jpOrgResult.Status == BusinessStatus.Critical)
+            if (jpOrgResult.Status == BusinessStatus.Exception)
             {
                 target.SetErrorInfo(jpOrgResult.ErrorCode, jpOrgResult.ErrorMessage);
                 return target;
@@ -73,7 +73,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             OrgHistoryAccessor orgHistoryAccessor = new OrgHistoryAccessor(IntegratedApplication);
             //ロック
             BusinessEntityResult<BILockOrgHistoryResult> lockResult = orgHistoryAccessor.Lock(false, isCheckExist);
-            if (lockResult.Status == BusinessStatus.Critical)
+            if (lockResult.Status == BusinessStatus.Exception)
             {
                 //ロックに失敗した場合はそのまま結果を返す
                 return lockResult;
@@ -84,7 +84,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 
                 //最新の部課履歴を取得
                 BusinessEntityResult<List<BEOrgHistory>> findResult = orgHistoryAccessor.Find();
-                if (findResult.Status == BusinessStatus.Critical)
+                if (findResult.Status == BusinessStatus.Exception)
                 {
                     //検索に失敗した場合はエラーを返す
                     lockResult.SetErrorInfo(findResult.ErrorCode, findResult.ErrorMessage);
@@ -102,7 +102,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                 //使用日の部課を検索
                 BusinessEntityResult<List<BEJPOrg>> jpOrgResult = new JPOrgAccessor(IntegratedApplication).FindByCondition(condition);
 
-                if (jpOrgResult.Status == BusinessStatus.Critical)
+                if (jpOrgResult.Status == BusinessStatus.Exception)
                 {
                     //検索に失敗した場合はエラーを返す
                     lockResult.SetErrorInfo(jpOrgResult.ErrorCode, jpOrgResult.ErrorMessage);
@@ -177,7 +177,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             }
             JPOrgAccessor accessor = new JPOrgAccessor(IntegratedApplication);
             BusinessEntityResult<BEJPOrg> createResult = accessor.Create(org, false);
-            if (createResult.Status == BusinessStatus.Critical)
+            if (createResult.Status == BusinessStatus.Exception)
             {
                 target.SetErrorInfo(createResult.ErrorCode, createResult.ErrorMessage);
                 return target;
@@ -204,7 +204,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             };
             JPOrgAccessor accessor = new JPOrgAccessor(IntegratedApplication);
             BusinessEntityResult<BEJPOrg> modifyResult = accessor.Modify(org, false);
-            if (modifyResult.Status == BusinessStatus.Critical)
+            if (modifyResult.Status == BusinessStatus.Exception)
             {
                 target.SetErrorInfo(modifyResult.ErrorCode, modifyResult.ErrorMessage);
                 return target;
@@ -231,7 +231,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             };
             JPOrgAccessor accessor = new JPOrgAccessor(IntegratedApplication);
             BusinessEntityResult<BEJPOrg> modifyResult = accessor.ChangeCode(org, false);
-            if (modifyResult.Status == BusinessStatus.Critical)
+            if (modifyResult.Status == BusinessStatus.Exception)
             {
                 target.SetErrorInfo(modifyResult.ErrorCode, modifyResult.ErrorMessage);
                 return target;
@@ -255,7 +255,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             BusinessResult target = new BusinessResult();
             JPOrgAccessor accessor = new JPOrgAccessor(IntegratedApplication);
             BusinessResult eraseResult = accessor.Erase(org, false);
-            if (eraseResult.Status == BusinessStatus.Critical)
+            if (eraseResult.Status == BusinessStatus.Exception)
             {
                 target.SetErrorInfo(eraseResult.ErrorCode, eraseResult.ErrorMessage);
                 return target;

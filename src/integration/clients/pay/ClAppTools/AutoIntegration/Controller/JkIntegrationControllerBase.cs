@@ -25,7 +25,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             if (forUpdate)
             {
                 var result = proxy.Lock(true);
-                if (result.Status != BusinessStatus.Successed)
+                if (result.Status != BusinessStatus.Success)
                 {
                     return result;
                 }
@@ -42,7 +42,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
                 });
 
                 var resultSync = this.RefreshJPMasterSync(JPIntegrationMasterType.Comp, DataCache.Comp.Target.Id);
-                if (resultSync.Status != BusinessStatus.Successed)
+                if (resultSync.Status != BusinessStatus.Success)
                 {
                     this.UnlockComp();
                     return resultSync;
@@ -52,7 +52,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             }
 
             var retrieveResult = proxy.Get();
-            if (retrieveResult.Status != BusinessStatus.Successed)
+            if (retrieveResult.Status != BusinessStatus.Success)
             {
                 return retrieveResult;
             }
@@ -71,7 +71,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
         {
             var proxy = IntegrationHost.CreateCompProxy();
             var result = proxy.Lock(false);
-            if (result.Status != BusinessStatus.Successed)
+            if (result.Status != BusinessStatus.Success)
             {
                 return result;
             }
@@ -147,7 +147,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
         {
             var proxy = IntegrationHost.CreateCompProxy();
             var result = proxy.Modify(jkEntity);
-            if (result.Status != BusinessStatus.Successed)
+            if (result.Status != BusinessStatus.Success)
             {
                 return result;
             }
@@ -175,7 +175,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             }
 
             var result = IntegrationHost.CreateCompProxy().Unlock(DataCache.Comp.LockEntity, DataCache.OrgHistory.LockEntity);
-            if (result.Status != BusinessStatus.Successed)
+            if (result.Status != BusinessStatus.Success)
             {
                 return result;
             }
@@ -245,7 +245,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 
             var staffProxy = IntegrationHost.CreateStaffProxy();
             var result = staffProxy.Modify(copiedEntity, this.CreateCondition(targetTypeList));
-            if (result.Status != BusinessStatus.Successed)
+            if (result.Status != BusinessStatus.Success)
             {
                 return result;
             }
@@ -301,7 +301,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 
             var staffProxy = IntegrationHost.CreateStaffProxy();
             var result = staffProxy.BatchModify(list, this.CreateCondition(targetTypeList));
-            if (result.Status != BusinessStatus.Successed)
+            if (result.Status != BusinessStatus.Success)
             {
                 return result;
             }

@@ -62,7 +62,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
         /// <returns>想定される結果は以下の通り。
         /// ①バリデーションエラー（<see cref="TORMETO.BaseFramework.BusinessStatus.DataError"/>か<see cref="TORMETO.BaseFramework.BusinessStatus.OperationCancel"/>）なら、渡した値が<see cref="BaseFramework.BusinessResult.ErrorDetailAttribute.EntityData"/>に入る。
         /// ②不正な存在チェックなら、それに合ったエラーページ。
-        /// ③その他エラーなら、<see cref="BaseFramework.BusinessStatus.Abnormal"/>が返される。
+        /// ③その他エラーなら、<see cref="BaseFramework.BusinessStatus.Error"/>が返される。
         /// </returns>
         public BaseFramework.BusinessResult BatchModifyStaff(List<BusinessEntity.Master.JPIntegrationMasterType> masterTypeList, List<BEJPStaff> jpStaffList)
         {
@@ -110,7 +110,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
         /// <returns>想定される結果は以下の通り。
         /// ①バリデーションエラー（<see cref="TORMETO.BaseFramework.BusinessStatus.DataError"/>か<see cref="TORMETO.BaseFramework.BusinessStatus.OperationCancel"/>）なら、渡した値が<see cref="BaseFramework.BusinessResult.ErrorDetailAttribute.EntityData"/>に入る。
         /// ②不正な存在チェックなら、それに合ったエラーページ。
-        /// ③その他エラーなら、<see cref="BaseFramework.BusinessStatus.Abnormal"/>が返される。
+        /// ③その他エラーなら、<see cref="BaseFramework.BusinessStatus.Error"/>が返される。
         /// </returns>
         public BaseFramework.BusinessResult EraseStaff(int pairMasterId)
         {
@@ -190,7 +190,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
         /// <returns>想定される結果は以下の通り。
         /// ①バリデーションエラー（<see cref="BaseFramework.BusinessStatus.DataError"/>か<see cref="BaseFramework.BusinessStatus.OperationCancel"/>）なら、渡した値が<see cref="BaseFramework.BusinessResult.ErrorDetailAttribute.EntityData"/>に入る。
         /// ②不正な存在チェックなら、それに合ったエラーページ。
-        /// ③その他エラーなら、<see cref="BaseFramework.BusinessStatus.Abnormal"/>が返される。
+        /// ③その他エラーなら、<see cref="BaseFramework.BusinessStatus.Error"/>が返される。
         /// </returns>
         public BaseFramework.BusinessEntityResult<List<BEJPStaff>> BatchChangeCodeStaff(List<BusinessEntity.Shain.BEShainInformation> shainInfoList, List<BusinessEntity.Master.BEJPMasterSync> payMasterSyncList)
         {
@@ -252,7 +252,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
         /// <returns>想定される結果は以下の通り。
         /// ①バリデーションエラー（<see cref="BaseFramework.BusinessStatus.DataError"/>か<see cref="TORMETO.BaseFramework.BusinessStatus.OperationCancel"/>）なら、渡した値が<see cref="BaseFramework.BusinessResult.ErrorDetailAttribute.EntityData"/>に入る。
         /// ②不正な存在チェックなら、それに合ったエラーページ。
-        /// ③その他エラーなら、<see cref="BaseFramework.BusinessStatus.Abnormal"/>が返される。
+        /// ③その他エラーなら、<see cref="BaseFramework.BusinessStatus.Error"/>が返される。
         /// </returns>
         public BaseFramework.BusinessResult ChangeCodeStaff(int pairMasterId, BusinessEntity.Shain.BEShainInformation afterShainInfo)
         {
@@ -308,7 +308,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
         /// <returns>想定される結果は以下の通り。
         /// ①バリデーションエラー（<see cref="TORMETO.BaseFramework.BusinessStatus.DataError"/>か<see cref="TORMETO.BaseFramework.BusinessStatus.OperationCancel"/>）なら、渡した値が<see cref="BaseFramework.BusinessResult.ErrorDetailAttribute.EntityData"/>に入る。
         /// ②不正な存在チェックなら、それに合ったエラーページ。
-        /// ③その他エラーなら、<see cref="BaseFramework.BusinessStatus.Abnormal"/>が返される。
+        /// ③その他エラーなら、<see cref="BaseFramework.BusinessStatus.Error"/>が返される。
         /// </returns>
         public BaseFramework.BusinessEntityResult<BEReferredInfo> CheckReferredStaff(int pairMasterId)
         {
