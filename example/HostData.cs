@@ -10,7 +10,7 @@ namespace PayHost
     /// <summary>
     /// The data file the host reads (JSON): what the Pay program would have in its database.
     /// </summary>
-    public class HostData
+    public partial class HostData
     {
         public BEKaisha Kaisha { get; set; } = new BEKaisha { Nendo = 2026 };
         public BEKaisha ZennenKaisha { get; set; }
