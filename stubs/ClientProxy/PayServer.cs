@@ -1,6 +1,6 @@
 // Stand-in for the Pay server that the TORMETO.Pay.ClientProxy proxies (CPxxxFactory.Create()) call: one in-memory
 // store shared by every proxy. Tables of entities keyed by Id (create assigns the Id and the update time, modify
-// checks the update time, erase removes), record locks and program locks that conflict between callers.
+// checks the update time, erase removes) and record locks that conflict between callers.
 // Everything it returns was stored earlier by a proxy call or by the host's data file.
 using System;
 using System.Collections.Generic;
