@@ -19,6 +19,7 @@ namespace PayHost
             ["sikyukai"] = ("sikyukai [data]                     one label per payment round", AreaAJobs.Sikyukai),
             ["image"] = ("image <file> [saas]                 shrink an image to JPEG <file>.resized.jpg", AreaAJobs.Image),
             ["shain-age"] = ("shain-age [data] <yyyymmdd>          age and 70-over check of each staff", AreaAJobs.ShainAge),
+            ["crypt"] = ("crypt <text> <password> [decrypt-password]   encrypt the text to a file, decrypt it back", AreaLJobs.Crypt),
         };
 
         [STAThread]
