@@ -19,11 +19,16 @@ namespace PayHost
             ["sikyukai"] = ("sikyukai [data]                     one label per payment round", AreaAJobs.Sikyukai),
             ["image"] = ("image <file> [saas]                 shrink an image to JPEG <file>.resized.jpg", AreaAJobs.Image),
             ["shain-age"] = ("shain-age [data] <yyyymmdd>          age and 70-over check of each staff", AreaAJobs.ShainAge),
+            ["permission"] = ("permission [data] [command...]       permission rules of a screen checked per command", AreaKJobs.Permission),
+            ["oplog"] = ("oplog [data]                        operation logs of the outputs, as the Pay server holds them", AreaKJobs.OperationLog),
+            ["copy-result"] = ("copy-result [data]                  result of a payment-date master copy, then again once unlocked", AreaKJobs.CopyResult),
         };
 
         [STAThread]
         public static int Main(string[] args)
         {
+            // メッセージボックスは記録され、PAYHOST_DIALOGS=1 のときだけ実際のダイアログとしても表示されます
+            TORMETO.UITools.MessageBoxRecord.ShowDialogs = Environment.GetEnvironmentVariable("PAYHOST_DIALOGS") == "1";
             return Run(args, Console.Out);
         }
 

@@ -1,9 +1,5 @@
-using TORMETO.Pay.BusinessEntity.ShahoHoken;
-using TORMETO.ApplicationIntegration;
 using TORMETO.Pay.CalcTools;
 using TORMETO.Pay.ClCommon;
-using TORMETO.Pay.ClientProxy.ShahoHoken;
-using TORMETO.Pay.ClientProxy.ShahoCheck;
 using System;
 
 namespace TORMETO.Pay.ClTools

@@ -60,11 +60,13 @@ namespace TORMETO.Pay.ClTools
             BEOperationLog log = new BEOperationLog();
             switch (condition.OutputMethodType)
             {
-                case OutputMethodType.Print:
+                case OutputMethodType.Printer:
                 case OutputMethodType.PrintPreview:
                     log.Type = OperationLogType.OutputPrint;
                     break;
-                case OutputMethodType.FileOutput:
+                case OutputMethodType.PDF:
+                case OutputMethodType.Excel:
+                case OutputMethodType.Text:
                     log.Type = OperationLogType.OutputFile;
                     break;
                 case OutputMethodType.EmbedDocument:
@@ -205,11 +207,13 @@ namespace TORMETO.Pay.ClTools
             BEOperationLog log = new BEOperationLog();
             switch (outputMethodType)
             {
-                case OutputMethodType.Print:
+                case OutputMethodType.Printer:
                 case OutputMethodType.PrintPreview:
                     log.Type = OperationLogType.OutputPrint;
                     break;
-                case OutputMethodType.FileOutput:
+                case OutputMethodType.PDF:
+                case OutputMethodType.Excel:
+                case OutputMethodType.Text:
                     log.Type = OperationLogType.OutputFile;
                     break;
                 case OutputMethodType.EmbedDocument:
