@@ -57,7 +57,8 @@ namespace TORMETO.Pay.ClientProxy
         /// Copies the values of the source row into each destination row (copyValues(source, dest)) and stores it.
         /// A destination row that is gone gives a result with the error code AlreadyDeleted and the copy goes on;
         /// a destination row another caller has locked gives an error result and the copy stops there.
-        /// A source row that is gone fails the whole copy.
+        /// A source row that is gone fails the whole copy. The caller holds each destination's lock while it is written
+        /// and lets go of its locks when the copy ends.
         /// </summary>
         public static BEMasterResultList<BusinessEntityResult<T>> Copy<T>(string callerId, int sourceId, IEnumerable<int> destIds, Action<T, T> copyValues)
             where T : class, new()
