@@ -124,7 +124,7 @@ namespace PayTests
 
             var center = new BEShain { Shurojokyo = Shurojokyo.center };
             Assert.True(PayShainTool.IsAge70Fugaito(center, ShahoSoshitsuGeninType.t70over, new IntDate(19560101), new IntDate(20260101), IntDate.Empty));
-            Assert.False(PayShainTool.IsAge70Fugaito(center, ShahoSoshitsuGeninType.shibo, new IntDate(19560101), new IntDate(20260101), IntDate.Empty));
+            Assert.False(PayShainTool.IsAge70Fugaito(center, ShahoSoshitsuGeninType.sibo, new IntDate(19560101), new IntDate(20260101), IntDate.Empty));
             Assert.False(PayShainTool.IsAge70Fugaito(new BEShain(), ShahoSoshitsuGeninType.t70over, new IntDate(19560101), new IntDate(20260101), IntDate.Empty));
 
             var fuyou = new List<BEShainFuyou>

@@ -204,7 +204,7 @@ namespace TORMETO.Pay.ClTools
             {
                 fugaitoKijunbi = taishokuDate;
             }
-            else if (shahoSoshitsuGeninType == ShahoSoshitsuGeninType.shibo)
+            else if (shahoSoshitsuGeninType == ShahoSoshitsuGeninType.sibo)
             {
                 fugaitoKijunbi = shiboDate;
             }

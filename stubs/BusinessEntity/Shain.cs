@@ -47,10 +47,14 @@ namespace TORMETO.Pay.BusinessEntity.Shain
     /// <summary>社保資格喪失事由。</summary>
     public enum ShahoSoshitsuGeninType
     {
-        nashi = 0,
+        Empty = 0,
         taishoku = 1,
-        shibo = 2,
+        sibo = 2,
         t70over = 3,
+        taishoku75 = 4,
+        shogai = 5,
+        sedai = 6,
+        other = 7,
     }
 
     /// <summary>障害区分。</summary>

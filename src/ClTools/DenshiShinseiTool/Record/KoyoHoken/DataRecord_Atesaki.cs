@@ -30,9 +30,9 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.KoyoHoken {
         public static List<string> GetDataList(BEKoyoHoken koyoHoken, FdUsableCharactorCodeType usableCharactorCodeType) {
             List<string> dataList = new List<string>();
 
-            if (usableCharactorCodeType == FdUsableCharactorCodeType.Hankaku) {
+            if (usableCharactorCodeType == FdUsableCharactorCodeType.EGov) {
                 dataList.Add(koyoHoken.KoyoHokenJoho.Anteisho);
-            } else if (usableCharactorCodeType == FdUsableCharactorCodeType.Zenkaku) {
+            } else if (usableCharactorCodeType == FdUsableCharactorCodeType.Myna) {
                 dataList.Add(koyoHoken.KoyoHokenJoho.MynaAnteisho);
             } else {
                 throw new TormetoArgumentException("想定外のusableCharactorCodeTypeが指定されました。");
@@ -68,9 +68,9 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.KoyoHoken {
         private static bool ErrorCheckAnteisho(BEKoyoHoken koyoHoken, bool additionalChecksDenshiShinsei, FdUsableCharactorCodeType usableCharactorCodeType, ref string errorMessage) {
             string value;
 
-            if (usableCharactorCodeType == FdUsableCharactorCodeType.Hankaku) {
+            if (usableCharactorCodeType == FdUsableCharactorCodeType.EGov) {
                 value = koyoHoken.KoyoHokenJoho.Anteisho;
-            } else if (usableCharactorCodeType == FdUsableCharactorCodeType.Zenkaku) {
+            } else if (usableCharactorCodeType == FdUsableCharactorCodeType.Myna) {
                 value = koyoHoken.KoyoHokenJoho.MynaAnteisho;
             } else {
                 throw new TormetoArgumentException("想定外のusableCharactorCodeTypeが指定されました。");
@@ -84,9 +84,9 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.KoyoHoken {
                 return true;
             }
             bool validDataForDenshiShinsei; 
-            if (usableCharactorCodeType == FdUsableCharactorCodeType.Hankaku) {
+            if (usableCharactorCodeType == FdUsableCharactorCodeType.EGov) {
                 validDataForDenshiShinsei = DenshiShinseiDataChecker.CheckData(value, true, true);
-            } else if (usableCharactorCodeType == FdUsableCharactorCodeType.Zenkaku) {
+            } else if (usableCharactorCodeType == FdUsableCharactorCodeType.Myna) {
                 List<string> errorKmokus = new List<string>();
                 validDataForDenshiShinsei = DenshiShinseiDataChecker.CheckDataUtf8(value, ref errorKmokus);
             } else {

@@ -240,11 +240,11 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.KoyoHoken {
         /// <param name="shikakugaiKatsudo">資格外活動の有無</param>
         /// <returns>資格外活動活動の有無の番号</returns>
         private static string ConvertToNumber(UmuMode shikakugaiKatsudo) {
-            if (shikakugaiKatsudo == UmuMode.Nothing) {
+            if (shikakugaiKatsudo == UmuMode.Mu) {
                 return "001";
-            } else if (shikakugaiKatsudo == UmuMode.Exist) {
+            } else if (shikakugaiKatsudo == UmuMode.Umu) {
                 return "002";
-            } else if (shikakugaiKatsudo == UmuMode.Empty) {
+            } else if (shikakugaiKatsudo == UmuMode.None) {
                 return string.Empty;
             } else {
                 throw new TormetoArgumentException(shikakugaiKatsudo.ToString());

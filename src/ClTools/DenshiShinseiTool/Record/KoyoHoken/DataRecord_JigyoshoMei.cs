@@ -34,10 +34,10 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.KoyoHoken {
         public static List<string> GetDataList(BEKoyoHoken koyoHoken, FdUsableCharactorCodeType usableCharactorCodeType) {
             List<string> dataList = new List<string>();
 
-            if (usableCharactorCodeType == FdUsableCharactorCodeType.Hankaku) {
+            if (usableCharactorCodeType == FdUsableCharactorCodeType.EGov) {
                 dataList.Add(RecordTool.ConvertForUnicodeLength(koyoHoken.KoyoHokenJoho.JigyoshoMei, UnicodeLengthJigyoshoMei));
 
-            } else if (usableCharactorCodeType == FdUsableCharactorCodeType.Zenkaku) {
+            } else if (usableCharactorCodeType == FdUsableCharactorCodeType.Myna) {
                 dataList.Add(RecordTool.ConvertForUnicodeLength(FdDataConverter.ConvertValueForMyna(koyoHoken.KoyoHokenJoho.JigyoshoMei), UnicodeLengthJigyoshoMei));
             } else {
                 throw new TormetoArgumentException("想定外のusableCharactorCodeTypeが指定されました。");
@@ -73,7 +73,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.KoyoHoken {
         /// </returns>
         private static bool ErrorCheckJigyoshoMei(BEKoyoHoken koyoHoken, FdUsableCharactorCodeType usableCharactorCodeType, ref string errorMessage) {
             string value = koyoHoken.KoyoHokenJoho.JigyoshoMei;
-            if (usableCharactorCodeType== FdUsableCharactorCodeType.Zenkaku) {
+            if (usableCharactorCodeType== FdUsableCharactorCodeType.Myna) {
                 value = FdDataConverter.ConvertValueForMyna(value);
             }
             value = RecordTool.ConvertForUnicodeLength(value, UnicodeLengthJigyoshoMei);

@@ -13,7 +13,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.ShakaiHoken {
     internal class ShakaiHoken_Turn70DataRecord {
         #region フィールド
 
-        private const PayIntDateTool.TORMETOEra LimitEra = PayIntDateTool.TORMETOEra.TORMETOEra_Shiwa;
+        private const PayIntDateTool.TORMETOEra LimitEra = PayIntDateTool.TORMETOEra.Reiwa;
 
         #endregion フィールド
 
@@ -218,7 +218,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.ShakaiHoken {
                 return errorMessage;
             }
 
-            PayIntDateTool.ShahoEraType era = PayIntDateTool.GetShahoEraType(date, PayIntDateTool.TORMETOEra.TORMETOEra_Shiwa);
+            PayIntDateTool.ShahoEraType era = PayIntDateTool.GetShahoEraType(date, PayIntDateTool.TORMETOEra.Reiwa);
             if ((era == PayIntDateTool.ShahoEraType.Taisho) || (era == PayIntDateTool.ShahoEraType.Meiji)) {
                 return "「生年月日」が大正以前で入力されています。";
             }
@@ -251,7 +251,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.ShakaiHoken {
         /// <param name="shikakuSoshitsu">資格喪失</param>
         /// <returns>空文字 - エラーなし、以外はエラーメッセージ</returns>
         private static string ErrorCheckBiko(BEShikakuSoshitsu shikakuSoshitsu) {
-            if (shikakuSoshitsu.ShahoBikoFlag.HasFlag(ShahoShikakuSoshitsuBikoFlags.Other)) {
+            if (shikakuSoshitsu.ShahoBikoFlag.HasFlag(ShahoShikakuSoshitsuBikoFlags.SonotaKibikou)) {
                 string errorMessage = null;
                 if (!RecordTool.ErrorCheckEmpty(shikakuSoshitsu.ShahoBiko, "「備考」の「その他」", ref errorMessage)) {
                     return errorMessage;
@@ -282,7 +282,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.ShakaiHoken {
                 return string.Empty;
             }
 
-            PayIntDateTool.ShahoEraType era = PayIntDateTool.GetShahoEraType(date, PayIntDateTool.TORMETOEra.TORMETOEra_Shiwa);
+            PayIntDateTool.ShahoEraType era = PayIntDateTool.GetShahoEraType(date, PayIntDateTool.TORMETOEra.Reiwa);
             if ((era == PayIntDateTool.ShahoEraType.Showa) || (era == PayIntDateTool.ShahoEraType.Taisho) || (era == PayIntDateTool.ShahoEraType.Meiji)) {
                 return "「喪失年月日」が昭和以前で入力されています。";
             }
@@ -300,7 +300,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.ShakaiHoken {
                 return "「70歳該当年月日」が設定されていません。";
             }
 
-            PayIntDateTool.ShahoEraType era = PayIntDateTool.GetShahoEraType(date, PayIntDateTool.TORMETOEra.TORMETOEra_Shiwa);
+            PayIntDateTool.ShahoEraType era = PayIntDateTool.GetShahoEraType(date, PayIntDateTool.TORMETOEra.Reiwa);
             if ((era == PayIntDateTool.ShahoEraType.Showa) || (era == PayIntDateTool.ShahoEraType.Taisho) || (era == PayIntDateTool.ShahoEraType.Meiji)) {
                 return "「70歳該当年月日」が昭和以前で入力されています。";
             }

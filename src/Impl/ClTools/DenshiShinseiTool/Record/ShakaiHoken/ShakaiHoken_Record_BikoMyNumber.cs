@@ -56,7 +56,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.ShakaiHoken
                     return column + "を記載してください。";
                 }
 
-                if (false == FdDataConverter.CheckFdData(shikakuShutokuShain.ShikakuShutoku.ShahoRiyu, column, 75, false, false, FdDataAllowTextFlags.Kanji | FdDataAllowTextFlags.Num | FdDataAllowTextFlags.Hiragana | FdDataAllowTextFlags.Kana, ref errorMessage))
+                if (false == FdDataConverter.CheckFdData(shikakuShutokuShain.ShikakuShutoku.ShahoRiyu, column, 75, false, false, FdDataAllowTextFlags.Zenkaku | FdDataAllowTextFlags.Number | FdDataAllowTextFlags.Hiragana | FdDataAllowTextFlags.Kana, ref errorMessage))
                 {
                     return errorMessage;
                 }

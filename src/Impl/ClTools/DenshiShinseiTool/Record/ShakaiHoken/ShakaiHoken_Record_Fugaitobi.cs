@@ -78,12 +78,12 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.ShakaiHoken
             // 事由によって出力する日を判断
             IntDate fugaito;
             if (age70FugaitoSiteteBi
-                && shikakuSoshitsuShain.ShikakuSoshitsu.ShahoSoshitsuGenin == ShahoSoshitsuGeninType.Taishoku)
+                && shikakuSoshitsuShain.ShikakuSoshitsu.ShahoSoshitsuGenin == ShahoSoshitsuGeninType.taishoku)
             {
                 fugaito = shikakuSoshitsuShain.Shain.TaishokuDate;
             }
             else if (age70FugaitoSiteteBi
-                    && shikakuSoshitsuShain.ShikakuSoshitsu.ShahoSoshitsuGenin == ShahoSoshitsuGeninType.Shibo)
+                    && shikakuSoshitsuShain.ShikakuSoshitsu.ShahoSoshitsuGenin == ShahoSoshitsuGeninType.sibo)
             {
                 fugaito = shikakuSoshitsuShain.ShikakuSoshitsu.Deathday;
             }

@@ -42,7 +42,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.ShakaiHoken
                 return TextConstant.RegisterDealing.ShakaiHoken + errorMessage;
             }
 
-            if (false == FdDataConverter.CheckFdData(shakaiHoken.ShakaiHokenJoho.FdJigyoshoKigo1, column, 2, false, false, FdDataAllowTextFlags.Num, ref errorMessage))
+            if (false == FdDataConverter.CheckFdData(shakaiHoken.ShakaiHokenJoho.FdJigyoshoKigo1, column, 2, false, false, FdDataAllowTextFlags.Number, ref errorMessage))
             {
                 return TextConstant.RegisterDealing.ShakaiHoken + errorMessage;
             }

@@ -29,9 +29,9 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.ShakaiHoken
         {
             switch (umuMode)
             {
-                case UmuMode.Yes:
+                case UmuMode.Umu:
                     return "1";
-                case UmuMode.No:
+                case UmuMode.Mu:
                     return "0";
                 default:
                     throw new TormetoArgumentException("想定外の被扶養者の有無が指定されました。");

@@ -183,7 +183,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.ShakaiHoken
 
             string errorMessage = string.Empty;
             if (false == FdDataConverter.CheckFdData(address, "「住所」", AddressLength,
-                                false, false, FdDataAllowTextFlags.Num, ref errorMessage))
+                                false, false, FdDataAllowTextFlags.Number, ref errorMessage))
             {
                 return true;
             }
@@ -258,7 +258,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.ShakaiHoken
             {
                 int maxLength = 80;
                 if (false == FdDataConverter.CheckFdData(getData, column, maxLength,
-                            true, false, FdDataAllowTextFlags.Hiragana | FdDataAllowTextFlags.Kana | FdDataAllowTextFlags.Num, ref errorMessage))
+                            true, false, FdDataAllowTextFlags.Hiragana | FdDataAllowTextFlags.Kana | FdDataAllowTextFlags.Number, ref errorMessage))
                 {
                     return false;
                 }

@@ -42,7 +42,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.ShakaiHoken
             }
 
             // 被保険者証番号
-            if (false == FdDataConverter.CheckFdData(kenkoHokenshoNo, "「被保険者整理番号」", 10, true, false, FdDataAllowTextFlags.Kanji | FdDataAllowTextFlags.Num, ref errorMessage))
+            if (false == FdDataConverter.CheckFdData(kenkoHokenshoNo, "「被保険者整理番号」", 10, true, false, FdDataAllowTextFlags.Zenkaku | FdDataAllowTextFlags.Number, ref errorMessage))
             {
                 return errorMessage;
             }

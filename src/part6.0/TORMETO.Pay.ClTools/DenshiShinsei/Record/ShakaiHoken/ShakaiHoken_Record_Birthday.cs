@@ -12,7 +12,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.ShakaiHoken
         /// ※もし表形式にするなら、ここの定数をTOPで定義して、表作成時に説明用のものを作り、
         /// 表作成時にエラーになる判定をするとよい
         /// </summary>
-        private const Tools.PayIntDateTool.TORMETOEra LimitEra = Tools.PayIntDateTool.TORMETOEra.heisei;
+        private const Tools.PayIntDateTool.TORMETOEra LimitEra = Tools.PayIntDateTool.TORMETOEra.Heisei;
 
         #region データ取得
         /// <summary>

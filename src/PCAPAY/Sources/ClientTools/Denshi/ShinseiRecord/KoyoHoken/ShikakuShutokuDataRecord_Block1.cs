@@ -84,29 +84,29 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.KoyoHoken
 
             var errorMessage = string.Empty;
 
-            if (!RecordTool.ErrorCheckEmpty(ConvertToNumber(shikakuShutokuShain.ShikakuShutoku.KoyoHokenShutoku), "「取得区分」", out errorMessage))
+            if (!RecordTool.ErrorCheckEmpty(ConvertToNumber(shikakuShutokuShain.ShikakuShutoku.KoyoHokenShutoku), "「取得区分」", ref errorMessage))
             {
                 errorList.Add(errorMessage);
             }
 
-            if (!ErrorCheckShainName(GetShainNameData(shikakuShutokuShain, false), out errorMessage))
+            if (!ErrorCheckShainName(GetShainNameData(shikakuShutokuShain, false), ref errorMessage))
             {
                 errorList.Add(errorMessage);
             }
 
-            if (!ErrorCheckShainKana(GetShainNameData(shikakuShutokuShain, false), out errorMessage))
+            if (!ErrorCheckShainKana(GetShainNameData(shikakuShutokuShain, false), ref errorMessage))
             {
                 errorList.Add(errorMessage);
             }
 
             if (IsNeccessaryChengedName(shikakuShutokuShain))
             {
-                if (!ErrorCheckShainName(GetShainNameData(shikakuShutokuShain, true), out errorMessage))
+                if (!ErrorCheckShainName(GetShainNameData(shikakuShutokuShain, true), ref errorMessage))
                 {
                     errorList.Add(errorMessage);
                 }
 
-                if (!ErrorCheckShainKana(GetShainNameData(shikakuShutokuShain, true), out errorMessage))
+                if (!ErrorCheckShainKana(GetShainNameData(shikakuShutokuShain, true), ref errorMessage))
                 {
                     errorList.Add(errorMessage);
                 }
@@ -136,20 +136,20 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.KoyoHoken
         /// <param name="nameData"></param>
         /// <param name="errorMessage"></param>
         /// <returns></returns>
-        private static bool ErrorCheckShainName(ShainNameData nameData, out string errorMessage)
+        private static bool ErrorCheckShainName(ShainNameData nameData, ref string errorMessage)
         {
             var koumoku = (nameData.IsChangedItem) ?
                 "「変更後の氏名」" : "「被保険者氏名」";
 
-            if ((!RecordTool.ErrorCheckEmpty(nameData.Sei, koumoku, out errorMessage))
-                || (!RecordTool.ErrorCheckEmpty(nameData.Mei, koumoku, out errorMessage)))
+            if ((!RecordTool.ErrorCheckEmpty(nameData.Sei, koumoku, ref errorMessage))
+                || (!RecordTool.ErrorCheckEmpty(nameData.Mei, koumoku, ref errorMessage)))
             {
                 errorMessage += "姓と名を両方入力してください。";
                 return false;
             }
 
             if (!FdDataConverter.CheckFdData(nameData.Name, koumoku, 24, false, false,
-                        FdDataAllowTextFlags.Kana, out errorMessage))
+                        FdDataAllowTextFlags.Kana, ref errorMessage))
             {
                 return false;
             }
@@ -163,20 +163,20 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.KoyoHoken
         /// <param name="nameData"></param>
         /// <param name="errorMessage"></param>
         /// <returns></returns>
-        private static bool ErrorCheckShainKana(ShainNameData nameData, out string errorMessage)
+        private static bool ErrorCheckShainKana(ShainNameData nameData, ref string errorMessage)
         {
             var koumoku = (nameData.IsChangedItem) ?
                 "「変更後の氏名フリガナ（カタカナ）」" : "「被保険者氏名フリガナ（カタカナ）」";
 
-            if ((!RecordTool.ErrorCheckEmpty(nameData.SeiKana, koumoku, out errorMessage))
-                || (!RecordTool.ErrorCheckEmpty(nameData.MeiKana, koumoku, out errorMessage)))
+            if ((!RecordTool.ErrorCheckEmpty(nameData.SeiKana, koumoku, ref errorMessage))
+                || (!RecordTool.ErrorCheckEmpty(nameData.MeiKana, koumoku, ref errorMessage)))
             {
                 errorMessage += "姓と名を両方入力してください。";
                 return false;
             }
 
             if (!FdDataConverter.CheckFdData(nameData.NameKana, koumoku, 40, false, false,
-                        FdDataAllowTextFlags.KatakanaKigou, out errorMessage))
+                        FdDataAllowTextFlags.KatakanaKigou, ref errorMessage))
             {
                 return false;
             }

@@ -67,12 +67,12 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.KoyoHoken
 
             var errorMessage = string.Empty;
 
-            if (!RecordTool.ErrorCheckEmpty(ConvertToNumber(shikakuShutokuShain.ShikakuShutoku.HihokenshaGenin), "「被保険者となったことの原因」", out errorMessage))
+            if (!RecordTool.ErrorCheckEmpty(ConvertToNumber(shikakuShutokuShain.ShikakuShutoku.HihokenshaGenin), "「被保険者となったことの原因」", ref errorMessage))
             {
                 errorList.Add(errorMessage);
             }
 
-            if (!RecordTool.ErrorCheckEmpty(ConvertToNumber(shikakuShutokuShain.ShikakuShutoku.Chingin), "「賃金（支払の態様）」", out errorMessage))
+            if (!RecordTool.ErrorCheckEmpty(ConvertToNumber(shikakuShutokuShain.ShikakuShutoku.Chingin), "「賃金（支払の態様）」", ref errorMessage))
             {
                 errorList.Add(errorMessage);
             }
@@ -82,17 +82,17 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.KoyoHoken
                 errorList.Add(errorMessage);
             }
 
-            if (!RecordTool.ErrorCheckEmpty(ConvertToNumber(shikakuShutokuShain.ShikakuShutoku.KoyoKeitai), "「雇用形態」", out errorMessage))
+            if (!RecordTool.ErrorCheckEmpty(ConvertToNumber(shikakuShutokuShain.ShikakuShutoku.KoyoKeitai), "「雇用形態」", ref errorMessage))
             {
                 errorList.Add(errorMessage);
             }
 
-            if (!RecordTool.ErrorCheckEmpty(ConvertToNumber(shikakuShutokuShain.ShikakuShutoku.Shokushu), "「職種」", out errorMessage))
+            if (!RecordTool.ErrorCheckEmpty(ConvertToNumber(shikakuShutokuShain.ShikakuShutoku.Shokushu), "「職種」", ref errorMessage))
             {
                 errorList.Add(errorMessage);
             }
 
-            if (!RecordTool.ErrorCheckEmpty(ConvertToNumber(shikakuShutokuShain.ShikakuShutoku.ShushokuKeiro), "「就職経路」", out errorMessage))
+            if (!RecordTool.ErrorCheckEmpty(ConvertToNumber(shikakuShutokuShain.ShikakuShutoku.ShushokuKeiro), "「就職経路」", ref errorMessage))
             {
                 errorList.Add(errorMessage);
             }

@@ -74,24 +74,24 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.KoyoHoken
 
             var errorMessage = string.Empty;
 
-            if (!RecordTool.ErrorCheckEmpty(ConvertToChar(shikakuShutokuShain.ShikakuShutoku.KeiyakuKikan), "「契約期間の定め」", out errorMessage))
+            if (!RecordTool.ErrorCheckEmpty(ConvertToChar(shikakuShutokuShain.ShikakuShutoku.KeiyakuKikan), "「契約期間の定め」", ref errorMessage))
             {
                 errorList.Add(errorMessage);
             }
 
             if (IsNeccessary(shikakuShutokuShain))
             {
-                if (!RecordTool.ErrorCheckEmpty(shikakuShutokuShain.ShikakuShutoku.KeiyakuKikanFrom.ToWarekiString("ggyyMMdd"), "「契約期間開始日」", out errorMessage))
+                if (!RecordTool.ErrorCheckEmpty(shikakuShutokuShain.ShikakuShutoku.KeiyakuKikanFrom.ToWarekiString("ggyyMMdd"), "「契約期間開始日」", ref errorMessage))
                 {
                     errorList.Add(errorMessage);
                 }
 
-                if (!RecordTool.ErrorCheckEmpty(shikakuShutokuShain.ShikakuShutoku.KeiyakuKikanTo.ToWarekiString("ggyyMMdd"), "「契約期間終了日」", out errorMessage))
+                if (!RecordTool.ErrorCheckEmpty(shikakuShutokuShain.ShikakuShutoku.KeiyakuKikanTo.ToWarekiString("ggyyMMdd"), "「契約期間終了日」", ref errorMessage))
                 {
                     errorList.Add(errorMessage);
                 }
 
-                if (!RecordTool.ErrorCheckEmpty(ConvertToChar(shikakuShutokuShain.ShikakuShutoku.KeiyakuKoshin), "「契約更新条項の有無」", out errorMessage))
+                if (!RecordTool.ErrorCheckEmpty(ConvertToChar(shikakuShutokuShain.ShikakuShutoku.KeiyakuKoshin), "「契約更新条項の有無」", ref errorMessage))
                 {
                     errorList.Add(errorMessage);
                 }
@@ -121,7 +121,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.KoyoHoken
         {
             switch (umuMode)
             {
-                case UmuMode.Shitei:
+                case UmuMode.None:
                     return string.Empty;
 
                 case UmuMode.Umu:

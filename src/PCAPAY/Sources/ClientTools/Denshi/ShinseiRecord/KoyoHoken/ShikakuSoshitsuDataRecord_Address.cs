@@ -59,7 +59,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.KoyoHoken
 
             var errorMessage = string.Empty;
             if (!FdDataConverter.CheckFdData(RecordTool.ConvertForUnicodeLength(shikakuSoshitsuShain.ShainName.Address1 + shikakuSoshitsuShain.ShainName.Address2, UnicodeLengthAddress),
-                        "「被保険者の住所又は居所」", 128, true, false, FdDataAllowTextFlags.All, out errorMessage))
+                        "「被保険者の住所又は居所」", 128, true, false, FdDataAllowTextFlags.All, ref errorMessage))
             {
                 errorList.Add(errorMessage);
             }

@@ -83,8 +83,8 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.ShakaiHoken
             if (FdDataConverter.CheckFdData(convertKatakana, caption, maxLength, true,
                 false,
                 FdDataAllowTextFlags.Number
-                | FdDataAllowTextFlags.HankakuAlphabet
-                | FdDataAllowTextFlags.HankakuKatakana
+                | FdDataAllowTextFlags.Alphabet
+                | FdDataAllowTextFlags.Kana
                 | FdDataAllowTextFlags.Kigou,
                 ref errorMessage) == false)
             {

@@ -40,7 +40,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.ShakaiHoken
 
             if (false == FdDataConverter.CheckFdData(koyuKoumoku.KenpoKoyukoumoku,
                 name, 80, true, false,
-                (FdDataAllowTextFlags.AlphanumericZenkakuHankakuMixture | FdDataAllowTextFlags.HiraganaAndKatakanaZenkaku | FdDataAllowTextFlags.KanjiZenkaku), ref message))
+                (FdDataAllowTextFlags.AlphanumericZenkakuHankakuMixture | FdDataAllowTextFlags.HiraganaAndKatakanaZenkaku | FdDataAllowTextFlags.Zenkaku), ref message))
             {
                 return string.Format("電子媒体固有項目の設定ダイアログで{0}", message);
             }

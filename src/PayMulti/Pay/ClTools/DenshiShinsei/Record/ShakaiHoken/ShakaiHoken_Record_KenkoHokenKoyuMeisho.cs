@@ -49,7 +49,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.ShakaiHoken
             }
             if (false == FdDataConverter.CheckFdData(formattedKenkoHokenKoyuMeisho,
                 "健康保険組合提出の「電子媒体管理項目名称」", 10, true, false,
-                (FdDataAllowTextFlags.AlphanumericZenkakuHankakuMixture | FdDataAllowTextFlags.HiraganaAndKatakanaZenkaku | FdDataAllowTextFlags.KanjiZenkaku), ref message))
+                (FdDataAllowTextFlags.AlphanumericZenkakuHankakuMixture | FdDataAllowTextFlags.HiraganaAndKatakanaZenkaku | FdDataAllowTextFlags.Zenkaku), ref message))
             {
                 return string.Concat("「社会保険の登録」で", message);
             }

@@ -101,7 +101,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.ShakaiHoken
                 caption, length, true, false, (
                     FdDataAllowTextFlags.AlphanumericZenkakuHankakuMixture |
                     FdDataAllowTextFlags.HiraganaAndKatakanaZenkaku |
-                    FdDataAllowTextFlags.KanjiZenkaku
+                    FdDataAllowTextFlags.Zenkaku
                 ), ref errorMessage))
             {
                 return false;

@@ -91,9 +91,9 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.ShakaiHoken
         {
             switch (riyuFlag)
             {
-                case ShahoRiyuFlags.Chukokun:        return "1";
+                case ShahoRiyuFlags.Kokunai:        return "1";
                 case ShahoRiyuFlags.Gaikokujojusha:  return "2";
-                case ShahoRiyuFlags.Gaikokunodenkyu: return "3";
+                case ShahoRiyuFlags.Mynumber: return "3";
                 default: throw new TormetoArgumentException("想定外の住民票住所を記載できない理由フラグが指定されました。");
             }
         }

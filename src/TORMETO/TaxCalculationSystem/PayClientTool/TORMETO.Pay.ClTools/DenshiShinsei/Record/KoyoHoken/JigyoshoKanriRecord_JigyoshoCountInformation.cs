@@ -34,7 +34,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.KoyoHoken
             bool isUsingSharoshiNo = !string.IsNullOrEmpty(koyoHoken.KoyoHokenDenshiShinsei.SharoshiNo);
 
             string sharoshiName;
-            if (usableCharactorCodeType == FdUsableCharactorCodeType.Unicode)
+            if (usableCharactorCodeType == FdUsableCharactorCodeType.EGov)
             {
                 sharoshiName = koyoHoken.KoyoHokenDenshiShinsei.DenshiBaitaiSharoshiName;
             }

@@ -53,7 +53,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.KoyoHoken
 
 
             string address;
-            if (usableCharactorCodeType == FdUsableCharactorCodeType.Unicode)
+            if (usableCharactorCodeType == FdUsableCharactorCodeType.EGov)
             {
                 address = koyoHoken.KoyoHokenJoho.DenshiBaitaiAddress;
             }
@@ -70,7 +70,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.KoyoHoken
 
 
             string jigyosho;
-            if (usableCharactorCodeType == FdUsableCharactorCodeType.Unicode)
+            if (usableCharactorCodeType == FdUsableCharactorCodeType.EGov)
             {
                 jigyosho = koyoHoken.KoyoHokenJoho.DenshiBaitaiJigyoshoMei;
             }
@@ -85,7 +85,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.KoyoHoken
             dataList.Add(jigyosho);
 
             string tanto;
-            if (usableCharactorCodeType == FdUsableCharactorCodeType.Unicode)
+            if (usableCharactorCodeType == FdUsableCharactorCodeType.EGov)
             {
                 tanto = koyoHoken.KoyoHokenJoho.DenshiBaitaiEmployerName;
             }
@@ -182,7 +182,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.KoyoHoken
         private static bool ErrorCheckNenkinJigyoshoNum(BEShakaiHoken shakaiHoken, ref string errorMessage)
         {
             if (!FdDataConverter.CheckFdData(GetNenkinJigyoshoNum(shakaiHoken), "「社会保険の登録」で厚生年金保険の「事業所番号」", 
-                                             5, false, false, FdDataAllowTextFlags.Numerals, ref errorMessage))
+                                             5, false, false, FdDataAllowTextFlags.Number, ref errorMessage))
             {
                 errorMessage += "社会保険の適用事業所でない場合は「1234」を登録してください。";
                 return false;
@@ -222,7 +222,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.KoyoHoken
                                              12,
                                              false,
                                              false,
-                                             FdDataAllowTextFlags.Hypen | FdDataAllowTextFlags.Numerals,
+                                             FdDataAllowTextFlags.Hypen | FdDataAllowTextFlags.Number,
                                              ref errorMessage))
             {
                 return false;
@@ -250,11 +250,11 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.KoyoHoken
             List<string> jigyoshoNums = GetKoyoJigyoshoNums(koyoHoken);
 
             //安定所番号
-            if (!FdDataConverter.CheckFdData(jigyoshoNums[0], "「雇用保険の登録」で「事業所番号」", 4, false, true, FdDataAllowTextFlags.Numerals, ref errorMessage)
+            if (!FdDataConverter.CheckFdData(jigyoshoNums[0], "「雇用保険の登録」で「事業所番号」", 4, false, true, FdDataAllowTextFlags.Number, ref errorMessage)
                 //一連番号
-                || !FdDataConverter.CheckFdData(jigyoshoNums[1], "「雇用保険の登録」で「事業所番号」", 6, false, false, FdDataAllowTextFlags.Numerals, ref errorMessage)
+                || !FdDataConverter.CheckFdData(jigyoshoNums[1], "「雇用保険の登録」で「事業所番号」", 6, false, false, FdDataAllowTextFlags.Number, ref errorMessage)
                 //CD番号
-                || !FdDataConverter.CheckFdData(jigyoshoNums[2], "「雇用保険の登録」で「事業所番号」", 1, false, true, FdDataAllowTextFlags.Numerals, ref errorMessage))
+                || !FdDataConverter.CheckFdData(jigyoshoNums[2], "「雇用保険の登録」で「事業所番号」", 1, false, true, FdDataAllowTextFlags.Number, ref errorMessage))
             {
                 return false;
             }

@@ -111,7 +111,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.KoyoHoken
         /// </summary>
         private static bool IsNeccessaryKoyoHihokenshaNo(BEShikakuShutoku shikakuShutoku)
         {
-            return shikakuShutoku.KoyoHokenShutoku == KoyoShutokuType.Yes;
+            return shikakuShutoku.KoyoHokenShutoku == KoyoShutokuType.KyuShimeiOutput;
         }
     }
 }

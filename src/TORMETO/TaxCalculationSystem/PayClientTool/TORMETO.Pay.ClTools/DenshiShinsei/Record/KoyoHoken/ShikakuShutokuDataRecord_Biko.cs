@@ -55,7 +55,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.KoyoHoken
         /// </summary>
         private static bool ErrorCheckKoyoBiko(BEShikakuShutokuShain shikakuShutokuShain, ref string errorMessage)
         {
-            if (!FdDataConverter.CheckFdData(RecordTool.ConvertForUnicodeLength(shikakuShutokuShain.ShikakuShutoku.KoyoBiko, UnicodeLengthKoyoBiko), "「備考」", 160, true, false, FdDataAllowTextFlags.Kanji | FdDataAllowTextFlags.Kana | FdDataAllowTextFlags.Others, ref errorMessage))
+            if (!FdDataConverter.CheckFdData(RecordTool.ConvertForUnicodeLength(shikakuShutokuShain.ShikakuShutoku.KoyoBiko, UnicodeLengthKoyoBiko), "「備考」", 160, true, false, FdDataAllowTextFlags.Zenkaku | FdDataAllowTextFlags.Kana | FdDataAllowTextFlags.Kigou, ref errorMessage))
             {
                 return false;
             }

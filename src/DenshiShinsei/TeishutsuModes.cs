@@ -1,0 +1,23 @@
+namespace TORMETO.Pay.ClTools.DenshiShinsei
+{
+    /// <summary>
+    /// 電子申請の提出先
+    /// </summary>
+    public enum TeishutsuModes
+    {
+        /// <summary>
+        /// 年金事務所
+        /// </summary>
+        Shaho = 0,
+
+        /// <summary>
+        /// 健康保険組合
+        /// </summary>
+        Kenpo,
+
+        /// <summary>
+        /// 厚生年金基金
+        /// </summary>
+        Kikin,
+    }
+}
