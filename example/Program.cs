@@ -19,6 +19,8 @@ namespace PayHost
             ["sikyukai"] = ("sikyukai [data]                     one label per payment round", AreaAJobs.Sikyukai),
             ["image"] = ("image <file> [saas]                 shrink an image to JPEG <file>.resized.jpg", AreaAJobs.Image),
             ["shain-age"] = ("shain-age [data] <yyyymmdd>          age and 70-over check of each staff", AreaAJobs.ShainAge),
+            ["shaho-csv"] = ("shaho-csv [data] [Shaho|Kenpo|Kikin]...  social-insurance CSV: 資格取得届・資格喪失届, 70歳到達届 checks", AreaGJobs.ShahoCsv),
+            ["koyo-csv"] = ("koyo-csv [data]                     employment-insurance CSV: 資格取得届・資格喪失届", AreaGJobs.KoyoCsv),
         };
 
         [STAThread]

@@ -10,7 +10,7 @@ using TORMETO.BaseFramework;
 namespace TORMETO.Pay.BusinessEntity.Shain
 {
     /// <summary>
-    /// FD データに使える文字の種類。Only を含まない指定では全角文字（JIS 第1・第2水準と非漢字）がいつも使え、
+    /// FD データに使える文字の種類。Only を含まない指定では全角文字（JIS 第1・第2水準と非漢字）と半角数字がいつも使え、
     /// 指定した半角文字の種類が加わります。Only を含む指定では指定した種類だけが使えます。
     /// </summary>
     [Flags]
@@ -36,7 +36,7 @@ namespace TORMETO.Pay.BusinessEntity.Shain
         Space = 1 << 7,
         /// <summary>全角文字。</summary>
         Zenkaku = 1 << 8,
-        /// <summary>全角ひらがな。</summary>
+        /// <summary>かな（全角ひらがな・半角カナ）。</summary>
         Hiragana = 1 << 9,
         /// <summary>指定した種類だけを許可します。</summary>
         Only = 1 << 16,
@@ -199,7 +199,7 @@ namespace TORMETO.Pay.BusinessEntity.Shain
             bool only = Has(FdDataAllowTextFlags.Only);
             if ('0' <= c && c <= '9')
             {
-                return Has(FdDataAllowTextFlags.Number);
+                return !only || Has(FdDataAllowTextFlags.Number);
             }
             if ('A' <= c && c <= 'Z')
             {
@@ -223,7 +223,7 @@ namespace TORMETO.Pay.BusinessEntity.Shain
             }
             if ('\uFF61' <= c && c <= '\uFF9F')
             {
-                return Has(FdDataAllowTextFlags.Kana);
+                return Has(FdDataAllowTextFlags.Kana) || Has(FdDataAllowTextFlags.Hiragana);
             }
             if (!IsZenkaku(c))
             {
