@@ -7,12 +7,9 @@ namespace TORMETO.Pay.Tools
     /// <summary>日付の和暦の扱い。</summary>
     public static partial class PayIntDateTool
     {
-        /// <summary>元号（数値が元号の順番）。</summary>
+        /// <summary>元号（数値が元号の順番：明治 0、大正 1、昭和 2、平成 3、令和 4）。</summary>
         public enum TORMETOEra
         {
-            Meiji = 0,
-            Taisho = 1,
-            Showa = 2,
             Heisei = 3,
             Reiwa = 4,
         }

@@ -125,8 +125,6 @@ namespace TORMETO.Pay.BusinessEntity.Master
         {
             /// <summary>年金の届出に関する不備。</summary>
             NenkinErrorType,
-            /// <summary>健康保険の届出に関する不備。</summary>
-            KenpoErrorType,
         }
 
         /// <summary>社労士届書作成事務所番号。</summary>

@@ -24,7 +24,6 @@ namespace TORMETO.Pay.BusinessEntity.Shain
     /// <summary>短時間労働者区分。</summary>
     public enum TanjikanRodoshaKubun
     {
-        Ippan = 0,
         TaishouRodosha = 1,
     }
 
@@ -34,10 +33,6 @@ namespace TORMETO.Pay.BusinessEntity.Shain
         Empty = 0,
         Danshi = 1,
         Joshi = 2,
-        Konaiin = 3,
-        KikinDanshi = 5,
-        KikinJoshi = 6,
-        KikinKonaiin = 7,
     }
 
     /// <summary>社会保険の取得区分。</summary>
@@ -73,7 +68,6 @@ namespace TORMETO.Pay.BusinessEntity.Shain
     [Flags]
     public enum ShahoShikakuShutokuBikoFlags
     {
-        None = 0,
         /// <summary>退職後の継続再雇用者の取得。</summary>
         KeizokugaiKibikou = 1 << 0,
         /// <summary>その他（備考を記載）。</summary>
@@ -84,7 +78,6 @@ namespace TORMETO.Pay.BusinessEntity.Shain
     [Flags]
     public enum ShahoShikakuSoshitsuBikoFlags
     {
-        None = 0,
         /// <summary>退職後の継続再雇用者の喪失。</summary>
         KeizokugaiKibikou = 1 << 0,
         /// <summary>その他（備考を記載）。</summary>
