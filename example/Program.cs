@@ -23,6 +23,8 @@ namespace PayHost
             ["permission"] = ("permission [data] [command...]       permission rules of a screen checked per command", AreaKJobs.Permission),
             ["oplog"] = ("oplog [data]                        operation logs of the outputs, as the Pay server holds them", AreaKJobs.OperationLog),
             ["copy-result"] = ("copy-result [data]                  result of a payment-date master copy, then again once unlocked", AreaKJobs.CopyResult),
+            ["shaho-csv"] = ("shaho-csv [data] [Shaho|Kenpo|Kikin]...  social-insurance CSV: 資格取得届・資格喪失届, 70歳到達届 checks", AreaGJobs.ShahoCsv),
+            ["koyo-csv"] = ("koyo-csv [data]                     employment-insurance CSV: 資格取得届・資格喪失届", AreaGJobs.KoyoCsv),
         };
 
         [STAThread]
