@@ -69,7 +69,7 @@ namespace TORMETO.Pay.ClTools
                 {
                     bool bo = true;
 
-                    if (useProgramId && (b.ProgramId != programId))
+                    if (useProgramId && (b.ProgramId != (string.IsNullOrEmpty(m_Nendo) ? programId : (programId + "_" + m_Nendo))))
                     {
                         bo = false;
                     }

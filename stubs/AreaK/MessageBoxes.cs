@@ -14,6 +14,7 @@ namespace TORMETO.UITools
         Exclamation,
         Information,
         Error,
+        Question,
     }
 
     /// <summary>表示されたメッセージボックス。</summary>
@@ -54,7 +55,7 @@ namespace TORMETO.UITools
     }
 
     /// <summary>メッセージボックス。</summary>
-    public static partial class TormetoMessageBox
+    public partial class TormetoMessageBox
     {
         public static DialogResult ShowExclamation(IWin32Window owner, string text, string caption)
         {

@@ -49,7 +49,7 @@ namespace TORMETO.Pay.ClTools
                         target == KeisanshikiTargetInputDataType.MinuteTime) return true;
                     return false;
 
-                case JikanShinsuMode.Unit100: // 小数表示
+                case JikanShinsuMode.Unit10: // 小数表示
                     return false;
                 default:
                     throw new TormetoArgumentException("想定外の時間進数設定が指定されました。");
@@ -88,8 +88,8 @@ namespace TORMETO.Pay.ClTools
         public static string GetOutputString(string code, decimal value, bool isTaikeiKoumoku, ShosuType shosuType, JikanShinsuMode jikanShinsuMode, YukyuMode yukyuMode)
         {
             InputDataType inputDataType = isTaikeiKoumoku ? MDKoumoku.GetInputDataType(code) : MDHanyoKoumoku.GetInputDataType(code);
-            YukyuDataType yukyuDataType;
-            if (MDKoumoku.IsYukyuCode(code, out yukyuDataType))
+            YukyuDataType yukyuDataType = default(YukyuDataType);
+            if (MDKoumoku.IsYukyuCode(code, ref yukyuDataType))
             {
                 return BEYukyu.GetDisplayValue(yukyuDataType, value, yukyuMode);
             }
@@ -120,13 +120,13 @@ namespace TORMETO.Pay.ClTools
                     {
                         switch (shosuType)
                         {
-                            case ShosuType.ToTeibu1:
+                            case ShosuType.ShosuTent:
                                 return String.Format("{0:f1}", (decimal)PayTool.RoundDown((VBCurrency)value, 1));
-                            case ShosuType.ToTeibu2:
+                            case ShosuType.ShosuHyakuth:
                                 return String.Format("{0:f2}", (decimal)PayTool.RoundDown((VBCurrency)value, 2));
-                            case ShosuType.ToTeibu3:
+                            case ShosuType.Three:
                                 return String.Format("{0:f3}", (decimal)PayTool.RoundDown((VBCurrency)value, 3));
-                            case ShosuType.ToZero:
+                            case ShosuType.MaruInt:
                                 return String.Format("{0:f0}", (decimal)PayTool.RoundDown((VBCurrency)value, 0));
                             default:
                                 throw new TormetoArgumentException("想定外の小数桁数が指定されました。");

@@ -1573,13 +1573,13 @@ namespace TORMETO.Pay.ClTools
         this.MasterInfoZennen.YakushokuList.AddRange(this.m_YakushokuCachedListZennen.ToList());
       }
       if ((flagsZennen & LoadMasterFlags.KoyoHoken) != 0
-        && (this.FullSyncMasterFlags & LoadMasterFlags.KoyoHoken) == 0)
+        && (this.FullSyncMasterZennenFlags & LoadMasterFlags.KoyoHoken) == 0)
       {
         this.MasterInfoZennen.KoyoHokenList.Clear();
         this.MasterInfoZennen.KoyoHokenList.AddRange(this.m_KoyoHokenCachedListZennen.ToList());
       }
       if ((flagsZennen & LoadMasterFlags.ShakaiHoken) != 0
-        && (this.FullSyncMasterFlags & LoadMasterFlags.ShakaiHoken) == 0)
+        && (this.FullSyncMasterZennenFlags & LoadMasterFlags.ShakaiHoken) == 0)
       {
         this.MasterInfoZennen.ShakaiHokenList.Clear();
         this.MasterInfoZennen.ShakaiHokenList.AddRange(this.m_ShakaiHokenCachedListZennen.ToList());
@@ -2020,38 +2020,38 @@ namespace TORMETO.Pay.ClTools
       int kaisu = (int)sikyukaiIndex;
       switch (sikyukaiIndex)
       {
-        case ShikyukaiIndex.Dai1Kai:
-        case ShikyukaiIndex.Dai2Kai:
-        case ShikyukaiIndex.Dai3Kai:
-        case ShikyukaiIndex.Dai4Kai:
-        case ShikyukaiIndex.Dai5Kai:
-        case ShikyukaiIndex.Dai6Kai:
-        case ShikyukaiIndex.Dai7Kai:
-        case ShikyukaiIndex.Dai8Kai:
-        case ShikyukaiIndex.Dai9Kai:
-        case ShikyukaiIndex.Dai10Kai:
-        case ShikyukaiIndex.Dai11Kai:
-        case ShikyukaiIndex.Dai12Kai:
-        case ShikyukaiIndex.Dai13Kai:
+        case ShikyukaiIndex.Tsuki1:
+        case ShikyukaiIndex.Tsuki2:
+        case ShikyukaiIndex.Tsuki3:
+        case ShikyukaiIndex.Tsuki4:
+        case ShikyukaiIndex.Tsuki5:
+        case ShikyukaiIndex.Tsuki6:
+        case ShikyukaiIndex.Tsuki7:
+        case ShikyukaiIndex.Tsuki8:
+        case ShikyukaiIndex.Tsuki9:
+        case ShikyukaiIndex.Tsuki10:
+        case ShikyukaiIndex.Tsuki11:
+        case ShikyukaiIndex.Tsuki12:
+        case ShikyukaiIndex.Tsuki13:
           outputKaisuSetting.KyuShoTempType = KyuShoTempType.Kyuyo;
           outputKaisuSetting.SuffixString = "給与";
           kaisu -= 24;
           break;
-        case ShikyukaiIndex.Ippan1Kai:
-        case ShikyukaiIndex.Ippan2Kai:
-        case ShikyukaiIndex.Ippan3Kai:
-        case ShikyukaiIndex.Ippan4Kai:
-        case ShikyukaiIndex.Ippan5Kai:
+        case ShikyukaiIndex.Ichiji1:
+        case ShikyukaiIndex.Ichiji2:
+        case ShikyukaiIndex.Ichiji3:
+        case ShikyukaiIndex.Ichiji4:
+        case ShikyukaiIndex.Ichiji5:
           outputKaisuSetting.KyuShoTempType = KyuShoTempType.Ippan;
           outputKaisuSetting.SuffixString = "一時払い";
           kaisu -= 37;
           break;
-        case ShikyukaiIndex.Dai1KaiShoYo:
-        case ShikyukaiIndex.Dai2KaiShoyo:
-        case ShikyukaiIndex.Dai3KaiShoyo:
-        case ShikyukaiIndex.Dai4KaiShoyo:
-        case ShikyukaiIndex.Dai5KaiShoyo:
-        case ShikyukaiIndex.Dai6KaiShoyo:
+        case ShikyukaiIndex.Shoyo1:
+        case ShikyukaiIndex.Shoyo2:
+        case ShikyukaiIndex.Shoyo3:
+        case ShikyukaiIndex.Shoyo4:
+        case ShikyukaiIndex.Shoyo5:
+        case ShikyukaiIndex.Shoyo6:
           outputKaisuSetting.KyuShoTempType = KyuShoTempType.Shoyo;
           outputKaisuSetting.SuffixString = "賞与";
           kaisu -= 42;

@@ -318,7 +318,7 @@ namespace TORMETO.Pay.ClTools
             // 支給項目合計の場合
             if (koumokuType == KoumokuType.ShikyuKoumokuGokei)
             {
-                result.DataType = DataType.String;
+                result.DataType = DataType.Varchar;
             }
             // 差引項目合計の場合
             else if (koumokuType == KoumokuType.SashihikiKoumokuGokei ||
@@ -332,7 +332,7 @@ namespace TORMETO.Pay.ClTools
                 koumokuType == KoumokuType.ChuokirokinShoyoKei)
             {
                 result.DataType = DataType.Number;
-                result.Format = keisanshikiHasuShori == null || keisanshikiHasuShori.Value == FractionRoundType.SanYonGo ?
+                result.Format = keisanshikiHasuShori == null || keisanshikiHasuShori.Value == FractionRoundType.Round ?
                     FormatDecimal2 : FormatDecimal0;
             }
             // 有休管理データに該当する場合
@@ -400,19 +400,19 @@ namespace TORMETO.Pay.ClTools
                         {
                             switch (shosuType)
                             {
-                                case ShosuType.ShosuDai1:
+                                case ShosuType.ShosuTent:
                                     result.Format = FormatDecimal1WithoutComma;
                                     result.Value = (decimal)PayTool.RoundDown((VBCurrency)value, 1); // 端数処理方式「切り捨て」を適用。
                                     break;
-                                case ShosuType.ShosuDai2:
+                                case ShosuType.ShosuHyakuth:
                                     result.Format = FormatDecimal2WithoutComma;
                                     result.Value = (decimal)PayTool.RoundDown((VBCurrency)value, 2); // 端数処理方式「切り捨て」を適用。
                                     break;
-                                case ShosuType.ShosuDai3:
+                                case ShosuType.Three:
                                     result.Format = FormatDecimal3WithoutComma;
                                     result.Value = (decimal)PayTool.RoundDown((VBCurrency)value, 3); // 端数処理方式「切り捨て」を適用。
                                     break;
-                                case ShosuType.ShosuSeisu:
+                                case ShosuType.MaruInt:
                                     result.Format = FormatDecimal0WithoutComma;
                                     result.Value = (decimal)PayTool.RoundDown((VBCurrency)value, 0); // 端数処理方式「切り捨て」を適用。
                                     break;
@@ -468,7 +468,7 @@ namespace TORMETO.Pay.ClTools
                             if (minute < 0)
                             {
                                 // DataTypeを変更.
-                                result.DataType = DataType.String;
+                                result.DataType = DataType.Varchar;
                                 result.Format = string.Empty;
                                 // 値をMath().Abs.
                                 result.Value = String.Format("-{0}:{1:D2}", Math.Abs(hh), Math.Abs(mm));
@@ -477,7 +477,7 @@ namespace TORMETO.Pay.ClTools
                             // 時刻型の最大時間を超える場合
                             {
                                 // DataTypeを変更.
-                                result.DataType = DataType.String;
+                                result.DataType = DataType.Varchar;
                                 result.Format = string.Empty;
                                 result.Value = String.Format("{0}:{1:D2}", hh, mm);
                             }
@@ -507,7 +507,7 @@ namespace TORMETO.Pay.ClTools
                         }
                         break;
                     case InputDataType.Dayofweek:
-                        result.DataType = DataType.String;
+                        result.DataType = DataType.Varchar;
                         result.Format = string.Empty;
                         break;
                 }

@@ -40,7 +40,7 @@ namespace TORMETO.Pay.ClTools
         /// </summary>
         public OutputKoumokuInfo()
         {
-            DataType = DataType.String;
+            DataType = DataType.Varchar;
             Format = String.Empty;
             Value = null;
         }

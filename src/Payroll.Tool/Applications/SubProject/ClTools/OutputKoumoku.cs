@@ -56,7 +56,7 @@ namespace TORMETO.Pay.ClTools
             this.Name = string.Empty;
             this.DataType = TORMETO.OutputTools.DataType.Varchar;
             this.Format = string.Empty;
-            this.ShosuType = TORMETO.Pay.BusinessEntity.Master.ShosuType.Int0;
+            this.ShosuType = TORMETO.Pay.BusinessEntity.Master.ShosuType.MaruInt;
             this.ShiyoMishiyoType = BusinessEntity.Master.ShiyoMishiyoType.Mishiyo;
         }
     }

@@ -342,11 +342,11 @@ namespace TORMETO.Pay.ClTools
                     case YukyuDataType.TsukitateYukyuShikyubi:
                     case YukyuDataType.TsukitateYukyuBeforeShuwari:
                     case YukyuDataType.TsukitateYukyuAfterShuwari:
-                        if (yukyuMode == YukyuMode.IssetsuKeta)
+                        if (yukyuMode == YukyuMode.ShosuDai2)
                         {
                             format = FormatDecimal2WithoutComma;
                         }
-                        else if (yukyuMode == YukyuMode.SanjuKeta)
+                        else if (yukyuMode == YukyuMode.ShosuDai3)
                         {
                             format = FormatDecimal3WithoutComma;
                         }
@@ -384,16 +384,16 @@ namespace TORMETO.Pay.ClTools
                     {
                         switch (shosuType)
                         {
-                            case ShosuType.Int1:
+                            case ShosuType.ShosuTent:
                                 format = FormatDecimal1WithoutComma;
                                 break;
-                            case ShosuType.Int2:
+                            case ShosuType.ShosuHyakuth:
                                 format = FormatDecimal2WithoutComma;
                                 break;
-                            case ShosuType.Int3:
+                            case ShosuType.Three:
                                 format = FormatDecimal3WithoutComma;
                                 break;
-                            case ShosuType.Int0:
+                            case ShosuType.MaruInt:
                                 format = FormatDecimal0WithoutComma;
                                 break;
                         }
@@ -424,13 +424,13 @@ namespace TORMETO.Pay.ClTools
                     format = FormatDecimal0;
                     break;
                 case InputDataType.Time:
-                    if (jikanShinsuMode == JikanShinsuMode.Jikan)
+                    if (jikanShinsuMode == JikanShinsuMode.Unit60)
                     {
                         //「時：分」表記
                         dataType = DataType.Time;
                         format = FormatTime;
                     }
-                    else if (jikanShinsuMode == JikanShinsuMode.Keio)
+                    else if (jikanShinsuMode == JikanShinsuMode.Unit10)
                     {
                         //小数点第2位の少数2桁数値
                         dataType = DataType.Number;
