@@ -22,6 +22,9 @@ namespace PayHost
             ["permission"] = ("permission [data] [command...]       permission rules of a screen checked per command", AreaKJobs.Permission),
             ["oplog"] = ("oplog [data]                        operation logs of the outputs, as the Pay server holds them", AreaKJobs.OperationLog),
             ["copy-result"] = ("copy-result [data]                  result of a payment-date master copy, then again once unlocked", AreaKJobs.CopyResult),
+            ["report"] = ("report [data] [pdf-path]            staff report with Code39 barcodes: PDF, then printed from the preview", AreaJJobs.Report),
+            ["report-design"] = ("report-design [data] [rows]         report designs of P520/P530, small title, row heights", AreaJJobs.ReportDesign),
+            ["report-items"] = ("report-items [data]                 payroll item values formatted for reports", AreaJJobs.ReportItems),
         };
 
         [STAThread]

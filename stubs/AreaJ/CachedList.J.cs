@@ -1,6 +1,6 @@
 // Stand-in for CachedList<T> / ICachedList / CachedListEventArgs<T> of the maker's framework
-// (TORMETO.BaseFramework.ClientProxy): a client-side cache of one master. Sync raises Retrieve with the time of the
-// last sync (all items on the first one); the handler fetches from the server and hands back the items it got, which
+// (TORMETO.BaseFramework.ClientProxy): a client-side cache of one master. Sync raises Retrieve with the newest update
+// time the cache holds (all items on the first sync); the handler fetches from the server and hands back the items it got, which
 // the list merges into its cache by Id and keeps in the order of ItemComparison.
 using System;
 using System.Collections.Generic;
@@ -38,6 +38,7 @@ namespace TORMETO.BaseFramework.ClientProxy
     public partial class CachedList<T> : ICachedList
     {
         private static readonly PropertyInfo s_Id = typeof(T).GetProperty("Id");
+        private static readonly PropertyInfo s_UpdateTime = typeof(T).GetProperty("UpdateTime");
         private readonly List<T> m_Items = new List<T>();
         private DateTime? m_LastCachedTime;
 
@@ -94,7 +95,9 @@ namespace TORMETO.BaseFramework.ClientProxy
                     m_Items.Sort(ItemComparison);
                 }
             }
-            m_LastCachedTime = startTime;
+            // 次回は、受け取った行の最新の更新時刻（更新時刻を持たない項目は同期を始めた時刻）より後を取得します
+            var times = (e.Items ?? new List<T>()).Where(_ => s_UpdateTime != null).Select(i => (DateTime)s_UpdateTime.GetValue(i)).ToList();
+            m_LastCachedTime = times.Count > 0 ? new[] { times.Max(), m_LastCachedTime ?? DateTime.MinValue }.Max() : (m_LastCachedTime ?? startTime);
             return result;
         }
 

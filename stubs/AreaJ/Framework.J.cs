@@ -117,12 +117,16 @@ namespace TORMETO.BaseFramework
     {
         public static bool IsEmpty(this IntDate date) => date == IntDate.Empty;
 
-        /// <summary>和暦の書式（gg は元号、yy / y は和暦年、ほかは DateTime の書式）で日付を文字列にします。空の日付は空文字列です。</summary>
+        /// <summary>和暦の書式（gg は元号、yy / y は和暦年、ほかは DateTime の書式。日付を {0} で指す複合書式では %g が元号、%y が和暦年）で日付を文字列にします。空の日付は空文字列です。</summary>
         public static string ToWarekiString(this IntDate date, string format)
         {
             if (date == IntDate.Empty)
             {
                 return string.Empty;
+            }
+            if (format.Contains("{0"))
+            {
+                return string.Format(CultureInfo.InvariantCulture, format, date);
             }
             var era = IntDate.GetEra(date);
             var text = format.Replace("gg", "\u0001").Replace("yy", "\u0002").Replace("y", "\u0003");

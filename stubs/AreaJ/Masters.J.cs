@@ -37,9 +37,9 @@ namespace TORMETO.Pay.BusinessEntity.Master
     /// <summary>項目パターンの構成項目の種類。</summary>
     public enum KoumokuMode
     {
-        Koumoku,
+        /// <summary>項目コードで構成（共通行事）。</summary>
         KyotsuGyoji,
-        KyuyoTaikei,
+        /// <summary>集約コードで構成。</summary>
         Shuyaku,
     }
 
@@ -76,11 +76,10 @@ namespace TORMETO.Pay.BusinessEntity.Master
     public enum InputDataType
     {
         INVALID = -1,
+        /// <summary>整数。</summary>
         Number,
+        /// <summary>小数（金額・日数など）。</summary>
         Decimal,
-        Money,
-        DecimalNumber,
-        Costmoney,
         Time,
         ComboBox,
         Dayofweek,

@@ -5,10 +5,15 @@ namespace TORMETO.BaseFramework
 {
     public static partial class DateTimeExtension
     {
-        /// <summary>西暦の書式（DateTime の書式）で日付を文字列にします。空の日付は空文字列です。</summary>
+        /// <summary>西暦の書式（DateTime の書式、または日付を {0} で指す複合書式）で日付を文字列にします。空の日付は空文字列です。</summary>
         public static string ToSeirekiString(this IntDate date, string format)
         {
-            return date == IntDate.Empty ? string.Empty : date.ToDateTime().ToString(format, CultureInfo.InvariantCulture);
+            if (date == IntDate.Empty)
+            {
+                return string.Empty;
+            }
+            // 複合書式（"{0:yyyy}/{0:MM}" のように日付を {0} で指すもの）も受け付けます。
+            return format.Contains("{0") ? string.Format(CultureInfo.InvariantCulture, format, date) : date.ToDateTime().ToString(format, CultureInfo.InvariantCulture);
         }
     }
 }

@@ -216,7 +216,7 @@ namespace TORMETO.OutputTools
                         }
                         using (var font = new Font(layout.Page.BaseFontName, item.FontSize > 0 ? item.FontSize : layout.Page.BaseFontSize, GraphicsUnit.Point))
                         {
-                            g.DrawString(ToText(item.Value), font, Brushes.Black, item.Rect);
+                            g.DrawString(ToText(item.Value), font, Brushes.Black, item.Rect.Location);
                         }
                     }
                     document.RaiseBeforeEndPage(new DrawContext(g, layout, renderer));

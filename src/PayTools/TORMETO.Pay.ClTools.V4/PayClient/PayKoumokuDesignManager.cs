@@ -391,7 +391,7 @@ namespace TORMETO.Pay.ClTools
                 switch (inputDataType)
                 {
                     // 金額項目の場合
-                    case InputDataType.Money:
+                    case InputDataType.Decimal:
                         result.DataType = DataType.Number;
 
                         // 単位.

@@ -119,7 +119,7 @@ namespace TORMETO.Pay.ClTools
                     }
                 });
             }
-            else if (koumokuPtn.KoseiKoumoku == KoumokuMode.Koumoku)
+            else if (koumokuPtn.KoseiKoumoku == KoumokuMode.KyotsuGyoji)
             {
                 koumokuDic = kyuyoTaikei.TaikeiKoumoku.Koumokus.ToDictionary(koumoku => koumoku.Code);
             }
@@ -377,7 +377,7 @@ namespace TORMETO.Pay.ClTools
 
             switch (inputDataType)
             {
-                case InputDataType.DecimalNumber:
+                case InputDataType.Decimal:
                     dataType = DataType.Number;
 
                     if (muKoumokuType == KoumokuType.ShikyuHeijitsu || muKoumokuType == KoumokuType.ShikyuKuraidashi)
@@ -419,7 +419,7 @@ namespace TORMETO.Pay.ClTools
                     }
 
                     break;
-                case InputDataType.Costmoney:
+                case InputDataType.Number:
                     dataType = DataType.Number;
                     format = FormatDecimal0;
                     break;

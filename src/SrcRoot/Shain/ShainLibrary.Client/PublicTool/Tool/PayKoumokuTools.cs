@@ -20,7 +20,7 @@ namespace TORMETO.Pay.ClTools {
             var tempUserItemList = new HashSet<string>();
 
             Dictionary<string, HashSet<string>> dicKoumoku = null;
-            if (beKoumokuPtn.KoseiKoumoku == KoumokuMode.KyuyoTaikei) {
+            if (beKoumokuPtn.KoseiKoumoku == KoumokuMode.Shuyaku) {
                 // 体系構成項目から作る場合はここで処理順とともに必要項目を取得しておく
                 dicKoumoku = new Dictionary<string, HashSet<string>>();
 
@@ -42,7 +42,7 @@ namespace TORMETO.Pay.ClTools {
             beKoumokuPtn.KoumokuPtnCellList.ForEach(cell => {
                 var cellKoumokuCode = cell.KoumokuCode;
                 switch (beKoumokuPtn.KoseiKoumoku) {
-                    case KoumokuMode.KyuyoTaikei:
+                    case KoumokuMode.Shuyaku:
                         if (cellKoumokuCode == "ZDC014") {
                             // 給与支給額合計項目
                             tempSystemItemList.Add("DC014");
@@ -88,7 +88,7 @@ namespace TORMETO.Pay.ClTools {
                         }
                         break;
 
-                    case KoumokuMode.Koumoku:
+                    case KoumokuMode.KyotsuGyoji:
                         if (MDKoumoku.IsUserCode(cellKoumokuCode)) {
                             tempUserItemList.Add(cellKoumokuCode);
                         }
