@@ -21,7 +21,7 @@ namespace PayHost
     public static class AreaJJobs
     {
         private const string AppId = "Pay";
-        private const string ReportProgramId = "P520";
+        private const string ReportProgramId = "P540";
         private const string ReportName = "社員バーコード一覧表";
 
         /// <summary>
@@ -92,7 +92,7 @@ namespace PayHost
             return 0;
         }
 
-        /// <summary>report-design [data]: the report designs of P520 and P530 for the year, a layout, the small title and the row heights.</summary>
+        /// <summary>report-design [data]: the report designs of P540 and P530 for the year, a layout, the small title and the row heights.</summary>
         public static int ReportDesign(HostContext host, string[] args)
         {
             FillServer(host.Data);
@@ -103,7 +103,7 @@ namespace PayHost
                 return 2;
             }
             var names = manager.GetCatalogDisplayNames(OutputDesignType.Print, OutputFormFlags.NotSpecified, OutputInfoFlags.NotSpecified);
-            host.Output.WriteLine("P520 designs: " + string.Join(", ", names));
+            host.Output.WriteLine("P540 designs: " + string.Join(", ", names));
             host.Output.WriteLine("P530 designs: " + string.Join(", ", manager.GetCatalogDisplayNames("P530", OutputDesignType.Print, OutputFormFlags.NotSpecified, OutputInfoFlags.NotSpecified)));
             var layout = manager.GetOutputDesignLayout(OutputDesignType.Print, names.First(), OutputFormFlags.Standard, OutputInfoFlags.NotSpecified);
             PrintLayout(host, "layout", layout.Page, layout.GetItemCollection(OutputClass.Header));
@@ -164,7 +164,7 @@ namespace PayHost
         }
 
         /// <summary>Puts the data file's company, masters, staff and report designs on the Pay server.</summary>
-        internal static void FillServer(HostData data)
+        public static void FillServer(HostData data)
         {
             PayServer.Reset();
             PayZennenServer.Reset();
