@@ -33,8 +33,6 @@ namespace TORMETO.BaseFramework
     /// <summary>端数処理の種類。</summary>
     public enum FractionRoundType
     {
-        /// <summary>切り捨て。</summary>
-        RoundDown,
         /// <summary>四捨五入。</summary>
         Round,
     }

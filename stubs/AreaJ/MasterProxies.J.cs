@@ -242,7 +242,6 @@ namespace TORMETO.BaseFramework.ClientProxy
     {
         public int Id { get; set; }
         public string UserId { get; set; }
-        public string Name { get; set; }
     }
 
     [Serializable]

@@ -106,7 +106,6 @@ namespace TORMETO.Pay.BusinessEntity.Master
     public enum KyuyoTaikeiAcquireFlags
     {
         None = 0,
-        Koumoku = 1,
     }
 
     /// <summary>社会保険の取得範囲。</summary>
@@ -175,7 +174,6 @@ namespace TORMETO.Pay.BusinessEntity.Master
     {
         public int Id { get; set; }
         public string Code { get; set; }
-        public string Name { get; set; }
         public DateTime UpdateTime { get; set; }
     }
 
@@ -216,7 +214,6 @@ namespace TORMETO.Pay.BusinessEntity.Master
     {
         public int Id { get; set; }
         public string Code { get; set; }
-        public string Name { get; set; }
         public DateTime UpdateTime { get; set; }
     }
 
@@ -233,7 +230,6 @@ namespace TORMETO.Pay.BusinessEntity.Master
     {
         public int Id { get; set; }
         public string Code { get; set; }
-        public string Name { get; set; }
         public DateTime UpdateTime { get; set; }
     }
 
@@ -269,7 +265,6 @@ namespace TORMETO.Pay.BusinessEntity.Master
     public partial class BETaikeiKihon
     {
         public string Code { get; set; }
-        public string Name { get; set; }
     }
 
     [Serializable]
@@ -303,7 +298,6 @@ namespace TORMETO.Pay.BusinessEntity.Master
     {
         public int Id { get; set; }
         public string Code { get; set; }
-        public string Name { get; set; }
         public DateTime UpdateTime { get; set; }
     }
 
@@ -320,7 +314,6 @@ namespace TORMETO.Pay.BusinessEntity.Master
     {
         public int Id { get; set; }
         public string Code { get; set; }
-        public string Name { get; set; }
         public DateTime UpdateTime { get; set; }
     }
 
@@ -395,7 +388,6 @@ namespace TORMETO.Pay.BusinessEntity.Master
     {
         public int Id { get; set; }
         public string Code { get; set; }
-        public string Name { get; set; }
         public DateTime UpdateTime { get; set; }
     }
 
@@ -413,7 +405,6 @@ namespace TORMETO.Pay.BusinessEntity.Master
         public int Id { get; set; }
         public int BankId { get; set; }
         public string Code { get; set; }
-        public string Name { get; set; }
         public DateTime UpdateTime { get; set; }
     }
 

@@ -23,7 +23,6 @@ namespace TORMETO.OutputTools
         /// <summary>出力中の項目（値は設定済み）。</summary>
         public OutputItem Item { get; internal set; }
         public string RowType => Item?.RowType;
-        public int PageIndex { get; internal set; }
         /// <summary>ページのデータ。</summary>
         public object Record { get; internal set; }
     }
@@ -195,7 +194,6 @@ namespace TORMETO.OutputTools
         {
             var layout = document.DesignLayout;
             var renderer = new PageRenderer();
-            int pageIndex = 0;
             foreach (var record in document.DataSource ?? new object[0])
             {
                 int width = (int)(layout.Page.Width / 72f * Dpi);
@@ -206,7 +204,7 @@ namespace TORMETO.OutputTools
                 {
                     g.Clear(Color.White);
                     g.PageUnit = GraphicsUnit.Point;
-                    var context = new DocumentContext { OutputType = OutputType.Normal, PageIndex = pageIndex, Record = record };
+                    var context = new DocumentContext { OutputType = OutputType.Normal, Record = record };
                     document.RaiseBeginPage(context);
                     foreach (var item in FillItems(document, context))
                     {
@@ -221,7 +219,6 @@ namespace TORMETO.OutputTools
                     }
                     document.RaiseBeforeEndPage(new DrawContext(g, layout, renderer));
                 }
-                pageIndex++;
                 yield return bitmap;
             }
         }
@@ -263,10 +260,9 @@ namespace TORMETO.OutputTools
             var lines = new List<string>();
             var columns = document.DesignLayout.AllItems.Where(i => !string.IsNullOrEmpty(i.ColumnName)).Select(i => i.Name).ToList();
             lines.Add(string.Join(",", columns.Select(Quote)));
-            int pageIndex = 0;
             foreach (var record in document.DataSource ?? new object[0])
             {
-                var context = new DocumentContext { OutputType = OutputType.Csv, PageIndex = pageIndex++, Record = record };
+                var context = new DocumentContext { OutputType = OutputType.Csv, Record = record };
                 document.RaiseBeginPage(context);
                 var items = FillItems(document, context).Where(i => !string.IsNullOrEmpty(i.ColumnName));
                 lines.Add(string.Join(",", items.Select(i => Quote(ToText(i.Value)))));
