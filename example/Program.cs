@@ -25,6 +25,9 @@ namespace PayHost
             ["copy-result"] = ("copy-result [data]                  result of a payment-date master copy, then again once unlocked", AreaKJobs.CopyResult),
             ["shaho-csv"] = ("shaho-csv [data] [Shaho|Kenpo|Kikin]...  social-insurance CSV: 資格取得届・資格喪失届, 70歳到達届 checks", AreaGJobs.ShahoCsv),
             ["koyo-csv"] = ("koyo-csv [data]                     employment-insurance CSV: 資格取得届・資格喪失届", AreaGJobs.KoyoCsv),
+            ["report"] = ("report [data] [pdf-path]            staff report with Code39 barcodes: PDF, then printed from the preview", AreaJJobs.Report),
+            ["report-design"] = ("report-design [data] [rows]         report designs of P520/P530, small title, row heights", AreaJJobs.ReportDesign),
+            ["report-items"] = ("report-items [data]                 payroll item values formatted for reports", AreaJJobs.ReportItems),
         };
 
         [STAThread]

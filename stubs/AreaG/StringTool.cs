@@ -59,19 +59,5 @@ namespace TORMETO.BaseFramework
         /// <summary>書式化します（空なら空文字）。</summary>
         public string ToString(string format) => ToString(format, CultureInfo.InvariantCulture);
 
-        /// <summary>西暦で書式化します（空なら空文字）。</summary>
-        public string ToSeirekiString(string format) => IsEmpty() ? string.Empty : ToDateTime().ToString(format, CultureInfo.InvariantCulture);
-
-        /// <summary>和暦で書式化します：gg 元号、yy 和暦年（2桁）、MM 月、dd 日（空なら空文字）。</summary>
-        public string ToWarekiString(string format)
-        {
-            if (IsEmpty())
-            {
-                return string.Empty;
-            }
-            var era = GetEra(this);
-            return format.Replace("gg", era.Era).Replace("yy", (era.Year % 100).ToString("00"))
-                .Replace("MM", Month.ToString("00")).Replace("dd", Day.ToString("00"));
-        }
     }
 }
