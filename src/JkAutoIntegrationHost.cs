@@ -92,7 +92,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             var appId = IdentifierTag + ApplicationInfo.GetIntegrationAppId();
 
             var ret = factory.FindIntegratedApplications(appId);
-            if (ret.Status == IntegratedStatus.Failed)
+            if (ret.Status == IntegratedStatus.Error)
             {
                 result.SetErrorInfo(ret.ErrorCode, ret.ErrorMessage);
                 result.BusinessValue = false;
@@ -282,7 +282,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             }
 
             // ログオン処理失敗時
-            if (integratedResult.Status == IntegratedStatus.Failed)
+            if (integratedResult.Status == IntegratedStatus.Error)
             {
                 result.SetErrorInfo(integratedResult.ErrorCode, integratedResult.ErrorMessage);
                 return result;
@@ -352,7 +352,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                 return result;
             }
 
-            if (integratedResult.Status == IntegratedStatus.Failed)
+            if (integratedResult.Status == IntegratedStatus.Error)
             {
                 result.SetErrorInfo(integratedResult.ErrorCode, integratedResult.ErrorMessage);
                 return result;
@@ -405,7 +405,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             var result = new BusinessResult();
 
             var ret = m_Application.SelectDataArea(dataAreaName);
-            if (ret.Status == IntegratedStatus.Failed)
+            if (ret.Status == IntegratedStatus.Error)
             {
                 result.SetErrorInfo(ret.ErrorCode, ret.ErrorMessage);
                 return result;
@@ -423,7 +423,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             var result = new BusinessEntityResult<List<BECommonDataArea>>();
 
             var ret = m_Application.FindDataArea();
-            if (ret.Status == IntegratedStatus.Failed)
+            if (ret.Status == IntegratedStatus.Error)
             {
                 result.SetErrorInfo(ret.ErrorCode, ret.ErrorMessage);
                 return result;

@@ -40,7 +40,15 @@ namespace TORMETO.BaseFramework
     [Serializable]
     public partial class BusinessResult
     {
-        public BusinessStatus Status { get; set; }
+        private BusinessStatus? m_Status;
+
+        /// <summary>状態。設定されていなければ、エラーコードかエラーメッセージがあるときはエラー、ないときは正常終了。</summary>
+        public BusinessStatus Status
+        {
+            get { return m_Status ?? (string.IsNullOrEmpty(ErrorCode) && string.IsNullOrEmpty(ErrorMessage) ? BusinessStatus.Success : BusinessStatus.Error); }
+            set { m_Status = value; }
+        }
+
         public string ErrorCode { get; set; }
         public string ErrorMessage { get; set; }
         public BusinessErrorLevel ErrorLevel { get; set; }

@@ -1,13 +1,6 @@
 using System;
 using TORMETO.BaseFramework;
 using TORMETO.Pay.BusinessEntity;
-using TORMETO.Pay.BusinessInterface.Shain;
-using TORMETO.Pay.ClCommon.Parameter;
-using TORMETO.Pay.ClCommon.Tools.NumberAssignment;
-using TORMETO.Pay.ClCommon.Tools.Wareki;
-using TORMETO.Pay.ClientProxy.Accessor;
-using TORMETO.Pay.Tools.Assertion;
-using TORMETO.Pay.Tools.CheckDigitV2;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using TORMETO.BaseFramework;
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Rendo;
-using TORMETO.Pay.BusinessInterface.Rendo;
-using TORMETO.Pay.ClientProxy.Accessor;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration
 {

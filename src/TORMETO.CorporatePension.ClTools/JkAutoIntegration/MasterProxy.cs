@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using TORMETO.BaseFramework;
 using TORMETO.Pay.BusinessEntity;
-using TORMETO.Pay.BusinessInterface.Rendo;
-using TORMETO.Pay.BusinessInterface.Shain;
-using TORMETO.Pay.ClCommon.Tools;
-using TORMETO.Pay.ClientProxy.Accessor;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration
 {

@@ -1,7 +1,5 @@
 using TORMETO.BaseFramework;
 using TORMETO.Pay.BusinessEntity;
-using TORMETO.Pay.BusinessInterface.Rendo;
-using TORMETO.Pay.ClientProxy.Accessor;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration
 {

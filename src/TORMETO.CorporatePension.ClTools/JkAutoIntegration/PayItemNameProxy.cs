@@ -1,11 +1,6 @@
 using System.Collections.Generic;
 using TORMETO.BaseFramework;
 using TORMETO.Pay.BusinessEntity;
-using TORMETO.Pay.BusinessInterface.Rendo;
-using TORMETO.Pay.BusinessInterface.Shain;
-using TORMETO.Pay.ClientProxy.Accessor;
-using TORMETO.Pay.Tools;
-using TORMETO.Pay.Tools.Assertion;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration
 {

@@ -1,12 +1,7 @@
 using System.Collections.Generic;
 using TORMETO.BaseFramework;
 using TORMETO.Pay.BusinessEntity;
-using TORMETO.Pay.BusinessInterface.Rendo;
-using TORMETO.Pay.BusinessInterface.Shain;
 using TORMETO.Pay.ClCommon;
-using TORMETO.Pay.ClCommon.Tools.NumberAssignment;
-using TORMETO.Pay.ClientProxy.Accessor;
-using TORMETO.Pay.Tools.Assertion;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration
 {

@@ -1,5 +1,4 @@
 using TORMETO.BaseFramework;
-using TORMETO.Pay.BusinessInterface.Shain;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -72,7 +71,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                 foreach (BEJPStaffImageIndex imageInfo in staff.ImageIndexList)
                 {
                     // 職員のイメージが読み込み対象ではない場合はスキップ
-                    if (!imageTargetDict[imageInfo.BuiltinType].Contains(staff.Id))
+                    if (!imageTargetDict[(BuiltinTypeFlags)imageInfo.BuiltinType].Contains(staff.Id))
                     {
                         continue;
                     }

@@ -69,11 +69,11 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             {
                 switch (loMasterType)
                 {
-                    case JPIntegrationMasterType.Personal:
+                    case JPIntegrationMasterType.Staff:
                         targetEntity.Code = this.Code;
                         targetEntity.Personal = this.Personal;
                         break;
-                    case JPIntegrationMasterType.Work:
+                    case JPIntegrationMasterType.StaffWork:
                         targetEntity.Work.EnterDate = this.Work.EnterDate;
                         targetEntity.Work.RetireDate = this.Work.RetireDate;
                         break;
@@ -86,10 +86,10 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                         targetEntity.ImageIndexList.RemoveAll(imageIndex => imageIndex.BuiltinType == 1);
                         targetEntity.ImageIndexList.AddRange(this.ImageIndexList.Where(imageIndex => imageIndex.BuiltinType == 1));
                         break;
-                    case JPIntegrationMasterType.JPStaffChange:
+                    case JPIntegrationMasterType.StaffBelong:
                         targetEntity.ChangeList = this.ChangeList;
                         break;
-                    case JPIntegrationMasterType.Address:
+                    case JPIntegrationMasterType.StaffAddress:
                         targetEntity.AddressList = this.AddressList;
                         break;
 
@@ -103,13 +103,13 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                         targetEntity.ImageIndexList.AddRange(this.ImageIndexList.Where(imageIndex => imageIndex.BuiltinType == 2));
 
                         break;
-                    case JPIntegrationMasterType.Pay:
+                    case JPIntegrationMasterType.StaffPay:
                         targetEntity.PayList = this.PayList;
                         break;
-                    case JPIntegrationMasterType.Shaho:
+                    case JPIntegrationMasterType.StaffShaho:
                         targetEntity.Shaho = this.Shaho;
                         break;
-                    case JPIntegrationMasterType.Family:
+                    case JPIntegrationMasterType.StaffFamily:
                         targetEntity.FamilyList = this.FamilyList;
                         break;
 

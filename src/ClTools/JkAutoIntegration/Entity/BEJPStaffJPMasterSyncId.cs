@@ -24,11 +24,11 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
         {
             switch (masterType)
             {
-                case JPIntegrationMasterType.Personal:
+                case JPIntegrationMasterType.Staff:
                 {
                     return this.JPMasterSyncId_Basic;
                 }
-                case JPIntegrationMasterType.Work:
+                case JPIntegrationMasterType.StaffWork:
                 {
                     return this.JPMasterSyncId_Work;
                 }
@@ -36,11 +36,11 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                 {
                     return this.JPMasterSyncId_FaceImage;
                 }
-                case JPIntegrationMasterType.JPStaffChange:
+                case JPIntegrationMasterType.StaffBelong:
                 {
                     return this.JPMasterSyncId_Belong;
                 }
-                case JPIntegrationMasterType.Address:
+                case JPIntegrationMasterType.StaffAddress:
                 {
                     return this.JPMasterSyncId_Address;
                 }
@@ -48,15 +48,15 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                 {
                     return this.JPMasterSyncId_MapImage;
                 }
-                case JPIntegrationMasterType.Pay:
+                case JPIntegrationMasterType.StaffPay:
                 {
                     return this.JPMasterSyncId_Pay;
                 }
-                case JPIntegrationMasterType.Shaho:
+                case JPIntegrationMasterType.StaffShaho:
                 {
                     return this.JPMasterSyncId_Shaho;
                 }
-                case JPIntegrationMasterType.Family:
+                case JPIntegrationMasterType.StaffFamily:
                 {
                     return this.JPMasterSyncId_Family;
                 }
@@ -73,12 +73,12 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
         {
             switch (masterType)
             {
-                case JPIntegrationMasterType.Personal:
+                case JPIntegrationMasterType.Staff:
                 {
                     this.JPMasterSyncId_Basic = syncId.ToString();
                     break;
                 }
-                case JPIntegrationMasterType.Work:
+                case JPIntegrationMasterType.StaffWork:
                 {
                     this.JPMasterSyncId_Work = syncId.ToString();
                     break;
@@ -88,12 +88,12 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                     this.JPMasterSyncId_FaceImage = syncId.ToString();
                     break;
                 }
-                case JPIntegrationMasterType.JPStaffChange:
+                case JPIntegrationMasterType.StaffBelong:
                 {
                     this.JPMasterSyncId_Belong = syncId.ToString();
                     break;
                 }
-                case JPIntegrationMasterType.Address:
+                case JPIntegrationMasterType.StaffAddress:
                 {
                     this.JPMasterSyncId_Address = syncId.ToString();
                     break;
@@ -103,17 +103,17 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                     this.JPMasterSyncId_MapImage = syncId.ToString();
                     break;
                 }
-                case JPIntegrationMasterType.Pay:
+                case JPIntegrationMasterType.StaffPay:
                 {
                     this.JPMasterSyncId_Pay = syncId.ToString();
                     break;
                 }
-                case JPIntegrationMasterType.Shaho:
+                case JPIntegrationMasterType.StaffShaho:
                 {
                     this.JPMasterSyncId_Shaho = syncId.ToString();
                     break;
                 }
-                case JPIntegrationMasterType.Family:
+                case JPIntegrationMasterType.StaffFamily:
                 {
                     this.JPMasterSyncId_Family = syncId.ToString();
                     break;

@@ -1,5 +1,4 @@
 using TORMETO.BaseFramework;
-using TORMETO.Controls;
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Rendo;
 using TORMETO.Pay.BusinessEntity.Shain;
@@ -221,17 +220,17 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 
         public static bool ShowBusinessErrorBoxWithCheckReferred<Pay, Jk>(IWin32Window owner,
             BIPayJkAutoIntegrationResult<Pay, Jk> result, string caption)
-            where Pay : BusinessEntityResult<BEReferredInfo>
+            where Pay : BusinessEntityResult<TORMETO.Pay.BusinessEntity.Master.BEReferredInfo>
             where Jk : BusinessEntityResult<BEReferredInfo>
         {
-            var mergingResult = new BIPayJkAutoIntegrationResult<BusinessEntityResult<List<BEReferredInfo>>, BusinessEntityResult<BEReferredInfo>>(
-                new BusinessEntityResult<List<BEReferredInfo>>
+            var mergingResult = new BIPayJkAutoIntegrationResult<BusinessEntityResult<List<TORMETO.Pay.BusinessEntity.Master.BEReferredInfo>>, BusinessEntityResult<BEReferredInfo>>(
+                new BusinessEntityResult<List<TORMETO.Pay.BusinessEntity.Master.BEReferredInfo>>
                 {
                     ErrorCode = result.PayResult.ErrorCode,
                     ErrorLevel = result.PayResult.ErrorLevel,
                     ErrorMessage = result.PayResult.ErrorMessage,
                     InnerResult = result.PayResult.InnerResult,
-                    Target = new List<BEReferredInfo>() { result.PayResult.Target }
+                    Target = new List<TORMETO.Pay.BusinessEntity.Master.BEReferredInfo>() { result.PayResult.Target }
                 }, result.JkResult);
 
             if (!ShowBusinessErrorBoxWithCheckReferredCommon(owner, mergingResult, caption))
@@ -244,7 +243,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 
         public static bool ShowBusinessErrorBoxWithCheckReferredForStaff<Pay, Jk>(IWin32Window owner,
             BIPayJkAutoIntegrationResult<Pay, Jk> result, string caption)
-            where Pay : BusinessEntityResult<List<BEReferredInfo>>
+            where Pay : BusinessEntityResult<List<TORMETO.Pay.BusinessEntity.Master.BEReferredInfo>>
             where Jk : BusinessEntityResult<BEReferredInfo>
         {
             if (!ShowBusinessErrorBoxWithCheckReferredCommon(owner, result, caption))
@@ -257,7 +256,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 
         private static bool ShowBusinessErrorBoxWithCheckReferredCommon<Pay, Jk>(IWin32Window owner,
             BIPayJkAutoIntegrationResult<Pay, Jk> result, string caption)
-            where Pay : BusinessEntityResult<List<BEReferredInfo>>
+            where Pay : BusinessEntityResult<List<TORMETO.Pay.BusinessEntity.Master.BEReferredInfo>>
             where Jk : BusinessEntityResult<BEReferredInfo>
         {
             if (result.Status == BusinessStatus.Error)
@@ -302,24 +301,24 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                 case JPIntegrationMasterType.Comp:
                     resultTable = "会社基本情報";
                     break;
-                case JPIntegrationMasterType.Organization:
+                case JPIntegrationMasterType.Org:
                     resultTable = "部門";
                     break;
                 case JPIntegrationMasterType.Post:
                     resultTable = "役職";
                     break;
-                case JPIntegrationMasterType.Salary:
+                case JPIntegrationMasterType.KyuyoTaikei:
                     resultTable = "給与体系";
                     break;
-                case JPIntegrationMasterType.ShainKihon:
-                case JPIntegrationMasterType.ShainYourei:
-                case JPIntegrationMasterType.ShainImage:
-                case JPIntegrationMasterType.ShainSyokui:
-                case JPIntegrationMasterType.ShainMap:
-                case JPIntegrationMasterType.ShainJukyo:
-                case JPIntegrationMasterType.ShainKyuyo:
-                case JPIntegrationMasterType.ShainSHK:
-                case JPIntegrationMasterType.ShainFamily:
+                case JPIntegrationMasterType.Staff:
+                case JPIntegrationMasterType.StaffWork:
+                case JPIntegrationMasterType.FaceImage:
+                case JPIntegrationMasterType.StaffBelong:
+                case JPIntegrationMasterType.MapImage:
+                case JPIntegrationMasterType.StaffAddress:
+                case JPIntegrationMasterType.StaffPay:
+                case JPIntegrationMasterType.StaffShaho:
+                case JPIntegrationMasterType.StaffFamily:
                     resultTable = "社員";
                     break;
                 default:
@@ -333,25 +332,25 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             string resultTable;
             switch (masterType)
             {
-                case JPIntegrationMasterType.ShainKihon:
+                case JPIntegrationMasterType.Staff:
                     resultTable = "社員-基本情報";
                     break;
-                case JPIntegrationMasterType.ShainYourei:
+                case JPIntegrationMasterType.StaffWork:
                     resultTable = "社員-就労情報";
                     break;
-                case JPIntegrationMasterType.ShainSyokui:
+                case JPIntegrationMasterType.StaffBelong:
                     resultTable = "社員-所属情報";
                     break;
-                case JPIntegrationMasterType.ShainJukyo:
+                case JPIntegrationMasterType.StaffAddress:
                     resultTable = "社員-住所";
                     break;
-                case JPIntegrationMasterType.ShainKyuyo:
+                case JPIntegrationMasterType.StaffPay:
                     resultTable = "社員-給与データ";
                     break;
-                case JPIntegrationMasterType.ShainSHK:
+                case JPIntegrationMasterType.StaffShaho:
                     resultTable = "社員-社会保険・雇用保険";
                     break;
-                case JPIntegrationMasterType.ShainFamily:
+                case JPIntegrationMasterType.StaffFamily:
                     resultTable = "社員-家族";
                     break;
                 default:
@@ -366,9 +365,9 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
         {
             switch (masterType)
             {
-                case JPIntegrationMasterType.ShainImage:
+                case JPIntegrationMasterType.FaceImage:
                     return "社員-顔写真";
-                case JPIntegrationMasterType.ShainMap:
+                case JPIntegrationMasterType.MapImage:
                     return "社員-住所地図";
                 default:
                     return GetMasterDataName(masterType);
@@ -648,7 +647,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             }
             else
             {
-                if (jinjiRendo.AutoFlag != AutoIntegrationFlag.Auto)
+                if (jinjiRendo.AutoFlag != AutoIntegrationFlag.Valid)
                 {
                     return "人事連動：手動";
                 }
@@ -667,7 +666,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             }
             else
             {
-                if (jinjiRendo.AutoFlag == AutoIntegrationFlag.Auto)
+                if (jinjiRendo.AutoFlag == AutoIntegrationFlag.Valid)
                 {
                     if (jkInstalled == false)
                     {

@@ -47,23 +47,15 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
         {
             switch (masterType)
             {
-                case JPIntegrationMasterType.SyainMaster:
+                case JPIntegrationMasterType.Staff:
                     return "P110";
-                case JPIntegrationMasterType.SyainKyuyoMaster:
+                case JPIntegrationMasterType.StaffPay:
                     return "P180";
-                case JPIntegrationMasterType.SyainKyuyoKoumokuZougenMaster:
+                case JPIntegrationMasterType.KyuyoTaikei:
                     return "P130";
-                case JPIntegrationMasterType.SyokumuMaster:
+                case JPIntegrationMasterType.Post:
                     return "P210";
-                case JPIntegrationMasterType.KyuyoKoumokuMaster:
-                case JPIntegrationMasterType.KyuyoKoumokuTougetuTaisyouFlgMaster:
-                case JPIntegrationMasterType.KyuyoKoumokuKingakuKeisanHouhouMaster:
-                case JPIntegrationMasterType.KyuyoKoumokuIlloganKeisanHouhouMaster:
-                case JPIntegrationMasterType.KyuyoKoumokuRounkenKeisanHouhouMaster:
-                case JPIntegrationMasterType.KyuyoKoumokuCofinsKeisanHouhouMaster:
-                case JPIntegrationMasterType.KyuyoKoumokuHiyouKeisanHouhouMaster:
-                case JPIntegrationMasterType.KyuyoKoumokuGensenTaisyouFlgMaster:
-                case JPIntegrationMasterType.KyuyoKoumokuZeimuSyoruiHyoujiMaster:
+                case JPIntegrationMasterType.PayItemName:
                     return "P310";
                 default:
                     throw new TormetoArgumentException("想定されていないJPIntegrationMasterTypeが指定されました。");

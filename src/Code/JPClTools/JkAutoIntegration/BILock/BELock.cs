@@ -1,10 +1,7 @@
 using System.Xml.Serialization;
 using System.Collections.Generic;
-using TORMETO.TransactionManager;
 using TORMETO.Pay.ClCommon;
-using TORMETO.Util;
 using TORMETO.BaseFramework;
-using TORMETO.Pay.BusinessComponent.API;
 
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration

@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using TORMETO.BaseFramework;
-using TORMETO.Pay.BusinessComponent.API;
 using TORMETO.Pay.BusinessEntity;
 using TORMETO.Pay.BusinessEntity.Shain;
 using TORMETO.Pay.BusinessEntity.Rendo;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using TORMETO.BaseFramework;
 using TORMETO.Pay.ClTools.JkAutoIntegration.Interface;
-using TORMETO.Pay.ClTools.JkAutoIntegration.JkAutoIntegrationLogic;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using TORMETO.BaseFramework;
 using TORMETO.ApplicationIntegration;
-using TORMETO.BusinessEntity;
 using TORMETO.Pay.ClCommon;
 using TORMETO.Pay.BusinessEntity.Master;
 

@@ -1,5 +1,4 @@
 using TORMETO.BaseFramework;
-using TORMETO.Pay.ClTools.JkAutoIntegration.JkAutoIntegrationLogic;
 using System.Collections.Generic;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration

@@ -302,7 +302,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                 case JPIntegrationMasterType.Comp:
                     return "PA_CMP";
                 // 標準支給（控除）科目名称マスター
-                case JPIntegrationMasterType.StdPayItemName:
+                case JPIntegrationMasterType.PayItemName:
                     return "PA_SEC";
                 // 部署マスター
                 case JPIntegrationMasterType.Org:
@@ -319,15 +319,15 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                 // 資格
                 // 職名
                 // 所属課
-                case JPIntegrationMasterType.AddSettleStaffExtend:
-                case JPIntegrationMasterType.MoneyAttrCode:
-                case JPIntegrationMasterType.PayShareCode:
-                case JPIntegrationMasterType.JobDivisionCode:
-                case JPIntegrationMasterType.CompWorkPlaceCode:
-                case JPIntegrationMasterType.Team:
-                case JPIntegrationMasterType.Qualification:
-                case JPIntegrationMasterType.Knack:
-                case JPIntegrationMasterType.Section:
+                case JPIntegrationMasterType.Staff:
+                case JPIntegrationMasterType.StaffWork:
+                case JPIntegrationMasterType.FaceImage:
+                case JPIntegrationMasterType.StaffBelong:
+                case JPIntegrationMasterType.StaffAddress:
+                case JPIntegrationMasterType.MapImage:
+                case JPIntegrationMasterType.StaffPay:
+                case JPIntegrationMasterType.StaffShaho:
+                case JPIntegrationMasterType.StaffFamily:
                     return "PA_STF";
                 default:
                     return null;

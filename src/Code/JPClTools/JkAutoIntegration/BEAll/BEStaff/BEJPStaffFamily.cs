@@ -1,6 +1,5 @@
 using System;
 using TORMETO.BaseFramework;
-using TORMETO.Pay.BusinessEntity.Kyuyo;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration
 {

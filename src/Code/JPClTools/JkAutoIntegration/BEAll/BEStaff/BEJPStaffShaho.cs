@@ -1,4 +1,3 @@
-using Util = TORMETO.Util;
 using TORMETO.BaseFramework;
 using TORMETO.Pay.BusinessEntity.Shain;
 using TORMETO.Pay.ClTools.JkAutoIntegration;

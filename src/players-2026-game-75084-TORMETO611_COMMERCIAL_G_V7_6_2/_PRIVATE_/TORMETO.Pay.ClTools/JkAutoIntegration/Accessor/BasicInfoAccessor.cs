@@ -1,6 +1,5 @@
 using TORMETO.ApplicationIntegration;
 using TORMETO.BaseFramework;
-using TORMETO.BusinessEntity;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration {
     /// <summary>

@@ -35,7 +35,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
             var integratedResult = this.IntegratedApplication.InvokeVerb("Start", uri, string.Empty);
             var result = new BusinessEntityResult<List<BEJkProgramLock>>() { ErrorCode = integratedResult.ErrorCode, ErrorMessage = integratedResult.ErrorMessage };
             result.Target = new List<BEJkProgramLock>();
-            if (integratedResult.Status == IntegratedStatus.Success) {
+            if (integratedResult.Status == IntegratedStatus.Normal) {
                 result.Target.Add(IntegrationHelper.DeserializeFromXml<BEJkProgramLock>(integratedResult.BusinessValue));
             }
             else {

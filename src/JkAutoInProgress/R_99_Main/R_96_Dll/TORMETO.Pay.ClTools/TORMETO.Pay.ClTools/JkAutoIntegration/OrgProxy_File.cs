@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using TORMETO.BaseFramework;
 using TORMETO.Pay.BusinessEntity;
-using TORMETO.Pay.BusinessInterface;
-using TORMETO.Pay.BusinessInterface.Shain;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration
 {
