@@ -19,6 +19,8 @@ namespace PayHost
             ["sikyukai"] = ("sikyukai [data]                     one label per payment round", AreaAJobs.Sikyukai),
             ["image"] = ("image <file> [saas]                 shrink an image to JPEG <file>.resized.jpg", AreaAJobs.Image),
             ["shain-age"] = ("shain-age [data] <yyyymmdd>          age and 70-over check of each staff", AreaAJobs.ShainAge),
+            ["jk-link"] = ("jk-link [data]                      start and end the link with Jk step by step", AreaBJobs.JkLink),
+            ["jk-masters"] = ("jk-masters [data]                   create, find, modify, erase the Jk masters", AreaBJobs.JkMasters),
         };
 
         [STAThread]

@@ -22,6 +22,14 @@ namespace TORMETO.BaseFramework
         public BusinessErrorCodeInfo ErrorCodeInfo => new BusinessErrorCodeInfo(ErrorCode);
     }
 
+    /// <summary>
+    /// XML では一括処理の結果の型（BusinessEntityResultOfXxx）が既定の名前を使うので、この基底は別の名前です。
+    /// </summary>
+    [XmlType("BusinessEntityResultBase")]
+    public partial class BusinessEntityResult<T>
+    {
+    }
+
     /// <summary>エラーコードの内訳。末尾3桁が制約コードです。</summary>
     public partial class BusinessErrorCodeInfo
     {

@@ -16,12 +16,10 @@ namespace TORMETO.Pay.BusinessEntity.Master
         Comp = 1,
         /// <summary>役職。</summary>
         Post = 2,
-        /// <summary>支給控除項目名称（給与体系の項目名）。</summary>
+        /// <summary>給与体系（人事の支給控除項目名称）。</summary>
         PayItemName = 3,
         /// <summary>部門。</summary>
         Org = 4,
-        /// <summary>給与体系。</summary>
-        KyuyoTaikei = 5,
         /// <summary>社員-基本情報。</summary>
         Staff = 10,
         /// <summary>社員-就労情報。</summary>
@@ -36,6 +34,8 @@ namespace TORMETO.Pay.BusinessEntity.Master
         MapImage = 15,
         /// <summary>社員-給与データ。</summary>
         StaffPay = 16,
+        /// <summary>社員-給与体系。</summary>
+        StaffPayTaikei = 19,
         /// <summary>社員-社会保険・雇用保険。</summary>
         StaffShaho = 17,
         /// <summary>社員-家族。</summary>

@@ -32,7 +32,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                 findTarget = new JPStaffAccessor(IntegratedApplication).FindByCondition(condition);
             }
 
-            if (findTarget.Status == BusinessStatus.Exception)
+            if (findTarget.Status == BusinessStatus.Error)
             {
                 result.SetErrorInfo(findTarget.ErrorCode, findTarget.ErrorMessage);
                 return result;
@@ -78,7 +78,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 
                     BusinessEntityResult<List<BEJPStaffImage>> findResult = staffImageAccessor.Find(imageInfo.Id, staff.Id, imageInfo.BuiltinType);
 
-                    if (findResult.Status == BusinessStatus.Exception)
+                    if (findResult.Status == BusinessStatus.Error)
                     {
                         result.SetErrorInfo(findResult.ErrorCode, findResult.ErrorMessage);
                         return result;
@@ -105,7 +105,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             JPStaffImageAccessor accessor = new JPStaffImageAccessor(IntegratedApplication);
             BusinessEntityResult<List<BEJPStaffImage>> result = accessor.FindHash(builtinTypeFlags);
 
-            if (result.Status == BusinessStatus.Exception)
+            if (result.Status == BusinessStatus.Error)
             {
                 BusinessEntityResult<List<BEJPStaffImage>> entityResult = new BusinessEntityResult<List<BEJPStaffImage>>
                 {
@@ -129,7 +129,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             JPStaffImageAccessor accessor = new JPStaffImageAccessor(IntegratedApplication);
             BusinessEntityResult<List<BEJPStaffImage>> result = accessor.FindHash(condition);
 
-            if (result.Status == BusinessStatus.Exception)
+            if (result.Status == BusinessStatus.Error)
             {
                 BusinessEntityResult<List<BEJPStaffImage>> entityResult = new BusinessEntityResult<List<BEJPStaffImage>>
                 {
@@ -157,7 +157,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 
             BusinessEntityResult<BILockStaffResult> lockTarget = new JPStaffAccessor(IntegratedApplication).Lock(condition.TargetItemGroupList, staffList, false, condition.IsCheckExist);
 
-            if (lockTarget.Status == BusinessStatus.Exception)
+            if (lockTarget.Status == BusinessStatus.Error)
             {
                 result.SetErrorInfo(lockTarget.ErrorCode, lockTarget.ErrorMessage);
                 return result;
@@ -178,7 +178,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 
             var targetList = condition is null ? null : condition.TargetItemGroupList;
             BusinessEntityResult<BILockAllStaffResult> lockTarget = new JPStaffAccessor(IntegratedApplication).LockAll(getTarget, targetList, false);
-            if (lockTarget.Status == BusinessStatus.Exception)
+            if (lockTarget.Status == BusinessStatus.Error)
             {
                 result.SetErrorInfo(lockTarget.ErrorCode, lockTarget.ErrorMessage);
                 return result;
@@ -218,7 +218,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 
             BusinessEntityResult<BEJPStaff> createTarget = new JPStaffAccessor(IntegratedApplication).Create(condition.TargetItemGroupList, jpStaff, false);
 
-            if (createTarget.Status == BusinessStatus.Exception)
+            if (createTarget.Status == BusinessStatus.Error)
             {
                 result.SetErrorInfo(createTarget.ErrorCode, createTarget.ErrorMessage);
                 return result;
@@ -230,7 +230,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             {
                 BusinessEntityResult<List<BEJPStaffImage>> createImageTarget = CreateImage(result.Target, jpStaff.ImageList);
 
-                if (createImageTarget.Status == BusinessStatus.Exception)
+                if (createImageTarget.Status == BusinessStatus.Error)
                 {
                     result.SetErrorInfo(createImageTarget.ErrorCode, createImageTarget.ErrorMessage);
                     return result;
@@ -256,7 +256,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 
             BusinessEntityResult<List<BEJPStaff>> createTarget = new JPStaffAccessor(IntegratedApplication).BatchCreate(condition.TargetItemGroupList, jpStaffList, false);
 
-            if (createTarget.Status == BusinessStatus.Exception)
+            if (createTarget.Status == BusinessStatus.Error)
             {
                 result.SetErrorInfo(createTarget.ErrorCode, createTarget.ErrorMessage);
                 return result;
@@ -272,7 +272,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                 {
                     BusinessEntityResult<List<BEJPStaffImage>> createImageTarget = CreateImage(staffResult, jpStaffDict[staffResult.Code]);
 
-                    if (createImageTarget.Status == BusinessStatus.Exception)
+                    if (createImageTarget.Status == BusinessStatus.Error)
                     {
                         result.SetErrorInfo(createImageTarget.ErrorCode, createImageTarget.ErrorMessage);
                         return result;
@@ -314,7 +314,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 
                 BusinessEntityResult<BEJPStaffImage> createResult = staffImageAccessor.Create(staffImage, false);
 
-                if (createResult.Status == BusinessStatus.Exception)
+                if (createResult.Status == BusinessStatus.Error)
                 {
                     result.SetErrorInfo(createResult.ErrorCode, createResult.ErrorMessage);
                     return result;
@@ -343,7 +343,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             BusinessEntityResult<BEJPStaff> modifyTarget = new JPStaffAccessor(IntegratedApplication).Modify(
                     condition.TargetItemGroupList, jpStaff, false);
 
-            if (modifyTarget.Status == BusinessStatus.Exception)
+            if (modifyTarget.Status == BusinessStatus.Error)
             {
                 result.SetErrorInfo(modifyTarget.ErrorCode, modifyTarget.ErrorMessage);
                 return result;
@@ -355,7 +355,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             {
                 BusinessEntityResult<List<BEJPStaffImage>> modifyImageTarget = UpdateImage(result.Target, jpStaff.ImageList);
 
-                if (modifyImageTarget.Status == BusinessStatus.Exception)
+                if (modifyImageTarget.Status == BusinessStatus.Error)
                 {
                     result.SetErrorInfo(modifyImageTarget.ErrorCode, modifyImageTarget.ErrorMessage);
                     return result;
@@ -381,7 +381,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             BusinessEntityResult<List<BEJPStaff>> modifyTarget =
                 new JPStaffAccessor(IntegratedApplication).BatchModify(condition.TargetItemGroupList, jpStaffList, false);
 
-            if (modifyTarget.Status == BusinessStatus.Exception)
+            if (modifyTarget.Status == BusinessStatus.Error)
             {
                 result.SetErrorInfo(modifyTarget.ErrorCode, modifyTarget.ErrorMessage);
                 return result;
@@ -397,7 +397,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                 {
                     BusinessEntityResult<List<BEJPStaffImage>> modifyImageTarget = UpdateImage(staff, jpStaffDict[staff.Id]);
 
-                    if (modifyImageTarget.Status == BusinessStatus.Exception)
+                    if (modifyImageTarget.Status == BusinessStatus.Error)
                     {
                         result.SetErrorInfo(modifyImageTarget.ErrorCode, modifyImageTarget.ErrorMessage);
                         return result;
@@ -443,7 +443,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 
                         BusinessEntityResult<BEJPStaffImage> createResult = staffImageAccessor.Create(staffImage, false);
                         
-                        if (createResult.Status == BusinessStatus.Exception)
+                        if (createResult.Status == BusinessStatus.Error)
                         {
                             result.SetErrorInfo(createResult.ErrorCode, createResult.ErrorMessage);
                             return result;
@@ -459,7 +459,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                     case OperationType.Modify:
                         BusinessEntityResult<BEJPStaffImage> modifyResult = staffImageAccessor.Modify(staffImage, false);
                         
-                        if (modifyResult.Status == BusinessStatus.Exception)
+                        if (modifyResult.Status == BusinessStatus.Error)
                         {
                             result.SetErrorInfo(modifyResult.ErrorCode, modifyResult.ErrorMessage);
                             return result;
@@ -475,7 +475,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                     case OperationType.Erase:
                         BusinessDateTimeResult deleteResult = staffImageAccessor.Erase(staffImage, false);
                         
-                        if (deleteResult.Status == BusinessStatus.Exception)
+                        if (deleteResult.Status == BusinessStatus.Error)
                         {
                             result.SetErrorInfo(deleteResult.ErrorCode, deleteResult.ErrorMessage);
                             return result;

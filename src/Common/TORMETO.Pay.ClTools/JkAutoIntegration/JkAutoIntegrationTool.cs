@@ -307,7 +307,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                 case JPIntegrationMasterType.Post:
                     resultTable = "役職";
                     break;
-                case JPIntegrationMasterType.KyuyoTaikei:
+                case JPIntegrationMasterType.PayItemName:
                     resultTable = "給与体系";
                     break;
                 case JPIntegrationMasterType.Staff:

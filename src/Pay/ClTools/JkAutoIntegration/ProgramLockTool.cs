@@ -49,9 +49,9 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             {
                 case JPIntegrationMasterType.Staff:
                     return "P110";
-                case JPIntegrationMasterType.StaffPay:
+                case JPIntegrationMasterType.StaffPayTaikei:
                     return "P180";
-                case JPIntegrationMasterType.KyuyoTaikei:
+                case JPIntegrationMasterType.StaffPay:
                     return "P130";
                 case JPIntegrationMasterType.Post:
                     return "P210";

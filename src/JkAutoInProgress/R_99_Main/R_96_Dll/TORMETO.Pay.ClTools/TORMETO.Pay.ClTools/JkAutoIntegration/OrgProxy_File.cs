@@ -31,7 +31,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 
             //最新の部課履歴を取得
             BusinessEntityResult<List<BEOrgHistory>> findResult = orgHistoryAccessor.Find();
-            if (findResult.Status == BusinessStatus.Exception)
+            if (findResult.Status == BusinessStatus.Error)
             {
                 target.SetErrorInfo(findResult.ErrorCode, findResult.ErrorMessage);
                 return target;
@@ -46,7 +46,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             //使用日の部課を検索
             BusinessEntityResult<List<BEJPOrg>> jpOrgResult = new JPOrgAccessor(IntegratedApplication).FindByCondition(condition);
 
-            if (jpOrgResult.Status == BusinessStatus.Exception)
+            if (jpOrgResult.Status == BusinessStatus.Error)
             {
                 target.SetErrorInfo(jpOrgResult.ErrorCode, jpOrgResult.ErrorMessage);
                 return target;
@@ -71,7 +71,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             OrgHistoryAccessor orgHistoryAccessor = new OrgHistoryAccessor(IntegratedApplication);
             //ロック
             BusinessEntityResult<BILockOrgHistoryResult> lockResult = orgHistoryAccessor.Lock(false, isCheckExist);
-            if (lockResult.Status == BusinessStatus.Exception)
+            if (lockResult.Status == BusinessStatus.Error)
             {
                 //ロックに失敗した場合はそのまま結果を返す
                 return lockResult;
@@ -82,7 +82,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 
                 //最新の部課履歴を取得
                 BusinessEntityResult<List<BEOrgHistory>> findResult = orgHistoryAccessor.Find();
-                if (findResult.Status == BusinessStatus.Exception)
+                if (findResult.Status == BusinessStatus.Error)
                 {
                     //検索に失敗した場合はエラーを返す
                     lockResult.SetErrorInfo(findResult.ErrorCode, findResult.ErrorMessage);
@@ -100,7 +100,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                 //使用日の部課を検索
                 BusinessEntityResult<List<BEJPOrg>> jpOrgResult = new JPOrgAccessor(IntegratedApplication).FindByCondition(condition);
 
-                if (jpOrgResult.Status == BusinessStatus.Exception)
+                if (jpOrgResult.Status == BusinessStatus.Error)
                 {
                     //検索に失敗した場合はエラーを返す
                     lockResult.SetErrorInfo(jpOrgResult.ErrorCode, jpOrgResult.ErrorMessage);
@@ -175,7 +175,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             }
             JPOrgAccessor accessor = new JPOrgAccessor(IntegratedApplication);
             BusinessEntityResult<BEJPOrg> createResult = accessor.Create(org, false);
-            if (createResult.Status == BusinessStatus.Exception)
+            if (createResult.Status == BusinessStatus.Error)
             {
                 target.SetErrorInfo(createResult.ErrorCode, createResult.ErrorMessage);
                 return target;
@@ -202,7 +202,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             };
             JPOrgAccessor accessor = new JPOrgAccessor(IntegratedApplication);
             BusinessEntityResult<BEJPOrg> modifyResult = accessor.Modify(org, false);
-            if (modifyResult.Status == BusinessStatus.Exception)
+            if (modifyResult.Status == BusinessStatus.Error)
             {
                 target.SetErrorInfo(modifyResult.ErrorCode, modifyResult.ErrorMessage);
                 return target;
@@ -229,7 +229,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             };
             JPOrgAccessor accessor = new JPOrgAccessor(IntegratedApplication);
             BusinessEntityResult<BEJPOrg> modifyResult = accessor.ChangeCode(org, false);
-            if (modifyResult.Status == BusinessStatus.Exception)
+            if (modifyResult.Status == BusinessStatus.Error)
             {
                 target.SetErrorInfo(modifyResult.ErrorCode, modifyResult.ErrorMessage);
                 return target;
@@ -253,7 +253,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             BusinessResult target = new BusinessResult();
             JPOrgAccessor accessor = new JPOrgAccessor(IntegratedApplication);
             BusinessResult eraseResult = accessor.Erase(org, false);
-            if (eraseResult.Status == BusinessStatus.Exception)
+            if (eraseResult.Status == BusinessStatus.Error)
             {
                 target.SetErrorInfo(eraseResult.ErrorCode, eraseResult.ErrorMessage);
                 return target;
