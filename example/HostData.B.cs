@@ -37,7 +37,7 @@ namespace PayHost
             {
                 return;
             }
-            var app = new JkApplication { AppId = Jk.AppId, AppName = Jk.AppName };
+            var app = new JkApplication { AppId = Jk.AppId };
             app.Versions["PublicVersion"] = Jk.PublicVersion;
             app.Versions["PublicRevision"] = Jk.PublicRevision;
             app.SystemValues["SystemAreaIdentity.Internal"] = Jk.SystemAreaIdentity;
@@ -71,7 +71,6 @@ namespace PayHost
     public class JkData
     {
         public string AppId { get; set; }
-        public string AppName { get; set; }
         public string PublicVersion { get; set; }
         public string PublicRevision { get; set; }
         public string SystemAreaIdentity { get; set; }

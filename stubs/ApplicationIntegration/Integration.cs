@@ -105,7 +105,6 @@ namespace TORMETO.ApplicationIntegration
         public partial class RegApp
         {
             public string AppId { get; set; }
-            public string AppName { get; set; }
         }
 
         /// <summary>アプリケーションIDに一致する登録済みアプリケーションの一覧を返します（ID の前の識別タグは読み飛ばします）。</summary>
@@ -113,7 +112,7 @@ namespace TORMETO.ApplicationIntegration
         {
             string id = appId != null && appId.StartsWith(IdentifierTag) ? appId.Substring(IdentifierTag.Length) : appId;
             var apps = IntegrationRegistry.Applications.Where(app => app.AppId == id)
-                .Select(app => new RegApp { AppId = app.AppId, AppName = app.AppName }).ToList();
+                .Select(app => new RegApp { AppId = app.AppId }).ToList();
             return IntegratedResult.Normal(IntegrationHelper.SerializeToXml(apps));
         }
 
@@ -125,7 +124,7 @@ namespace TORMETO.ApplicationIntegration
             {
                 throw new TormetoException("アプリケーション '" + AppId + "' は登録されていません。");
             }
-            return new IntegratedApplication(app, IntegratedProcessId);
+            return new IntegratedApplication(app);
         }
 
         public void Dispose()
@@ -139,13 +138,11 @@ namespace TORMETO.ApplicationIntegration
         private readonly RegisteredApplication m_Application;
         private IntegrationSession m_Session;
 
-        internal IntegratedApplication(RegisteredApplication application, int processId)
+        internal IntegratedApplication(RegisteredApplication application)
         {
             m_Application = application;
-            ProcessId = processId;
         }
 
-        public int ProcessId { get; }
         public string UserId { get; set; }
         public string Password { get; set; }
         public bool IntegratedSecurity { get; set; }
@@ -166,7 +163,7 @@ namespace TORMETO.ApplicationIntegration
             {
                 return IntegratedResult.Error("ASI-LGN-001", "ユーザーIDまたはパスワードが正しくありません。");
             }
-            m_Session = new IntegrationSession(user, ProgramId, ProgramName, ProcessId);
+            m_Session = new IntegrationSession(user);
             return FindDataArea();
         }
 
@@ -270,20 +267,14 @@ namespace TORMETO.ApplicationIntegration
     {
         private static int s_LastId;
 
-        internal IntegrationSession(IntegrationUser user, string programId, string programName, int processId)
+        internal IntegrationSession(IntegrationUser user)
         {
             Id = Interlocked.Increment(ref s_LastId);
             User = user;
-            ProgramId = programId;
-            ProgramName = programName;
-            ProcessId = processId;
         }
 
         public int Id { get; }
         public IntegrationUser User { get; }
-        public string ProgramId { get; }
-        public string ProgramName { get; }
-        public int ProcessId { get; }
         public string DataArea { get; internal set; }
     }
 
@@ -291,7 +282,6 @@ namespace TORMETO.ApplicationIntegration
     public abstract partial class RegisteredApplication
     {
         public string AppId { get; set; }
-        public string AppName { get; set; }
         /// <summary>バージョン（"PublicVersion"、"PublicRevision"）。</summary>
         public Dictionary<string, string> Versions { get; } = new Dictionary<string, string>();
         /// <summary>システム値（"SystemAreaIdentity.Internal" など）。</summary>

@@ -123,7 +123,7 @@ namespace TORMETO.ApplicationIntegration
     }
 
     /// <summary>One table of a data area: entity elements of one kind keyed by Id.</summary>
-    public sealed partial class JkTable
+    internal sealed class JkTable
     {
         internal JkTable(string resource, string elementName)
         {
@@ -133,7 +133,7 @@ namespace TORMETO.ApplicationIntegration
 
         public string Resource { get; }
         public string ElementName { get; }
-        internal List<XElement> Rows { get; } = new List<XElement>();
+        public List<XElement> Rows { get; } = new List<XElement>();
 
         /// <summary>Copies of the stored rows.</summary>
         public List<XElement> All() => Rows.Select(row => new XElement(row)).ToList();
@@ -198,10 +198,7 @@ namespace TORMETO.ApplicationIntegration
         public string Name { get; }
 
         /// <summary>The table of a resource (JPOrg, JPStaff, ...).</summary>
-        public JkTable Table(string resource) => m_Tables[resource];
-
-        /// <summary>Copies of the stored sync ids (BEIntegrationMasterSync elements).</summary>
-        public List<XElement> SyncIds() => m_Sync.Select(row => new XElement(row)).ToList();
+        private JkTable Table(string resource) => m_Tables[resource];
 
         /// <summary>
         /// Puts entities into a table as the host's data file gives them (one entity or an ArrayOf list): entities
@@ -997,7 +994,6 @@ namespace TORMETO.ApplicationIntegration
                     m_StaffSyncResults.TryGetValue(id, out var last);
                     return new XElement("BEApiStaffSyncItem", new XElement("StaffId", id), new XElement("StaffCode", JkXml.Str(staff, "Code")),
                         new XElement("StaffName", (JkXml.Str(personal, "LastName") + " " + JkXml.Str(personal, "FirstName")).Trim()),
-                        new XElement("MyNumberManageNo", JkXml.Str(personal, "MyNumberManageNo")),
                         new XElement("Synced", last == null ? "false" : JkXml.Str(last, "Succeeded")),
                         new XElement("SyncMessage", JkXml.Str(last, "Message")));
                 });

@@ -26,7 +26,6 @@ namespace TORMETO.ClientTemplates.MyNumberLinkage
         public int StaffId { get; set; }
         public string StaffCode { get; set; }
         public string StaffName { get; set; }
-        public string MyNumberManageNo { get; set; }
         /// <summary>前回の連携が成功したか。</summary>
         public bool Synced { get; set; }
         /// <summary>前回の連携のメッセージ。</summary>
