@@ -28,6 +28,8 @@ namespace PayHost
             ["report"] = ("report [data] [pdf-path]            staff report with Code39 barcodes: PDF, then printed from the preview", AreaJJobs.Report),
             ["report-design"] = ("report-design [data] [rows]         report designs of P520/P530, small title, row heights", AreaJJobs.ReportDesign),
             ["report-items"] = ("report-items [data]                 payroll item values formatted for reports", AreaJJobs.ReportItems),
+            ["jk-link"] = ("jk-link [data]                      start and end the link with Jk step by step", AreaBJobs.JkLink),
+            ["jk-masters"] = ("jk-masters [data]                   create, find, modify, erase the Jk masters", AreaBJobs.JkMasters),
         };
 
         [STAThread]

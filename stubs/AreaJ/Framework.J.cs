@@ -37,18 +37,10 @@ namespace TORMETO.BaseFramework
         Round,
     }
 
-    /// <summary>サーバー呼び出しの受け手（ログオン中のユーザー）。</summary>
-    public partial class ClientCallReceiver
-    {
-        public string LogOnUserId { get; set; }
-    }
-
     public partial class ClientProcessInfo
     {
-        public string CallerId { get; set; }
         public string AppId { get; set; }
         public DatabaseCollationType Collation { get; set; }
-        public ClientCallReceiver CallReceiver { get; set; } = new ClientCallReceiver();
     }
 
     public static partial class StringTool
@@ -154,6 +146,8 @@ namespace TORMETO.BaseFramework
             }
         }
 
+        public ProfileSection this[string name] => Sections[name];
+
         public ProfileSettingsIndexer<ProfileSection> Sections => new ProfileSettingsIndexer<ProfileSection>(m_Sections, () => new ProfileSection());
 
         public void Dispose()
@@ -200,6 +194,12 @@ namespace TORMETO.BaseFramework
     public partial class ProfileEntry
     {
         private string m_Value;
+
+        public string Value
+        {
+            get { return m_Value; }
+            set { m_Value = value; }
+        }
 
         public void SetValue(object value) => m_Value = Convert.ToString(value, CultureInfo.InvariantCulture);
 

@@ -9,14 +9,6 @@ using TORMETO.BaseFramework;
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Tool;
 
-namespace TORMETO.BaseFramework
-{
-    /// <summary>IDを持つエンティティ。</summary>
-    public partial interface IEntityId
-    {
-        int Id { get; set; }
-    }
-}
 
 namespace TORMETO.Pay.BusinessEntity.Tool
 {
