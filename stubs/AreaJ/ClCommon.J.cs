@@ -28,6 +28,8 @@ namespace TORMETO.Pay.ClCommon
         Yakushoku = 1 << 16,
         Yubin = 1 << 17,
         YukyuFuyoName = 1 << 18,
+        /// <summary>社員と、社員が参照する共通のマスター。</summary>
+        ShainKyotsuMasters = ShainInformation | Bumon | KyuyoTaikei | Sikyubi | Yakushoku | KoyoHoken | ShakaiHoken,
     }
 
     /// <summary>マスターの取得範囲。</summary>
@@ -35,5 +37,9 @@ namespace TORMETO.Pay.ClCommon
     {
         /// <summary>画面の標準の範囲。</summary>
         Standard,
+        /// <summary>マスターの同期（再読み込み）。</summary>
+        Sync,
+        /// <summary>メイン画面の起動時の読み込み。</summary>
+        MainFormLoad,
     }
 }

@@ -20,6 +20,12 @@ namespace TORMETO.BaseFramework
     {
         Equal,
         Greater,
+        /// <summary>値の一覧のどれかに一致。</summary>
+        In,
+        /// <summary>値の一覧のどれか（論理和）。</summary>
+        Or,
+        /// <summary>完全一致。</summary>
+        ExactMatch,
     }
 
     /// <summary>出力の種類（描画か、データ出力か）。</summary>
@@ -28,6 +34,17 @@ namespace TORMETO.BaseFramework
         Normal,
         Close,
         Csv,
+        /// <summary>プリンタ。</summary>
+        Printer,
+        /// <summary>プレビュー。</summary>
+        Preview,
+        Pdf,
+        Excel,
+        /// <summary>電子帳票。</summary>
+        EDocument,
+        Text,
+        /// <summary>固定長テキスト。</summary>
+        FixedLengthText,
     }
 
     /// <summary>端数処理の種類。</summary>

@@ -47,9 +47,9 @@ namespace TORMETO.Pay.ClientProxy
     {
         public static BusinessEntityResult<List<T>> Find<T>(BEMasterConditionBase condition, Func<T, object> orderKey) where T : class
         {
-            var table = condition.IsZennen ? PayZennenServer.ZennenTable<T>() : PayServer.Table<T>();
+            var table = condition != null && condition.IsZennen ? PayZennenServer.ZennenTable<T>() : PayServer.Table<T>();
             var time = typeof(T).GetProperty("UpdateTime");
-            var rows = table.Find(row => condition.UpdateTime == null || condition.UpdateTimeOperator != WhereQueryOperator.Greater
+            var rows = table.Find(row => condition == null || condition.UpdateTime == null || condition.UpdateTimeOperator != WhereQueryOperator.Greater
                 || time == null || (DateTime)time.GetValue(row) > condition.UpdateTime.Value);
             return new BusinessEntityResult<List<T>> { Target = rows.OrderBy(orderKey).ToList() };
         }
@@ -152,6 +152,7 @@ namespace TORMETO.Pay.ClientProxy
 
         public BusinessEntityResult<List<BEShainInformation>> FindZennen(string callerId, BEShainInformationCondition condition)
         {
+            condition = condition ?? new BEShainInformationCondition();
             condition.IsZennen = true;
             return MasterFinder.Find<BEShainInformation>(condition, s => s.Shain.Code);
         }

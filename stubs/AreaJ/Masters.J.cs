@@ -106,6 +106,18 @@ namespace TORMETO.Pay.BusinessEntity.Master
     public enum KyuyoTaikeiAcquireFlags
     {
         None = 0,
+        /// <summary>計算式。</summary>
+        Keisanshiki = 1 << 0,
+        /// <summary>計算テーブル。</summary>
+        KeisanTable = 1 << 1,
+        /// <summary>項目。</summary>
+        Koumoku = 1 << 2,
+        /// <summary>項目と単価。</summary>
+        KoumokuTanka = 1 << 3,
+        /// <summary>明細書レイアウト（仕訳・振込・請求）。</summary>
+        MeisaishoLayout = 1 << 4,
+        /// <summary>明細書の構成（電子化・賃金台帳）。</summary>
+        MeisaishoStructure = 1 << 5,
     }
 
     /// <summary>社会保険の取得範囲。</summary>
@@ -162,7 +174,7 @@ namespace TORMETO.Pay.BusinessEntity.Master
     [Serializable]
     public partial class BEBumonCondition : BEMasterConditionBase
     {
-        public enum OrderByType { OrderId }
+        public enum OrderByType { OrderId, BumonCode }
         public OrderByType OrderBy { get; set; }
         /// <summary>子孫の部門も取得するかどうか。</summary>
         public bool Children { get; set; }
@@ -286,7 +298,7 @@ namespace TORMETO.Pay.BusinessEntity.Master
     [Serializable]
     public partial class BEKyuyoTaikeiCondition : BEMasterConditionBase
     {
-        public enum OrderByType { Code }
+        public enum OrderByType { Code, IdByAsc }
         public OrderByType OrderBy { get; set; }
         public KyuyoTaikeiAcquireFlags KyuyoTaikeiAcquireFlags { get; set; }
     }
@@ -303,7 +315,7 @@ namespace TORMETO.Pay.BusinessEntity.Master
     [Serializable]
     public partial class BENoufuCondition : BEMasterConditionBase
     {
-        public enum OrderByType { Code }
+        public enum OrderByType { Code, ShubetsuAndNoufusakiShitenAndYakushokuAndShimei }
         public OrderByType OrderBy { get; set; }
     }
 
@@ -392,7 +404,7 @@ namespace TORMETO.Pay.BusinessEntity.Master
     [Serializable]
     public partial class BEBankCondition : BEMasterConditionBase
     {
-        public enum OrderByType { Code }
+        public enum OrderByType { Code, Kana }
         public OrderByType OrderBy { get; set; }
     }
 
@@ -409,7 +421,7 @@ namespace TORMETO.Pay.BusinessEntity.Master
     [Serializable]
     public partial class BEBankBranchCondition : BEMasterConditionBase
     {
-        public enum OrderByType { Code }
+        public enum OrderByType { Code, Kana }
         public OrderByType OrderBy { get; set; }
     }
 
@@ -427,7 +439,7 @@ namespace TORMETO.Pay.BusinessEntity.Master
     [Serializable]
     public partial class BEBankAccountCondition : BEMasterConditionBase
     {
-        public enum OrderByType { Code }
+        public enum OrderByType { Code, Kana }
         public OrderByType OrderBy { get; set; }
     }
 
@@ -480,6 +492,8 @@ namespace TORMETO.Pay.BusinessEntity.Shain
     public enum ShainReferAcquireType
     {
         None = 0,
+        /// <summary>標準の参照（社員が参照するマスターの Id）。</summary>
+        Default = 1,
     }
 
     /// <summary>社員支払の取得範囲。</summary>

@@ -17,6 +17,10 @@ namespace TORMETO.BaseFramework
     {
         Full,
         EraOnly,
+        /// <summary>漢字の年月日。</summary>
+        Kanji,
+        /// <summary>漢字の年月日（年・月・日を2桁に0で埋めます）。</summary>
+        KanjiZeroGe2Gr,
     }
 
     /// <summary>yyyymmdd の整数で表す日付。0 は空。</summary>
@@ -81,6 +85,12 @@ namespace TORMETO.BaseFramework
             else
             {
                 year = Year + "年";
+            }
+            if (style == IntDateDisplayStyle.KanjiZeroGe2Gr)
+            {
+                var era = GetEra(this);
+                year = koyomi == KoyomiMode.Wareki ? era.Era + era.Year.ToString("00") + "年" : year;
+                return string.Format("{0}{1:00}月{2:00}日", year, Month, Day);
             }
             return style == IntDateDisplayStyle.EraOnly ? year : string.Format("{0}{1}月{2}日", year, Month, Day);
         }

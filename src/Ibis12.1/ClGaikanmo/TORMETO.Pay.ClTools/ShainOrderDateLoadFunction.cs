@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
-using TORMETO.Controls;
 using TORMETO.UITools;
 using TORMETO.OutputTools;
 using TORMETO.BaseFramework;
-using TORMETO.BusinessEntity;
 using TORMETO.Pay.BusinessEntity.Shain;
 using TORMETO.Pay.ClientProxy;
 using TORMETO.Pay.ClCommon;
-using TORMETO.Pay.BusinessInterface.Shain;
 using TORMETO.Pay.Tools;
 
 namespace TORMETO.Pay.ClTools

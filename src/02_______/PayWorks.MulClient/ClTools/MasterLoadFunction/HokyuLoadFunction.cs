@@ -55,7 +55,7 @@ namespace TORMETO.Pay.ClTools
 			// マスタ最新化のための条件
 			var conditon = new BEHokyuCondition()
 				{
-					OrderBy = BEHokyuCondition.OrderByType.Hokyu
+					OrderBy = BEHokyuCondition.OrderByType.Code
 					,ByCache = true
 				};
 

@@ -55,7 +55,7 @@ namespace TORMETO.Pay.ClTools
 			// マスタ最新化のための条件
 			var conditon = new BEKubunMokutekiCondition()
 				{
-					OrderBy = BEKubunMokutekiCondition.OrderByType.KubunMokutekiCode
+					OrderBy = BEKubunMokutekiCondition.OrderByType.Code
 					,ByCache = true
 				};
 

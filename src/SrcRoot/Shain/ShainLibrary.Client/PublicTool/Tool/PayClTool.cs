@@ -10,7 +10,6 @@ using TORMETO.BaseFramework.TextFileTools;
 using TORMETO.OutputTools;
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Shain;
-using TORMETO.Pay.BusinessInterface;
 using TORMETO.Pay.CalcTools;
 using TORMETO.Pay.ClCommon;
 using TORMETO.Pay.ClientProxy;
@@ -334,7 +333,7 @@ namespace TORMETO.Pay.ClTools {
             if ((flags & LoadMasterFlags.AreaUser) != 0) {
                 syncFuncs.Add(() => { return CPPayAreaUserFactory.Create().SyncCache(callerId); });
             }
-            if ((flags & LoadMasterFlags.Bank) != 0) {
+            if ((flags & (LoadMasterFlags.BankAccount | LoadMasterFlags.BankInformation)) != 0) {
                 syncFuncs.Add(() => { return CPBankFactory.Create().SyncCache(callerId); });
             }
             if ((flags & LoadMasterFlags.Bumon) != 0) {
@@ -343,7 +342,7 @@ namespace TORMETO.Pay.ClTools {
             if ((flags & LoadMasterFlags.Hokyu) != 0) {
                 syncFuncs.Add(() => { return CPHokyuFactory.Create().SyncCache(callerId); });
             }
-            if ((flags & LoadMasterFlags.Kaisya) != 0) {
+            if ((flags & LoadMasterFlags.Kaisha) != 0) {
                 syncFuncs.Add(() => { return CPKaishaFactory.Create().SyncCache(callerId); });
             }
             if ((flags & LoadMasterFlags.KoumokuPtn) != 0) {
@@ -352,16 +351,16 @@ namespace TORMETO.Pay.ClTools {
             if ((flags & LoadMasterFlags.KoyoHoken) != 0) {
                 syncFuncs.Add(() => { return CPKoyoHokenFactory.Create().SyncCache(callerId); });
             }
-            if ((flags & LoadMasterFlags.Kubun) != 0) {
+            if ((flags & LoadMasterFlags.KubunMokuteki) != 0) {
                 syncFuncs.Add(() => { return CPKubunMokutekiFactory.Create().SyncCache(callerId); });
             }
-            if ((flags & LoadMasterFlags.Kyuyo) != 0) {
+            if ((flags & LoadMasterFlags.KyuyoTaikei) != 0) {
                 syncFuncs.Add(() => { return CPKyuyoTaikeiFactory.Create().SyncCache(callerId); });
             }
             if ((flags & LoadMasterFlags.Noufu) != 0) {
                 syncFuncs.Add(() => { return CPNoufuFactory.Create().SyncCache(callerId); });
             }
-            if ((flags & LoadMasterFlags.Shain) != 0) {
+            if ((flags & LoadMasterFlags.ShainInformation) != 0) {
                 syncFuncs.Add(() => { return CPShainInformationFactory.Create().SyncCache(callerId); });
             }
             if ((flags & LoadMasterFlags.ShakaiHoken) != 0) {
@@ -373,10 +372,10 @@ namespace TORMETO.Pay.ClTools {
             if ((flags & LoadMasterFlags.Sikyubi) != 0) {
                 syncFuncs.Add(() => { return CPSikyubiFactory.Create().SyncCache(callerId); });
             }
-            if ((flags & LoadMasterFlags.TsukinHiKazei) != 0) {
+            if ((flags & LoadMasterFlags.TsukinhiHikazei) != 0) {
                 syncFuncs.Add(() => { return CPTsukinhiHikazeiFactory.Create().SyncCache(callerId); });
             }
-            if ((flags & LoadMasterFlags.Yakushok) != 0) {
+            if ((flags & LoadMasterFlags.Yakushoku) != 0) {
                 syncFuncs.Add(() => { return CPYakushokuFactory.Create().SyncCache(callerId); });
             }
             if ((flags & LoadMasterFlags.Yubin) != 0) {

@@ -1,0 +1,199 @@
+// Stand-in for staff entities of TORMETO.Pay.BusinessEntity.Shain that the load helpers, PayClTool and
+// PayShainReserveComparer read, and their proxies on the in-memory Pay server (stubs/ClientProxy/PayServer.cs):
+// staff reservations (社員予約), staff images, monthly wage input, the social-insurance enrolment of a staff member,
+// the monthly statement conditions, and the staff lock (whole table or record by record) with its lock records.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using TORMETO.BaseFramework;
+using TORMETO.Pay.BusinessEntity.Master;
+using TORMETO.Pay.BusinessEntity.Shain;
+
+namespace TORMETO.BaseFramework
+{
+    /// <summary>排他ロックの記録。</summary>
+    [Serializable]
+    public partial class BEExclusiveRecord
+    {
+        /// <summary>ロックした表。</summary>
+        public string TableName { get; set; }
+        /// <summary>ロックした行の Id（表全体のロックなら 0）。</summary>
+        public int RecordId { get; set; }
+    }
+
+    /// <summary>ロックの記録を持つエンティティの結果。</summary>
+    [Serializable]
+    public partial class BusinessEntityWithLockResultList<T> : BusinessEntityResult<T>
+    {
+        /// <summary>表全体のロック。</summary>
+        public BEExclusiveRecord ExclusiveRecord { get; set; }
+        /// <summary>行ごとのロック。</summary>
+        public List<BEExclusiveRecord> ExclusiveRecordList { get; set; }
+    }
+}
+
+namespace TORMETO.Pay.BusinessEntity.Shain
+{
+    /// <summary>社会保険の加入区分。</summary>
+    public enum ShahoKanyu
+    {
+        /// <summary>未加入。</summary>
+        Mikanyu,
+        /// <summary>加入。</summary>
+        Kanyu,
+    }
+
+    public partial class BEShainShaho
+    {
+        public ShahoKanyu KenkoHokenKanyu { get; set; }
+        public ShahoKanyu KoseiNenkinKanyu { get; set; }
+    }
+
+    /// <summary>社員予約（発令日に反映する社員の変更）。</summary>
+    [Serializable]
+    public partial class BEShainReserve : BusinessEntityBase
+    {
+        public int Id { get; set; }
+        public int ShainId { get; set; }
+        /// <summary>予約の種類。</summary>
+        public int ItemType { get; set; }
+        /// <summary>発令日。</summary>
+        public IntDate AnnounceDay { get; set; }
+        /// <summary>申請日時。</summary>
+        public DateTime ApplicationTime { get; set; }
+    }
+
+    [Serializable]
+    public partial class BEShainReserveCondition : BEMasterConditionBase
+    {
+    }
+
+    public partial class BEShainImage
+    {
+        public int Id { get; set; }
+        public int ShainId { get; set; }
+    }
+
+    [Serializable]
+    public partial class BEShainImageCondition : BEMasterConditionBase
+    {
+        /// <summary>対象の社員 Id（null なら全員）。</summary>
+        public List<int> ShainIdCollection { get; set; }
+        public WhereQueryOperator ShainIdOperator { get; set; }
+    }
+
+    /// <summary>月次の賃金入力。</summary>
+    [Serializable]
+    public partial class BEGetsujiChinginNyuryoku : BusinessEntityBase
+    {
+        public int Id { get; set; }
+        public int ShainId { get; set; }
+    }
+
+    [Serializable]
+    public partial class BEGetsujiChinginNyuryokuCondition : BEMasterConditionBase
+    {
+    }
+
+    /// <summary>給与・賞与明細の検索条件。</summary>
+    [Serializable]
+    public partial class BEGetsujiCondition
+    {
+        public List<IntDate> SikyubiCollection { get; set; } = new List<IntDate>();
+        public KyuSho KyuSho { get; set; }
+        /// <summary>月回コード（1～13、一時払いは14～）。</summary>
+        public short TsukiCode { get; set; }
+    }
+
+    /// <summary>給与・賞与明細の並び順付き検索条件。</summary>
+    [Serializable]
+    public partial class BEGetsujiOrderCondition
+    {
+        public List<IntDate> SikyubiCollection { get; set; } = new List<IntDate>();
+        public KyuSho KyuSho { get; set; }
+        public short TsukiCode { get; set; }
+    }
+}
+
+namespace TORMETO.Pay.ClientProxy
+{
+    public partial class CPShainReserve
+    {
+        public BusinessEntityResult<List<BEShainReserve>> Find(string callerId, BEShainReserveCondition condition) => MasterFinder.Find<BEShainReserve>(condition, r => r.Id);
+        public IAsyncResult BeginFind(string callerId, BEShainReserveCondition condition, AsyncCallback callback, object state) => AsyncCall.Begin(() => Find(callerId, condition), callback, state);
+        public BusinessEntityResult<List<BEShainReserve>> EndFind(IAsyncResult asyncResult) => AsyncCall.End<BusinessEntityResult<List<BEShainReserve>>>(asyncResult);
+    }
+
+    public static partial class CPShainReserveFactory { public static CPShainReserve Create() => new CPShainReserve(); }
+
+    public partial class CPShainImage
+    {
+        /// <summary>社員画像を取得します（ShainIdCollection があれば、その社員の分だけ）。</summary>
+        public BusinessEntityResult<List<BEShainImage>> Find(string callerId, BEShainImageCondition condition)
+        {
+            var ids = condition?.ShainIdCollection == null ? null : new HashSet<int>(condition.ShainIdCollection);
+            return new BusinessEntityResult<List<BEShainImage>> { Target = PayServer.Table<BEShainImage>().Find(i => ids == null || ids.Contains(i.ShainId)) };
+        }
+
+        public IAsyncResult BeginFind(string callerId, BEShainImageCondition condition, AsyncCallback callback, object state) => AsyncCall.Begin(() => Find(callerId, condition), callback, state);
+        public BusinessEntityResult<List<BEShainImage>> EndFind(IAsyncResult asyncResult) => AsyncCall.End<BusinessEntityResult<List<BEShainImage>>>(asyncResult);
+    }
+
+    public static partial class CPShainImageFactory { public static CPShainImage Create() => new CPShainImage(); }
+
+    public partial class CPGetsujiChinginNyuryoku
+    {
+        public BusinessEntityResult<List<BEGetsujiChinginNyuryoku>> Find(string callerId, BEGetsujiChinginNyuryokuCondition condition) => MasterFinder.Find<BEGetsujiChinginNyuryoku>(condition, g => g.Id);
+
+        public BusinessEntityResult<List<BEGetsujiChinginNyuryoku>> FindZennen(string callerId, BEGetsujiChinginNyuryokuCondition condition)
+        {
+            condition = condition ?? new BEGetsujiChinginNyuryokuCondition();
+            condition.IsZennen = true;
+            return Find(callerId, condition);
+        }
+
+        public IAsyncResult BeginFind(string callerId, BEGetsujiChinginNyuryokuCondition condition, AsyncCallback callback, object state) => AsyncCall.Begin(() => Find(callerId, condition), callback, state);
+        public BusinessEntityResult<List<BEGetsujiChinginNyuryoku>> EndFind(IAsyncResult asyncResult) => AsyncCall.End<BusinessEntityResult<List<BEGetsujiChinginNyuryoku>>>(asyncResult);
+        public IAsyncResult BeginFindZennen(string callerId, BEGetsujiChinginNyuryokuCondition condition, AsyncCallback callback, object state) => AsyncCall.Begin(() => FindZennen(callerId, condition), callback, state);
+        public BusinessEntityResult<List<BEGetsujiChinginNyuryoku>> EndFindZennen(IAsyncResult asyncResult) => AsyncCall.End<BusinessEntityResult<List<BEGetsujiChinginNyuryoku>>>(asyncResult);
+    }
+
+    public static partial class CPGetsujiChinginNyuryokuFactory { public static CPGetsujiChinginNyuryoku Create() => new CPGetsujiChinginNyuryoku(); }
+
+    public partial class CPShainInformation
+    {
+        private const string ShainTableName = "ShainInformation";
+
+        /// <summary>
+        /// 社員を取得してロックします。isPartial なら取得した社員の行ごとに、そうでなければ表全体をロックします。
+        /// 他の呼び出し元がロックしていれば UpdateConflict で、何もロックしません。
+        /// </summary>
+        public BusinessEntityWithLockResultList<List<BEShainInformation>> AllLock(string callerId, BEShainInformationCondition condition, bool isPartial)
+        {
+            var found = Find(callerId, condition);
+            var ids = isPartial ? found.Target.Select(s => s.Id).ToList() : new List<int> { 0 };
+            var conflicts = PayServer.LockRecords(callerId, ShainTableName, ids);
+            var result = new BusinessEntityWithLockResultList<List<BEShainInformation>>();
+            if (conflicts.Count > 0)
+            {
+                result.Status = BusinessStatus.UpdateConflict;
+                result.SetErrorInfo("Locked", "他の処理が社員を使用中です。");
+                return result;
+            }
+            result.Target = found.Target;
+            var records = ids.Select(id => new BEExclusiveRecord { TableName = ShainTableName, RecordId = id }).ToList();
+            if (isPartial)
+            {
+                result.ExclusiveRecordList = records;
+            }
+            else
+            {
+                result.ExclusiveRecord = records[0];
+            }
+            return result;
+        }
+
+        public IAsyncResult BeginAllLock(string callerId, BEShainInformationCondition condition, bool isPartial, AsyncCallback callback, object state) => AsyncCall.Begin(() => AllLock(callerId, condition, isPartial), callback, state);
+        public BusinessEntityWithLockResultList<List<BEShainInformation>> EndAllLock(IAsyncResult asyncResult) => AsyncCall.End<BusinessEntityWithLockResultList<List<BEShainInformation>>>(asyncResult);
+    }
+}
