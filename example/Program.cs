@@ -30,6 +30,7 @@ namespace PayHost
             ["report-items"] = ("report-items [data]                 payroll item values formatted for reports", AreaJJobs.ReportItems),
             ["jk-link"] = ("jk-link [data]                      start and end the link with Jk step by step", AreaBJobs.JkLink),
             ["jk-masters"] = ("jk-masters [data]                   create, find, modify, erase the Jk masters", AreaBJobs.JkMasters),
+            ["load-helpers"] = ("load-helpers [data]                 masters and staff loaded by load helpers into a holder; a missing master's error box", AreaDJobs.LoadHelpers),
         };
 
         [STAThread]

@@ -136,6 +136,17 @@ namespace TORMETO.Pay.ClientProxy
     /// <summary>給与体系の部分を、記憶している給与体系から切り出します。</summary>
     internal static class TaikeiParts
     {
+        /// <summary>給与体系基本に、給与体系の Id と更新日時を入れます（基本は給与体系の一部です）。</summary>
+        public static BusinessEntityResult<List<BEKyuyoTaikei>> WithKihon(BusinessEntityResult<List<BEKyuyoTaikei>> result)
+        {
+            result.Target?.ForEach(t =>
+            {
+                t.TaikeiKihon.Id = t.Id;
+                t.TaikeiKihon.UpdateTime = t.UpdateTime;
+            });
+            return result;
+        }
+
         public static BusinessEntityResult<List<T>> Find<T>(BETaikeiPartCondition condition, Func<BEKyuyoTaikei, IEnumerable<T>> part)
         {
             var ids = new HashSet<int>(condition.KyuyoTaikeiIdCollection);
@@ -149,16 +160,8 @@ namespace TORMETO.Pay.ClientProxy
         /// <summary>給与体系基本（Id と更新日時は給与体系のもの）を取得します。</summary>
         public BusinessEntityResult<List<BETaikeiKihon>> Find(string callerId, BETaikeiKihonCondition condition)
         {
-            var taikeis = MasterFinder.Find<BEKyuyoTaikei>(condition, t => t.Id).Target;
-            return new BusinessEntityResult<List<BETaikeiKihon>>
-            {
-                Target = taikeis.Select(t =>
-                {
-                    t.TaikeiKihon.Id = t.Id;
-                    t.TaikeiKihon.UpdateTime = t.UpdateTime;
-                    return t.TaikeiKihon;
-                }).ToList(),
-            };
+            var taikeis = TaikeiParts.WithKihon(MasterFinder.Find<BEKyuyoTaikei>(condition, t => t.Id)).Target;
+            return new BusinessEntityResult<List<BETaikeiKihon>> { Target = taikeis.Select(t => t.TaikeiKihon).ToList() };
         }
     }
 
@@ -225,4 +228,23 @@ namespace TORMETO.Pay.ClientProxy
     }
 
     public static partial class CPTaikeiMeisaishoLayoutFactory { public static CPTaikeiMeisaishoLayout Create() => new CPTaikeiMeisaishoLayout(); }
+}
+
+namespace TORMETO.Pay.BusinessEntity.Master
+{
+    public partial class BEBank
+    {
+        public string Name { get; set; }
+    }
+
+    public partial class BEBankBranch
+    {
+        public string Name { get; set; }
+    }
+
+    public partial class BEBankAccount
+    {
+        /// <summary>口座番号。</summary>
+        public string AccountNo { get; set; }
+    }
 }

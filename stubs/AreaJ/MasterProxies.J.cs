@@ -132,7 +132,7 @@ namespace TORMETO.Pay.ClientProxy
     public partial class CPKyuyoTaikei
     {
         public BusinessResult SyncCache(string callerId) => MasterFinder.Synced();
-        public BusinessEntityResult<List<BEKyuyoTaikei>> Find(string callerId, BEKyuyoTaikeiCondition condition) => MasterFinder.Find<BEKyuyoTaikei>(condition, t => t.TaikeiKihon.Code);
+        public BusinessEntityResult<List<BEKyuyoTaikei>> Find(string callerId, BEKyuyoTaikeiCondition condition) => TaikeiParts.WithKihon(MasterFinder.Find<BEKyuyoTaikei>(condition, t => t.TaikeiKihon.Code));
     }
 
     public static partial class CPKyuyoTaikeiFactory { public static CPKyuyoTaikei Create() => new CPKyuyoTaikei(); }
