@@ -33,6 +33,7 @@ namespace PayHost
                 ProfileSettings.CreateCommonProfile(JkClient.AppId).Sections["PayCommon"].Entries["JkIntegrationBlockCount"].Value = JkClient.BlockCount.ToString();
             }
             IntegrationRegistry.Reset();
+            LoadMn();
             if (Jk == null)
             {
                 return;

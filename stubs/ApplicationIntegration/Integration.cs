@@ -48,7 +48,7 @@ namespace TORMETO.ApplicationIntegration
     }
 
     /// <summary>連携先アプリケーション。</summary>
-    public interface IIntegratedApplication : IDisposable
+    public partial interface IIntegratedApplication : IDisposable
     {
         string ProgramId { get; set; }
         string ProgramName { get; set; }
@@ -112,7 +112,7 @@ namespace TORMETO.ApplicationIntegration
         {
             string id = appId != null && appId.StartsWith(IdentifierTag) ? appId.Substring(IdentifierTag.Length) : appId;
             var apps = IntegrationRegistry.Applications.Where(app => app.AppId == id)
-                .Select(app => new RegApp { AppId = app.AppId }).ToList();
+                .Select(app => new RegApp { AppId = app.AppId, AppName = app.AppName, Edition = app.Edition }).ToList();
             return IntegratedResult.Normal(IntegrationHelper.SerializeToXml(apps));
         }
 
@@ -232,7 +232,7 @@ namespace TORMETO.ApplicationIntegration
             {
                 return NotLoggedOn();
             }
-            if (string.IsNullOrEmpty(m_Session.DataArea))
+            if (string.IsNullOrEmpty(m_Session.DataArea) && m_Application.NeedsDataArea(uri))
             {
                 return IntegratedResult.Error("ASI-DTA-001", "データ領域が選択されていません。");
             }
