@@ -110,7 +110,6 @@ namespace TORMETO.ApplicationIntegration
         public int NumberLockType { get; set; }
         /// <summary>取得できない(0)、データエリアのみ(1)、兄弟のデータエリアも(2).</summary>
         public int NumberAuthority { get; set; }
-        public DateTime UpdateTime { get; set; }
     }
 
     /// <summary>A staff of an Mn data area (dates are yyyymmdd, 0 when not entered).</summary>
@@ -129,7 +128,6 @@ namespace TORMETO.ApplicationIntegration
         public int ConfirmNumberDate { get; set; }
         public string Note { get; set; }
         public List<MnFamily> Families { get; set; } = new List<MnFamily>();
-        public DateTime UpdateTime { get; set; }
         /// <summary>Whether the last sync of the staff succeeded, and its message.</summary>
         public bool Synced { get; set; }
         public string SyncMessage { get; set; }
@@ -156,7 +154,6 @@ namespace TORMETO.ApplicationIntegration
         private readonly List<LockEntry> m_Locks = new List<LockEntry>();
         private readonly HashSet<int> m_Authenticated = new HashSet<int>();
         private int m_LastLockId;
-        private long m_Clock;
 
         internal MnDataArea(string name)
         {
@@ -350,7 +347,6 @@ namespace TORMETO.ApplicationIntegration
                             new XElement("FirstName", JkXml.Str(familyTarget, "FirstName")), new XElement("BirthDate", JkXml.Int(familyTarget, "BirthDate")),
                             new XElement("ErrorType", familyError)));
                     }
-                    staff.UpdateTime = NextTime();
                 }
                 result.Add(new XElement("ErrorType", errorType), familyResults);
                 results.Add(result);
@@ -496,7 +492,6 @@ namespace TORMETO.ApplicationIntegration
                     staff.Code = code;
                     staff.LastName = space < 0 ? name : name.Substring(0, space);
                     staff.FirstName = space < 0 ? string.Empty : name.Substring(space + 1).Trim();
-                    staff.UpdateTime = NextTime();
                     succeeded = true;
                 }
                 if (staff != null)
@@ -525,23 +520,15 @@ namespace TORMETO.ApplicationIntegration
 
         private static XElement StaffElement(string elementName, MnStaff staff)
         {
-            return new XElement(elementName, new XElement("ManagementNo", staff.ManagementNo), new XElement("StaffId", staff.StaffId),
-                new XElement("Code", staff.Code ?? string.Empty), new XElement("LastName", staff.LastName ?? string.Empty),
-                new XElement("FirstName", staff.FirstName ?? string.Empty), new XElement("BirthDate", staff.BirthDate),
-                new XElement("UpdateTime", JkXml.Time(staff.UpdateTime)));
+            return new XElement(elementName, new XElement("ManagementNo", staff.ManagementNo), new XElement("Code", staff.Code ?? string.Empty),
+                new XElement("LastName", staff.LastName ?? string.Empty), new XElement("FirstName", staff.FirstName ?? string.Empty));
         }
 
         private static XElement AreaUserElement(MnAreaUser user)
         {
             return new XElement("BEAreaUser", new XElement("BEVersion", 1), new XElement("Id", user.Id), new XElement("UserId", user.UserId),
                 new XElement("NameCache", user.NameCache ?? string.Empty), new XElement("NumberLockType", user.NumberLockType),
-                new XElement("NumberAuthority", user.NumberAuthority), new XElement("UpdateTime", JkXml.Time(user.UpdateTime)));
-        }
-
-        private DateTime NextTime()
-        {
-            m_Clock = Math.Max(m_Clock + TimeSpan.TicksPerMillisecond, DateTime.Now.Ticks);
-            return new DateTime(m_Clock, DateTimeKind.Local);
+                new XElement("NumberAuthority", user.NumberAuthority));
         }
 
         private static XElement Parse(string body)

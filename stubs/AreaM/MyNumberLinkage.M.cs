@@ -3,7 +3,6 @@
 // lock result.
 using System;
 using System.Collections.Generic;
-using TORMETO.BaseFramework;
 
 namespace TORMETO.ClientTemplates.MyNumberLinkage
 {
@@ -13,13 +12,9 @@ namespace TORMETO.ClientTemplates.MyNumberLinkage
     {
         /// <summary>管理番号。</summary>
         public string ManagementNo { get; set; }
-        /// <summary>連携元の社員ID。</summary>
-        public int StaffId { get; set; }
         public string Code { get; set; }
         public string LastName { get; set; }
         public string FirstName { get; set; }
-        public IntDate BirthDate { get; set; }
-        public DateTime UpdateTime { get; set; }
     }
 
     /// <summary>マイナンバー管理ツールの社員の取得条件（社員コードの指定がなければ全員）。</summary>
