@@ -197,3 +197,32 @@ namespace TORMETO.Pay.ClientProxy
         public BusinessEntityWithLockResultList<List<BEShainInformation>> EndAllLock(IAsyncResult asyncResult) => AsyncCall.End<BusinessEntityWithLockResultList<List<BEShainInformation>>>(asyncResult);
     }
 }
+
+namespace TORMETO.Pay.BusinessEntity.Shain
+{
+    /// <summary>社員が参照されている情報。</summary>
+    [Serializable]
+    public partial class BEShainReferValue
+    {
+    }
+
+    public partial class BEShainInformation
+    {
+        public BEShainReferValue ShainReferValue { get; set; }
+    }
+
+    public partial class BEShainInformationCondition
+    {
+        /// <summary>対象の社員 Id（null か空なら全員）。</summary>
+        public List<int> IdCollection { get; set; }
+    }
+}
+
+namespace TORMETO.Pay.BusinessEntity.Master
+{
+    public partial class BEBankAccountInformation
+    {
+        /// <summary>口座の Id。</summary>
+        public int Id => BankAccount?.Id ?? 0;
+    }
+}

@@ -233,10 +233,8 @@ namespace TORMETO.Pay.ClientProxy
     public static partial class CPPayDataAreaFactory { public static CPPayDataArea Create() => new CPPayDataArea(); }
 }
 
-namespace TORMETO.BaseFramework.ClientProxy
+namespace TORMETO.BaseFramework
 {
-    using TORMETO.Pay.ClientProxy;
-
     /// <summary>データ領域のユーザー。</summary>
     [Serializable]
     public partial class BECommonAreaUser
@@ -244,6 +242,11 @@ namespace TORMETO.BaseFramework.ClientProxy
         public int Id { get; set; }
         public string UserId { get; set; }
     }
+}
+
+namespace TORMETO.BaseFramework.ClientProxy
+{
+    using TORMETO.Pay.ClientProxy;
 
     [Serializable]
     public partial class BECommonAreaUserCondition

@@ -35,6 +35,8 @@ namespace TORMETO.Pay.BusinessEntity.Shain
         ShainTekiyo = 1 << 20,
         ShainTsukinhi = 1 << 21,
         Yukyu = 1 << 22,
+        /// <summary>社員の基本情報。</summary>
+        Shain = 1 << 23,
     }
 
     /// <summary>就労状況。</summary>

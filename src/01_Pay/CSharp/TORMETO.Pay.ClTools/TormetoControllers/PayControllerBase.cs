@@ -5,7 +5,6 @@ using System.Linq;
 using System.IO;
 using System.Windows.Forms;
 using TORMETO.BaseFramework;
-using TORMETO.Controls;
 using TORMETO.UITools;
 using TORMETO.Pay.ClCommon;
 using TORMETO.Pay.ClientProxy;
@@ -17,7 +16,6 @@ using TORMETO.Pay.ClTools;
 using TORMETO.Pay.ClTools.JkAutoIntegration;
 using TORMETO.Pay.ClTools.JkAutoIntegration.Controller;
 using TORMETO.Pay.ClTools.JkAutoIntegration.DataSync;
-using TORMETO.Pay.ClTools.CustomControls;
 
 namespace TORMETO.Pay.ClTools
 {
@@ -257,7 +255,7 @@ namespace TORMETO.Pay.ClTools
         /// </summary>
         protected LoadMasterState LoadMasterState { get; private set; }
 
-        private ShakaiHokenAcquireFlags m_ShakaiHokenAcquireFlags = ShakaiHokenAcquireFlags.ALL;
+        private ShakaiHokenAcquireFlags m_ShakaiHokenAcquireFlags = ShakaiHokenAcquireFlags.All;
         /// <summary>
         /// 社会保険情報の取得フラグを設定または取得します。
         /// </summary>
@@ -429,7 +427,7 @@ namespace TORMETO.Pay.ClTools
             {
                 if (lockResult.Status != BusinessStatus.Success)
                 {
-                    if (lockResult.GetJkFailureType() == JkResultFailureType.ExclusiveProcess)
+                    if (JkAutoIntegrationTool.GetJkFailureType(lockResult) == JkResultFailureType.ExclusiveProcess)
                     {
                         JkAutoIntegrationTool.ShowConflictedClientsDialog(this.MainForm, lockResult.ConflictedClients);
 
@@ -1047,99 +1045,99 @@ namespace TORMETO.Pay.ClTools
 
                             // 個別に情報を更新
                             var existsShain = shainInfoDic[loadedShain.Id];
-                            if ((acquireTypeFlags | ShainAcquireType.社員情報) == acquireTypeFlags)
+                            if ((acquireTypeFlags | ShainAcquireType.Shain) == acquireTypeFlags)
                             {
                                 existsShain.Shain = loadedShain.Shain;
                             }
-                            if ((acquireTypeFlags & ShainAcquireType.割增フラグ) != 0)
+                            if ((acquireTypeFlags & ShainAcquireType.ShainFlg) != 0)
                             {
                                 existsShain.ShainFlg = loadedShain.ShainFlg;
                             }
-                            if ((acquireTypeFlags & ShainAcquireType.扶選情報) != 0)
+                            if ((acquireTypeFlags & ShainAcquireType.ShainFusen) != 0)
                             {
                                 existsShain.ShainFusen = loadedShain.ShainFusen;
                             }
-                            if ((acquireTypeFlags & ShainAcquireType.扶養情報) != 0)
+                            if ((acquireTypeFlags & ShainAcquireType.ShainFuyou) != 0)
                             {
                                 existsShain.ShainFuyou = loadedShain.ShainFuyou;
                             }
-                            if ((acquireTypeFlags & ShainAcquireType.補給情報) != 0)
+                            if ((acquireTypeFlags & ShainAcquireType.ShainHokyu) != 0)
                             {
                                 existsShain.ShainHokyu = loadedShain.ShainHokyu;
                             }
-                            if ((acquireTypeFlags & ShainAcquireType.個人写真) != 0)
+                            if ((acquireTypeFlags & ShainAcquireType.ShainImage) != 0)
                             {
                                 existsShain.ShainImage = loadedShain.ShainImage;
                             }
-                            if ((acquireTypeFlags & ShainAcquireType.人事考課) != 0)
+                            if ((acquireTypeFlags & ShainAcquireType.ShainJinjiKoka) != 0)
                             {
                                 existsShain.ShainJinjiKoka = loadedShain.ShainJinjiKoka;
                             }
-                            if ((acquireTypeFlags & ShainAcquireType.住民税) != 0)
+                            if ((acquireTypeFlags & ShainAcquireType.ShainJuminzei) != 0)
                             {
                                 existsShain.ShainJuminzei = loadedShain.ShainJuminzei;
                             }
-                            if ((acquireTypeFlags & ShainAcquireType.計算済みフラグ) != 0)
+                            if ((acquireTypeFlags & ShainAcquireType.ShainKeisanzumi) != 0)
                             {
                                 existsShain.ShainKeisanzumi = loadedShain.ShainKeisanzumi;
                             }
-                            if ((acquireTypeFlags & ShainAcquireType.固定額_K) != 0)
+                            if ((acquireTypeFlags & ShainAcquireType.ShainKingakuK) != 0)
                             {
                                 existsShain.ShainKingakuK = loadedShain.ShainKingakuK;
                             }
-                            if ((acquireTypeFlags & ShainAcquireType.控除額_S) != 0)
+                            if ((acquireTypeFlags & ShainAcquireType.ShainKingakuS) != 0)
                             {
                                 existsShain.ShainKingakuS = loadedShain.ShainKingakuS;
                             }
-                            if ((acquireTypeFlags & ShainAcquireType.控除額_T) != 0)
+                            if ((acquireTypeFlags & ShainAcquireType.ShainKingakuT) != 0)
                             {
                                 existsShain.ShainKingakuT = loadedShain.ShainKingakuT;
                             }
-                            if ((acquireTypeFlags & ShainAcquireType.区分割当) != 0)
+                            if ((acquireTypeFlags & ShainAcquireType.ShainKubunWariate) != 0)
                             {
                                 existsShain.ShainKubunWariate = loadedShain.ShainKubunWariate;
                             }
-                            if ((acquireTypeFlags & ShainAcquireType.休業中) != 0)
+                            if ((acquireTypeFlags & ShainAcquireType.ShainKyukincho) != 0)
                             {
                                 existsShain.ShainKyukincho = loadedShain.ShainKyukincho;
                             }
-                            if ((acquireTypeFlags & ShainAcquireType.社員名) != 0)
+                            if ((acquireTypeFlags & ShainAcquireType.ShainName) != 0)
                             {
                                 existsShain.ShainName = loadedShain.ShainName;
                             }
-                            if ((acquireTypeFlags & ShainAcquireType.年調控除額コード) != 0)
+                            if ((acquireTypeFlags & ShainAcquireType.ShainNencho) != 0)
                             {
                                 existsShain.ShainNencho = loadedShain.ShainNencho;
                             }
-                            if ((acquireTypeFlags & ShainAcquireType.年調明細) != 0)
+                            if ((acquireTypeFlags & ShainAcquireType.ShainNenchoMeisai) != 0)
                             {
                                 existsShain.ShainNenchoMeisai = loadedShain.ShainNenchoMeisai;
                             }
-                            if ((acquireTypeFlags & ShainAcquireType.雇用区分) != 0)
+                            if ((acquireTypeFlags & ShainAcquireType.ShainKoyo) != 0)
                             {
                                 existsShain.ShainKoyo = loadedShain.ShainKoyo;
                             }
-                            if ((acquireTypeFlags & ShainAcquireType.社会保険) != 0)
+                            if ((acquireTypeFlags & ShainAcquireType.ShainShaho) != 0)
                             {
                                 existsShain.ShainShaho = loadedShain.ShainShaho;
                             }
-                            if ((acquireTypeFlags & ShainAcquireType.支払情報) != 0)
+                            if ((acquireTypeFlags & ShainAcquireType.ShainShiharai) != 0)
                             {
                                 existsShain.ShainShiharai = loadedShain.ShainShiharai;
                             }
-                            if ((acquireTypeFlags & ShainAcquireType.障害備考) != 0)
+                            if ((acquireTypeFlags & ShainAcquireType.ShainShogaiBiko) != 0)
                             {
                                 existsShain.ShainShogaiBiko = loadedShain.ShainShogaiBiko;
                             }
-                            if ((acquireTypeFlags & ShainAcquireType.摘要) != 0)
+                            if ((acquireTypeFlags & ShainAcquireType.ShainTekiyo) != 0)
                             {
                                 existsShain.ShainTekiyo = loadedShain.ShainTekiyo;
                             }
-                            if ((acquireTypeFlags & ShainAcquireType.通勤費) != 0)
+                            if ((acquireTypeFlags & ShainAcquireType.ShainTsukinhi) != 0)
                             {
                                 existsShain.ShainTsukinhi = loadedShain.ShainTsukinhi;
                             }
-                            if ((acquireTypeFlags & ShainAcquireType.有休) != 0)
+                            if ((acquireTypeFlags & ShainAcquireType.Yukyu) != 0)
                             {
                                 existsShain.Yukyu = loadedShain.Yukyu;
                             }
@@ -1531,11 +1529,11 @@ namespace TORMETO.Pay.ClTools
                     var shainInfoList = (List<BEShainInformation>)funcShain.LoadedEntity;
                     if (funcShain.IsZennen)
                     {
-                        shainInfoList.JoinMaster(this.MasterInfoZennen);
+                        shainInfoList.ForEach(shainInfo => shainInfo.SetMaster(this.MasterInfoZennen));
                     }
                     else
                     {
-                        shainInfoList.JoinMaster(this.MasterInfo);
+                        shainInfoList.ForEach(shainInfo => shainInfo.SetMaster(this.MasterInfo));
                     }
 
                     return shainInfoList.Exists(delegate(BEShainInformation loadedShain)
@@ -1643,7 +1641,7 @@ namespace TORMETO.Pay.ClTools
         /// <returns>前年自動取得処理ができるマスタフラグ。</returns>
         protected virtual LoadMasterFlags GetSyncCacheZennenMasterFlags(LoadMasterState state)
         {
-            return LoadMasterFlags.NONE;
+            return LoadMasterFlags.None;
         }
 
         /// <summary>
@@ -1671,7 +1669,7 @@ namespace TORMETO.Pay.ClTools
 
             // 前年のキャッシュ自動作成
             LoadMasterFlags flagsZennen = this.GetSyncCacheZennenMasterFlags(state);
-            if (flagsZennen != LoadMasterFlags.NONE)
+            if (flagsZennen != LoadMasterFlags.None)
             {
                 funcList.Insert(0, delegate()
                 {
@@ -1762,7 +1760,7 @@ namespace TORMETO.Pay.ClTools
         {
             var functions = new List<IMasterLoad>();
             // エリアユーザ
-            if ((flags & LoadMasterFlags.AREA_USER) != 0)
+            if ((flags & LoadMasterFlags.AreaUser) != 0)
             {
                 var masterLoad = new AreaUserLoadFunction(this.IsRetrieveAllAreaUsers, this.ClientInfo.CallReceiver.LogOnUserId);
                 masterLoad.DemandCondition += new EventHandler<DemandConditionEventArgs>(Func_DemandCondition);
@@ -1770,7 +1768,7 @@ namespace TORMETO.Pay.ClTools
             }
 
             // 銀行口座情報
-            if ((flags & LoadMasterFlags.BANK_ACCOUNT_INFORMATION) != 0)
+            if ((flags & LoadMasterFlags.BankAccount) != 0)
             {
                 var masterLoad = new BankAccountInformationLoadFunction();
                 masterLoad.DemandCondition += new EventHandler<DemandConditionEventArgs>(Func_DemandCondition);
@@ -1778,7 +1776,7 @@ namespace TORMETO.Pay.ClTools
             }
 
             // 部門
-            if ((flags & LoadMasterFlags.BUMON) != 0)
+            if ((flags & LoadMasterFlags.Bumon) != 0)
             {
                 var masterLoad = new BumonLoadFunction(this.IsRetrieveBumonChildren);
                 masterLoad.DemandCondition += new EventHandler<DemandConditionEventArgs>(Func_DemandCondition);
@@ -1786,7 +1784,7 @@ namespace TORMETO.Pay.ClTools
             }
 
             // 補給情報
-            if ((flags & LoadMasterFlags.HOKYU) != 0)
+            if ((flags & LoadMasterFlags.Hokyu) != 0)
             {
                 var masterLoad = new HokyuLoadFunction();
                 masterLoad.DemandCondition += new EventHandler<DemandConditionEventArgs>(Func_DemandCondition);
@@ -1794,7 +1792,7 @@ namespace TORMETO.Pay.ClTools
             }
 
             // 項目パターン
-            if ((flags & LoadMasterFlags.KOUMOKU_PTN) != 0)
+            if ((flags & LoadMasterFlags.KoumokuPtn) != 0)
             {
                 var masterLoad = new KoumokuPtnLoadFunction();
                 masterLoad.DemandCondition += new EventHandler<DemandConditionEventArgs>(Func_DemandCondition);
@@ -1802,7 +1800,7 @@ namespace TORMETO.Pay.ClTools
             }
 
             // 雇用保険
-            if ((flags & LoadMasterFlags.KOYO_HOKEN) != 0)
+            if ((flags & LoadMasterFlags.KoyoHoken) != 0)
             {
                 var masterLoad = new KoyoHokenLoadFunction();
                 masterLoad.DemandCondition += new EventHandler<DemandConditionEventArgs>(Func_DemandCondition);
@@ -1810,7 +1808,7 @@ namespace TORMETO.Pay.ClTools
             }
 
             // 区分目的
-            if ((flags & LoadMasterFlags.KUBUN_MOKUTEKI) != 0)
+            if ((flags & LoadMasterFlags.KubunMokuteki) != 0)
             {
                 var masterLoad = new KubunMokutekiLoadFunction();
                 masterLoad.DemandCondition += new EventHandler<DemandConditionEventArgs>(Func_DemandCondition);
@@ -1818,7 +1816,7 @@ namespace TORMETO.Pay.ClTools
             }
 
             // 給与体系
-            if ((flags & LoadMasterFlags.KYUYO_TAIKEI) != 0)
+            if ((flags & LoadMasterFlags.KyuyoTaikei) != 0)
             {
                 var masterLoad = new KyuyoTaikeiLoadFunction(this.KyuyoTaikeiAcquireFlags, false, this.IsRetrieveKyuyotaikeiMinimize, this.MasterInfo.KyuyoTaikeiList);
                 masterLoad.DemandCondition += new EventHandler<DemandConditionEventArgs>(Func_DemandCondition);
@@ -1826,7 +1824,7 @@ namespace TORMETO.Pay.ClTools
             }
 
             // 納付情報
-            if ((flags & LoadMasterFlags.NOUFU) != 0)
+            if ((flags & LoadMasterFlags.Noufu) != 0)
             {
                 var masterLoad = new NoufuLoadFunction();
                 masterLoad.DemandCondition += new EventHandler<DemandConditionEventArgs>(Func_DemandCondition);
@@ -1834,7 +1832,7 @@ namespace TORMETO.Pay.ClTools
             }
 
             // 社員
-            if ((flags & LoadMasterFlags.SHAIN) != 0)
+            if ((flags & LoadMasterFlags.ShainInformation) != 0)
             {
                 var masterLoad = new ShainLoadFunction(this.ShainAcquireTypeFlags, this.ShainReferAcquireTypeFlags);
                 masterLoad.DemandCondition += new EventHandler<DemandConditionEventArgs>(Func_DemandCondition);
@@ -1842,7 +1840,7 @@ namespace TORMETO.Pay.ClTools
             }
 
             // 社会保険情報
-            if ((flags & LoadMasterFlags.SHAKAI_HOKEN) != 0)
+            if ((flags & LoadMasterFlags.ShakaiHoken) != 0)
             {
                 ShakaiHokenLoadFunction masterLoad = new ShakaiHokenLoadFunction(this.ShakaiHokenAcquireFlags);
                 masterLoad.DemandCondition += new EventHandler<DemandConditionEventArgs>(Func_DemandCondition);
@@ -1850,7 +1848,7 @@ namespace TORMETO.Pay.ClTools
             }
 
             // 集約情報
-            if ((flags & LoadMasterFlags.SHUYAKU) != 0)
+            if ((flags & LoadMasterFlags.Shuyaku) != 0)
             {
                 var masterLoad = new ShuyakuLoadFunction();
                 masterLoad.DemandCondition += new EventHandler<DemandConditionEventArgs>(Func_DemandCondition);
@@ -1858,7 +1856,7 @@ namespace TORMETO.Pay.ClTools
             }
 
             // 支給日
-            if ((flags & LoadMasterFlags.SIKYUBI) != 0)
+            if ((flags & LoadMasterFlags.Sikyubi) != 0)
             {
                 var masterLoad = new SikyubiLoadFunction(false);
                 masterLoad.DemandCondition += new EventHandler<DemandConditionEventArgs>(Func_DemandCondition);
@@ -1866,14 +1864,14 @@ namespace TORMETO.Pay.ClTools
             }
 
             // 通勤費非課税
-            if ((flags & LoadMasterFlags.TSUKINHI_HIKAZEI) != 0)
+            if ((flags & LoadMasterFlags.TsukinhiHikazei) != 0)
             {
                 var masterLoad = new TsukinhiHikazeiLoadFunction();
                 functions.Add(masterLoad);
             }
 
             // 役職
-            if ((flags & LoadMasterFlags.YAKUSHOKU) != 0)
+            if ((flags & LoadMasterFlags.Yakushoku) != 0)
             {
                 var masterLoad = new YakushokuLoadFunction();
                 masterLoad.DemandCondition += new EventHandler<DemandConditionEventArgs>(Func_DemandCondition);
@@ -1881,28 +1879,28 @@ namespace TORMETO.Pay.ClTools
             }
 
             // 郵便番号
-            if ((flags & LoadMasterFlags.YUBIN) != 0)
+            if ((flags & LoadMasterFlags.Yubin) != 0)
             {
                 var masterLoad = new YubinLoadFunction();
                 functions.Add(masterLoad);
             }
 
             // 有休付与名称
-            if ((flags & LoadMasterFlags.YUKYU_FUYO_NAME) != 0)
+            if ((flags & LoadMasterFlags.YukyuFuyoName) != 0)
             {
                 var masterLoad = new YukyuFuyoNameLoadFunction();
                 functions.Add(masterLoad);
             }
 
             // 会社（前年）
-            if ((flagsZennen & LoadMasterFlags.KAISHA) != 0)
+            if ((flagsZennen & LoadMasterFlags.Kaisha) != 0)
             {
                 var masterLoad = new KaishaLoadFunction(true);
                 functions.Add(masterLoad);
             }
 
             // 給与体系（前年）
-            if ((flagsZennen & LoadMasterFlags.KYUYO_TAIKEI) != 0)
+            if ((flagsZennen & LoadMasterFlags.KyuyoTaikei) != 0)
             {
                 var masterLoad = new KyuyoTaikeiLoadFunction(this.KyuyoTaikeiAcquireFlagsZennen, true, this.IsRetrieveKyuyotaikeiMinimize, this.MasterInfoZennen.KyuyoTaikeiList);
                 masterLoad.DemandCondition += new EventHandler<DemandConditionEventArgs>(Func_DemandCondition);
@@ -1910,7 +1908,7 @@ namespace TORMETO.Pay.ClTools
             }
 
             // 支給日（前年）
-            if ((flagsZennen & LoadMasterFlags.SIKYUBI) != 0)
+            if ((flagsZennen & LoadMasterFlags.Sikyubi) != 0)
             {
                 var masterLoad = new SikyubiLoadFunction(true);
                 masterLoad.DemandCondition += new EventHandler<DemandConditionEventArgs>(Func_DemandCondition);
@@ -1918,7 +1916,7 @@ namespace TORMETO.Pay.ClTools
             }
 
             // 社員（前年）
-            if ((flagsZennen & LoadMasterFlags.SHAIN) != 0)
+            if ((flagsZennen & LoadMasterFlags.ShainInformation) != 0)
             {
                 var masterLoad = new ShainLoadFunction(this.ShainAcquireTypeFlagsZennen, this.ShainReferAcquireTypeFlagsZennen, true);
                 masterLoad.DemandCondition += new EventHandler<DemandConditionEventArgs>(Func_DemandCondition);
@@ -1926,7 +1924,7 @@ namespace TORMETO.Pay.ClTools
             }
 
             // 部門（前年）
-            if ((flagsZennen & LoadMasterFlags.BUMON) != 0)
+            if ((flagsZennen & LoadMasterFlags.Bumon) != 0)
             {
                 var masterLoad = new BumonLoadFunction(this.IsRetrieveBumonChildren, true);
                 masterLoad.DemandCondition += new EventHandler<DemandConditionEventArgs>(Func_DemandCondition);
