@@ -152,7 +152,7 @@ namespace TORMETO.Pay.ClTools
 		/// 自動連携起動処理
 		/// </summary>
 		/// <returns></returns>
-		public virtual bool Load()
+		public override bool Load()
 		{
 			if (!JkAutoIntegrationStartup())
 			{
