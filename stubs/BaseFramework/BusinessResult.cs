@@ -41,8 +41,30 @@ namespace TORMETO.BaseFramework
     public partial class BusinessResult
     {
         public BusinessStatus Status { get; set; }
-        public string ErrorCode { get; set; }
-        public string ErrorMessage { get; set; }
+        private string m_ErrorCode;
+        private string m_ErrorMessage;
+
+        /// <summary>エラーコード。空でない値を設定すると、正常終了の結果はエラーになります。</summary>
+        public string ErrorCode
+        {
+            get { return m_ErrorCode; }
+            set { m_ErrorCode = value; MarkError(value); }
+        }
+
+        /// <summary>エラーメッセージ。空でない値を設定すると、正常終了の結果はエラーになります。</summary>
+        public string ErrorMessage
+        {
+            get { return m_ErrorMessage; }
+            set { m_ErrorMessage = value; MarkError(value); }
+        }
+
+        private void MarkError(string value)
+        {
+            if (!string.IsNullOrEmpty(value) && Status == BusinessStatus.Success)
+            {
+                Status = BusinessStatus.Error;
+            }
+        }
         public BusinessErrorLevel ErrorLevel { get; set; }
         public BusinessResult InnerResult { get; set; }
 

@@ -21,7 +21,7 @@ namespace TORMETO.BaseFramework
 
     /// <summary>yyyymmdd の整数で表す日付。0 は空。</summary>
     [Serializable]
-    public struct IntDate : IComparable<IntDate>, IComparable, IFormattable
+    public partial struct IntDate : IComparable<IntDate>, IComparable, IFormattable
     {
         private static readonly (int Start, string Name)[] s_Eras =
         {

@@ -1,5 +1,4 @@
 using TORMETO.BaseFramework;
-using TORMETO.Pay.BusinessInterface.Shain;
 using System.Collections.Generic;
 
 namespace TORMETO.Pay.ClTools.DenshiShinsei

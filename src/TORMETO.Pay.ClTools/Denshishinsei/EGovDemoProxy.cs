@@ -1,5 +1,4 @@
 using TORMETO.BaseFramework;
-using TORMETO.Pay.BusinessInterface.Shain;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -73,7 +72,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
             var beList = GetSendItemDataList();
 
             //Conditionで絞り込みをする。
-            if (condition.SendItemType != SendItemType.Unknown)
+            if (condition.SendItemType != SendItemType.None)
             {
                 beList.RemoveAll(be => EGovProcedureName.GetSendItemType(be.ProcName) != condition.SendItemType);
             }

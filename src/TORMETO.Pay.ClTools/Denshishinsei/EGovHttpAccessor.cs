@@ -1,9 +1,7 @@
 namespace TORMETO.Pay.ClTools.DenshiShinsei
 {
 	using Newtonsoft.Json;
-	using TORMETO.ApplicationIntegration;
 	using TORMETO.BaseFramework;
-	using TORMETO.BusinessEntity;
 	using TORMETO.Controls;
 	using TORMETO.Pay.BusinessEntity;
 	using TORMETO.Pay.ClCommon;
@@ -18,7 +16,6 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
 	using System.Text;
 	using System.Threading;
 	using System.Threading.Tasks;
-	using TORMETO.ClientProxy;
 
 	static class EGovHttpAccessor
 	{

@@ -11,11 +11,7 @@ using System.Web;
 using TORMETO.BaseFramework;
 using TORMETO.UITools;
 using TORMETO.Controls;
-using TORMETO.BusinessEntity;
-using TORMETO.OutputTools;
-using TORMETO.ApplicationIntegration;
 using TORMETO.Pay.BusinessEntity;
-using TORMETO.Pay.BusinessInterface;
 using TORMETO.Pay.ClCommon;
 using TORMETO.Pay.ClientProxy;
 using TORMETO.Pay.CalcTools;
@@ -179,7 +175,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
             if (this.m_DialogType == UserAuthenticateDialogType.SignatureAdd)
             {
                 this.Text = "署名の追加";
-                this.GuideMain.Text = UserAuthenticateDialogGuideMessage.SignatureAdd;
+                this.GuideMain.Text = SignatureAddDialogGuideMessage.SignatureAdd;
             }
 
             this.LabelTest.Visible = this.m_IsTestMode;
@@ -430,7 +426,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
             this.PathSetFile.MaxLabelLength = 18;
             this.PathSetFile.MaxPathLength = 67;
             this.PathSetFile.Name = "PathSetFile";
-            this.PathSetFile.PathInputMode = TORMETO.Controls.PathInputMode.InputOpenFile;
+            this.PathSetFile.PathInputMode = TORMETO.Controls.PathInputMode.OpenFile;
             this.PathSetFile.Size = new System.Drawing.Size(528, 20);
             this.PathSetFile.TabIndex = 0;
             this.PathSetFile.Text = "ファイルパス(&F)";

@@ -1,6 +1,5 @@
 using TORMETO.BaseFramework;
 using TORMETO.Controls;
-using TORMETO.IntegrationClient.Tools;
 using TORMETO.UITools;
 using System;
 using System.ComponentModel;

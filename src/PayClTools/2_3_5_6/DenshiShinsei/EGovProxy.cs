@@ -9,7 +9,6 @@ using System.Text;
 using System.Threading.Tasks;
 using TORMETO.BaseFramework;
 using TORMETO.Pay.BusinessEntity.Shain;
-using TORMETO.Pay.BusinessInterface.Shain;
 
 namespace TORMETO.Pay.ClTools.DenshiShinsei
 {
@@ -76,7 +75,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
 
 			string zipName = DateTime.Now.ToSeirekiString( "yyyyMMddHHmmss" ) + ".zip";
 			var zipData = CreateZipFile( tupleList );
-			if ( m_EGovApiTool.Config.SaveZipLocal == EGovSaveZipLocal.Yes )
+			if ( m_EGovApiTool.Config.SaveZipLocal == EGovApiConfig.SaveZipLocalMode.Enabled )
 			{
 				// zipファイルを出力する
 				await OutputFileAsync( zipName, zipData ).ConfigureAwait( false );

@@ -4,7 +4,6 @@ using TORMETO.Pay.BusinessEntity;
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Sys;
 using TORMETO.Pay.BusinessEntity.Tool;
-using TORMETO.Pay.BusinessInterface.Sys;
 using TORMETO.Pay.Tools;
 using TORMETO.UITools;
 using System;

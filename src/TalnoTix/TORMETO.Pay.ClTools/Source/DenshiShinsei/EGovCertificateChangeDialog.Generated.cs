@@ -210,7 +210,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
             this.PathSetTargetFile.MaxLabelLength = 16;
             this.PathSetTargetFile.MaxPathLength = 64;
             this.PathSetTargetFile.Name = "PathSetTargetFile";
-            this.PathSetTargetFile.PathInputMode = TORMETO.Controls.PathInputMode.ExistingFile;
+            this.PathSetTargetFile.PathInputMode = TORMETO.Controls.PathInputMode.OpenFile;
             this.PathSetTargetFile.Size = new System.Drawing.Size(498, 20);
             this.PathSetTargetFile.TabIndex = 0;
             this.PathSetTargetFile.Text = "ファイルパス";
@@ -281,7 +281,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
             this.PathSetLoginFile.MaxLabelLength = 16;
             this.PathSetLoginFile.MaxPathLength = 64;
             this.PathSetLoginFile.Name = "PathSetLoginFile";
-            this.PathSetLoginFile.PathInputMode = TORMETO.Controls.PathInputMode.ExistingFile;
+            this.PathSetLoginFile.PathInputMode = TORMETO.Controls.PathInputMode.OpenFile;
             this.PathSetLoginFile.Size = new System.Drawing.Size(498, 20);
             this.PathSetLoginFile.TabIndex = 0;
             this.PathSetLoginFile.Text = "ファイルパス";

@@ -1,7 +1,6 @@
 using System;
 using TORMETO.BaseFramework;
 using System.Linq;
-using TORMETO.Pay.BusinessEntity.DenshiShinsei;
 
 namespace TORMETO.Pay.ClTools.DenshiShinsei
 {

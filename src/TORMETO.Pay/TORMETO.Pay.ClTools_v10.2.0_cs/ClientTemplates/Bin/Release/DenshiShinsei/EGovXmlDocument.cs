@@ -1,7 +1,6 @@
 namespace TORMETO.Pay.ClTools.DenshiShinsei
 {
     using TORMETO.BaseFramework;
-    using TORMETO.ClientProxy.PayBusinessCommon;
     using TORMETO.Pay.BusinessEntity.Master;
     using TORMETO.Pay.Tools;
     using System;
@@ -216,7 +215,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
             return child;
         }
 
-        protected XmlNode AppendChild<T>(XmlNode parent, string name, T value, ShosuType shosuTypeOnlyDecimal = ShosuType.MaruInt) where T : struct
+        protected XmlNode AppendChild<T>(XmlNode parent, string name, T value, ShosuType shosuTypeOnlyDecimal = ShosuType.None) where T : struct
         {
             XmlNode child = this.AppendChild(parent, name);
             if (typeof(T) == typeof(decimal))
@@ -231,7 +230,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
             return child;
         }
 
-        protected XmlNode AppendChild<T>(XmlNode parent, string name, T? value, bool setZeroWhenNull = false, ShosuType shosuTypeOnlyDecimal = ShosuType.MaruInt) where T : struct
+        protected XmlNode AppendChild<T>(XmlNode parent, string name, T? value, bool setZeroWhenNull = false, ShosuType shosuTypeOnlyDecimal = ShosuType.None) where T : struct
         {
             XmlNode child = this.AppendChild(parent, name);
             if (value != null)
@@ -293,13 +292,13 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
         {
             switch (shosuType)
             {
-                case ShosuType.MaruInt:
+                case ShosuType.None:
                     return string.Format("{0:F0}", value);
                 case ShosuType.ShosuTent:
                     return string.Format("{0:F1}", value);
                 case ShosuType.ShosuHyakuth:
                     return string.Format("{0:F2}", value);
-                case ShosuType.ShosuSenth:
+                case ShosuType.Three:
                     return string.Format("{0:F3}", value);
                 default:
                     throw new TormetoArgumentException("想定外のshosuTypeが指定されました。");

@@ -1,0 +1,631 @@
+// Stand-in for the parts of the maker's framework TORMETO.BaseFramework that the e-Gov electronic application
+// (area H) calls: the client process information it reads, Tool / StringTool / DateTime helpers, the XML config
+// reader, the application config reader, the web proxy settings, the text file reader of the submission-destination
+// dictionaries, the roaming user profile, and a few result and entity interfaces.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Reflection;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Text;
+using System.Xml.Linq;
+
+namespace TORMETO.BaseFramework
+{
+    /// <summary>クライアント処理の呼び出し元（ランチャー）。</summary>
+    public partial interface IClientCallReceiver
+    {
+        /// <summary>ログオンしている利用者のID。</summary>
+        string LogOnUserId { get; }
+    }
+
+    /// <summary>クライアント処理（画面）。</summary>
+    public partial interface IClientProcess
+    {
+        Guid ClientGuid { get; set; }
+        string ProgramId { get; set; }
+        string CallerId { get; set; }
+        IClientCallReceiver CallReceiver { get; set; }
+    }
+
+    /// <summary>クライアント処理の情報（e-Gov の電子申請が読む分）。</summary>
+    public partial class ClientProcessInfo
+    {
+        private readonly HashSet<string> m_AppOptions = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+
+        public Guid ClientGuid { get; set; }
+        public string ProgramId { get; set; }
+        public string CallerId { get; set; }
+        public IClientCallReceiver CallReceiver { get; set; }
+        /// <summary>メッセージボックスの表題。</summary>
+        public string Caption { get; set; }
+
+        /// <summary>アプリケーションオプション（"Trial"、"VisitorUse" など）を追加します。</summary>
+        public void AddAppOption(string option)
+        {
+            m_AppOptions.Add(option);
+        }
+
+        /// <summary>アプリケーションオプションが指定されているか。</summary>
+        public bool ContainsAppOption(string option)
+        {
+            return m_AppOptions.Contains(option);
+        }
+
+        /// <summary>ランチャーのメニューを前面に出す要求（ホストが設定します）。</summary>
+        public event EventHandler LauncherMenuActivating;
+
+        /// <summary>ランチャーのメニューを前面に出します。</summary>
+        public void ActivateLauncherMenu()
+        {
+            LauncherMenuActivating?.Invoke(this, EventArgs.Empty);
+        }
+    }
+
+    /// <summary>メッセージ付きのエンティティ結果。</summary>
+    [Serializable]
+    public partial class BusinessEntityWithMessageResult<T> : BusinessEntityResult<T>
+    {
+        /// <summary>利用者に伝えるメッセージ。</summary>
+        public string Message { get; set; }
+    }
+
+    /// <summary>ファイル入出力の例外。</summary>
+    public class TormetoFileIOException : TormetoException
+    {
+        public TormetoFileIOException(string message) : base(message) { }
+    }
+
+    /// <summary>文字列比較の照合順序。</summary>
+    public enum DatabaseCollationType
+    {
+        /// <summary>大文字小文字・全角半角を区別しない。</summary>
+        IgnoreCaseAndWidth = 0,
+        /// <summary>入力のまま比較する。</summary>
+        AsEntered,
+    }
+
+    /// <summary>フレームワークの汎用ツール（e-Gov の電子申請が呼ぶ分）。</summary>
+    public static partial class Tool
+    {
+        /// <summary>アセンブリが難読化済みか検査します（スタンドインでは検査するものがありません）。</summary>
+        public static void ValidateFuscated(Assembly assembly, bool throwOnError)
+        {
+            if (assembly == null)
+            {
+                throw new ArgumentNullException(nameof(assembly));
+            }
+        }
+
+        /// <summary>列挙値のフィールドのテキスト（DescriptionAttribute、なければ名前）。</summary>
+        public static string GetEnumFieldText(Enum value)
+        {
+            var field = value.GetType().GetField(value.ToString());
+            var description = field?.GetCustomAttribute<DescriptionAttribute>();
+            return description != null ? description.Description : value.ToString();
+        }
+
+        /// <summary>列挙値のフィールドのテキスト。</summary>
+        public static string GetEnumFieldText<T>(T value) where T : struct
+        {
+            return GetEnumFieldText((Enum)(object)value);
+        }
+
+        /// <summary>型と値で列挙値のフィールドのテキストを取得します。</summary>
+        public static string GetEnumFieldText(Type enumType, object value)
+        {
+            return GetEnumFieldText((Enum)Enum.ToObject(enumType, value));
+        }
+
+        /// <summary>HTTP ステータスコードの説明。</summary>
+        public static string GetHttpStatusCodeText(HttpStatusCode statusCode)
+        {
+            return string.Format("{0} {1}", (int)statusCode, statusCode);
+        }
+
+        /// <summary>HTTP エラーの利用者向けメッセージ。</summary>
+        public static string GetHttpErrorMessage(HttpStatusCode statusCode)
+        {
+            return "通信でエラーが発生しました。(" + GetHttpStatusCodeText(statusCode) + ")";
+        }
+
+        /// <summary>アプリケーションの利用者データフォルダ（ApplicationDataRoot が設定されていればその下）。</summary>
+        public static string GetUserAppDataPath(string appId, Environment.SpecialFolder folder)
+        {
+            var root = ApplicationDataRoot ?? Environment.GetFolderPath(folder);
+            return Path.Combine(root, "TORMETO", appId ?? string.Empty);
+        }
+
+        /// <summary>利用者データフォルダの親（ホストが設定します。null なら OS の既定）。</summary>
+        public static string ApplicationDataRoot { get; set; }
+    }
+
+    /// <summary>文字列のツール。</summary>
+    public static partial class StringTool
+    {
+        /// <summary>先頭から length 文字（足りなければ全体）。</summary>
+        public static string GetStartSubString(string value, int length)
+        {
+            if (string.IsNullOrEmpty(value))
+            {
+                return string.Empty;
+            }
+            return value.Length <= length ? value : value.Substring(0, length);
+        }
+
+        /// <summary>start 文字目（1 始まり）から length 文字。</summary>
+        public static string GetSubString(string value, int start, int length)
+        {
+            if (string.IsNullOrEmpty(value) || value.Length < start)
+            {
+                return string.Empty;
+            }
+            return value.Substring(start - 1, Math.Min(length, value.Length - start + 1));
+        }
+
+        /// <summary>照合順序に従い部分一致を判定します。</summary>
+        public static bool Contains(string value, string part, DatabaseCollationType collation)
+        {
+            if (value == null || part == null)
+            {
+                return false;
+            }
+            return Normalize(value, collation).Contains(Normalize(part, collation));
+        }
+
+        /// <summary>照合順序に従い一致を判定します。</summary>
+        public static bool Equals(string a, string b, DatabaseCollationType collation)
+        {
+            if (a == null || b == null)
+            {
+                return a == b;
+            }
+            return Normalize(a, collation) == Normalize(b, collation);
+        }
+
+        private static string Normalize(string value, DatabaseCollationType collation)
+        {
+            return collation == DatabaseCollationType.AsEntered
+                ? value
+                : value.Normalize(NormalizationForm.FormKC).ToUpperInvariant();
+        }
+    }
+
+    /// <summary>DateTime の拡張。</summary>
+    public static partial class DateTimeExtension
+    {
+        /// <summary>西暦の書式で文字列にします。</summary>
+        public static string ToSeirekiString(this DateTime value, string format)
+        {
+            return value.ToString(format, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>空の日時（既定値）か。</summary>
+        public static bool IsEmpty(this DateTime value)
+        {
+            return value == default(DateTime);
+        }
+    }
+
+    /// <summary>IntDate の拡張。</summary>
+    public static partial class IntDateExtension
+    {
+        /// <summary>空の日付か。</summary>
+        public static bool IsEmpty(this IntDate value)
+        {
+            return value == IntDate.Empty;
+        }
+    }
+
+    /// <summary>オブジェクトの拡張。</summary>
+    public static partial class ObjectExtension
+    {
+        /// <summary>シリアライズを通した深いコピー。</summary>
+        public static object CloneBySerializer(this object value)
+        {
+            if (value == null)
+            {
+                return null;
+            }
+            using (var stream = new MemoryStream())
+            {
+                var formatter = new BinaryFormatter();
+                formatter.Serialize(stream, value);
+                stream.Position = 0;
+                return formatter.Deserialize(stream);
+            }
+        }
+    }
+
+    /// <summary>XML の設定ファイルの読み取り：ルート要素の子要素名をキー、その値を設定値とします。</summary>
+    public partial class XmlConfigReader
+    {
+        private readonly Dictionary<string, string> m_Values;
+
+        public XmlConfigReader(Dictionary<string, string> values)
+        {
+            m_Values = values ?? new Dictionary<string, string>();
+        }
+
+        public static XmlConfigReader FromFilePath(string path)
+        {
+            var root = XDocument.Load(path).Root;
+            var values = new Dictionary<string, string>();
+            foreach (var element in root.Elements().Where(e => !e.HasElements))
+            {
+                values[element.Name.LocalName] = element.Value;
+            }
+            return new XmlConfigReader(values);
+        }
+
+        public string GetString(string key, string defaultValue)
+        {
+            return m_Values.TryGetValue(key, out var value) && !string.IsNullOrEmpty(value) ? value : defaultValue;
+        }
+    }
+
+    /// <summary>クライアントアプリケーションの設定（アプリケーションID）。</summary>
+    public partial class ApplicationConfigReader : IDisposable
+    {
+        /// <summary>クライアントのアプリケーションID（ホストが設定します）。</summary>
+        public static string ClientAppId { get; set; } = "TORMETO.Pay";
+
+        public string AppId { get; private set; }
+
+        public static ApplicationConfigReader FromClient()
+        {
+            return new ApplicationConfigReader { AppId = ClientAppId };
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    /// <summary>Web プロキシの設定（既定はプロキシを使わない直接接続）。</summary>
+    public partial class WebProxyConfiguration
+    {
+        /// <summary>プロキシのアドレス（ホストが設定します。null なら直接接続）。</summary>
+        public static Uri ProxyAddress { get; set; }
+
+        public static WebProxyConfiguration Load()
+        {
+            return new WebProxyConfiguration();
+        }
+
+        public void SetProxySettings(HttpClientHandler handler, Uri uri)
+        {
+            if (ProxyAddress == null || uri.IsLoopback)
+            {
+                handler.UseProxy = false;
+                return;
+            }
+            handler.UseProxy = true;
+            handler.Proxy = new WebProxy(ProxyAddress);
+        }
+    }
+
+    /// <summary>プロファイルの保存単位。</summary>
+    public enum ProfileStorageUnit
+    {
+        /// <summary>利用者ごと。</summary>
+        User,
+        /// <summary>システム日付（データ領域）ごと。</summary>
+        SystemDate,
+    }
+
+    /// <summary>
+    /// 利用者のローミングプロファイル：セクションとエントリの値。プロセスの間、ClientProcessInfo の利用者と保存単位ごとに保持します。
+    /// </summary>
+    public partial class ProfileSettings : IDisposable
+    {
+        private static readonly Dictionary<string, Dictionary<string, string>> s_Store = new Dictionary<string, Dictionary<string, string>>();
+        private readonly string m_Key;
+        private readonly Dictionary<string, string> m_Values;
+
+        private ProfileSettings(string key)
+        {
+            m_Key = key;
+            lock (s_Store)
+            {
+                m_Values = s_Store.TryGetValue(key, out var stored) ? new Dictionary<string, string>(stored) : new Dictionary<string, string>();
+            }
+            Sections = new ProfileSectionCollection(m_Values);
+        }
+
+        public static ProfileSettings CreateRoamingUserProfile(ClientProcessInfo clientInfo)
+        {
+            return CreateRoamingUserProfile(clientInfo, ProfileStorageUnit.User);
+        }
+
+        public static ProfileSettings CreateRoamingUserProfile(ClientProcessInfo clientInfo, ProfileStorageUnit unit)
+        {
+            return new ProfileSettings((clientInfo.CallReceiver?.LogOnUserId ?? string.Empty) + "|" + unit);
+        }
+
+        public ProfileSectionCollection Sections { get; }
+
+        /// <summary>変更を保存します。</summary>
+        public void Save()
+        {
+            lock (s_Store)
+            {
+                s_Store[m_Key] = new Dictionary<string, string>(m_Values);
+            }
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    /// <summary>プロファイルのセクション。</summary>
+    public partial class ProfileSectionCollection
+    {
+        private readonly Dictionary<string, string> m_Values;
+
+        internal ProfileSectionCollection(Dictionary<string, string> values)
+        {
+            m_Values = values;
+        }
+
+        public ProfileSection this[string name] => new ProfileSection(m_Values, name ?? string.Empty);
+    }
+
+    /// <summary>プロファイルの1セクション。</summary>
+    public partial class ProfileSection
+    {
+        internal ProfileSection(Dictionary<string, string> values, string name)
+        {
+            Entries = new ProfileEntryCollection(values, name);
+        }
+
+        public ProfileEntryCollection Entries { get; }
+    }
+
+    /// <summary>セクションのエントリ。</summary>
+    public partial class ProfileEntryCollection
+    {
+        private readonly Dictionary<string, string> m_Values;
+        private readonly string m_Section;
+
+        internal ProfileEntryCollection(Dictionary<string, string> values, string section)
+        {
+            m_Values = values;
+            m_Section = section;
+        }
+
+        public ProfileEntry this[string name] => new ProfileEntry(m_Values, m_Section + "/" + name);
+    }
+
+    /// <summary>プロファイルの1エントリ：文字列で保持し、型ごとに読み書きします。</summary>
+    public partial class ProfileEntry
+    {
+        private readonly Dictionary<string, string> m_Values;
+        private readonly string m_Key;
+
+        internal ProfileEntry(Dictionary<string, string> values, string key)
+        {
+            m_Values = values;
+            m_Key = key;
+        }
+
+        private string Raw => m_Values.TryGetValue(m_Key, out var value) ? value : null;
+
+        public string GetString(string defaultValue) => Raw ?? defaultValue;
+
+        public void SetString(string value) => m_Values[m_Key] = value;
+
+        public bool GetBool(bool defaultValue) => Raw == null ? defaultValue : bool.Parse(Raw);
+
+        public void SetBool(bool value) => m_Values[m_Key] = value.ToString();
+
+        public int GetInt(int defaultValue) => Raw == null ? defaultValue : int.Parse(Raw);
+
+        public void SetInt(int value) => m_Values[m_Key] = value.ToString();
+
+        public Enum GetEnum(Enum defaultValue) => Raw == null ? defaultValue : (Enum)Enum.Parse(defaultValue.GetType(), Raw);
+
+        public void SetEnum(Enum value) => m_Values[m_Key] = value.ToString();
+
+        public Rectangle GetDpiBounds()
+        {
+            if (Raw == null)
+            {
+                return Rectangle.Empty;
+            }
+            var parts = Raw.Split(',').Select(int.Parse).ToArray();
+            return new Rectangle(parts[0], parts[1], parts[2], parts[3]);
+        }
+
+        public void SetDpiBounds(Rectangle bounds) => m_Values[m_Key] = string.Join(",", bounds.X, bounds.Y, bounds.Width, bounds.Height);
+    }
+}
+
+namespace TORMETO.BaseFramework.TextFileTools
+{
+    /// <summary>項目の型。</summary>
+    public enum TextItemType
+    {
+        String,
+    }
+
+    /// <summary>区切り文字。</summary>
+    public enum TextFileSeparator
+    {
+        Comma,
+    }
+
+    /// <summary>読み取る列の定義。</summary>
+    public partial class TextItemSchema
+    {
+        /// <summary>列番号（1 始まり）。</summary>
+        public int ColumnNumber { get; set; }
+        public TextItemType ItemType { get; set; }
+    }
+
+    /// <summary>読み取った1項目。</summary>
+    public partial class TextItem
+    {
+        private readonly string m_Value;
+
+        internal TextItem(string value)
+        {
+            m_Value = value;
+        }
+
+        public string ConvertToString() => m_Value;
+    }
+
+    /// <summary>読み取りのエラー。</summary>
+    public partial class TextFileError
+    {
+        public string ErrorMessage { get; internal set; }
+    }
+
+    /// <summary>
+    /// Shift_JIS のカンマ区切りテキストファイルを1行ずつ読み、スキーマの列を Items に並べます。
+    /// </summary>
+    public partial class TextFileReader : IDisposable
+    {
+        private readonly string m_Path;
+        private StreamReader m_Reader;
+        private int m_LineNumber;
+
+        public TextFileReader(string path)
+        {
+            m_Path = path;
+        }
+
+        public List<TextItemSchema> Schemas { get; } = new List<TextItemSchema>();
+        public List<TextItem> Items { get; } = new List<TextItem>();
+        public bool HasError => LastError != null;
+        public TextFileError LastError { get; private set; }
+
+        public bool Open()
+        {
+            try
+            {
+                m_Reader = new StreamReader(m_Path, Encoding.GetEncoding("Shift_JIS"));
+                return true;
+            }
+            catch (IOException ex)
+            {
+                LastError = new TextFileError { ErrorMessage = ex.Message };
+                return false;
+            }
+        }
+
+        public bool ReadLine()
+        {
+            string line;
+            do
+            {
+                line = m_Reader.ReadLine();
+                m_LineNumber++;
+            }
+            while (line != null && line.Length == 0);
+            if (line == null)
+            {
+                return false;
+            }
+            Items.Clear();
+            var columns = new TextLinePerser(TextFileSeparator.Comma).Parse(line);
+            foreach (var schema in Schemas)
+            {
+                if (schema.ColumnNumber > columns.Length)
+                {
+                    LastError = new TextFileError { ErrorMessage = string.Format("{0} 行目に {1} 列目がありません。", m_LineNumber, schema.ColumnNumber) };
+                    return true;
+                }
+                Items.Add(new TextItem(columns[schema.ColumnNumber - 1]));
+            }
+            return true;
+        }
+
+        public void Dispose()
+        {
+            m_Reader?.Dispose();
+        }
+    }
+
+    /// <summary>1行を区切り文字で項目に分けます（ダブルクォートで囲んだ項目を扱います）。</summary>
+    public partial class TextLinePerser
+    {
+        private readonly char m_Separator;
+
+        public TextLinePerser(TextFileSeparator separator)
+        {
+            m_Separator = ',';
+        }
+
+        public string[] Parse(string line)
+        {
+            var items = new List<string>();
+            var current = new StringBuilder();
+            bool quoted = false;
+            for (int i = 0; i < line.Length; i++)
+            {
+                char c = line[i];
+                if (quoted)
+                {
+                    if (c == '"' && i + 1 < line.Length && line[i + 1] == '"')
+                    {
+                        current.Append('"');
+                        i++;
+                    }
+                    else if (c == '"')
+                    {
+                        quoted = false;
+                    }
+                    else
+                    {
+                        current.Append(c);
+                    }
+                }
+                else if (c == '"')
+                {
+                    quoted = true;
+                }
+                else if (c == m_Separator)
+                {
+                    items.Add(current.ToString());
+                    current.Clear();
+                }
+                else
+                {
+                    current.Append(c);
+                }
+            }
+            items.Add(current.ToString());
+            return items.ToArray();
+        }
+    }
+}
+
+namespace TORMETO.BaseFramework
+{
+    public partial struct IntDate
+    {
+        /// <summary>今日の日付。</summary>
+        public static IntDate Today => new IntDate(DateTime.Today);
+
+        /// <summary>DateTime への変換（空の日付は DateTime の既定値）。</summary>
+        public static explicit operator DateTime(IntDate date) => date == Empty ? default(DateTime) : date.ToDateTime();
+
+        /// <summary>DateTime からの変換（DateTime の既定値は空の日付）。</summary>
+        public static explicit operator IntDate(DateTime date) => date == default(DateTime) ? Empty : new IntDate(date);
+    }
+
+    /// <summary>開始日と終了日を持つもの。</summary>
+    public partial interface IStartDateEndDate
+    {
+        IntDate StartDate { get; set; }
+        IntDate EndDate { get; set; }
+    }
+}
