@@ -1,5 +1,5 @@
 using System;
-using System.ComponentModel;
+using TORMETO.BaseFramework;
 
 namespace TORMETO.Pay.ClTools.DenshiShinsei
 {
@@ -11,37 +11,37 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
     public enum SendItemType
     {
         /// <summary>指定なし</summary>
-        [Description("")]
+        [EnumFieldText("")]
         None = 0,
         /// <summary>算定基礎届</summary>
-        [Description("算定基礎届")]
+        [EnumFieldText("算定基礎届")]
         SanteiKisoTodoke,
         /// <summary>月額変更届</summary>
-        [Description("月額変更届")]
+        [EnumFieldText("月額変更届")]
         GetsugakuHenkouTodoke,
         /// <summary>賞与支払届</summary>
-        [Description("賞与支払届")]
+        [EnumFieldText("賞与支払届")]
         ShoyoShiharaiTodoke,
         /// <summary>雇用保険資格取得届</summary>
-        [Description("雇用保険資格取得届")]
+        [EnumFieldText("雇用保険資格取得届")]
         KoyoShutokuTodoke,
         /// <summary>雇用保険資格喪失届</summary>
-        [Description("雇用保険資格喪失届")]
+        [EnumFieldText("雇用保険資格喪失届")]
         KoyoSoushitsuTodoke,
         /// <summary>社会保険資格取得届</summary>
-        [Description("社会保険資格取得届")]
+        [EnumFieldText("社会保険資格取得届")]
         ShahoShutokuTodoke,
         /// <summary>社会保険資格喪失届</summary>
-        [Description("社会保険資格喪失届")]
+        [EnumFieldText("社会保険資格喪失届")]
         ShahoSoushitsuTodoke,
         /// <summary>70歳到達届</summary>
-        [Description("70歳到達届")]
+        [EnumFieldText("70歳到達届")]
         Shaho70TotatsuTodoke,
         /// <summary>労働保険年度更新申告</summary>
-        [Description("労働保険年度更新申告")]
+        [EnumFieldText("労働保険年度更新申告")]
         RodoGaisanKakutei,
         /// <summary>労働保険増加概算保険料申告</summary>
-        [Description("労働保険増加概算保険料申告")]
+        [EnumFieldText("労働保険増加概算保険料申告")]
         RodoZokaGaisan,
     }
 
@@ -51,13 +51,13 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
     public enum TeishutsuModes
     {
         /// <summary>年金事務所</summary>
-        [Description("年金事務所")]
+        [EnumFieldText("年金事務所")]
         Shaho = 0,
         /// <summary>健康保険組合</summary>
-        [Description("健康保険組合")]
+        [EnumFieldText("健康保険組合")]
         Kenpo,
         /// <summary>厚生年金基金</summary>
-        [Description("厚生年金基金")]
+        [EnumFieldText("厚生年金基金")]
         Kikin,
     }
 
@@ -68,37 +68,37 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
     public enum TodokeFlag
     {
         /// <summary>なし</summary>
-        [Description("")]
+        [EnumFieldText("")]
         None = 0,
         /// <summary>算定基礎届</summary>
-        [Description("算定基礎届")]
+        [EnumFieldText("算定基礎届")]
         Santei = 1 << 0,
         /// <summary>月額変更届</summary>
-        [Description("月額変更届")]
+        [EnumFieldText("月額変更届")]
         Getsugaku = 1 << 1,
         /// <summary>賞与支払届</summary>
-        [Description("賞与支払届")]
+        [EnumFieldText("賞与支払届")]
         Shoyo = 1 << 2,
         /// <summary>雇用 資格取得届</summary>
-        [Description("雇用 資格取得届")]
+        [EnumFieldText("雇用 資格取得届")]
         KoyoShutoku = 1 << 3,
         /// <summary>雇用 資格喪失届</summary>
-        [Description("雇用 資格喪失届")]
+        [EnumFieldText("雇用 資格喪失届")]
         KoyoSoshitsu = 1 << 4,
         /// <summary>社保 資格取得届</summary>
-        [Description("社保 資格取得届")]
+        [EnumFieldText("社保 資格取得届")]
         ShahoShutoku = 1 << 5,
         /// <summary>社保 資格喪失届</summary>
-        [Description("社保 資格喪失届")]
+        [EnumFieldText("社保 資格喪失届")]
         ShahoSoshitsu = 1 << 6,
         /// <summary>70歳到達届</summary>
-        [Description("70歳到達届")]
+        [EnumFieldText("70歳到達届")]
         Shaho70Totatsu = 1 << 7,
         /// <summary>労働保険 年度更新</summary>
-        [Description("労働保険 年度更新")]
+        [EnumFieldText("労働保険 年度更新")]
         RodoGaisanKakutei = 1 << 8,
         /// <summary>労働保険 増加概算</summary>
-        [Description("労働保険 増加概算")]
+        [EnumFieldText("労働保険 増加概算")]
         RodoZokaGaisan = 1 << 9,
     }
 }

@@ -39,11 +39,8 @@ namespace TORMETO.BaseFramework
         private readonly HashSet<string> m_AppOptions = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
         public Guid ClientGuid { get; set; }
-        public string ProgramId { get; set; }
         public string CallerId { get; set; }
         public IClientCallReceiver CallReceiver { get; set; }
-        /// <summary>メッセージボックスの表題。</summary>
-        public string Caption { get; set; }
 
         /// <summary>アプリケーションオプション（"Trial"、"VisitorUse" など）を追加します。</summary>
         public void AddAppOption(string option)
@@ -102,24 +99,16 @@ namespace TORMETO.BaseFramework
             }
         }
 
-        /// <summary>列挙値のフィールドのテキスト（DescriptionAttribute、なければ名前）。</summary>
+        /// <summary>列挙値の表示文字列を取得します。</summary>
         public static string GetEnumFieldText(Enum value)
         {
-            var field = value.GetType().GetField(value.ToString());
-            var description = field?.GetCustomAttribute<DescriptionAttribute>();
-            return description != null ? description.Description : value.ToString();
+            return GetEnumFieldText(value.GetType(), value);
         }
 
-        /// <summary>列挙値のフィールドのテキスト。</summary>
+        /// <summary>列挙値の表示文字列を取得します。</summary>
         public static string GetEnumFieldText<T>(T value) where T : struct
         {
-            return GetEnumFieldText((Enum)(object)value);
-        }
-
-        /// <summary>型と値で列挙値のフィールドのテキストを取得します。</summary>
-        public static string GetEnumFieldText(Type enumType, object value)
-        {
-            return GetEnumFieldText((Enum)Enum.ToObject(enumType, value));
+            return GetEnumFieldText(typeof(T), value);
         }
 
         /// <summary>HTTP ステータスコードの説明。</summary>

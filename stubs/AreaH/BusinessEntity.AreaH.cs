@@ -132,9 +132,9 @@ namespace TORMETO.Pay.BusinessEntity.Master
     /// <summary>社会保険労務士の表示。</summary>
     public enum SharoshiHyojiType
     {
-        [System.ComponentModel.Description("提出代行者")]
+        [TORMETO.BaseFramework.EnumFieldText("提出代行者")]
         TeishutsuDaikosha,
-        [System.ComponentModel.Description("事務代理者")]
+        [TORMETO.BaseFramework.EnumFieldText("事務代理者")]
         JimuDairisha,
     }
 
@@ -148,13 +148,13 @@ namespace TORMETO.Pay.BusinessEntity.Master
     /// <summary>事業廃止等理由。</summary>
     public enum JigyoHaishiRiyuType
     {
-        [System.ComponentModel.Description("廃止")]
+        [TORMETO.BaseFramework.EnumFieldText("廃止")]
         Haishi,
-        [System.ComponentModel.Description("委託")]
+        [TORMETO.BaseFramework.EnumFieldText("委託")]
         Itaku,
-        [System.ComponentModel.Description("個別")]
+        [TORMETO.BaseFramework.EnumFieldText("個別")]
         Kobetsu,
-        [System.ComponentModel.Description("その他")]
+        [TORMETO.BaseFramework.EnumFieldText("その他")]
         Sonota,
     }
 

@@ -41,20 +41,20 @@ namespace TORMETO.Pay.Tools
         /// <summary>元号（値は古い順の番号）。</summary>
         public enum TORMETOEra
         {
-            [Description("")]
+            [EnumFieldText("")]
             Unknown = 0,
-            [Description("明治")]
+            [EnumFieldText("明治")]
             Meiji = 1,
-            [Description("大正")]
+            [EnumFieldText("大正")]
             Taisho = 2,
-            [Description("昭和")]
+            [EnumFieldText("昭和")]
             Showa = 3,
-            [Description("平成")]
+            [EnumFieldText("平成")]
             Heisei = 4,
-            [Description("令和")]
+            [EnumFieldText("令和")]
             Reiwa = 5,
             /// <summary>e-Gov の届書で使える最新の元号。</summary>
-            [Description("令和")]
+            [EnumFieldText("令和")]
             EGov = Reiwa,
         }
 

@@ -1,7 +1,7 @@
 // Stand-in for the forms of the maker's UI library TORMETO.UITools that the e-Gov electronic application (area H)
 // uses: the dialog base (OK / cancel / help buttons, F5 and Esc, a status bar with the focused control's message),
-// the screen base, the message box (a real modal dialog; every message shown is also announced to the host through
-// MessageShowing), and the wait-cursor scope.
+// the screen base, the question message box (recorded like the other boxes of stubs/AreaK/MessageBoxes.cs; answered by
+// the host when no dialog is shown), and the wait-cursor scope.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -168,92 +168,32 @@ namespace TORMETO.UITools
         }
     }
 
-    /// <summary>表示されるメッセージの引数。</summary>
-    public partial class MessageShowingEventArgs : EventArgs
+    public static partial class MessageBoxRecord
     {
-        public MessageShowingEventArgs(string kind, string message)
-        {
-            Kind = kind;
-            Message = message;
-        }
+        /// <summary>
+        /// ダイアログを表示しないときの質問の答え（ホストが設定します）。null なら既定のボタンの答えです。
+        /// </summary>
+        public static Func<ShownMessageEventArgs, bool> AnswerQuestion { get; set; }
 
-        /// <summary>Exclamation / Information / Question。</summary>
-        public string Kind { get; }
-        public string Message { get; }
+        internal static bool ShowQuestion(IWin32Window owner, string text, string caption, bool yesButton)
+        {
+            var args = new ShownMessageEventArgs(ShownMessageKind.Question, caption, text);
+            Shown?.Invoke(null, args);
+            if (!ShowDialogs)
+            {
+                return AnswerQuestion != null ? AnswerQuestion(args) : yesButton;
+            }
+            return MessageBox.Show(owner, text, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question,
+                yesButton ? MessageBoxDefaultButton.Button1 : MessageBoxDefaultButton.Button2) == DialogResult.Yes;
+        }
     }
 
-    /// <summary>メッセージボックス：本文とボタンの、本物のモーダルダイアログです。</summary>
     public static partial class TormetoMessageBox
     {
-        /// <summary>メッセージを表示する直前に発生します（ホストが表示された文言を受け取ります）。</summary>
-        public static event EventHandler<MessageShowingEventArgs> MessageShowing;
-
-        public static void ShowExclamation(IWin32Window owner, string message, string caption)
-        {
-            Show(owner, "Exclamation", message, caption, new[] { DialogResult.OK }, 0);
-        }
-
-        public static void ShowInformation(IWin32Window owner, string message, string caption)
-        {
-            Show(owner, "Information", message, caption, new[] { DialogResult.OK }, 0);
-        }
-
         /// <summary>はい／いいえを尋ねます（yesButton なら「はい」が既定のボタン）。</summary>
-        public static bool ShowQuestion(IWin32Window owner, string message, string caption, bool yesButton)
+        public static bool ShowQuestion(IWin32Window owner, string text, string caption, bool yesButton)
         {
-            return Show(owner, "Question", message, caption, new[] { DialogResult.Yes, DialogResult.No }, yesButton ? 0 : 1) == DialogResult.Yes;
-        }
-
-        private static DialogResult Show(IWin32Window owner, string kind, string message, string caption, DialogResult[] results, int defaultIndex)
-        {
-            MessageShowing?.Invoke(null, new MessageShowingEventArgs(kind, message));
-            using (var form = new MessageBoxForm(kind, message, caption, results, defaultIndex))
-            {
-                return owner == null ? form.ShowDialog() : form.ShowDialog(owner);
-            }
-        }
-
-        /// <summary>メッセージボックスのダイアログ。</summary>
-        public partial class MessageBoxForm : Form
-        {
-            internal MessageBoxForm(string kind, string message, string caption, DialogResult[] results, int defaultIndex)
-            {
-                Text = caption;
-                Name = "TormetoMessageBox" + kind;
-                FormBorderStyle = FormBorderStyle.FixedDialog;
-                StartPosition = FormStartPosition.CenterParent;
-                MaximizeBox = false;
-                MinimizeBox = false;
-                ShowInTaskbar = false;
-                var label = new Label { Text = message, AutoSize = true, MaximumSize = new Size(520, 0), Location = new Point(16, 16) };
-                Controls.Add(label);
-                var buttons = new FlowLayoutPanel { FlowDirection = FlowDirection.RightToLeft, Dock = DockStyle.Bottom, Height = 36 };
-                for (int i = results.Length - 1; i >= 0; i--)
-                {
-                    var button = new Button { DialogResult = results[i], Text = ButtonText(results[i]), Name = "Button" + results[i] };
-                    buttons.Controls.Add(button);
-                    if (i == defaultIndex)
-                    {
-                        AcceptButton = button;
-                    }
-                }
-                Controls.Add(buttons);
-                Load += (s, e) => ClientSize = new Size(Math.Max(320, label.PreferredSize.Width + 32), label.PreferredSize.Height + 32 + buttons.Height);
-                Message = message;
-            }
-
-            /// <summary>本文。</summary>
-            public string Message { get; }
-
-            private static string ButtonText(DialogResult result)
-            {
-                switch (result)
-                {
-                    case DialogResult.Yes: return "はい(&Y)";
-                    case DialogResult.No: return "いいえ(&N)";
-                    default: return "OK";
-                }
-            }
+            return MessageBoxRecord.ShowQuestion(owner, text, caption, yesButton);
         }
     }
 }

@@ -14,6 +14,7 @@ namespace TORMETO.UITools
         Exclamation,
         Information,
         Error,
+        Question,
     }
 
     /// <summary>表示されたメッセージボックス。</summary>
