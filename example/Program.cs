@@ -22,6 +22,10 @@ namespace PayHost
             ["crypt"] = ("crypt <text> <password> [decrypt-password]   encrypt the text to a file, decrypt it back", AreaLJobs.Crypt),
             ["permission"] = ("permission [data] [command...]       permission rules of a screen checked per command", AreaKJobs.Permission),
             ["oplog"] = ("oplog [data]                        operation logs of the outputs, as the Pay server holds them", AreaKJobs.OperationLog),
+            ["egov-userid"] = ("egov-userid [data]                  register the e-Gov user id with a certificate (refused ids first)", AreaHJobs.UserId),
+            ["egov-send"] = ("egov-send [data] [trial]            send the procedures through the e-Gov send form (attachment, 2 signatures)", AreaHJobs.Send),
+            ["egov-inquiry"] = ("egov-inquiry [data] [trial]         send, then list status, official documents and comments", AreaHJobs.Inquiry),
+            ["egov-cert"] = ("egov-cert [data]                    append, update and delete e-Gov certificates", AreaHJobs.Certificate),
             ["copy-result"] = ("copy-result [data]                  result of a payment-date master copy, then again once unlocked", AreaKJobs.CopyResult),
         };
 

@@ -401,10 +401,10 @@ namespace TORMETO.Controls
             set { Date = value.ToDateTime(); }
         }
 
-        /// <summary>入力中の値を確定します。</summary>
+        /// <summary>入力中の値を確定します（日付の選択は入力と同時に確定しています）。</summary>
         public void Complete()
         {
-            Validate();
+            m_Picker.Value = m_Picker.Value.Date;
         }
     }
 
