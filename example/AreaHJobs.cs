@@ -194,7 +194,7 @@ namespace PayHost
         }
 
         /// <summary>One run of an e-Gov job: the stand-in server, the certificates, the host's process information and data.</summary>
-        private sealed class EGovRun : IDisposable
+        public sealed class EGovRun : IDisposable
         {
             private readonly EGovApiServer m_Server;
             private readonly Dictionary<string, string> m_CertNames = new Dictionary<string, string>();
@@ -388,6 +388,13 @@ namespace PayHost
                 foreach (var file in m_Server.GetPackageFiles(m_Server.GetSendNumbers().LastOrDefault()))
                 {
                     Host.Output.WriteLine("received {0} ({1} bytes{2})", file.Key, file.Value.Length, Signatures(file.Key, file.Value));
+                    if (file.Key.EndsWith("/kousei.xml"))
+                    {
+                        var kousei = XDocument.Parse(Encoding.UTF8.GetString(file.Value).TrimStart('\uFEFF')).Root.Element("構成情報");
+                        Host.Output.WriteLine("  手続ID={0} 提出先={1} 添付=[{2}]", (string)kousei.Element("管理情報").Element("手続番号").Element("手続ID"),
+                            (string)kousei.Element("提出先情報").Element("提出先名称"),
+                            string.Join(",", kousei.Elements("添付書類属性情報").Select(e => (string)e.Element("添付書類ファイル名称"))));
+                    }
                 }
             }
 

@@ -22,6 +22,9 @@ namespace PayHost
         private readonly Func<string, bool> m_Answer;
         private readonly List<string> m_Log = new List<string>();
         private DateTime m_LastProgress;
+        private Form m_Candidate;
+        private int m_CandidateForms;
+        private DateTime m_CandidateSince;
 
         static UiScript()
         {
@@ -110,8 +113,17 @@ namespace PayHost
                 return;
             }
             var step = m_Steps.Peek();
-            if (top.GetType().Name == step.FormName && (step.Title == null || top.Text == step.Title))
+            // the window must have stayed in front (with no window opened or closed) for a moment: a person waits for it
+            if (top != m_Candidate || forms.Count != m_CandidateForms)
             {
+                m_Candidate = top;
+                m_CandidateForms = forms.Count;
+                m_CandidateSince = DateTime.Now;
+                return;
+            }
+            if ((DateTime.Now - m_CandidateSince).TotalMilliseconds >= 300 && top.GetType().Name == step.FormName && (step.Title == null || top.Text == step.Title))
+            {
+                m_Candidate = null;
                 m_Steps.Dequeue();
                 m_LastProgress = DateTime.Now;
                 top.BeginInvoke(new Action(() =>

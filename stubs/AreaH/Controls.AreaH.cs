@@ -442,10 +442,19 @@ namespace TORMETO.Controls
         internal void AddCommand(TormetoFunctionCommand command)
         {
             m_Commands.Add(command);
-            var key = command.FunctionKey == FunctionKey.None ? string.Empty : command.FunctionKey + " ";
-            var button = new Button { Text = key + command.Text, AutoSize = true, Height = 22, Margin = new Padding(1) };
-            button.Click += (s, e) => command.PerformClick();
-            Controls.Add(button);
+        }
+
+        /// <summary>コマンドのボタンを、設定の済んだコマンドの文言で並べます。</summary>
+        protected override void OnCreateControl()
+        {
+            base.OnCreateControl();
+            foreach (var command in m_Commands)
+            {
+                var key = command.FunctionKey == FunctionKey.None ? string.Empty : command.FunctionKey + " ";
+                var button = new Button { Text = key + command.Text, AutoSize = true, Height = 22, Margin = new Padding(1), TabStop = false };
+                button.Click += (s, e) => command.PerformClick();
+                Controls.Add(button);
+            }
         }
 
         protected override void OnParentChanged(EventArgs e)

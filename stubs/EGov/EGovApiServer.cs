@@ -4,7 +4,7 @@
 // check of a request: the XML signature verifies with the certificate in it, the user id and certificate are registered,
 // the access key is one it gave, and each procedure folder of a package carries its kousei.xml, its signed
 // configuration files and the files they sign. A procedure whose submission destination is empty arrives with an error
-// report instead of an answer.
+// report instead of an answer (so does one whose destination has no name).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -410,10 +410,10 @@ namespace TORMETO.Stubs.EGov
         private void Examine(SentPackage package, AppliedProcedure apply)
         {
             apply.ArriveID = DateTime.Now.ToString("yyyyMMdd") + (++m_Sequence).ToString("0000000000");
-            if (string.IsNullOrEmpty(apply.Destination))
+            if (string.IsNullOrEmpty(apply.Destination) || string.IsNullOrEmpty(apply.DestinationName))
             {
                 apply.Status = "手続終了（エラー）";
-                package.ErrorReport.AppendLine("<tr><td>" + Escape(apply.ProcName) + "</td><td>" + Escape(apply.FolderName) + "</td><td>提出先が指定されていません。</td></tr>");
+                package.ErrorReport.AppendLine("<tr><td>" + Escape(apply.ProcName) + "</td><td>" + Escape(apply.FolderName) + "</td><td>提出先が見つかりません。</td></tr>");
                 return;
             }
             apply.Status = "審査終了";

@@ -170,8 +170,9 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
             {
                 return;
             }
-            GroupAttachDocument.Width = Math.Max(200, Parent.ClientSize.Width - GroupAttachDocument.Left - 12);
-            GroupAttachDocument.Height = Math.Max(120, Parent.ClientSize.Height - GroupAttachDocument.Top - 12);
+            Size = Parent.ClientSize;
+            GroupAttachDocument.Width = Math.Max(200, ClientSize.Width - GroupAttachDocument.Left - 6);
+            GroupAttachDocument.Height = Math.Max(120, ClientSize.Height - GroupAttachDocument.Top - 6);
             ListAttachDocument.Width = GroupAttachDocument.ClientSize.Width - ListAttachDocument.Left - 8;
             ListAttachDocument.Height = GroupAttachDocument.ClientSize.Height - ListAttachDocument.Top - 8;
             if (ListAttachDocument.Columns.Count == 2)
