@@ -8,6 +8,7 @@ using System.Xml.Linq;
 using TORMETO.BaseFramework;
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.ClientProxy;
+using TORMETO.Pay.ClTools;
 using TORMETO.Pay.ClTools.DenshiShinsei;
 using TORMETO.Stubs.EGov;
 
@@ -223,7 +224,7 @@ namespace PayHost
                     ProgramId = "P810",
                     CallerId = "P800",
                     Caption = "電子申請",
-                    CallReceiver = new HostCallReceiver("host-" + Guid.NewGuid().ToString("N").Substring(0, 8)),
+                    CallReceiver = new CallReceiver { LogOnUserId = "host-" + Guid.NewGuid().ToString("N").Substring(0, 8) },
                 };
                 if (trial)
                 {
@@ -331,28 +332,68 @@ namespace PayHost
             /// <summary>Shows the send form through the e-Gov controller (on the script's UI thread).</summary>
             public void SendCore()
             {
+                var data = Host.Data;
+                data.ShakaiHoken.ShakaiHokenDenshiShinsei = Data.ShakaiHokenDenshiShinsei;
+                data.KoyoHoken.KoyoHokenDenshiShinsei = Data.KoyoHokenDenshiShinsei;
                 var info = new DenshiShinseiInfo
                 {
-                    Kaisha = Host.Data.Kaisha,
-                    ShakaiHoken = Data.ShakaiHoken,
-                    KoyoHoken = Data.KoyoHoken,
+                    Kaisha = data.Kaisha,
+                    ShakaiHoken = data.ShakaiHoken,
+                    KoyoHoken = data.KoyoHoken,
                 };
-                var todokeFlag = TodokeFlag.None;
-                foreach (var procedure in Data.Procedures)
+                var setting = data.DenshiShinsei;
+                var todokeFlag = Data.TodokeFlag;
+                if (todokeFlag.HasFlag(TodokeFlag.ShahoShutoku))
                 {
-                    todokeFlag |= procedure.TodokeFlag;
-                    info.SetData(DenshiShinseiSendTool.ConvertToSendItemType(procedure.TodokeFlag), new DenshiShinseiData
-                    {
-                        DataCount = procedure.DataCount,
-                        SerialNumber = procedure.SerialNumber,
-                        Data = string.Join("\r\n", procedure.Csv) + "\r\n",
-                    });
+                    var shutoku = data.GetShikakuShutokuShainList();
+                    var condition = new DenshiShinseiShikakuShutokuCondition { ShikakuShutokuShainList = shutoku };
+                    Fill(condition, shutoku.Select(item => (item.Shain, item.ShainShaho)));
+                    info.SetData(DenshiShinseiData.CreateShahoShutoku(condition, setting.CreateDate));
                 }
-                var condition = new DenshiShinseiSendCondition { TodokeFlag = todokeFlag, TeishutsuModes = Data.TeishutsuModes, FdLayoutVersion = Data.FdLayoutVersion };
+                if (todokeFlag.HasFlag(TodokeFlag.ShahoSoshitsu))
+                {
+                    var soshitsu = data.GetShikakuSoshitsuShainList(setting.ShikakuSoshitsu);
+                    var condition = new DenshiShinseiShikakuSoshitsuCondition { ShikakuSoshitsuShain = soshitsu };
+                    Fill(condition, soshitsu.Select(item => (item.Shain, item.ShainShaho)));
+                    info.SetData(DenshiShinseiData.CreateShahoSoshitsu(condition, setting.CreateDate));
+                }
+                if (todokeFlag.HasFlag(TodokeFlag.KoyoShutoku))
+                {
+                    info.SetData(DenshiShinseiData.CreateKoyoShutoku((short)(setting.FdNum + 1), setting.CreateDate, data.ShakaiHoken, data.KoyoHoken,
+                        data.GetShikakuShutokuShainList(), setting.MyNumbers, setting.RenkishikiKoumokuVersion, setting.CheckDataMode));
+                }
+                if (todokeFlag.HasFlag(TodokeFlag.KoyoSoshitsu))
+                {
+                    info.SetData(DenshiShinseiData.CreateKoyoSoshitsu((short)(setting.FdNum + 2), setting.CreateDate, data.ShakaiHoken, data.KoyoHoken,
+                        data.GetShikakuSoshitsuShainList(setting.ShikakuSoshitsu), setting.MyNumbers, setting.RenkishikiKoumokuVersion, setting.CheckDataMode));
+                }
+                foreach (var sendItemType in Enum.GetValues(typeof(TodokeFlag)).Cast<TodokeFlag>().Where(f => f != TodokeFlag.None && todokeFlag.HasFlag(f)).Select(DenshiShinseiSendTool.ConvertToSendItemType))
+                {
+                    var built = info.GetData(sendItemType);
+                    Host.Output.WriteLine("data: {0} FD{1} {2}件{3}", Tool.GetEnumFieldText(sendItemType), built.SerialNumber, built.DataCount,
+                        built.ErrorList.Count > 0 ? " (" + string.Join(" ", built.ErrorList).Trim() + ")" : string.Empty);
+                }
+                var sendCondition = new DenshiShinseiSendCondition { TodokeFlag = todokeFlag, TeishutsuModes = Data.TeishutsuModes, FdLayoutVersion = Data.FdLayoutVersion };
                 using (var controller = DenshiShinseiControllerFactory.Create(DenshiShinseiSendType.EGov, ClientInfo, Host.Data.Kaisha))
                 {
-                    m_Result = controller.Send(null, condition, info, Data.DataAreas.Count > 0 ? Data.DataAreas : null);
+                    m_Result = controller.Send(null, sendCondition, info, Data.DataAreas.Count > 0 ? Data.DataAreas : null);
                 }
+            }
+
+            /// <summary>The Pay program's part of a social-insurance condition (as area G's shaho-csv fills it).</summary>
+            private void Fill(DenshiShinseiConditionBase condition, IEnumerable<(TORMETO.Pay.BusinessEntity.Shain.BEShain Shain, TORMETO.Pay.BusinessEntity.Shain.BEShainShaho Shaho)> shainList)
+            {
+                var setting = Host.Data.DenshiShinsei;
+                condition.FdNum = setting.FdNum;
+                condition.TeishutuMode = Data.TeishutsuModes;
+                condition.Kaisha = Host.Data.Kaisha;
+                condition.ShakaiHoken = Host.Data.ShakaiHoken;
+                condition.MyNumberDict = setting.MyNumbers;
+                condition.ShahoFdKoyuKoumokuList = setting.KoyuKoumoku;
+                condition.DenshiShinseiCheckDataMode = setting.CheckDataMode;
+                condition.Age70HiyoShaShainIdList = shainList
+                    .Where(item => TORMETO.Pay.ClTools.PayShainTool.IsShahoAge70(item.Shaho.KenkoHokenShutokubi, item.Shaho.KoseiNenkinShutokubi, item.Shain.Birthday))
+                    .Select(item => item.Shain.Id).ToList();
             }
 
             /// <summary>Prints the messages shown and the script's failure.</summary>
@@ -412,17 +453,6 @@ namespace PayHost
             {
                 m_Server?.Dispose();
             }
-        }
-
-        /// <summary>The launcher that started the job: the signed-in user.</summary>
-        private sealed class HostCallReceiver : IClientCallReceiver
-        {
-            public HostCallReceiver(string logOnUserId)
-            {
-                LogOnUserId = logOnUserId;
-            }
-
-            public string LogOnUserId { get; }
         }
     }
 }

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using TORMETO.Pay.BusinessEntity.Master;
-using TORMETO.Pay.BusinessEntity.Sys;
+using TORMETO.BaseFramework;
 using TORMETO.Pay.ClTools.DenshiShinsei;
 
 namespace PayHost
@@ -20,24 +20,16 @@ namespace PayHost
         public string CertificatePassword { get; set; } = "pass1234";
         public TeishutsuModes TeishutsuModes { get; set; }
         public string FdLayoutVersion { get; set; }
-        public BEShakaiHoken ShakaiHoken { get; set; } = new BEShakaiHoken();
-        public BEKoyoHoken KoyoHoken { get; set; } = new BEKoyoHoken();
+        /// <summary>送信する届書。データは area G の組み立て（DenshiShinseiData）で DenshiShinsei の社員から作ります。</summary>
+        public TodokeFlag TodokeFlag { get; set; }
+        /// <summary>社会保険の登録の電子申請の項目（申請者・連絡先・提出先）。</summary>
+        public BEShakaiHokenDenshiShinsei ShakaiHokenDenshiShinsei { get; set; } = new BEShakaiHokenDenshiShinsei();
+        /// <summary>雇用保険の登録の電子申請の項目（申請者・連絡先・提出先）。</summary>
+        public BEKoyoHokenDenshiShinsei KoyoHokenDenshiShinsei { get; set; } = new BEKoyoHokenDenshiShinsei();
         /// <summary>社保FD履歴に記録するデータ領域。</summary>
         public List<BECommonDataArea> DataAreas { get; set; } = new List<BECommonDataArea>();
-        /// <summary>送信する手続とそのデータ。</summary>
-        public List<EGovProcedureData> Procedures { get; set; } = new List<EGovProcedureData>();
         /// <summary>添付書類（書類名とファイル名）。</summary>
         public EGovAttachData Attach { get; set; } = new EGovAttachData();
-    }
-
-    /// <summary>One procedure to send.</summary>
-    public class EGovProcedureData
-    {
-        public TodokeFlag TodokeFlag { get; set; }
-        public int SerialNumber { get; set; }
-        public int DataCount { get; set; }
-        /// <summary>CSV の行。</summary>
-        public List<string> Csv { get; set; } = new List<string>();
     }
 
     /// <summary>The attachment the person adds to the first tab (written at run time).</summary>

@@ -26,17 +26,6 @@ namespace PayHost
         private int m_CandidateForms;
         private DateTime m_CandidateSince;
 
-        static UiScript()
-        {
-            MessageBoxRecord.AnswerQuestion = args =>
-            {
-                lock (s_Scripts)
-                {
-                    return s_Scripts.TryGetValue(Thread.CurrentThread, out var script) ? script.m_Answer(args.Text) : true;
-                }
-            };
-        }
-
         /// <param name="answer">The answer to a question by its text.</param>
         public UiScript(Func<string, bool> answer)
         {
@@ -65,6 +54,7 @@ namespace PayHost
                 {
                     s_Scripts[Thread.CurrentThread] = this;
                 }
+                MessageBoxRecord.ThreadAnswer = m_Answer;
                 EventHandler<ShownMessageEventArgs> record = (s, e) =>
                 {
                     if (s_Scripts.TryGetValue(Thread.CurrentThread, out var script) && script == this)

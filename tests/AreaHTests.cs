@@ -35,10 +35,10 @@ namespace PayTests
             Assert.Contains("result: succeeded=True FdNumCount=2", text);
             // the FD history of the social-insurance procedure (not of employment insurance) is on the Pay server
             Assert.Single(text.Split('\n'), l => l.StartsWith("FD履歴"));
-            Assert.Contains("ShahoShutokuTodoke FD3 2件 Shaho トルメト商事 18001 トルメト商事", text);
+            Assert.Contains("ShahoShutokuTodoke FD7 2件 Shaho トルメト商事 18001 トルメト商事", text);
             Assert.Contains("received 4950000020828000(1)/SHFD0006.CSV", text);
             Assert.Contains("received 4950000020162000(1)/10191-soshitsu.csv", text);
-            Assert.Contains("received 4950000020162000(1)/rishoku.pdf", text);
+            Assert.Contains("received 4950000020162000(1)/RISHOKU.PDF", text);
             Assert.Equal(5, text.Split('\n').Count(l => l.Contains("kousei2") && l.Contains("2 signatures")));
             Assert.Contains("手続ID=4950000020828000 提出先=東京都,千代田年金事務所", text);
         }

@@ -17,20 +17,13 @@ using System.Xml.Linq;
 
 namespace TORMETO.BaseFramework
 {
-    /// <summary>クライアント処理の呼び出し元（ランチャー）。</summary>
-    public partial interface IClientCallReceiver
-    {
-        /// <summary>ログオンしている利用者のID。</summary>
-        string LogOnUserId { get; }
-    }
-
     /// <summary>クライアント処理（画面）。</summary>
     public partial interface IClientProcess
     {
         Guid ClientGuid { get; set; }
         string ProgramId { get; set; }
         string CallerId { get; set; }
-        IClientCallReceiver CallReceiver { get; set; }
+        CallReceiver CallReceiver { get; set; }
     }
 
     /// <summary>クライアント処理の情報（e-Gov の電子申請が読む分）。</summary>
@@ -39,8 +32,6 @@ namespace TORMETO.BaseFramework
         private readonly HashSet<string> m_AppOptions = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
         public Guid ClientGuid { get; set; }
-        public string CallerId { get; set; }
-        public IClientCallReceiver CallReceiver { get; set; }
 
         /// <summary>アプリケーションオプション（"Trial"、"VisitorUse" など）を追加します。</summary>
         public void AddAppOption(string option)
@@ -78,15 +69,6 @@ namespace TORMETO.BaseFramework
         public TormetoFileIOException(string message) : base(message) { }
     }
 
-    /// <summary>文字列比較の照合順序。</summary>
-    public enum DatabaseCollationType
-    {
-        /// <summary>大文字小文字・全角半角を区別しない。</summary>
-        IgnoreCaseAndWidth = 0,
-        /// <summary>入力のまま比較する。</summary>
-        AsEntered,
-    }
-
     /// <summary>フレームワークの汎用ツール（e-Gov の電子申請が呼ぶ分）。</summary>
     public static partial class Tool
     {
@@ -97,12 +79,6 @@ namespace TORMETO.BaseFramework
             {
                 throw new ArgumentNullException(nameof(assembly));
             }
-        }
-
-        /// <summary>列挙値の表示文字列を取得します。</summary>
-        public static string GetEnumFieldText(Enum value)
-        {
-            return GetEnumFieldText(value.GetType(), value);
         }
 
         /// <summary>列挙値の表示文字列を取得します。</summary>
@@ -147,16 +123,6 @@ namespace TORMETO.BaseFramework
             return value.Length <= length ? value : value.Substring(0, length);
         }
 
-        /// <summary>start 文字目（1 始まり）から length 文字。</summary>
-        public static string GetSubString(string value, int start, int length)
-        {
-            if (string.IsNullOrEmpty(value) || value.Length < start)
-            {
-                return string.Empty;
-            }
-            return value.Substring(start - 1, Math.Min(length, value.Length - start + 1));
-        }
-
         /// <summary>照合順序に従い部分一致を判定します。</summary>
         public static bool Contains(string value, string part, DatabaseCollationType collation)
         {
@@ -179,7 +145,7 @@ namespace TORMETO.BaseFramework
 
         private static string Normalize(string value, DatabaseCollationType collation)
         {
-            return collation == DatabaseCollationType.AsEntered
+            return collation == DatabaseCollationType.Binary
                 ? value
                 : value.Normalize(NormalizationForm.FormKC).ToUpperInvariant();
         }
@@ -198,16 +164,6 @@ namespace TORMETO.BaseFramework
         public static bool IsEmpty(this DateTime value)
         {
             return value == default(DateTime);
-        }
-    }
-
-    /// <summary>IntDate の拡張。</summary>
-    public static partial class IntDateExtension
-    {
-        /// <summary>空の日付か。</summary>
-        public static bool IsEmpty(this IntDate value)
-        {
-            return value == IntDate.Empty;
         }
     }
 
@@ -258,24 +214,6 @@ namespace TORMETO.BaseFramework
         }
     }
 
-    /// <summary>クライアントアプリケーションの設定（アプリケーションID）。</summary>
-    public partial class ApplicationConfigReader : IDisposable
-    {
-        /// <summary>クライアントのアプリケーションID（ホストが設定します）。</summary>
-        public static string ClientAppId { get; set; } = "TORMETO.Pay";
-
-        public string AppId { get; private set; }
-
-        public static ApplicationConfigReader FromClient()
-        {
-            return new ApplicationConfigReader { AppId = ClientAppId };
-        }
-
-        public void Dispose()
-        {
-        }
-    }
-
     /// <summary>Web プロキシの設定（既定はプロキシを使わない直接接続）。</summary>
     public partial class WebProxyConfiguration
     {
@@ -309,24 +247,10 @@ namespace TORMETO.BaseFramework
     }
 
     /// <summary>
-    /// 利用者のローミングプロファイル：セクションとエントリの値。プロセスの間、ClientProcessInfo の利用者と保存単位ごとに保持します。
+    /// 利用者のローミングプロファイル：area J の共通プロファイル（メモリ上の設定）を、ClientProcessInfo の利用者と保存単位ごとに持ちます。
     /// </summary>
-    public partial class ProfileSettings : IDisposable
+    public partial class ProfileSettings
     {
-        private static readonly Dictionary<string, Dictionary<string, string>> s_Store = new Dictionary<string, Dictionary<string, string>>();
-        private readonly string m_Key;
-        private readonly Dictionary<string, string> m_Values;
-
-        private ProfileSettings(string key)
-        {
-            m_Key = key;
-            lock (s_Store)
-            {
-                m_Values = s_Store.TryGetValue(key, out var stored) ? new Dictionary<string, string>(stored) : new Dictionary<string, string>();
-            }
-            Sections = new ProfileSectionCollection(m_Values);
-        }
-
         public static ProfileSettings CreateRoamingUserProfile(ClientProcessInfo clientInfo)
         {
             return CreateRoamingUserProfile(clientInfo, ProfileStorageUnit.User);
@@ -334,105 +258,38 @@ namespace TORMETO.BaseFramework
 
         public static ProfileSettings CreateRoamingUserProfile(ClientProcessInfo clientInfo, ProfileStorageUnit unit)
         {
-            return new ProfileSettings((clientInfo.CallReceiver?.LogOnUserId ?? string.Empty) + "|" + unit);
+            return CreateCommonProfile("RoamingUser|" + clientInfo.CallReceiver?.LogOnUserId + "|" + unit);
         }
 
-        public ProfileSectionCollection Sections { get; }
-
-        /// <summary>変更を保存します。</summary>
+        /// <summary>変更を保存します（メモリ上の設定は変更と同時に保存されています）。</summary>
         public void Save()
         {
-            lock (s_Store)
-            {
-                s_Store[m_Key] = new Dictionary<string, string>(m_Values);
-            }
-        }
-
-        public void Dispose()
-        {
         }
     }
 
-    /// <summary>プロファイルのセクション。</summary>
-    public partial class ProfileSectionCollection
-    {
-        private readonly Dictionary<string, string> m_Values;
-
-        internal ProfileSectionCollection(Dictionary<string, string> values)
-        {
-            m_Values = values;
-        }
-
-        public ProfileSection this[string name] => new ProfileSection(m_Values, name ?? string.Empty);
-    }
-
-    /// <summary>プロファイルの1セクション。</summary>
-    public partial class ProfileSection
-    {
-        internal ProfileSection(Dictionary<string, string> values, string name)
-        {
-            Entries = new ProfileEntryCollection(values, name);
-        }
-
-        public ProfileEntryCollection Entries { get; }
-    }
-
-    /// <summary>セクションのエントリ。</summary>
-    public partial class ProfileEntryCollection
-    {
-        private readonly Dictionary<string, string> m_Values;
-        private readonly string m_Section;
-
-        internal ProfileEntryCollection(Dictionary<string, string> values, string section)
-        {
-            m_Values = values;
-            m_Section = section;
-        }
-
-        public ProfileEntry this[string name] => new ProfileEntry(m_Values, m_Section + "/" + name);
-    }
-
-    /// <summary>プロファイルの1エントリ：文字列で保持し、型ごとに読み書きします。</summary>
     public partial class ProfileEntry
     {
-        private readonly Dictionary<string, string> m_Values;
-        private readonly string m_Key;
+        public void SetString(string value) => Value = value;
 
-        internal ProfileEntry(Dictionary<string, string> values, string key)
-        {
-            m_Values = values;
-            m_Key = key;
-        }
+        public void SetBool(bool value) => SetValue(value);
 
-        private string Raw => m_Values.TryGetValue(m_Key, out var value) ? value : null;
+        public void SetInt(int value) => SetValue(value);
 
-        public string GetString(string defaultValue) => Raw ?? defaultValue;
+        public Enum GetEnum(Enum defaultValue) => Value == null ? defaultValue : (Enum)Enum.Parse(defaultValue.GetType(), Value);
 
-        public void SetString(string value) => m_Values[m_Key] = value;
-
-        public bool GetBool(bool defaultValue) => Raw == null ? defaultValue : bool.Parse(Raw);
-
-        public void SetBool(bool value) => m_Values[m_Key] = value.ToString();
-
-        public int GetInt(int defaultValue) => Raw == null ? defaultValue : int.Parse(Raw);
-
-        public void SetInt(int value) => m_Values[m_Key] = value.ToString();
-
-        public Enum GetEnum(Enum defaultValue) => Raw == null ? defaultValue : (Enum)Enum.Parse(defaultValue.GetType(), Raw);
-
-        public void SetEnum(Enum value) => m_Values[m_Key] = value.ToString();
+        public void SetEnum(Enum value) => Value = value.ToString();
 
         public Rectangle GetDpiBounds()
         {
-            if (Raw == null)
+            if (Value == null)
             {
                 return Rectangle.Empty;
             }
-            var parts = Raw.Split(',').Select(int.Parse).ToArray();
+            var parts = Value.Split(',').Select(int.Parse).ToArray();
             return new Rectangle(parts[0], parts[1], parts[2], parts[3]);
         }
 
-        public void SetDpiBounds(Rectangle bounds) => m_Values[m_Key] = string.Join(",", bounds.X, bounds.Y, bounds.Width, bounds.Height);
+        public void SetDpiBounds(Rectangle bounds) => Value = string.Join(",", bounds.X, bounds.Y, bounds.Width, bounds.Height);
     }
 }
 
@@ -601,9 +458,6 @@ namespace TORMETO.BaseFramework
 {
     public partial struct IntDate
     {
-        /// <summary>今日の日付。</summary>
-        public static IntDate Today => new IntDate(DateTime.Today);
-
         /// <summary>DateTime への変換（空の日付は DateTime の既定値）。</summary>
         public static explicit operator DateTime(IntDate date) => date == Empty ? default(DateTime) : date.ToDateTime();
 

@@ -8,34 +8,17 @@ using TORMETO.BaseFramework;
 
 namespace TORMETO.Pay.BusinessEntity.Master
 {
-    [Serializable] public partial class BEShakaiHoken : BusinessEntityBase { }
-    [Serializable] public partial class BEShakaiHokenJoho : BusinessEntityBase { }
-    [Serializable] public partial class BEShakaiHokenDenshiShinsei : BusinessEntityBase { }
-    [Serializable] public partial class BEKoyoHoken : BusinessEntityBase { }
-    [Serializable] public partial class BEKoyoHokenDenshiShinsei : BusinessEntityBase { }
     [Serializable] public partial class BEKisoChinginShinkokushoSetting : BusinessEntityBase { }
-    [Serializable] public partial class BEShahoFdKoyukoumoku : BusinessEntityBase { }
     [Serializable] public partial class BEShahoFdRireki : BusinessEntityBase { }
-    public static partial class MDShahoFdTodofuken { }
 }
 
 namespace TORMETO.Pay.BusinessEntity.Shain
 {
-    [Serializable] public partial class BEShikakuSoshitsu : BusinessEntityBase { }
-    [Serializable] public partial class BEShikakuShutokuShain : BusinessEntityBase { }
-    [Serializable] public partial class BEShikakuSoshitsuShain : BusinessEntityBase { }
-    public static partial class FdDataConverter { }
 }
 
-namespace TORMETO.Pay.BusinessEntity.Sys
-{
-    [Serializable] public partial class BECommonDataArea : BusinessEntityBase { }
-}
 
 namespace TORMETO.Pay.BusinessEntity.Tool
 {
-    public static partial class DenshiShinseiDataChecker { }
-    public static partial class DenshiShinseiDataConverter { }
 }
 
 namespace TORMETO.Pay.BusinessEntity.Master
@@ -50,11 +33,6 @@ namespace TORMETO.Pay.BusinessEntity.Master
         Mail = 1,
         /// <summary>電子添付</summary>
         Electronic = 2,
-    }
-
-    /// <summary>電子申請用チェックデータモード。</summary>
-    public enum ShahoDenshiShinseiCheckDataMode
-    {
     }
 
     /// <summary>社保FD履歴の提出先。</summary>
@@ -107,8 +85,6 @@ namespace TORMETO.Pay.BusinessEntity.Master
 
     public partial class BEKaisha
     {
-        /// <summary>暦モード。</summary>
-        public KoyomiMode Koyomi { get; set; }
         /// <summary>事業主の姓（カナ）。</summary>
         public string EmployerSeiKana { get; set; }
         /// <summary>事業主の名（カナ）。</summary>
@@ -116,7 +92,7 @@ namespace TORMETO.Pay.BusinessEntity.Master
     }
 }
 
-namespace TORMETO.Pay.BusinessEntity.Sys
+namespace TORMETO.BaseFramework
 {
     public partial class BECommonDataArea
     {
@@ -173,11 +149,6 @@ namespace TORMETO.Pay.BusinessEntity.Master
         Myna,
     }
 
-    public partial class BEShakaiHoken
-    {
-        public BEShakaiHokenJoho ShakaiHokenJoho { get; set; } = new BEShakaiHokenJoho();
-        public BEShakaiHokenDenshiShinsei ShakaiHokenDenshiShinsei { get; set; } = new BEShakaiHokenDenshiShinsei();
-    }
 
     public partial class BEShakaiHokenDenshiShinsei
     {
@@ -216,18 +187,11 @@ namespace TORMETO.Pay.BusinessEntity.Master
         public string RenrakuBumonKana { get; set; }
         public string RenrakuMailAddress { get; set; }
         public string TeishutusakiId { get; set; }
-        public string SharoshiNo { get; set; }
         public string EGovSharoshiName { get; set; }
         public string MynaSharoshiNameEGovStyle { get; set; }
     }
 
-    public partial class BEKoyoHoken
-    {
-        public BEKoyoHokenJoho KoyoHokenJoho { get; set; } = new BEKoyoHokenJoho();
-        public BEKoyoHokenDenshiShinsei KoyoHokenDenshiShinsei { get; set; } = new BEKoyoHokenDenshiShinsei();
-    }
 
-    [Serializable] public partial class BEKoyoHokenJoho : BusinessEntityBase { }
 
     public partial class BEKoyoHokenDenshiShinsei
     {
@@ -281,7 +245,6 @@ namespace TORMETO.Pay.BusinessEntity.Master
         public string RodokyokuAddress { get; set; }
         public string RodokyokuId { get; set; }
         public string RodokyokuZip { get; set; }
-        public string SharoshiNo { get; set; }
         public string SharoshiTel { get; set; }
         public SharoshiHyojiType SharoshiHyoji { get; set; }
         public bool KanyuRodoHokenKoyo { get; set; }
@@ -369,46 +332,14 @@ namespace TORMETO.Pay.BusinessEntity.Master
 
 namespace TORMETO.Pay.BusinessEntity.Shain
 {
-    /// <summary>短時間労働者の区分。</summary>
-    public enum TanjikanRodoshaKubun
-    {
-        Nashi,
-        TanjikanRodosha,
-    }
 
-    /// <summary>社保資格喪失の備考。</summary>
-    [Flags]
-    public enum ShahoShikakuSoshitsuBikoFlags
-    {
-        None = 0,
-        NiijoJigyosho = 1,
-        Taishoku = 2,
-        Sonota = 4,
-    }
 
-    public partial class BEShain
-    {
-        public string Sei { get; set; }
-        public string Mei { get; set; }
-        public string SeiKana { get; set; }
-        public string MeiKana { get; set; }
-        public TanjikanRodoshaKubun TanjikanRodoshaKubun { get; set; }
-    }
 
-    public partial class BEShainShaho
-    {
-        public string KisoNenkinNo { get; set; }
-        public string KoseiNenkinSeiriNo { get; set; }
-        public IntDate KoseiNenkinSoshitsubi { get; set; }
-        public bool NiijoJigyoshoKinmusha { get; set; }
-    }
 
     public partial class BEShikakuSoshitsu
     {
         public decimal Tsuka { get; set; }
         public decimal Genbutsu { get; set; }
-        public string ShahoBiko { get; set; }
-        public ShahoShikakuSoshitsuBikoFlags ShahoBikoFlag { get; set; }
     }
 }
 
@@ -416,82 +347,14 @@ namespace TORMETO.Pay.BusinessEntity.Master
 {
     public partial class BEShakaiHokenJoho
     {
-        public string FdJigyoshoKigo1 { get; set; } = string.Empty;
-        public string FdJigyoshoKigo2 { get; set; } = string.Empty;
-        /// <summary>厚生年金保険の事業所番号（0 は未登録）。</summary>
-        public int NenkinJigyoshoNum { get; set; }
-        public string ZipCode { get; set; } = string.Empty;
-        public string Address1 { get; set; } = string.Empty;
-        public string Address2 { get; set; } = string.Empty;
-        public string JigyoshoMei { get; set; } = string.Empty;
-        public string EmployerSei { get; set; } = string.Empty;
-        public string EmployerMei { get; set; } = string.Empty;
-        public string Tel { get; set; } = string.Empty;
-
-        /// <summary>e-Gov 用の住所。</summary>
-        public string EGovAddress => Tool.DenshiShinseiDataConverter.ToZenkaku(Address1 + Address2);
-        /// <summary>マイナポータル用の住所。</summary>
-        public string MynaAddress => Shain.FdDataConverter.ConvertValueForMyna(EGovAddress);
-        /// <summary>e-Gov 用の事業所名称。</summary>
-        public string EGovJigyoshoMei => Tool.DenshiShinseiDataConverter.ToZenkaku(JigyoshoMei);
-        /// <summary>マイナポータル用の事業所名称。</summary>
-        public string MynaJigyoshoMei => Shain.FdDataConverter.ConvertValueForMyna(EGovJigyoshoMei);
-        /// <summary>e-Gov 用の事業所名称（70歳到達届：全角25文字まで）。</summary>
-        public string EGovJigyoshoMeiKonenAge70 => StringToolLength(EGovJigyoshoMei, 25);
-        /// <summary>e-Gov 用の事業主氏名。</summary>
-        public string EGovEmployerName => Tool.DenshiShinseiDataConverter.ToZenkaku((EmployerSei + "　" + EmployerMei).Trim('　'));
-        /// <summary>マイナポータル用の事業主氏名。</summary>
-        public string MynaEmployerName => Shain.FdDataConverter.ConvertValueForMyna(EGovEmployerName);
-
-        /// <summary>電話番号を市外局番・局番・番号に分けます。</summary>
-        public string[] GetSeparatedTel() => SeparateTel(Tel);
-
-        /// <summary>電話番号（03-1234-5678 など）を3つに分けます。足りない部分は空です。</summary>
-        public static string[] SeparateTel(string tel)
-        {
-            var parts = new List<string>((tel ?? string.Empty).Split(new[] { '-', '－', '(', ')', '（', '）', ' ' }, StringSplitOptions.RemoveEmptyEntries));
-            while (parts.Count < 3)
-            {
-                parts.Add(string.Empty);
-            }
-            return new[] { parts[0], parts[1], string.Join(string.Empty, parts.GetRange(2, parts.Count - 2)) };
-        }
-
         /// <summary>労働保険の申告書の電話番号（3つに分け、空の部分は空文字）。</summary>
         public static string[] SeparateTelRodoHoken(string tel) => SeparateTel(tel);
 
         /// <summary>電話番号をハイフンでつなぎます。</summary>
-        public static string GetJoinedTel(string tel) => string.Join("-", Array.FindAll(SeparateTel(tel), part => part.Length > 0));
+        public static string GetJoinedTel(string tel) => GetJoinedTelMobile(tel);
 
         /// <summary>郵便番号（123-4567）を上3桁・下4桁に分けます。</summary>
-        public static string[] SeparateZipCode(string zipCode)
-        {
-            var parts = (zipCode ?? string.Empty).Split('-');
-            return new[] { parts[0], parts.Length > 1 ? parts[1] : string.Empty };
-        }
-
-        private static string StringToolLength(string value, int length) => value.Length <= length ? value : value.Substring(0, length);
-    }
-
-    public partial class BEKoyoHokenJoho
-    {
-        /// <summary>公共職業安定所名。</summary>
-        public string Anteisho { get; set; } = string.Empty;
-        public string ZipCode { get; set; } = string.Empty;
-        public string Tel { get; set; } = string.Empty;
-        public string KoyoJigyoshoNum1 { get; set; } = string.Empty;
-        public string KoyoJigyoshoNum2 { get; set; } = string.Empty;
-        public string KoyoJigyoshoNum3 { get; set; } = string.Empty;
-        public string Address { get; set; } = string.Empty;
-        public string JigyoshoMei { get; set; } = string.Empty;
-        public string EmployerName { get; set; } = string.Empty;
-        public string EGovAddress => Tool.DenshiShinseiDataConverter.ToZenkaku(Address);
-        public string EGovJigyoshoMei => Tool.DenshiShinseiDataConverter.ToZenkaku(JigyoshoMei);
-        public string EGovEmployerName => Tool.DenshiShinseiDataConverter.ToZenkaku(EmployerName);
-        public string MynaAnteisho => Shain.FdDataConverter.ConvertValueForMyna(Anteisho);
-        public string MynaAddress => Shain.FdDataConverter.ConvertValueForMyna(EGovAddress);
-        public string MynaJigyoshoMei => Shain.FdDataConverter.ConvertValueForMyna(EGovJigyoshoMei);
-        public string MynaEmployerName => Shain.FdDataConverter.ConvertValueForMyna(EGovEmployerName);
+        public static string[] SeparateZipCode(string zipCode) => SeparateYubinNo(zipCode);
     }
 
     /// <summary>電子申請の申請者・連絡先の情報に共通の処理。</summary>
@@ -541,43 +404,8 @@ namespace TORMETO.Pay.BusinessEntity.Master
         public void ConvertValueForMyna() => DenshiShinseiPartyTool.ConvertValueForMyna(this);
     }
 
-    public static partial class MDShahoFdTodofuken
-    {
-        private static readonly string[] s_Todofuken =
-        {
-            "北海道", "青森県", "岩手県", "宮城県", "秋田県", "山形県", "福島県", "茨城県", "栃木県", "群馬県",
-            "埼玉県", "千葉県", "東京都", "神奈川県", "新潟県", "富山県", "石川県", "福井県", "山梨県", "長野県",
-            "岐阜県", "静岡県", "愛知県", "三重県", "滋賀県", "京都府", "大阪府", "兵庫県", "奈良県", "和歌山県",
-            "鳥取県", "島根県", "岡山県", "広島県", "山口県", "徳島県", "香川県", "愛媛県", "高知県", "福岡県",
-            "佐賀県", "長崎県", "熊本県", "大分県", "宮崎県", "鹿児島県", "沖縄県",
-        };
-
-        /// <summary>住所の先頭の都道府県名から都道府県コード（01～47）を取得します。見つからなければ空です。</summary>
-        public static string GetTodofukenCode(string address)
-        {
-            for (int i = 0; i < s_Todofuken.Length; i++)
-            {
-                if (!string.IsNullOrEmpty(address) && address.StartsWith(s_Todofuken[i], StringComparison.Ordinal))
-                {
-                    return (i + 1).ToString("00");
-                }
-            }
-            return string.Empty;
-        }
-    }
 }
 
-namespace TORMETO.Pay.BusinessEntity.Shain
-{
-    public static partial class FdDataConverter
-    {
-        /// <summary>マイナポータル（UTF-8）で別の文字になる全角記号を、マイナポータルの文字に置き換えます。</summary>
-        public static string ConvertValueForMyna(string value)
-        {
-            return (value ?? string.Empty).Replace('－', '−').Replace('～', '〜').Replace('∥', '‖');
-        }
-    }
-}
 
 namespace TORMETO.Pay.BusinessEntity.Tool
 {
@@ -585,50 +413,7 @@ namespace TORMETO.Pay.BusinessEntity.Tool
     {
         private const string InvalidFileNameChars = "\\/:*?\"<>|";
 
-        /// <summary>e-Gov（Shift_JIS）で送れる文字だけか。</summary>
-        public static bool CheckData(string value, bool allowHankaku, bool allowSpace)
-        {
-            var sjis = System.Text.Encoding.GetEncoding("Shift_JIS", System.Text.EncoderFallback.ExceptionFallback, System.Text.DecoderFallback.ExceptionFallback);
-            foreach (var c in value ?? string.Empty)
-            {
-                if (c == ' ' || c == '　')
-                {
-                    if (!allowSpace)
-                    {
-                        return false;
-                    }
-                    continue;
-                }
-                if (char.IsControl(c) || char.IsSurrogate(c) || (!allowHankaku && IsHankaku(c)))
-                {
-                    return false;
-                }
-                try
-                {
-                    sjis.GetBytes(c.ToString());
-                }
-                catch (System.Text.EncoderFallbackException)
-                {
-                    return false;
-                }
-            }
-            return true;
-        }
 
-        /// <summary>マイナポータル（UTF-8）で送れる文字だけか。送れない文字を errorKoumokus に加えます。</summary>
-        public static bool CheckDataUtf8(string value, ref List<string> errorKoumokus)
-        {
-            var invalid = new List<string>();
-            foreach (var c in value ?? string.Empty)
-            {
-                if ((char.IsControl(c) || char.IsSurrogate(c) || c == '\uFFFD') && !invalid.Contains(c.ToString()))
-                {
-                    invalid.Add(c.ToString());
-                }
-            }
-            errorKoumokus.AddRange(invalid);
-            return invalid.Count == 0;
-        }
 
         /// <summary>e-Gov に添付できるファイル名か（Shift_JIS の文字で、ファイル名に使えない文字がない）。</summary>
         public static bool CheckFileName(string fileName)
@@ -656,36 +441,10 @@ namespace TORMETO.Pay.BusinessEntity.Tool
             return !string.IsNullOrEmpty(value);
         }
 
-        private static bool IsHankaku(char c) => (' ' <= c && c <= '~') || ('\uFF61' <= c && c <= '\uFF9F');
     }
 
     public static partial class DenshiShinseiDataConverter
     {
-        /// <summary>半角の英数字・記号・スペースを全角にします。exceptChars に含む文字はそのままです。</summary>
-        public static string ToZenkaku(string value, string exceptChars = null)
-        {
-            var builder = new System.Text.StringBuilder();
-            foreach (var c in value ?? string.Empty)
-            {
-                if (exceptChars != null && exceptChars.IndexOf(c) >= 0)
-                {
-                    builder.Append(c);
-                }
-                else if (c == ' ')
-                {
-                    builder.Append('　');
-                }
-                else if ('!' <= c && c <= '~')
-                {
-                    builder.Append((char)(c - '!' + '！'));
-                }
-                else
-                {
-                    builder.Append(c);
-                }
-            }
-            return builder.ToString();
-        }
 
         /// <summary>半角数字はそのまま、そのほかの文字は全角にします。</summary>
         public static string ToHankakuNumberToZenkakuOthers(string value)

@@ -1,7 +1,7 @@
 // Stand-in for the forms of the maker's UI library TORMETO.UITools that the e-Gov electronic application (area H)
 // uses: the dialog base (OK / cancel / help buttons, F5 and Esc, a status bar with the focused control's message),
-// the screen base, the question message box (recorded like the other boxes of stubs/AreaK/MessageBoxes.cs; answered by
-// the host when no dialog is shown), and the wait-cursor scope.
+// the screen base, the answers of the question message box per UI thread (stubs/AreaJ/MessageBoxes.J.cs asks them),
+// and the wait-cursor scope.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -170,30 +170,17 @@ namespace TORMETO.UITools
 
     public static partial class MessageBoxRecord
     {
+        [ThreadStatic]
+        private static Func<string, bool> s_ThreadAnswer;
+
         /// <summary>
-        /// ダイアログを表示しないときの質問の答え（ホストが設定します）。null なら既定のボタンの答えです。
+        /// ダイアログを表示しないときの、このスレッドでの問い合わせへの答え（本文から答えを決めます。ホストが設定します）。
+        /// null なら積まれた答え（Answer）を使います。
         /// </summary>
-        public static Func<ShownMessageEventArgs, bool> AnswerQuestion { get; set; }
-
-        internal static bool ShowQuestion(IWin32Window owner, string text, string caption, bool yesButton)
+        public static Func<string, bool> ThreadAnswer
         {
-            var args = new ShownMessageEventArgs(ShownMessageKind.Question, caption, text);
-            Shown?.Invoke(null, args);
-            if (!ShowDialogs)
-            {
-                return AnswerQuestion != null ? AnswerQuestion(args) : yesButton;
-            }
-            return MessageBox.Show(owner, text, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question,
-                yesButton ? MessageBoxDefaultButton.Button1 : MessageBoxDefaultButton.Button2) == DialogResult.Yes;
-        }
-    }
-
-    public static partial class TormetoMessageBox
-    {
-        /// <summary>はい／いいえを尋ねます（yesButton なら「はい」が既定のボタン）。</summary>
-        public static bool ShowQuestion(IWin32Window owner, string text, string caption, bool yesButton)
-        {
-            return MessageBoxRecord.ShowQuestion(owner, text, caption, yesButton);
+            get { return s_ThreadAnswer; }
+            set { s_ThreadAnswer = value; }
         }
     }
 }

@@ -10,12 +10,6 @@ namespace TORMETO.BaseFramework
     {
         private readonly Dictionary<string, HashSet<string>> m_Permissions = new Dictionary<string, HashSet<string>>();
 
-        /// <summary>プログラムID。</summary>
-        public string ProgramId { get; set; }
-
-        /// <summary>プログラムの表題（メッセージボックスの表題に使います）。</summary>
-        public string Caption { get; set; }
-
         /// <summary>プログラムについて利用者に与えられた権限名を設定します（ホストが設定します）。</summary>
         public void SetPermissions(string programId, IEnumerable<string> permissionNames)
         {

@@ -41,9 +41,15 @@ namespace TORMETO.UITools
         /// <summary>メッセージボックスが表示されるときに発生します。</summary>
         public static event EventHandler<ShownMessageEventArgs> Shown;
 
-        internal static DialogResult Show(IWin32Window owner, string text, string caption, ShownMessageKind kind)
+        /// <summary>表示を記録します。</summary>
+        internal static void Record(string text, string caption, ShownMessageKind kind)
         {
             Shown?.Invoke(null, new ShownMessageEventArgs(kind, caption, text));
+        }
+
+        internal static DialogResult Show(IWin32Window owner, string text, string caption, ShownMessageKind kind)
+        {
+            Record(text, caption, kind);
             if (!ShowDialogs)
             {
                 return DialogResult.OK;
@@ -55,7 +61,7 @@ namespace TORMETO.UITools
     }
 
     /// <summary>メッセージボックス。</summary>
-    public static partial class TormetoMessageBox
+    public partial class TormetoMessageBox
     {
         public static DialogResult ShowExclamation(IWin32Window owner, string text, string caption)
         {

@@ -40,31 +40,17 @@ namespace TORMETO.BaseFramework
     [Serializable]
     public partial class BusinessResult
     {
-        public BusinessStatus Status { get; set; }
-        private string m_ErrorCode;
-        private string m_ErrorMessage;
+        private BusinessStatus? m_Status;
 
-        /// <summary>エラーコード。空でない値を設定すると、正常終了の結果はエラーになります。</summary>
-        public string ErrorCode
+        /// <summary>状態。設定されていなければ、エラーコードかエラーメッセージがあるときはエラー、ないときは正常終了。</summary>
+        public BusinessStatus Status
         {
-            get { return m_ErrorCode; }
-            set { m_ErrorCode = value; MarkError(value); }
+            get { return m_Status ?? (string.IsNullOrEmpty(ErrorCode) && string.IsNullOrEmpty(ErrorMessage) ? BusinessStatus.Success : BusinessStatus.Error); }
+            set { m_Status = value; }
         }
 
-        /// <summary>エラーメッセージ。空でない値を設定すると、正常終了の結果はエラーになります。</summary>
-        public string ErrorMessage
-        {
-            get { return m_ErrorMessage; }
-            set { m_ErrorMessage = value; MarkError(value); }
-        }
-
-        private void MarkError(string value)
-        {
-            if (!string.IsNullOrEmpty(value) && Status == BusinessStatus.Success)
-            {
-                Status = BusinessStatus.Error;
-            }
-        }
+        public string ErrorCode { get; set; }
+        public string ErrorMessage { get; set; }
         public BusinessErrorLevel ErrorLevel { get; set; }
         public BusinessResult InnerResult { get; set; }
 

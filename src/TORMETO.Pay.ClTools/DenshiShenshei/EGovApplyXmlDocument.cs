@@ -339,9 +339,9 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
             AppendChild(node, "配達局番号", StringTool.GetStartSubString(koyoHoken.KoyoHokenJoho.ZipCode, 3));
             AppendChild(node, "町域番号", StringTool.GetSubString(koyoHoken.KoyoHokenJoho.ZipCode, 4, 4));
             node = node.ParentNode;
-            AppendChild(node, "事業所所在地", denshiShinseiSendType == DenshiShinseiSendType.Myna ? koyoHoken.KoyoHokenJoho.MynaAddress : koyoHoken.KoyoHokenJoho.EGovAddress);
-            AppendChild(node, "事業所名称", denshiShinseiSendType == DenshiShinseiSendType.Myna ? koyoHoken.KoyoHokenJoho.MynaJigyoshoMei : koyoHoken.KoyoHokenJoho.EGovJigyoshoMei);
-            AppendChild(node, "事業主氏名", denshiShinseiSendType == DenshiShinseiSendType.Myna ? koyoHoken.KoyoHokenJoho.MynaEmployerName : koyoHoken.KoyoHokenJoho.EGovEmployerName);
+            AppendChild(node, "事業所所在地", denshiShinseiSendType == DenshiShinseiSendType.Myna ? koyoHoken.KoyoHokenJoho.MynaDenshiBaitaiAddress : koyoHoken.KoyoHokenJoho.DenshiBaitaiAddress);
+            AppendChild(node, "事業所名称", denshiShinseiSendType == DenshiShinseiSendType.Myna ? koyoHoken.KoyoHokenJoho.MynaDenshiBaitaiJigyoshoMei : koyoHoken.KoyoHokenJoho.DenshiBaitaiJigyoshoMei);
+            AppendChild(node, "事業主氏名", denshiShinseiSendType == DenshiShinseiSendType.Myna ? koyoHoken.KoyoHokenJoho.MynaDenshiBaitaiEmployerName : koyoHoken.KoyoHokenJoho.DenshiBaitaiEmployerName);
             node = AppendChild(node, "事業主電話番号");
             var tel = BEShakaiHokenJoho.SeparateTel(koyoHoken.KoyoHokenJoho.Tel);
             AppendChild(node, "市外局番", tel[0]);
@@ -446,9 +446,9 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
             AppendChild(node, "P1_個人番号または基礎年金番号", href);
             AppendChild(node, "P1_備考x該当x二以上事業所勤務者", turn70shain.ShainShaho.NiijoJigyoshoKinmusha ? 
                 "有" : string.Empty);
-            AppendChild(node, "P1_備考x該当x短時間労働者", turn70shain.Shain.TanjikanRodoshaKubun == TanjikanRodoshaKubun.TanjikanRodosha ? 
+            AppendChild(node, "P1_備考x該当x短時間労働者", turn70shain.Shain.TanjikanRodoshaKubun == TanjikanRodoshaKubun.TaishouRodosha ? 
                 "有" : string.Empty);
-            AppendChild(node, "P1_備考x該当xその他", turn70shain.ShikakuSoshitsu.ShahoBikoFlag.HasFlag(ShahoShikakuSoshitsuBikoFlags.Sonota) ? 
+            AppendChild(node, "P1_備考x該当xその他", turn70shain.ShikakuSoshitsu.ShahoBikoFlag.HasFlag(ShahoShikakuSoshitsuBikoFlags.SonotaKibikou) ? 
                 "有" : string.Empty);
             AppendChild(node, "P1_備考xその他", turn70shain.ShikakuSoshitsu.ShahoBiko);
             node = AppendChild(node, "P1_喪失年月日");
@@ -1093,14 +1093,14 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
             return child;
         }
 
-        private XmlNode AppendChildWithDispName<T>(XmlNode parent, string name, T value, ShosuType shosuTypeOnlyDecimal = ShosuType.None, string attributeValue = null) where T : struct
+        private XmlNode AppendChildWithDispName<T>(XmlNode parent, string name, T value, ShosuType shosuTypeOnlyDecimal = ShosuType.MaruInt, string attributeValue = null) where T : struct
         {
             var child = AppendChild(parent, name, value, shosuTypeOnlyDecimal);
             AppendAttribute(child, "DispName", string.IsNullOrEmpty(attributeValue) ? name : attributeValue);
             return child;
         }
 
-        private XmlNode AppendChildWithDispName<T>(XmlNode parent, string name, T? value, bool setZeroWhenNull = false, ShosuType shosuTypeOnlyDecimal = ShosuType.None, string attributeValue = null) where T : struct
+        private XmlNode AppendChildWithDispName<T>(XmlNode parent, string name, T? value, bool setZeroWhenNull = false, ShosuType shosuTypeOnlyDecimal = ShosuType.MaruInt, string attributeValue = null) where T : struct
         {
             var child = AppendChild(parent, name, value, setZeroWhenNull, shosuTypeOnlyDecimal);
             AppendAttribute(child, "DispName", string.IsNullOrEmpty(attributeValue) ? name : attributeValue);
@@ -1112,7 +1112,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
             return AppendChildWithDispName(parent, name, value, $"{parent.Attributes["DispName"].Value}の{name}");
         }
 
-        private XmlNode AppendChildWithDispNameSetPrefix<T>(XmlNode parent, string name, T? value, bool setZeroWhenNull = false, ShosuType shosuTypeOnlyDecimal = ShosuType.None) where T : struct
+        private XmlNode AppendChildWithDispNameSetPrefix<T>(XmlNode parent, string name, T? value, bool setZeroWhenNull = false, ShosuType shosuTypeOnlyDecimal = ShosuType.MaruInt) where T : struct
         {
             return AppendChildWithDispName(parent, name, value, setZeroWhenNull, shosuTypeOnlyDecimal, $"{parent.Attributes["DispName"].Value}の{name}");
         }

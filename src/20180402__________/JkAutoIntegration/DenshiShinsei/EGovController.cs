@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using TORMETO.BaseFramework;
-using TORMETO.Pay.BusinessEntity.Sys;
 using TORMETO.UITools;
 
 namespace TORMETO.Pay.ClTools.DenshiShinsei

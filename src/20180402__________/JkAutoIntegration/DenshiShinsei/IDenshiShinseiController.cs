@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using TORMETO.Pay.BusinessEntity.Sys;
+using TORMETO.BaseFramework;
 
 namespace TORMETO.Pay.ClTools.DenshiShinsei
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using TORMETO.BaseFramework;
 using TORMETO.Pay.BusinessEntity.Master;
-using TORMETO.Pay.BusinessEntity.Sys;
 
 namespace TORMETO.Pay.ClTools.DenshiShinsei
 {

@@ -39,11 +39,11 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
         }
 
         /// <summary>
-        /// 手続の送信データを設定します。
+        /// 手続の送信データ（電子申請の CSV ファイルの組み立ての結果）を設定します。
         /// </summary>
-        public void SetData(SendItemType sendItemType, DenshiShinseiData data)
+        public void SetData(DenshiShinseiData data)
         {
-            m_DataDict[sendItemType] = data;
+            m_DataDict[data.SendItemType] = data;
         }
 
         /// <summary>
@@ -54,32 +54,17 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
             DenshiShinseiData data;
             if (!m_DataDict.TryGetValue(sendItemType, out data))
             {
-                data = new DenshiShinseiData();
+                data = DenshiShinseiData.CreateEmpty(sendItemType);
             }
             return data;
         }
     }
 
     /// <summary>
-    /// 1つの手続の送信データです。
+    /// 電子申請で送信する届出のデータ（送信画面が使う分）。
     /// </summary>
-    public class DenshiShinseiData
+    public partial class DenshiShinseiData
     {
-        /// <summary>
-        /// データ件数
-        /// </summary>
-        public int DataCount { get; set; }
-
-        /// <summary>
-        /// 一連番号（FD番号）
-        /// </summary>
-        public int SerialNumber { get; set; }
-
-        /// <summary>
-        /// CSVデータ
-        /// </summary>
-        public string Data { get; set; }
-
         /// <summary>
         /// 70歳到達届の社員ごとの情報
         /// </summary>
@@ -89,5 +74,13 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
         /// 労働保険の申告書の設定
         /// </summary>
         public BEKisoChinginShinkokushoSetting KisoChinginShinkokushoSetting { get; set; }
+
+        /// <summary>
+        /// データのない手続のデータを作成します。
+        /// </summary>
+        internal static DenshiShinseiData CreateEmpty(SendItemType sendItemType)
+        {
+            return new DenshiShinseiData(sendItemType, 0);
+        }
     }
 }

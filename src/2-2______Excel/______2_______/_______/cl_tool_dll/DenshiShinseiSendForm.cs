@@ -2,7 +2,6 @@ using TORMETO.BaseFramework;
 using TORMETO.Controls;
 using TORMETO.Pay.BusinessEntity;
 using TORMETO.Pay.BusinessEntity.Master;
-using TORMETO.Pay.BusinessEntity.Sys;
 using TORMETO.Pay.BusinessEntity.Tool;
 using TORMETO.Pay.Tools;
 using TORMETO.UITools;
@@ -37,7 +36,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
             set { m_ClientInfo.CallerId = value; }
         }
 
-        public IClientCallReceiver CallReceiver
+        public CallReceiver CallReceiver
         {
             get { return m_ClientInfo.CallReceiver; }
             set { m_ClientInfo.CallReceiver = value; }

@@ -215,7 +215,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
             return child;
         }
 
-        protected XmlNode AppendChild<T>(XmlNode parent, string name, T value, ShosuType shosuTypeOnlyDecimal = ShosuType.None) where T : struct
+        protected XmlNode AppendChild<T>(XmlNode parent, string name, T value, ShosuType shosuTypeOnlyDecimal = ShosuType.MaruInt) where T : struct
         {
             XmlNode child = this.AppendChild(parent, name);
             if (typeof(T) == typeof(decimal))
@@ -230,7 +230,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
             return child;
         }
 
-        protected XmlNode AppendChild<T>(XmlNode parent, string name, T? value, bool setZeroWhenNull = false, ShosuType shosuTypeOnlyDecimal = ShosuType.None) where T : struct
+        protected XmlNode AppendChild<T>(XmlNode parent, string name, T? value, bool setZeroWhenNull = false, ShosuType shosuTypeOnlyDecimal = ShosuType.MaruInt) where T : struct
         {
             XmlNode child = this.AppendChild(parent, name);
             if (value != null)
@@ -292,7 +292,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
         {
             switch (shosuType)
             {
-                case ShosuType.None:
+                case ShosuType.MaruInt:
                     return string.Format("{0:F0}", value);
                 case ShosuType.ShosuTent:
                     return string.Format("{0:F1}", value);

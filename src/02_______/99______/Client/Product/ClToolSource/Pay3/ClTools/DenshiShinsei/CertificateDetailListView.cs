@@ -54,7 +54,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
         /// <summary>
         /// プロファイルに保存された列幅を反映します。
         /// </summary>
-        public void LoadColumnWidth(ProfileEntryCollection entries)
+        public void LoadColumnWidth(ProfileSettingsIndexer<ProfileEntry> entries)
         {
             for (int i = 0; i < Columns.Count; i++)
             {
@@ -65,7 +65,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
         /// <summary>
         /// 列幅をプロファイルに保存します。
         /// </summary>
-        public void SaveColumnWidth(ProfileEntryCollection entries)
+        public void SaveColumnWidth(ProfileSettingsIndexer<ProfileEntry> entries)
         {
             for (int i = 0; i < Columns.Count; i++)
             {
