@@ -214,12 +214,9 @@ namespace TORMETO.BaseFramework
         }
     }
 
-    /// <summary>Web プロキシの設定（既定はプロキシを使わない直接接続）。</summary>
+    /// <summary>Web プロキシの設定（この機械ではプロキシを使わない直接接続）。</summary>
     public partial class WebProxyConfiguration
     {
-        /// <summary>プロキシのアドレス（ホストが設定します。null なら直接接続）。</summary>
-        public static Uri ProxyAddress { get; set; }
-
         public static WebProxyConfiguration Load()
         {
             return new WebProxyConfiguration();
@@ -227,13 +224,7 @@ namespace TORMETO.BaseFramework
 
         public void SetProxySettings(HttpClientHandler handler, Uri uri)
         {
-            if (ProxyAddress == null || uri.IsLoopback)
-            {
-                handler.UseProxy = false;
-                return;
-            }
-            handler.UseProxy = true;
-            handler.Proxy = new WebProxy(ProxyAddress);
+            handler.UseProxy = false;
         }
     }
 
