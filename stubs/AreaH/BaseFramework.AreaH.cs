@@ -1,7 +1,7 @@
 // Stand-in for the parts of the maker's framework TORMETO.BaseFramework that the e-Gov electronic application
-// (area H) calls: the client process information it reads, Tool / StringTool / DateTime helpers, the XML config
-// reader, the application config reader, the web proxy settings, the text file reader of the submission-destination
-// dictionaries, the roaming user profile, and a few result and entity interfaces.
+// (area H) calls, beside the other areas' parts: ClientGuid and the app options of ClientProcessInfo, Tool / StringTool /
+// DateTime helpers, the XML config reader, the web proxy settings, the text file reader of the submission-destination
+// dictionaries, the roaming user profile (on area J's profile), the data-area fields and a few result and entity interfaces.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
