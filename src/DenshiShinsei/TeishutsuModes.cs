@@ -1,3 +1,5 @@
+using TORMETO.BaseFramework;
+
 namespace TORMETO.Pay.ClTools.DenshiShinsei
 {
     /// <summary>
@@ -8,16 +10,19 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
         /// <summary>
         /// 年金事務所
         /// </summary>
+        [EnumFieldText("年金事務所")]
         Shaho = 0,
 
         /// <summary>
         /// 健康保険組合
         /// </summary>
+        [EnumFieldText("健康保険組合")]
         Kenpo,
 
         /// <summary>
         /// 厚生年金基金
         /// </summary>
+        [EnumFieldText("厚生年金基金")]
         Kikin,
     }
 }

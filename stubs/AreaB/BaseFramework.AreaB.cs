@@ -142,12 +142,10 @@ namespace TORMETO.BaseFramework
             return Environment.MachineName;
         }
 
-        /// <summary>列挙値の表示名（Description 属性、なければフィールド名）。</summary>
+        /// <summary>列挙値の表示名（EnumFieldText 属性か Description 属性、なければフィールド名）。</summary>
         public static string GetEnumFieldText(Enum value)
         {
-            var field = value.GetType().GetField(value.ToString());
-            var description = field?.GetCustomAttribute<DescriptionAttribute>();
-            return description?.Description ?? value.ToString();
+            return GetEnumFieldText(value.GetType(), value);
         }
     }
 

@@ -1,7 +1,7 @@
-// Stand-in for the parts of the maker's framework that PayClTool and PayShainImageLoader call: the client process
-// interface, the local user profile (an in-memory store, like the common profile), the text file writer (Shift-JIS
-// lines written to a real file) and the text output engine, the Pay program's setup folders, the staff-image block
-// size, the output destination a report engine carries, and the id of Pay's master sync rows.
+// Stand-in for the parts of the maker's framework that PayClTool and PayShainImageLoader call: the local user
+// profile (an in-memory store, like the common profile), the text file writer (Shift-JIS lines written to a real
+// file) and the text output engine, the Pay program's setup folders, the staff-image block size, the output
+// destination a report engine carries, the id of Pay's master sync rows, and the string tools PayClTool uses.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,24 +11,12 @@ using TORMETO.OutputTools;
 
 namespace TORMETO.BaseFramework
 {
-    /// <summary>クライアント処理（画面）。</summary>
-    public partial interface IClientProcess
-    {
-    }
-
     public partial class ProfileSettings
     {
-        private static readonly ProfileSettings s_LocalUserProfile = new ProfileSettings();
-
-        /// <summary>このコンピューターの利用者のプロファイル（メモリ上の設定）。</summary>
+        /// <summary>このコンピューターの利用者のプロファイル：共通プロファイル（メモリ上の設定）を、クライアント処理の利用者ごとに持ちます。</summary>
         public static ProfileSettings CreateLocalUserProfile(IClientProcess clientProcess)
         {
-            return s_LocalUserProfile;
-        }
-
-        /// <summary>変更を保存します（メモリ上の設定なので、設定した時点で保存されています）。</summary>
-        public void Save()
-        {
+            return CreateCommonProfile("LocalUser|" + clientProcess.CallReceiver?.LogOnUserId);
         }
     }
 
@@ -45,11 +33,6 @@ namespace TORMETO.BaseFramework
                 }
             }
         }
-    }
-
-    public partial class ProfileEntry
-    {
-        public void SetInt(int value) => SetValue(value);
     }
 }
 

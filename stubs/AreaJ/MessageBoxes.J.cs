@@ -31,6 +31,10 @@ namespace TORMETO.UITools
             {
                 return MessageBox.Show(owner, text, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
             }
+            if (ThreadAnswer != null)
+            {
+                return ThreadAnswer(text);
+            }
             lock (s_Answers)
             {
                 if (s_Answers.Count == 0)

@@ -1,5 +1,5 @@
 // Stand-in for the enum display texts of the maker's framework TORMETO.BaseFramework: the EnumFieldText attribute
-// on enum fields and Tool.GetEnumFieldText, which reads it back (the field's name when it has none).
+// on enum fields and Tool.GetEnumFieldText, which reads it back (or a Description attribute; the field's name when it has none).
 using System;
 using System.Reflection;
 
@@ -27,8 +27,10 @@ namespace TORMETO.BaseFramework
             {
                 return value.ToString();
             }
-            var attribute = enumType.GetField(name).GetCustomAttribute<EnumFieldTextAttribute>();
-            return attribute != null ? attribute.Text : name;
+            var field = enumType.GetField(name);
+            var attribute = field.GetCustomAttribute<EnumFieldTextAttribute>();
+            var description = field.GetCustomAttribute<System.ComponentModel.DescriptionAttribute>();
+            return attribute != null ? attribute.Text : description != null ? description.Description : name;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using TORMETO.Controls;
 using TORMETO.UITools;
 using TORMETO.OutputTools;
 using TORMETO.BaseFramework;

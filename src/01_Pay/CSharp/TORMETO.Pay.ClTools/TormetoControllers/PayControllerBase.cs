@@ -5,6 +5,7 @@ using System.Linq;
 using System.IO;
 using System.Windows.Forms;
 using TORMETO.BaseFramework;
+using TORMETO.Controls;
 using TORMETO.UITools;
 using TORMETO.Pay.ClCommon;
 using TORMETO.Pay.ClientProxy;

@@ -45,7 +45,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei {
 			}
 			//name
 			if (!string.IsNullOrEmpty(name)) {
-				tmp = tmp.Where(be => StringTool.Contains(be.Name, name, DatabaseCollationType.AsEntered));
+				tmp = tmp.Where(be => StringTool.Contains(be.Name, name, DatabaseCollationType.Binary));
 			}
 			return tmp.ToList();
 		}

@@ -1,7 +1,6 @@
 namespace TORMETO.Pay.ClTools.DenshiShinsei
 {
     using TORMETO.BaseFramework;
-    using TORMETO.ClientProxy.PayBusinessCommon;
     using TORMETO.Pay.BusinessEntity.Master;
     using TORMETO.Pay.Tools;
     using System;
@@ -299,7 +298,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
                     return string.Format("{0:F1}", value);
                 case ShosuType.ShosuHyakuth:
                     return string.Format("{0:F2}", value);
-                case ShosuType.ShosuSenth:
+                case ShosuType.Three:
                     return string.Format("{0:F3}", value);
                 default:
                     throw new TormetoArgumentException("想定外のshosuTypeが指定されました。");
