@@ -1,10 +1,9 @@
-// Stand-in for Pay's master sync proxy (CPJPMasterSync of TORMETO.BaseFramework.ClientProxy.JkPayIntegration) on the
+// Stand-in for Pay's master sync proxy (CPJPMasterSync of TORMETO.Pay.ClientProxy) on the
 // in-memory Pay server (stubs/ClientProxy/PayServer.cs): finds the sync rows of the master types the condition names.
 using System;
 using System.Collections.Generic;
 using TORMETO.BaseFramework;
 using TORMETO.Pay.BusinessEntity.Master;
-using TORMETO.Pay.ClientProxy;
 
 namespace TORMETO.Pay.BusinessEntity.Master
 {
@@ -18,7 +17,7 @@ namespace TORMETO.Pay.BusinessEntity.Master
     }
 }
 
-namespace TORMETO.BaseFramework.ClientProxy.JkPayIntegration
+namespace TORMETO.Pay.ClientProxy
 {
     public partial class CPJPMasterSync
     {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using TORMETO.BaseFramework;
-using TORMETO.BaseFramework.ClientProxy.JkPayIntegration;
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.ClientProxy;
 
