@@ -59,19 +59,19 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             PayEntityList = payEntityList;
             JkEntityList = jkEntityList;
 
-            if (m_StaffTypeList.Contains(JPIntegrationMasterType.ShakaiHoken))
+            if (m_StaffTypeList.Contains(JPIntegrationMasterType.StaffShaho))
             {
                 if (m_MasterInfo.ShakaiHokenList == null || m_MasterInfo.ShakaiHokenList.Count == 0)
                     throw new TormetoArgumentException("社会保険マスターが必要ですが、読み込まれていません。");
                 m_ShakaiHokenDict = new ReadOnlyDictionary<int, BEShakaiHoken>
                     (m_MasterInfo.ShakaiHokenList.ToDictionary(shaho => shaho.Id));
             }
-            if (m_StaffTypeList.Contains(JPIntegrationMasterType.Belong))
+            if (m_StaffTypeList.Contains(JPIntegrationMasterType.StaffBelong))
             {
                 m_CompareBelongInfo = new BECompareStaffBelongInformation
                                 (payMasterSyncList, m_MasterInfo, dataCache, m_Setting.LatestOrgHistoryCodeLength);
             }
-            if (m_StaffTypeList.Contains(JPIntegrationMasterType.Payment))
+            if (m_StaffTypeList.Contains(JPIntegrationMasterType.StaffPay))
             {
                 m_ComparePayInfo = new BECompareStaffPayInformation(payMasterSyncList, m_MasterInfo, dataCache);
             }
@@ -126,8 +126,8 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             var jkSourceImageMasterSyncDict = new Dictionary<Tuple<int, JPIntegrationMasterType>, BEJPMasterSync>();
             foreach (var masterType in new[]
             {
-                JPIntegrationMasterType.StaffImage,
-                JPIntegrationMasterType.StaffPayImage,
+                JPIntegrationMasterType.FaceImage,
+                JPIntegrationMasterType.MapImage,
             })
             {
                 List<BEJPMasterSync> payImageMasterSyncList = GetSourcePayMasterSyncList(masterType);
@@ -140,7 +140,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             List<BEJPMasterSync> payFoundPhotoMasterSyncList = new List<BEJPMasterSync>();
             foreach (var payImageMasterSync in imageMasterSyncList)
             {
-                if (payImageMasterSync.JPPairMasterIdState == JPPairMasterIdState.FoundPair)
+                if (payImageMasterSync.JPPairMasterIdState == JPPairMasterIdState.Pair)
                 {
                     if (jkSourceImageMasterSyncDict.TryGetValue(Tuple.Create(payImageMasterSync.PairMasterId,
                             payImageMasterSync.MasterType), out BEJPMasterSync jkImageSync)
@@ -160,8 +160,8 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             }
 
             foreach (BEJPMasterSync targetMasterSync 
-                in PayMasterSyncList.Where(masterSync => masterSync.MasterType == JPIntegrationMasterType.StaffImage
-                    || masterSync.MasterType == JPIntegrationMasterType.StaffPayImage))
+                in PayMasterSyncList.Where(masterSync => masterSync.MasterType == JPIntegrationMasterType.FaceImage
+                    || masterSync.MasterType == JPIntegrationMasterType.MapImage))
             {
                 BEJPMasterSync payPhotoMasterSync = payFoundPhotoMasterSyncList.Find(masterSync =>
                     masterSync.MasterId == targetMasterSync.MasterId && masterSync.MasterType == targetMasterSync.MasterType);
@@ -182,7 +182,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             IEnumerable<string> payEntityCodes = PayEntityList.Select(payEntity => payEntity.Shain.Code);
             foreach (var targetMasterSync in JkMasterSyncList)
             {
-                if (targetMasterSync.JPPairMasterIdState == JPPairMasterIdState.NotPair
+                if (targetMasterSync.JPPairMasterIdState == JPPairMasterIdState.PairIsEmpty
                         && !payEntityCodes.Contains(jkEntityDict[targetMasterSync.MasterId].Code))
                 {
                     //元が非紐づけで人事データにすでに存在しない場合は、アプリ上から削除されたため
@@ -190,8 +190,8 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                     //ペア先を存在しない様なIDにする
                     targetMasterSync.PairMasterId = -1;
                 }
-                else if (targetMasterSync.MasterType == JPIntegrationMasterType.StaffImage
-                    || targetMasterSync.MasterType == JPIntegrationMasterType.StaffPayImage)
+                else if (targetMasterSync.MasterType == JPIntegrationMasterType.FaceImage
+                    || targetMasterSync.MasterType == JPIntegrationMasterType.MapImage)
                 {
                     BEJPMasterSync photoTargetMasterSync =
                         jkFoundPhotoMasterSyncList.Find(masterSync =>
@@ -343,7 +343,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             {
                 GetSourceJkMasterSyncList(masterType).ForEach(jkMasterSync =>
                 {
-                    if (jkMasterSync.JPPairMasterIdState != JPPairMasterIdState.Init
+                    if (jkMasterSync.JPPairMasterIdState != JPPairMasterIdState.PairIsEmpty
                             && !basicJkMasterSyncDict.ContainsKey(jkMasterSync.MasterId))
                     {
                         basicJkMasterSyncDict.Add(jkMasterSync.MasterId,
@@ -479,20 +479,20 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                     return JkIntegrationCompareTool.CompareStaffBasic(payEntity, jkEntity, Koyomi);
                 case JPIntegrationMasterType.StaffWork:
                     return JkIntegrationCompareTool.CompareStaffWork(payEntity, jkEntity, Koyomi);
-                case JPIntegrationMasterType.StaffImage:
-                    return JkIntegrationCompareTool.CompareStaffImage(payEntity, jkEntity, ShainImageType.Photo);
-                case JPIntegrationMasterType.Belong:
+                case JPIntegrationMasterType.FaceImage:
+                    return JkIntegrationCompareTool.CompareStaffImage(payEntity, jkEntity, ShainImageType.Face);
+                case JPIntegrationMasterType.StaffBelong:
                     //項目なし
                     return CreateItemDummy();
                 case JPIntegrationMasterType.StaffAddress:
                     return JkIntegrationCompareTool.CompareStaffAddress(payEntity, jkEntity);
-                case JPIntegrationMasterType.StaffPayImage:
-                    return JkIntegrationCompareTool.CompareStaffImage(payEntity, jkEntity, ShainImageType.PhotoForPay);
-                case JPIntegrationMasterType.Payment:
+                case JPIntegrationMasterType.MapImage:
+                    return JkIntegrationCompareTool.CompareStaffImage(payEntity, jkEntity, ShainImageType.Map);
+                case JPIntegrationMasterType.StaffPay:
                     if (reserveList == null) reserveList = new List<BEShainReserve>();
                     return JkIntegrationCompareTool
                         .CompareStaffPayTaikei(payEntity, jkEntity, reserveList, m_ComparePayInfo).ToList();
-                case JPIntegrationMasterType.ShakaiHoken:
+                case JPIntegrationMasterType.StaffShaho:
                     BEShakaiHoken shaho = null;
                     if (!m_ShakaiHokenDict.TryGetValue(payEntity.ShainShaho.ShahoId, out shaho))
                         throw new TormetoArgumentException("社会保険マスターが必要ですが、読み込まれていません。");
@@ -536,12 +536,12 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                 case JPIntegrationMasterType.StaffWork:
                     return JkIntegrationCompareTool.CompareStaffWorkReserve
                         (payEntity, currentJkEntity, reserveList, Koyomi, m_Setting);
-                case JPIntegrationMasterType.Belong:
+                case JPIntegrationMasterType.StaffBelong:
                     return JkIntegrationCompareTool.CompareStaffBelongReserve
                         (new List<ItemType>(){ ItemType.Bumon, ItemType.Syokusyu }, payEntity, currentJkEntity,
                             reserveList, m_CompareBelongInfo, m_Setting, checkAll)
                         .SelectMany(item => item).ToList();
-                case JPIntegrationMasterType.Payment:
+                case JPIntegrationMasterType.StaffPay:
                     return CompareStaffPayReserve(payEntity, currentJkEntity, reserveList, updateState, checkAll)
                         .SelectMany(item => item).ToList();
                 default:
@@ -554,8 +554,8 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             switch (masterType)
             {
                 case JPIntegrationMasterType.StaffWork:
-                case JPIntegrationMasterType.Belong:
-                case JPIntegrationMasterType.Payment:
+                case JPIntegrationMasterType.StaffBelong:
+                case JPIntegrationMasterType.StaffPay:
                     return true;
                 default:
                     return false;
@@ -596,7 +596,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             int foundCrossPayItemNameId = 0;
 
             var payShudouList = payReserveList.FindAll(reserve =>
-                reserve.ItemType == ItemType.Syudo && !reserve.AnnounceDay.IsEmpty());
+                reserve.ItemType == ItemType.KyuyoTaikei && !reserve.AnnounceDay.IsEmpty());
             IntDate minDate = IntDate.Today;
             if (payShudouList.Count > 0)
             {
@@ -675,7 +675,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                     {
                         //給与金額の処理
                         JkIntegrationValueCopier_ToPay.CopyToStaff(
-                            new List<JPIntegrationMasterType>() { JPIntegrationMasterType.Payment },
+                            new List<JPIntegrationMasterType>() { JPIntegrationMasterType.StaffPay },
                             targetPayEntity, targetJkEntity, null);
                     }
                     if (isNotFoundTaikeiPair)
@@ -692,7 +692,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
         private List<BESyncContentStaffPay> CreateStaffPayContent(JPIntegrationMasterType masterType,
             BEShainInformation payEntity, BEJPStaff jkEntity, bool checkAll)
         {
-            if (masterType != JPIntegrationMasterType.Payment || payEntity == null || jkEntity == null)
+            if (masterType != JPIntegrationMasterType.StaffPay || payEntity == null || jkEntity == null)
                 return new List<BESyncContentStaffPay>();
 
             return JkIntegrationCompareTool

@@ -37,7 +37,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
             }
             var jkKoyomi = (KoyomiMode)jkEntity.Koyomi;
             if (payEntity.Koyomi != jkKoyomi) {
-                Func<KoyomiMode, String> toText = (koyomi) => { return koyomi == KoyomiMode.SeirekiMode ? "西暦" : "和暦"; };
+                Func<KoyomiMode, String> toText = (koyomi) => { return koyomi == KoyomiMode.Seireki ? "西暦" : "和暦"; };
                 yield return new BESyncItem() { Name = "使用する暦", PayDisplayText = toText(payEntity.Koyomi), JkDisplayText = toText(jkKoyomi) };
             }
             if (payEntity.ZipCode != jkEntity.ZipCode) {
@@ -279,9 +279,9 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
                 yield return new BESyncItem() { Name = "生年月日", PayDisplayText = payValue, JkDisplayText = jkValue };
             }
 
-            Seibetsu jkSeibetsu = jkEntity.Personal.Gender == 2 ? Seibetsu.Female : Seibetsu.Male;
+            Seibetsu jkSeibetsu = jkEntity.Personal.Gender == 2 ? Seibetsu.Woman : Seibetsu.Man;
             if (jkEntity.Personal.Gender == -1 || payEntity.Shain.Seibetsu != jkSeibetsu) {
-                Func<Seibetsu, String> toText = (seibetsu) => { return seibetsu == Seibetsu.Male ? "男" : "女"; };
+                Func<Seibetsu, String> toText = (seibetsu) => { return seibetsu == Seibetsu.Man ? "男" : "女"; };
                 yield return new BESyncItem() { Name = "性別", 
                     PayDisplayText = toText(payEntity.Shain.Seibetsu),
                     JkDisplayText = jkEntity.Personal.Gender == -1 ? "未設定" : toText(jkSeibetsu) };
@@ -299,8 +299,8 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
             if (payEntity == null || jkEntity == null) {
                 yield break;
             }
-            var builtinType = shainImageType == ShainImageType.Nameplate ? (
-                Int16)BEJPStaffImage.BuiltinTypeConstant.Nameplate : (Int16)BEJPStaffImage.BuiltinTypeConstant.Logo;
+            var builtinType = shainImageType == ShainImageType.Face ? (
+                Int16)BuiltinTypeFlags.Face : (Int16)BuiltinTypeFlags.Map;
             var payValue = payEntity.ShainImage == null ? null : payEntity.ShainImage.Find((image) => { return image.Type == shainImageType; });
             var jkValue = jkEntity.ImageList.Find((image) => { return image.BuiltinType == builtinType; });
             if (payValue == null && jkValue == null) {
@@ -697,9 +697,9 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
                     JkDisplayText = GetDisplayText_FuyouFlg(jkFuyouFlg) };
             }
             var payIsKoujo = (payIsSpouse && payEntity.HaigushaFlg != HaigushaType.Taishogai) ||
-                             (!payIsSpouse && payEntity.FuyouFlg != FuyouType.Taishogai);
+                             (!payIsSpouse && payEntity.FuyouFlg != FuyouType.nashi);
             var jkIsKoujo = (jkIsSpouse && jkHaigushaFlg != HaigushaType.Taishogai) ||
-                            (!jkIsSpouse && jkFuyouFlg != FuyouType.Taishogai);
+                            (!jkIsSpouse && jkFuyouFlg != FuyouType.nashi);
             if (payIsKoujo || jkIsKoujo) {
                 var label = "障害者区分";
                 var jkShogaiFlg = JkIntegrationValueCopier_ToPay.HandicapDeductionToShogaiType(jkEntity.HandicapDeduction);
@@ -806,11 +806,11 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
 
                 // 退職関連以外は発令日の最小値に基づき、同期対象を絞り込む。
                 // ItemType.Shurojokyo : 
-                // 　(Shurojokyo = Shurojokyo.Taishoku)の予約は無視
+                // 　(Shurojokyo = Shurojokyo.center)の予約は無視
                 // ItemType.KyushokuJiyu : なし
                 // ItemType.TaishokuDate : なし
                 IntDate payMinDate = FindCompareMinDate(
-                    payReserveLookups[ItemType.Shurojokyo].Where((reserve) => { return reserve.Content != (Int32)Shurojokyo.Taishoku; }).ToList(), retireAddStandardDate);
+                    payReserveLookups[ItemType.Shurojokyo].Where((reserve) => { return reserve.Content != (Int32)Shurojokyo.center; }).ToList(), retireAddStandardDate);
 
                 // 退職関連以外の同期対象を絞り込むのに使用する基準日を、JK雇用履歴と比較する。
                 // 基準日以前の比較は行わない。
@@ -821,7 +821,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
                 var jkStaffWorkReserveLookups = jkStaffLayoffs.ToLookup((reserve) => { return reserve.ItemType; });
 
                 // AddMinDateの選出基準
-                // (1)発令日の最小値 (Shurojokyo = Shurojokyo.Taishoku)の予約は発令日の最小値選出において無視
+                // (1)発令日の最小値 (Shurojokyo = Shurojokyo.center)の予約は発令日の最小値選出において無視
                 // (2)退職関連以外の比較・予約追加が行なわれる基準日
                 AddMinDate = jkSyncStandardDate;
                 var minDateSource = payStaffChangeReserveList.Where((reserve) => { return reserve.AnnounceDay != IntDate.Empty; });
@@ -856,24 +856,24 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
 
                 var reserveList = new List<BEShainReserve>();
 
-                Boolean isMiddleState = payEntity.Shain.Shurojokyo == Shurojokyo.Taishoku && jkEntity.Work.WorkingState == 30;
+                Boolean isMiddleState = payEntity.Shain.Shurojokyo == Shurojokyo.center && jkEntity.Work.WorkingState == 30;
                 var payRetireReserves = payReserveList.Where((reserve) => {
                     return reserve.AnnounceDay != IntDate.Empty && reserve.ItemType == ItemType.Shurojokyo && reserve.Content == 1; });
                 Boolean isComparedRetireNow = false;
                 if (jkEntity.Work.RetireDate != IntDate.Empty && payEntity.Shain.TaishokuDate != jkEntity.Work.RetireDate) {
                     reserveList.Add(new BEShainReserve() { ShainId = payEntity.Shain.Id,
-                        AnnounceDay = jkEntity.Work.RetireDate, ItemType = ItemType.Shurojokyo, Content = (Int32)Shurojokyo.Taishoku });
+                        AnnounceDay = jkEntity.Work.RetireDate, ItemType = ItemType.Shurojokyo, Content = (Int32)Shurojokyo.center });
                     reserveList.Add(new BEShainReserve() { ShainId = payEntity.Shain.Id, 
                         AnnounceDay = jkEntity.Work.RetireDate, ItemType = ItemType.TaishokuDate, Content = (Int32)jkEntity.Work.RetireDate });
                     isComparedRetireNow = true;
                 }
-                if (isComparedRetireNow && payEntity.Shain.Shurojokyo == Shurojokyo.Taishoku && jkEntity.Work.EnterDate != IntDate.Empty && 
+                if (isComparedRetireNow && payEntity.Shain.Shurojokyo == Shurojokyo.center && jkEntity.Work.EnterDate != IntDate.Empty && 
                     payEntity.Shain.TaishokuDate < jkEntity.Work.EnterDate) {
 
                     var syncTargetReserve = payRetireReserves.FirstOrDefault((reserve) => { return reserve.AnnounceDay == jkEntity.Work.EnterDate; });
                     if (syncTargetReserve != null) {
                         var toEraseReserve = new BEShainReserve() { ShainId = payEntity.Shain.Id,
-                            AnnounceDay = syncTargetReserve.AnnounceDay, ItemType = ItemType.Shurojokyo, Content = (Int32)Shurojokyo.Syussha };
+                            AnnounceDay = syncTargetReserve.AnnounceDay, ItemType = ItemType.Shurojokyo, Content = (Int32)Shurojokyo.ippan };
                         reserveList.Add(toEraseReserve);
                     }
                 }
@@ -893,7 +893,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
                                 ShainId = payEntity.Shain.Id,
                                 AnnounceDay = returnDate,
                                 ItemType = ItemType.Shurojokyo,
-                                Content = (Int32)Shurojokyo.Syussha
+                                Content = (Int32)Shurojokyo.ippan
                             });
                         }
                         if (layoff.StartDate != IntDate.Empty) {
@@ -915,11 +915,11 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
                     }
                 }
                 if (jkEntity.Work.WorkingState == (Int32)BEJPStaff.WorkingTypeConstant.Employed || jkEntity.Work.WorkingState == (Int32)BEJPStaff.WorkingTypeConstant.EmployedBeforeWork) {
-                    if (payEntity.Shain.Shurojokyo != Shurojokyo.Syussha) {
+                    if (payEntity.Shain.Shurojokyo != Shurojokyo.ippan) {
                         IntDate targetDate = JkAutoIntegrationTool.FindContainsDate(reserveList.Select((reserve) => { return reserve.AnnounceDay; }).ToList(), IntDate.Today);
                         if (!reserveList.Any((reserve) => { return reserve.AnnounceDay == targetDate; })) {
                             IntDate addReserveDate = jkEntity.Work.EnterDate == IntDate.Empty ? IntDate.Today : jkEntity.Work.EnterDate;
-                            var addContent = new BEShainReserve() { ShainId = payEntity.Shain.Id, AnnounceDay = addReserveDate, ItemType = ItemType.Shurojokyo, Content = (Int32)Shurojokyo.Syussha };
+                            var addContent = new BEShainReserve() { ShainId = payEntity.Shain.Id, AnnounceDay = addReserveDate, ItemType = ItemType.Shurojokyo, Content = (Int32)Shurojokyo.ippan };
                             reserveList.Add(addContent);
                         }
                     }
@@ -928,7 +928,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
                 var adjustedReserveList = new List<BEShainReserve>();
                 foreach (var lookupPair in reserveList.ToLookup((reserve) => { return reserve.AnnounceDay; })) {
                     var taishokuReserveList = lookupPair.Where((reserve) => {
-                         return reserve.ItemType == ItemType.Shurojokyo && reserve.Content == (Int32)Shurojokyo.Taishoku || reserve.ItemType == ItemType.TaishokuDate;
+                         return reserve.ItemType == ItemType.Shurojokyo && reserve.Content == (Int32)Shurojokyo.center || reserve.ItemType == ItemType.TaishokuDate;
                     });
                     if (taishokuReserveList.Any()) {
                         adjustedReserveList.AddRange(taishokuReserveList);
@@ -952,7 +952,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
                 if (!jkEntity.Work.RetireDate.IsEmpty() &&
                     !isComparedRetireNow && adjustedReserveList.Any((reserve) => { return reserve.AnnounceDay < jkEntity.Work.RetireDate; })) {
 
-                    adjustedReserveList.Add(new BEShainReserve() { ShainId = payEntity.Shain.Id, AnnounceDay = jkEntity.Work.RetireDate, ItemType = ItemType.Shurojokyo, Content = (Int32)Shurojokyo.Taishoku });
+                    adjustedReserveList.Add(new BEShainReserve() { ShainId = payEntity.Shain.Id, AnnounceDay = jkEntity.Work.RetireDate, ItemType = ItemType.Shurojokyo, Content = (Int32)Shurojokyo.center });
                     adjustedReserveList.Add(new BEShainReserve() { ShainId = payEntity.Shain.Id, AnnounceDay = jkEntity.Work.RetireDate, ItemType = ItemType.TaishokuDate, Content = (Int32)jkEntity.Work.RetireDate });
                     isComparedRetireNow = true;
                 }
@@ -975,12 +975,12 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
                         var createShuroReserve = shuroContent.CreateReserveList.FirstOrDefault();
                         if (createShuroReserve != null) {
                             switch ((Shurojokyo)createShuroReserve.Content) {
-                            case Shurojokyo.Syussha:
+                            case Shurojokyo.ippan:
                                 break;
                             case Shurojokyo.Kyushoku:
                                 kyushokuorTaishokuContent = mitiyukiGroup[ItemType.KyushokuJiyu].FirstOrDefault((reserve) => { return reserve.AnnounceDay == createShuroReserve.AnnounceDay; });
                                 break;
-                            case Shurojokyo.Taishoku:
+                            case Shurojokyo.center:
                             default:
                                 ItemType kyushokuorTaishokuType = createShuroReserve.Content == (Int32)Shurojokyo.Kyushoku ? ItemType.KyushokuJiyu : ItemType.TaishokuDate;
                                 kyushokuorTaishokuContent = mitiyukiGroup[kyushokuorTaishokuType].FirstOrDefault((reserve) => { return reserve.AnnounceDay == createShuroReserve.AnnounceDay; });
@@ -991,10 +991,10 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
                         var eraseShuroReserve = shuroContent.EraseReserveList.FirstOrDefault();
                         if (eraseShuroReserve != null) {
                             switch ((Shurojokyo)eraseShuroReserve.Content) {
-                            case Shurojokyo.Syussha:
+                            case Shurojokyo.ippan:
                                 break;
                             case Shurojokyo.Kyushoku:
-                            case Shurojokyo.Taishoku:
+                            case Shurojokyo.center:
                             default:
                                 BESyncContentReserve eraseKyushokuOrTaishokuContent = null;
                                 var eraseItemType = eraseShuroReserve.Content == (Int32)Shurojokyo.Kyushoku ? ItemType.KyushokuJiyu : ItemType.TaishokuDate;
@@ -1012,7 +1012,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
                                     var addReserveWhenErased = kyushokuorTaishokuContent.CreateReserveList.FirstOrDefault();
                                     if (createShuroReserve == null && addReserveWhenErased != null) {
                                         var syncTarget = new BEShainReserve() { ShainId = addReserveWhenErased.ShainId, ItemType = ItemType.Shurojokyo,
-                                            Content = addReserveWhenErased.ItemType == ItemType.KyushokuJiyu ? (Int32)Shurojokyo.Kyushoku : (Int32)Shurojokyo.Taishoku,
+                                            Content = addReserveWhenErased.ItemType == ItemType.KyushokuJiyu ? (Int32)Shurojokyo.Kyushoku : (Int32)Shurojokyo.center,
                                             AnnounceDay = addReserveWhenErased.AnnounceDay, ApplicationType = addReserveWhenErased.ApplicationType,
                                             ApplicationTime = addReserveWhenErased.ApplicationTime};
                                         kyushokuorTaishokuContent.CreateReserveList.Add(syncTarget);
@@ -1067,7 +1067,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
 
                                     if (kyushokuorTaishokuContent.EraseReserveList.Any() && !shuroContent.EraseReserveList.Any()) {
                                         var shurojokyoReserve = kyushokuorTaishokuContent.EraseReserveList.First();
-                                        int targetShurojokyo = shurojokyoReserve.ItemType == ItemType.KyushokuJiyu ? (Int32)Shurojokyo.Kyushoku : (Int32)Shurojokyo.Taishoku;
+                                        int targetShurojokyo = shurojokyoReserve.ItemType == ItemType.KyushokuJiyu ? (Int32)Shurojokyo.Kyushoku : (Int32)Shurojokyo.center;
                                         var eraseShurojo = paySourceLookups[shuroContent.SourceAnnounceDay].Where((reserve) => {
                                             return reserve.ItemType == ItemType.Shurojokyo && reserve.Content == targetShurojokyo; }).ToList();
                                         kyushokuorTaishokuContent.EraseReserveList.AddRange(eraseShurojo);
@@ -1103,7 +1103,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
                         }).ToList();
 
                         foreach (var remainContent in kyushokuTaishokuContents) {
-                            Shurojokyo targetShurojokyo = remainContent.ItemType == ItemType.KyushokuJiyu ? Shurojokyo.Kyushoku : Shurojokyo.Taishoku;
+                            Shurojokyo targetShurojokyo = remainContent.ItemType == ItemType.KyushokuJiyu ? Shurojokyo.Kyushoku : Shurojokyo.center;
                             var sourceReserve = paySourceLookups[remainContent.SourceAnnounceDay].FirstOrDefault((reserve) => {
                                 return reserve.ItemType == ItemType.Shurojokyo && reserve.Content == (Int32)targetShurojokyo;
                             });
@@ -1135,11 +1135,11 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
             private static String GetDisplayText_Shurojokyo(Shurojokyo shurojokyo)
             {
                 switch (shurojokyo) {
-                case Shurojokyo.Syussha:
+                case Shurojokyo.ippan:
                     return "在職";
                 case Shurojokyo.Kyushoku:
                     return "休職";
-                case Shurojokyo.Taishoku:
+                case Shurojokyo.center:
                     return "退職";
                 default:
                     return String.Empty;
@@ -1166,7 +1166,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
 
             protected override bool HasEqualDayJkAllData(BEShainReserve payReserve)
             {
-                var isSyussha = payReserve.ItemType == ItemType.Shurojokyo && payReserve.Content == (Int32)Shurojokyo.Syussha;
+                var isSyussha = payReserve.ItemType == ItemType.Shurojokyo && payReserve.Content == (Int32)Shurojokyo.ippan;
                 if (!isSyussha && AllStartDateList.Any((date) => { return date == payReserve.AnnounceDay; }) ||
                     isSyussha && AllReturnDateList.Any((date) => { return date == payReserve.AnnounceDay; })) {
 
@@ -1676,7 +1676,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
                 return "男";
             case FuyouSeibetsuType.Female:
                 return "女";
-            case FuyouSeibetsuType.Mizitei:
+            case FuyouSeibetsuType.Unknown:
                 return "未設定";
             default:
                 return String.Empty;
@@ -1686,9 +1686,9 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
         private static String GetDisplayText_HaigushaFlg(HaigushaType haigushaFlg)
         {
             switch (haigushaFlg) {
-            case HaigushaType.Ippan:
+            case HaigushaType.Shitsugyo:
                 return "一般配偶者";
-            case HaigushaType.Rojin:
+            case HaigushaType.Futan:
                 return "老人配偶者";
             case HaigushaType.Taishogai:
                 return "対象外";
@@ -1700,21 +1700,21 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
         private static String GetDisplayText_FuyouFlg(FuyouType fuyouFlg)
         {
             switch (fuyouFlg) {
-            case FuyouType.Taishogai:
+            case FuyouType.nashi:
                 return "対象外";
-            case FuyouType.Ippan:
+            case FuyouType.ippan:
                 return "一般扶養親族";
-            case FuyouType.Tokutei:
+            case FuyouType.tokutei:
                 return "特定扶養親族";
-            case FuyouType.RojinDokyo:
+            case FuyouType.dokyo:
                 return "老人扶養親族（同居）";
-            case FuyouType.RojinSonota:
+            case FuyouType.sonota:
                 return "老人扶養親族（その他）";
-            case FuyouType.Jido:
+            case FuyouType.nensho:
                 return "16歳未満";
-            case FuyouType.MuchoTasyoku:
+            case FuyouType.dokusha:
                 return "他の所得者が控除";
-            case FuyouType.MuchoJusyoku:
+            case FuyouType.dokushotsu:
                 return "従たる給与から控除";
             default:
                 return String.Empty;
@@ -1724,13 +1724,13 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
         private static String GetDisplayText_ShogaiFlg(ShogaiType shogaiFlg)
         {
             switch (shogaiFlg) {
-            case ShogaiType.Taishogai:
+            case ShogaiType.nashi:
                 return "対象外";
-            case ShogaiType.Ippan:
+            case ShogaiType.futsu:
                 return "一般障害者";
-            case ShogaiType.Tokubetsu:
+            case ShogaiType.tokubetsu:
                 return "特別障害者";
-            case ShogaiType.DokyoTokubetsu:
+            case ShogaiType.dokyo:
                 return "同居特別障害者";
             default:
                 return String.Empty;

@@ -144,6 +144,12 @@ namespace TORMETO.Pay.BusinessEntity.Rendo
     public enum AutoIntegrationDirectionType
     {
         None = 0,
+        /// <summary>人事から給与。</summary>
+        ToPay = 1,
+        /// <summary>給与から人事。</summary>
+        ToJinkyu = 2,
+        /// <summary>双方向。</summary>
+        ToIntegration = 3,
     }
 
     /// <summary>給与側の人事連動設定。</summary>

@@ -20,6 +20,8 @@ namespace TORMETO.BaseFramework
     {
         Equal,
         Greater,
+        /// <summary>一覧のいずれかに一致。</summary>
+        In,
     }
 
     /// <summary>出力の種類（描画か、データ出力か）。</summary>

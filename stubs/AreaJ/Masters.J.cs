@@ -153,7 +153,7 @@ namespace TORMETO.Pay.BusinessEntity.Master
         public int Id { get; set; }
         public string Code { get; set; }
         public string Name { get; set; }
-        public int Level { get; set; }
+        public short Level { get; set; }
         public int ParentId { get; set; }
         public int OrderId { get; set; }
         public DateTime UpdateTime { get; set; }

@@ -42,6 +42,8 @@ namespace TORMETO.Pay.BusinessEntity.Shain
     {
         ippan = 0,
         center = 1,
+        /// <summary>休職。</summary>
+        Kyushoku = 2,
     }
 
     /// <summary>社保資格喪失事由。</summary>

@@ -109,7 +109,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             //----- 次期給与体系ID → 給与体系IDDictionary
             var taikeiDict = payMasterSyncList.Where(masterSync =>
                  masterSync.MasterType == JPIntegrationMasterType.PayItemName
-                 && masterSync.JPPairMasterIdState == JPPairMasterIdState.Paired)
+                 && masterSync.JPPairMasterIdState == JPPairMasterIdState.Pair)
                  .ToDictionary(masterSync => masterSync.PairMasterId, masterSync => masterSync.MasterId);
 
             var bumonDict = JkAutoIntegrationTool.ToDictionaryOrgIdBumon(bumonList, orgList);
@@ -322,12 +322,12 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             {
                 switch (masterType)
                 {
-                    case JPIntegrationMasterType.StaffBasic:
+                    case JPIntegrationMasterType.Staff:
                         JkIntegrationValueCopier_ToPay.CopyToStaffBasic(payEntity, jkEntity);
                         payEntity.ShainSyncIdDictionary[masterType] = Guid.Parse(jkEntity.JPMasterSyncId.JPMasterSyncId_Basic);
                         break;
-                    case JPIntegrationMasterType.StaffFaceImage:
-                        JkIntegrationValueCopier_ToPay.CopyToStaffImage(payEntity, jkEntity, ShainImageType.FaceImage);
+                    case JPIntegrationMasterType.FaceImage:
+                        JkIntegrationValueCopier_ToPay.CopyToStaffImage(payEntity, jkEntity, ShainImageType.Face);
                         payEntity.ShainSyncIdDictionary[masterType] = Guid.Parse(jkEntity.JPMasterSyncId.JPMasterSyncId_FaceImage);
                         break;
                     case JPIntegrationMasterType.StaffWork:
@@ -341,8 +341,8 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                         JkIntegrationValueCopier_ToPay.CopyToStaffAddress(payEntity, jkEntity);
                         payEntity.ShainSyncIdDictionary[masterType] = Guid.Parse(jkEntity.JPMasterSyncId.JPMasterSyncId_Address);
                         break;
-                    case JPIntegrationMasterType.StaffMapImage:
-                        JkIntegrationValueCopier_ToPay.CopyToStaffImage(payEntity, jkEntity, ShainImageType.MapImage);
+                    case JPIntegrationMasterType.MapImage:
+                        JkIntegrationValueCopier_ToPay.CopyToStaffImage(payEntity, jkEntity, ShainImageType.Map);
                         payEntity.ShainSyncIdDictionary[masterType] = Guid.Parse(jkEntity.JPMasterSyncId.JPMasterSyncId_MapImage);
                         break;
                     case JPIntegrationMasterType.StaffPay:
@@ -370,7 +370,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             payEntity.Shain.SeiKana = jkEntity.Personal.LastKana;
             payEntity.Shain.MeiKana = jkEntity.Personal.FirstKana;
             payEntity.Shain.Birthday = jkEntity.Personal.BirthDate;
-            payEntity.Shain.Seibetsu = jkEntity.Personal.Gender == (short)1 ? Seibetsu.Otoko : Seibetsu.Onna;
+            payEntity.Shain.Seibetsu = jkEntity.Personal.Gender == (short)1 ? Seibetsu.Man : Seibetsu.Woman;
             payEntity.ShainName.Kyusei = jkEntity.Personal.MaidenName;
             payEntity.ShainName.KyuseiKana = jkEntity.Personal.MaidenKana;
         }
@@ -387,7 +387,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                 payEntity.ShainImage = new List<BEShainImage>();
             }
 
-            var builtinType = shainImageType == ShainImageType.FaceImage ? (short)1 : (short)2;
+            var builtinType = shainImageType == ShainImageType.Face ? (short)1 : (short)2;
 
             var jkEntityImage = jkEntity.ImageList.Find(image => image.BuiltinType == builtinType);
             var payEntityShainImage = payEntity.ShainImage.Find(image => image.Type == shainImageType);
@@ -663,8 +663,8 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                 dstFuyou.HaigushaFlg = ConsortDeductionToHaigushaFlg(family.ConsortDeduction);
                 dstFuyou.FuyouFlg = SupportDeductionToFuyouType(family.SupportDeduction);
                 var wkHandicap = family.Spouse == 1
-                    ? dstFuyou.HaigushaFlg == HaigushaType.NonCount ? (short)0 : family.HandicapDeduction
-                    : dstFuyou.FuyouFlg == FuyouType.NonCount ? (short)0 : family.HandicapDeduction;
+                    ? dstFuyou.HaigushaFlg == HaigushaType.Taishogai ? (short)0 : family.HandicapDeduction
+                    : dstFuyou.FuyouFlg == FuyouType.nashi ? (short)0 : family.HandicapDeduction;
                 dstFuyou.ShogaiFlg = HandicapDeductionToShogaiType(wkHandicap);
                 dstFuyou.Shokugyo = family.Job;
                 dstFuyou.Bikou = family.Note;
@@ -706,7 +706,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 
             switch (fuyou.FuyouFlg)
             {
-                case FuyouType.NonCount:
+                case FuyouType.nashi:
                     if (fuyou.FuyouNo == 0)
                     {
                         if (isGensenKojoTaishoHaigushaEnabled)
@@ -731,22 +731,22 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                     }
                     return;
 
-                case FuyouType.ShitsugyoJun:
-                case FuyouType.Futan:
-                case FuyouType.Shitsugyo:
-                case FuyouType.Futan64:
-                case FuyouType.ShitsugyoJun64:
+                case FuyouType.ippan:
+                case FuyouType.tokutei:
+                case FuyouType.dokyo:
+                case FuyouType.sonota:
+                case FuyouType.nensho:
                     fuyou.Address1 = source.Address1;
                     fuyou.ShotokuMitsumori = source.ShotokuMitsumori;
                     fuyou.Jiyu = fuyou.FuyouFlg == source.FuyouFlg ? source.Jiyu : string.Empty;
                     fuyou.Nonresident = source.Nonresident;
-                    if (fuyou.FuyouFlg != FuyouType.ShitsugyoJun64)
+                    if (fuyou.FuyouFlg != FuyouType.nensho)
                     {
                         fuyou.Seikei = source.Seikei;
                     }
                     return;
 
-                case FuyouType.Other:
+                case FuyouType.dokusha:
                     fuyou.Address1 = source.Address1;
                     if (fuyou.FuyouFlg == source.FuyouFlg)
                     {
@@ -755,21 +755,21 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                         fuyou.HokaAddress = source.HokaAddress;
                         fuyou.ShotokuChoseiKojoFlg = source.ShotokuChoseiKojoFlg;
                     }
-                    else if (source.FuyouFlg == FuyouType.Without)
+                    else if (source.FuyouFlg == FuyouType.dokushotsu)
                     {
                         fuyou.ShotokuChoseiKojoFlg = source.ShotokuChoseiKojoFlg;
                     }
                     fuyou.HokaTsuzukigara = source.HokaTsuzukigara;
                     return;
 
-                case FuyouType.Without:
+                case FuyouType.dokushotsu:
                     if (fuyou.FuyouFlg == source.FuyouFlg)
                     {
                         fuyou.HokaName = source.HokaName;
                         fuyou.HokaAddress = source.HokaAddress;
                         fuyou.ShotokuChoseiKojoFlg = source.ShotokuChoseiKojoFlg;
                     }
-                    else if (source.FuyouFlg == FuyouType.Other)
+                    else if (source.FuyouFlg == FuyouType.dokusha)
                     {
                         fuyou.ShotokuChoseiKojoFlg = source.ShotokuChoseiKojoFlg;
                     }
@@ -804,13 +804,13 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             switch (handicapDeductionType)
             {
                 case 1:
-                    return ShogaiType.Ippan;
+                    return ShogaiType.futsu;
                 case 2:
-                    return ShogaiType.Tokushu;
+                    return ShogaiType.tokubetsu;
                 case 3:
-                    return ShogaiType.DaiTokushu;
+                    return ShogaiType.dokyo;
             }
-            return ShogaiType.Nashi;
+            return ShogaiType.nashi;
         }
 
         /// <summary>
@@ -823,21 +823,21 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             switch (supportDeductionType)
             {
                 case 1:
-                    return FuyouType.ShitsugyoJun;
+                    return FuyouType.ippan;
                 case 2:
-                    return FuyouType.Futan;
+                    return FuyouType.tokutei;
                 case 3:
-                    return FuyouType.Shitsugyo;
+                    return FuyouType.dokyo;
                 case 4:
-                    return FuyouType.Futan64;
+                    return FuyouType.sonota;
                 case 5:
-                    return FuyouType.ShitsugyoJun64;
+                    return FuyouType.nensho;
                 case 6:
-                    return FuyouType.Other;
+                    return FuyouType.dokusha;
                 case 7:
-                    return FuyouType.Without;
+                    return FuyouType.dokushotsu;
                 default:
-                    return FuyouType.NonCount;
+                    return FuyouType.nashi;
             }
         }
 
@@ -855,7 +855,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                 case 2:
                     return HaigushaType.Futan;
             }
-            return HaigushaType.NonCount;
+            return HaigushaType.Taishogai;
         }
 
         #endregion
@@ -869,10 +869,10 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
         {
             switch (jkAutoApplicationTimeType)
             {
-                case 1: return AutoApplicationTimeType.Kinmu;
-                case 2: return AutoApplicationTimeType.Jiki;
-                case 3: return AutoApplicationTimeType.ZenjitsuEnd;
-                case 4: return AutoApplicationTimeType.KofutsuEnd;
+                case 1: return AutoApplicationTimeType.AnnounceDay;
+                case 2: return AutoApplicationTimeType.AnnounceDayPlus1;
+                case 3: return AutoApplicationTimeType.SpecifiedDate;
+                case 4: return AutoApplicationTimeType.PayPeriodStartDay;
                 default:
                     throw new TormetoArgumentException("想定していないAutoApplicationTimeTypeの値が指定されました。");
             }

@@ -4,9 +4,7 @@ using TORMETO.ApplicationIntegration;
 using TORMETO.BaseFramework;
 using TORMETO.Pay.BusinessEntity.Tool;
 using TORMETO.Pay.BusinessEntity.Master;
-using TORMETO.Pay.ClientProxy.Common;
 using System.Collections.Generic;
-using TORMETO.Pay.ClientProxy.AccountManager;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration.API
 {
@@ -171,7 +169,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.API
             IIntegratedResult answer = JkAutoApplication.InvokeVerb(
                 "InitializeForTest", "Debug", condition);
 
-            if (answer.Status == IntegratedStatus.ERR)
+            if (answer.Status == IntegratedStatus.Error)
             {
                 result.SetErrorInfo(answer.ErrorCode, answer.ErrorMessage);
                 return result;
@@ -196,7 +194,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.API
             IIntegratedResult answer = JkAutoApplication.InvokeVerb(
                 "CheckSessionlessConstraint", "Session", null);
 
-            if (answer.Status == IntegratedStatus.ERR)
+            if (answer.Status == IntegratedStatus.Error)
             {
                 result.SetErrorInfo(answer.ErrorCode, answer.ErrorMessage);
                 return result;

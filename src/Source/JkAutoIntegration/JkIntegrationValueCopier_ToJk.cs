@@ -5,8 +5,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Xml;
-using TORMETO.Pay.BusinessEntity.FromJk.BusinessComponent;
-using TORMETO.Pay.BusinessComponent;
 using TORMETO.Pay.BusinessEntity.Master;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration
@@ -29,7 +27,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             jkEntity.Name = payEntity.Name;
             jkEntity.Kana = payEntity.Kana;
             jkEntity.Koyomi
-                = payEntity.Koyomi == BaseFramework.KoyomiMode.itVernalEquinox
+                = payEntity.Koyomi == BaseFramework.KoyomiMode.Seireki
                 ? (short)0 : (short)1;
             jkEntity.ZipCode = payEntity.ZipCode;
             jkEntity.Address1 = payEntity.Address1;
@@ -170,25 +168,25 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
         {
             // 体系基本マスタJPマスター同期情報(給与)Dict
             System.Collections.Generic.Dictionary<int, int> payBumonSyncDict = payMasterSyncList.Where(
-                masterSync => masterSync.MasterType == JPIntegrationMasterType.TaikeiKihon)
+                masterSync => masterSync.MasterType == JPIntegrationMasterType.Org)
                 .ToDictionary(masterSync => masterSync.MasterId, masterSync => masterSync.PairMasterId);
 
             // 組織Dict
-            System.Collections.Generic.Dictionary<int, TORMETO.Pay.BusinessEntity.FromJk.BusinessComponent.BEJPOrg> sourceOrgDict
+            System.Collections.Generic.Dictionary<int, BEJPOrg> sourceOrgDict
                 = orgList.ToDictionary(org => org.OldId);
 
             // 部門マスタPairMasterId
-            System.Collections.Generic.Dictionary<int, TORMETO.Pay.BusinessEntity.FromJk.BusinessComponent.BEJPOrg> temp
-                = payMasterSyncList.Where(masterSync => masterSync.MasterType == JPIntegrationMasterType.Bumon && masterSync.JPPairMasterIdState == JPPairMasterIdState.OrgId)
+            System.Collections.Generic.Dictionary<int, BEJPOrg> temp
+                = payMasterSyncList.Where(masterSync => masterSync.MasterType == JPIntegrationMasterType.Org && masterSync.JPPairMasterIdState == JPPairMasterIdState.Pair)
                 .ToDictionary(masterSync => masterSync.MasterId, masterSync => sourceOrgDict[masterSync.PairMasterId]);
 
             // 部門マスタ対象外のマスターのMasterKindIdのリスト
             System.Collections.Generic.IEnumerable<int> outOfIntegrationIds
-                = payMasterSyncList.Where(masterSync => masterSync.MasterType == JPIntegrationMasterType.Bumon && masterSync.JPPairMasterIdState == JPPairMasterIdState.Disintegration)
+                = payMasterSyncList.Where(masterSync => masterSync.MasterType == JPIntegrationMasterType.Org && masterSync.JPPairMasterIdState == JPPairMasterIdState.OutOfIntegration)
                 .Select(masterType => masterType.MasterId);
 
             int tempId = 1;
-            List<TORMETO.Pay.BusinessEntity.FromJk.BusinessComponent.BEJPOrg> output = CopyToJPOrgCore(bumonList, outOfIntegrationIds, null, temp, payBumonSyncDict, ref tempId);
+            List<BEJPOrg> output = CopyToJPOrgCore(bumonList, outOfIntegrationIds, null, temp, payBumonSyncDict, ref tempId);
             output.ForEach(target => target.OrgHistoryId = oldHistoryId);
             return output;
         }
@@ -205,20 +203,20 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
         {
             // 体系基本マスタJPマスター同期情報(給与)Dict
             System.Collections.Generic.Dictionary<int, int> payBumonSyncDict = payMasterSyncList.Where(
-                masterSync => masterSync.MasterType == JPIntegrationMasterType.TaikeiKihon)
+                masterSync => masterSync.MasterType == JPIntegrationMasterType.Org)
                 .ToDictionary(masterSync => masterSync.MasterId, masterSync => masterSync.PairMasterId);
 
             // 部門コードで組織Dict
-            System.Collections.Generic.Dictionary<int, TORMETO.Pay.BusinessEntity.FromJk.BusinessComponent.BEJPOrg> sourceOrgDict
+            System.Collections.Generic.Dictionary<int, BEJPOrg> sourceOrgDict
                 = JkAutoIntegrationTool.ToDictionaryBumonIdJPOrg(bumonList, orgList);
 
             // 部門マスタ対象外のマスターのMasterKindIdのリスト
             System.Collections.Generic.IEnumerable<int> outOfIntegrationIds
-                = payMasterSyncList.Where(masterSync => masterSync.MasterType == JPIntegrationMasterType.Bumon && masterSync.JPPairMasterIdState == JPPairMasterIdState.Disintegration)
+                = payMasterSyncList.Where(masterSync => masterSync.MasterType == JPIntegrationMasterType.Org && masterSync.JPPairMasterIdState == JPPairMasterIdState.OutOfIntegration)
                 .Select(masterType => masterType.MasterId);
 
             int tempId = 1;
-            List<TORMETO.Pay.BusinessEntity.FromJk.BusinessComponent.BEJPOrg> output = CopyToJPOrgCore(bumonList, outOfIntegrationIds, null, sourceOrgDict, payBumonSyncDict, ref tempId);
+            List<BEJPOrg> output = CopyToJPOrgCore(bumonList, outOfIntegrationIds, null, sourceOrgDict, payBumonSyncDict, ref tempId);
             output.ForEach(target => target.OrgHistoryId = oldHistoryId);
             return output;
         }
@@ -233,15 +231,15 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
         /// <param name="payItemNameDict">人事給与項目名称Dict</param>
         /// <param name="tempId">配置ID</param>
         /// <returns>人事組織</returns>
-        private static List<TORMETO.Pay.BusinessEntity.FromJk.BusinessComponent.BEJPOrg> CopyToJPOrgCore(
+        private static List<BEJPOrg> CopyToJPOrgCore(
             List<TORMETO.Pay.BusinessEntity.Master.BEBumon> bumonList,
             System.Collections.Generic.IEnumerable<int> outOfIntegrationIds,
-            TORMETO.Pay.BusinessEntity.FromJk.BusinessComponent.BEJPOrg parent,
-            System.Collections.Generic.Dictionary<int, TORMETO.Pay.BusinessEntity.FromJk.BusinessComponent.BEJPOrg> orgDict,
+            BEJPOrg parent,
+            System.Collections.Generic.Dictionary<int, BEJPOrg> orgDict,
             System.Collections.Generic.Dictionary<int, int> payItemNameDict,
             ref int tempId)
         {
-            List<TORMETO.Pay.BusinessEntity.FromJk.BusinessComponent.BEJPOrg> output = new List<BEJPOrg>();
+            List<BEJPOrg> output = new List<BEJPOrg>();
             if (bumonList == null || bumonList.Count <= 0)
             {
                 // nop
@@ -256,14 +254,14 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                     continue;
                 }
 
-                TORMETO.Pay.BusinessEntity.FromJk.BusinessComponent.BEJPOrg target;
+                BEJPOrg target;
                 if ((0 < sourceBumon.Id) && orgDict.TryGetValue(sourceBumon.Id, out target))
                 {
-                    target = (TORMETO.Pay.BusinessEntity.FromJk.BusinessComponent.BEJPOrg)target.Clone();
+                    target = (BEJPOrg)target.Clone();
                 }
                 else
                 {
-                    target = new TORMETO.Pay.BusinessEntity.FromJk.BusinessComponent.BEJPOrg();
+                    target = new BEJPOrg();
                     target.TempId = tempId;
                     ++tempId;
                 }
@@ -331,17 +329,17 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                 {
                     switch (masterType)
                     {
-                        case JPIntegrationMasterType.Shain:
+                        case JPIntegrationMasterType.Staff:
                             // 社員基本＆社員基本（管理番号＆社員名称）
                             CopyToStaffBasic(payEntity, jkEntity);
                             jkEntity.JPMasterSyncId.JPMasterSyncId_Basic = payEntity.ShainSyncIdDictionary[masterType].ToString();
                             break;
-                        case JPIntegrationMasterType.ShainName:
+                        case JPIntegrationMasterType.FaceImage:
                             // 社員写真
                             CopyToStaffImage(payEntity, jkEntity, TORMETO.Pay.BusinessEntity.Shain.ShainImageType.Face);
                             jkEntity.JPMasterSyncId.JPMasterSyncId_FaceImage = payEntity.ShainSyncIdDictionary[masterType].ToString();
                             break;
-                        case JPIntegrationMasterType.ShainKoyo:
+                        case JPIntegrationMasterType.StaffWork:
                             // 社員雇用
                             if (forCreate)
                             {
@@ -349,34 +347,34 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                                 jkEntity.JPMasterSyncId.JPMasterSyncId_Work = payEntity.ShainSyncIdDictionary[masterType].ToString();
                             }
                             break;
-                        case JPIntegrationMasterType.ShainSoshiki:
+                        case JPIntegrationMasterType.StaffBelong:
                             // 社員組織
                             if (forCreate)
                             {
                                 jkEntity.JPMasterSyncId.JPMasterSyncId_Belong = payEntity.ShainSyncIdDictionary[masterType].ToString();
                             }
                             break;
-                        case JPIntegrationMasterType.ShainAddress:
+                        case JPIntegrationMasterType.StaffAddress:
                             // 社員住所＆社員名称
                             CopyToStaffAddress(payEntity, jkEntity);
                             jkEntity.JPMasterSyncId.JPMasterSyncId_Address = payEntity.ShainSyncIdDictionary[masterType].ToString();
                             break;
-                        case JPIntegrationMasterType.ShainHyoji:
+                        case JPIntegrationMasterType.MapImage:
                             // 社員地図写真
                             CopyToStaffImage(payEntity, jkEntity, TORMETO.Pay.BusinessEntity.Shain.ShainImageType.Map);
                             jkEntity.JPMasterSyncId.JPMasterSyncId_MapImage = payEntity.ShainSyncIdDictionary[masterType].ToString();
                             break;
-                        case JPIntegrationMasterType.ShainTaikeiKojin:
+                        case JPIntegrationMasterType.StaffPay:
                             // 社員給与
                             CopyToStaffPay(sourcePayEntity, payEntity, reserveList, jkEntity, copyInfo);
                             jkEntity.JPMasterSyncId.JPMasterSyncId_Pay = payEntity.ShainSyncIdDictionary[masterType].ToString();
                             break;
-                        case JPIntegrationMasterType.ShainShaho:
+                        case JPIntegrationMasterType.StaffShaho:
                             // 社員社保
                             CopyToStaffShaho(payEntity, jkEntity, copyInfo);
                             jkEntity.JPMasterSyncId.JPMasterSyncId_Shaho = payEntity.ShainSyncIdDictionary[masterType].ToString();
                             break;
-                        case JPIntegrationMasterType.ShainFuyou:
+                        case JPIntegrationMasterType.StaffFamily:
                             // 社員扶養家族
                             CopyToStaffFamily(sourcePayEntity, payEntity, jkEntity, copyInfo, outOfIntegrationFamilyUniqueIdList);
                             jkEntity.JPMasterSyncId.JPMasterSyncId_Family = payEntity.ShainSyncIdDictionary[masterType].ToString();
@@ -438,7 +436,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             jkEntity.Personal.LastKana = payEntity.Shain.SeiKana;
             jkEntity.Personal.FirstKana = payEntity.Shain.MeiKana;
             jkEntity.Personal.BirthDate = payEntity.Shain.Birthday;
-            jkEntity.Personal.Gender = payEntity.Shain.Seibetsu == TORMETO.Pay.BusinessEntity.Master.Seibetsu.Mrs ? (short)2 : (short)1;
+            jkEntity.Personal.Gender = payEntity.Shain.Seibetsu == TORMETO.Pay.BusinessEntity.Shain.Seibetsu.Woman ? (short)2 : (short)1;
             jkEntity.Personal.MaidenName = payEntity.ShainName.Kyusei;
             jkEntity.Personal.MaidenKana = payEntity.ShainName.KyuseiKana;
         }
@@ -482,7 +480,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                 // 消えた場合
                 if (targetImageIndex != null)
                 {
-                    sourceImage.OperationType = TORMETO.Pay.BusinessEntity.FromJk.OperationType.Erase;
+                    sourceImage.OperationType = OperationType.Erase;
                 }
             }
             else
@@ -498,7 +496,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                         Image = convertedImage,
                         ImageHash = convertedImageHash,
                         BuiltinType = builtinType,
-                        OperationType = TORMETO.Pay.BusinessEntity.FromJk.OperationType.Create
+                        OperationType = OperationType.Create
                     };
                     jkEntity.ImageList.Add(sourceImage);
                 }
@@ -509,7 +507,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                     {
                         sourceImage.Image = convertedImage;
                         sourceImage.ImageHash = convertedImageHash;
-                        sourceImage.OperationType = TORMETO.Pay.BusinessEntity.FromJk.OperationType.Modify;
+                        sourceImage.OperationType = OperationType.Modify;
                     }
                 }
             }
@@ -526,7 +524,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             if (jkAddress != null)
             {
                 // 修正
-                jkAddress.LineOperationType = (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.Modify;
+                jkAddress.LineOperationType = (short)OperationType.Modify;
             }
             else if (jkAddress == null)
             {
@@ -538,7 +536,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                 // 作成
                 jkAddress = new BEJPStaffAddress
                 {
-                    LineOperationType = (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.Create
+                    LineOperationType = (short)OperationType.Create
                 };
                 jkEntity.AddressList.Add(jkAddress);
             }
@@ -604,10 +602,10 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
         private static void CopyToStaffPayKyuyoTaikei(BEJPStaff jkEntity, int payItemNameId)
         {
             jkEntity.PayList.Sort((a, b) => TORMETO.BaseFramework.IntDate.Compare(a.StartDate, b.StartDate));
-            TORMETO.Pay.BusinessEntity.FromJk.BusinessComponent.BEJPStaffPay jkStaffPay = jkEntity.PayList.LastOrDefault(target => target.LineOperationType != (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.Erase);
-            if (jkStaffPay != null && jkStaffPay.LineOperationType == (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.None)
+            BEJPStaffPay jkStaffPay = jkEntity.PayList.LastOrDefault(target => target.LineOperationType != (short)OperationType.Erase);
+            if (jkStaffPay != null && jkStaffPay.LineOperationType == (short)OperationType.None)
             {
-                jkStaffPay.LineOperationType = (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.Modify;
+                jkStaffPay.LineOperationType = (short)OperationType.Modify;
             }
             jkStaffPay.PayItemNameId = payItemNameId;
         }
@@ -632,7 +630,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                 payEntity.ShainKingakuK.ToDictionary(shainKingakuK => shainKingakuK.UniqueId);
 
             // 開始日別の人事給与Dict
-            System.Collections.Generic.Dictionary<TORMETO.BaseFramework.IntDate, TORMETO.Pay.BusinessEntity.FromJk.BusinessComponent.BEJPStaffPay>
+            System.Collections.Generic.Dictionary<TORMETO.BaseFramework.IntDate, BEJPStaffPay>
                 jkStaffPayDict = jkEntity.PayList.ToDictionary(staffPay => staffPay.StartDate);
 
             // 新規適用開始日別の人事予約Dict
@@ -681,7 +679,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                     = JkAutoIntegrationTool.FindContainsDate(eraseKojinStartDateList, TORMETO.BaseFramework.IntDate.Today);
                 foreach (TORMETO.Pay.BusinessEntity.Shain.BEShainKingakuK eraseTarget in eraseList)
                 {
-                    TORMETO.Pay.BusinessEntity.FromJk.BusinessComponent.BEJPStaffPay jkStaffPay;
+                    BEJPStaffPay jkStaffPay;
                     if (jkStaffPayDict.TryGetValue(eraseTarget.StartDate, out jkStaffPay))
                     {
                         if (jkStaffPay.StartDate < eraseKojinTodayStartDate)
@@ -694,7 +692,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                                 continue;
                             }
                         }
-                        jkStaffPay.LineOperationType = (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.Erase;
+                        jkStaffPay.LineOperationType = (short)OperationType.Erase;
                     }
                 }
 
@@ -706,7 +704,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                 {
                     TORMETO.Pay.BusinessEntity.Shain.BEShainKingakuK jkEntityKingakuK = tuple.Item1;
                     TORMETO.Pay.BusinessEntity.Shain.BEShainKingakuK payEntityKingakuK = tuple.Item2;
-                    TORMETO.Pay.BusinessEntity.FromJk.BusinessComponent.BEJPStaffPay jkEntityKojin = null;
+                    BEJPStaffPay jkEntityKojin = null;
 
                     if (!jkStaffPayDict.TryGetValue(jkEntityKingakuK.StartDate, out jkEntityKojin))
                     {
@@ -716,7 +714,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                     }
 
                     // 編集可能にする
-                    jkEntityKojin.LineOperationType = (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.Modify;
+                    jkEntityKojin.LineOperationType = (short)OperationType.Modify;
                     CopyToStaffPayKingakuKCore(payEntityKingakuK, jkEntityKojin);
                 }
 
@@ -738,21 +736,21 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 
             foreach (TORMETO.Pay.BusinessEntity.Shain.BEShainKingakuK createTarget in sourceKingakuDict.Values)
             {
-                TORMETO.Pay.BusinessEntity.FromJk.BusinessComponent.BEJPStaffPay jkEntityKojin = null;
+                BEJPStaffPay jkEntityKojin = null;
                 if (jkStaffPayDict.TryGetValue(createTarget.StartDate, out jkEntityKojin))
                 {
                     // 新規じゃないKingakuKの開始日付と人事基本の開始日付が同じ場合それが予約か
-                    switch ((Pay.BusinessEntity.FromJk.OperationType)jkEntityKojin.LineOperationType)
+                    switch ((OperationType)jkEntityKojin.LineOperationType)
                     {
-                        case TORMETO.Pay.BusinessEntity.FromJk.OperationType.None:
+                        case OperationType.None:
                             // エンティティ読込時に元データとJkの開始日付作成したが更新していない場合はこっち
-                            jkEntityKojin.LineOperationType = (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.Modify;
+                            jkEntityKojin.LineOperationType = (short)OperationType.Modify;
                             break;
-                        case TORMETO.Pay.BusinessEntity.FromJk.OperationType.Erase:
+                        case OperationType.Erase:
                             // 予約で削除にした場合は新しく追加したことにする
                             jkEntityKojin = null;
                             break;
-                        case TORMETO.Pay.BusinessEntity.FromJk.OperationType.Modify:
+                        case OperationType.Modify:
                             // sourceKingakuKの開始日付とjkEntityKojinの開始日付が一致するものがあればおかしい。
                             if ((sourcePayEntity != null) && (sourcePayEntity.ShainKingakuK.First(kingakuK => kingakuK.StartDate == createTarget.StartDate).StartDate != jkEntityKojin.StartDate))
                             {
@@ -760,7 +758,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                                 break;
                             }
                             throw new ArgumentOutOfRangeException("payEntity", "既に存在する開始日が新規作成される状態は想定外です。");
-                        case TORMETO.Pay.BusinessEntity.FromJk.OperationType.Create:
+                        case OperationType.Create:
                             // 上記Dictionaryのキーが社員金額KのStartDateなので発生しないはず
                             throw new ArgumentOutOfRangeException("payEntity", "同じ開始日で複数件新規作成する状態は想定外です。");
                     }
@@ -783,18 +781,18 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                     {
                         // 対象開始日より以前のデータ(削除を除く)を日付の大きい方から検索
                         // 対象がなければsourcePay_PayItemNameIdを使用する
-                        TORMETO.Pay.BusinessEntity.FromJk.BusinessComponent.BEJPStaffPay previouslyStaffPay
-                            = jkEntity.PayList.Where(target => (target.LineOperationType != (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.Erase) && (target.StartDate < createTarget.StartDate))
+                        BEJPStaffPay previouslyStaffPay
+                            = jkEntity.PayList.Where(target => (target.LineOperationType != (short)OperationType.Erase) && (target.StartDate < createTarget.StartDate))
                             .OrderByDescending(target => target.StartDate).FirstOrDefault();
                         yesterdayPayItemNameId = (previouslyStaffPay != null) ? previouslyStaffPay.PayItemNameId : sourcePay_PayItemNameId;
                     }
 
-                    jkEntityKojin = new TORMETO.Pay.BusinessEntity.FromJk.BusinessComponent.BEJPStaffPay
+                    jkEntityKojin = new BEJPStaffPay
                     {
                         // 編集可能にする
                         StartDate = createTarget.StartDate,
                         PayItemNameId = yesterdayPayItemNameId,
-                        LineOperationType = (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.Create,
+                        LineOperationType = (short)OperationType.Create,
                     };
                     jkEntityKojin.InitializeShikyuKojoList();
                     jkEntity.PayList.Add(jkEntityKojin);
@@ -820,7 +818,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
         /// </summary>
         /// <param name="target">社員金額K</param>
         /// <param name="staffPay">人事給与</param>
-        private static void CopyToStaffPayKingakuKCore(TORMETO.Pay.BusinessEntity.Shain.BEShainKingakuK target, TORMETO.Pay.BusinessEntity.FromJk.BusinessComponent.BEJPStaffPay staffPay)
+        private static void CopyToStaffPayKingakuKCore(TORMETO.Pay.BusinessEntity.Shain.BEShainKingakuK target, BEJPStaffPay staffPay)
         {
             staffPay.StartDate = target.StartDate;
             staffPay.ShikyuList.ForEach(
@@ -910,7 +908,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
         /// <param name="staffPayTodayStartDate">当日含む人事給与の開始日</param>
         private static void CopyToStaffPayKyuyoTaikeiReserveCore(int sourcePayItemNameId, TORMETO.BaseFramework.IntDate sourceAnnounceDay, TORMETO.Pay.BusinessEntity.Shain.BEShainReserve shainReserve, BEJPStaff jkEntity, BECopyToStaffInformation copyInfo, TORMETO.BaseFramework.IntDate staffPayTodayStartDate)
         {
-            TORMETO.Pay.BusinessEntity.FromJk.BusinessComponent.BEJPStaffPay copyTarget = null;
+            BEJPStaffPay copyTarget = null;
 
             if (sourceAnnounceDay != TORMETO.BaseFramework.IntDate.Empty)
             {
@@ -930,7 +928,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                     if (staffPayTodayStartDate <= sourceAnnounceDay)
                     {
                         // 本日時点未来ではないデータの最大"開始日(その日時点の給与体系)"を取得
-                        TORMETO.Pay.BusinessEntity.FromJk.BusinessComponent.BEJPStaffPay previouslyStaffPay
+                        BEJPStaffPay previouslyStaffPay
                             = jkEntity.PayList.FindLast(target => target.StartDate < sourceAnnounceDay);
                         copyTarget.PayItemNameId
                             = (previouslyStaffPay == null)
@@ -938,14 +936,14 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                             : previouslyStaffPay.PayItemNameId;
 
                         // 給与体系項目名称IDを置き換えた場合、修正にしておく
-                        copyTarget.LineOperationType = (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.Modify;
+                        copyTarget.LineOperationType = (short)OperationType.Modify;
                     }
                     return;
                 }
                 else
                 {
                     // 修正
-                    copyTarget.LineOperationType = (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.Modify;
+                    copyTarget.LineOperationType = (short)OperationType.Modify;
                 }
             }
             else if (copyTarget == null)
@@ -957,11 +955,11 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 
                 // だめだったら新規
                 // 未来様な日付のものもあるから過去から近い順に取る
-                TORMETO.Pay.BusinessEntity.FromJk.BusinessComponent.BEJPStaffPay pastLatestTarget
+                BEJPStaffPay pastLatestTarget
                     = jkEntity.PayList.FindLast(target => (target.StartDate < shainReserve.AnnounceDay));
                 if (pastLatestTarget != null)
                 {
-                    copyTarget = (TORMETO.Pay.BusinessEntity.FromJk.BusinessComponent.BEJPStaffPay)pastLatestTarget.Clone();
+                    copyTarget = (BEJPStaffPay)pastLatestTarget.Clone();
                     copyTarget.LineDistinctionNumber = -1;
                     copyTarget.PayRevisionReasonId = -1;
                     copyTarget.PayItemNameId = -1;
@@ -970,7 +968,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                 }
                 else
                 {
-                    copyTarget = new TORMETO.Pay.BusinessEntity.FromJk.BusinessComponent.BEJPStaffPay
+                    copyTarget = new BEJPStaffPay
                     {
                         StartDate = shainReserve.AnnounceDay,
                         PayItemNameId = sourcePayItemNameId,
@@ -978,7 +976,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                     copyTarget.InitializeShikyuKojoList();
                 }
 
-                copyTarget.LineOperationType = (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.Create;
+                copyTarget.LineOperationType = (short)OperationType.Create;
                 jkEntity.PayList.Add(copyTarget);
             }
             copyTarget.PayItemNameId = copyInfo.CrossPayItemNameDict[shainReserve.Content];
@@ -1006,13 +1004,13 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             jkEntity.PayList.Sort((a, b) => TORMETO.BaseFramework.IntDate.Compare(a.StartDate, b.StartDate));
 
             // 開始日が空のデータを取得
-            TORMETO.Pay.BusinessEntity.FromJk.BusinessComponent.BEJPStaffPay beJPStaffPay
-                = jkEntity.PayList.LastOrDefault(target => (target.LineOperationType != (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.Erase) && (target.StartDate == TORMETO.BaseFramework.IntDate.Empty));
+            BEJPStaffPay beJPStaffPay
+                = jkEntity.PayList.LastOrDefault(target => (target.LineOperationType != (short)OperationType.Erase) && (target.StartDate == TORMETO.BaseFramework.IntDate.Empty));
             if (beJPStaffPay != null)
             {
-                if (beJPStaffPay.LineOperationType == (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.None)
+                if (beJPStaffPay.LineOperationType == (short)OperationType.None)
                 {
-                    beJPStaffPay.LineOperationType = (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.Modify;
+                    beJPStaffPay.LineOperationType = (short)OperationType.Modify;
                 }
             }
             else
@@ -1022,22 +1020,22 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             }
 
             int currentPayItemNameId = beJPStaffPay.PayItemNameId;
-            foreach (TORMETO.Pay.BusinessEntity.FromJk.BusinessComponent.BEJPStaffPay jkStaffPay in jkEntity.PayList)
+            foreach (BEJPStaffPay jkStaffPay in jkEntity.PayList)
             {
-                if (jkStaffPay.LineOperationType != (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.Erase)
+                if (jkStaffPay.LineOperationType != (short)OperationType.Erase)
                 {
                     if (jkStaffPay.PayItemNameId != currentPayItemNameId)
                     {
                         break;
                     }
-                    if (jkStaffPay.LineOperationType == (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.None)
+                    if (jkStaffPay.LineOperationType == (short)OperationType.None)
                     {
-                        jkStaffPay.LineOperationType = (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.Modify;
+                        jkStaffPay.LineOperationType = (short)OperationType.Modify;
                     }
                     jkStaffPay.PayItemNameId = payItemNameId;
                 }
             }
-            jkEntity.JPMasterSyncId.JPMasterSyncId_Pay = payEntity.ShainSyncIdDictionary[JPIntegrationMasterType.ShainTaikeiKojin].ToString();
+            jkEntity.JPMasterSyncId.JPMasterSyncId_Pay = payEntity.ShainSyncIdDictionary[JPIntegrationMasterType.StaffPay].ToString();
         }
 
         #endregion
@@ -1075,11 +1073,11 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             // 最小値を含む開始日以降で、社員金額Kにない開始日の人事給与は削除
             TORMETO.BaseFramework.IntDate staffPayStartDateContainsMinDate
                 = JkAutoIntegrationTool.FindContainsDate(jkEntity.PayList.Select(staffPay => staffPay.StartDate).ToList(), staffPayMinDate);
-            foreach (TORMETO.Pay.BusinessEntity.FromJk.BusinessComponent.BEJPStaffPay jkStaffPay in jkEntity.PayList)
+            foreach (BEJPStaffPay jkStaffPay in jkEntity.PayList)
             {
                 if ((staffPayStartDateContainsMinDate <= jkStaffPay.StartDate) && !payEntityStartDates.Contains(jkStaffPay.StartDate))
                 {
-                    jkStaffPay.LineOperationType = (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.Erase;
+                    jkStaffPay.LineOperationType = (short)OperationType.Erase;
                 }
             }
 
@@ -1089,15 +1087,15 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             // 最小値を含む開始日以降で、更新されなかった人事給与は削除
             staffPayStartDateContainsMinDate
                 = JkAutoIntegrationTool.FindContainsDate(jkEntity.PayList.Select(staffPay => staffPay.StartDate).ToList(), staffPayMinDate);
-            foreach (TORMETO.Pay.BusinessEntity.FromJk.BusinessComponent.BEJPStaffPay jkStaffPay in jkEntity.PayList)
+            foreach (BEJPStaffPay jkStaffPay in jkEntity.PayList)
             {
-                if ((jkStaffPay.LineOperationType == (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.None) && (staffPayStartDateContainsMinDate <= jkStaffPay.StartDate))
+                if ((jkStaffPay.LineOperationType == (short)OperationType.None) && (staffPayStartDateContainsMinDate <= jkStaffPay.StartDate))
                 {
-                    jkStaffPay.LineOperationType = (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.Erase;
+                    jkStaffPay.LineOperationType = (short)OperationType.Erase;
                 }
             }
 
-            jkEntity.JPMasterSyncId.JPMasterSyncId_Pay = payEntity.ShainSyncIdDictionary[JPIntegrationMasterType.ShainTaikeiKojin].ToString();
+            jkEntity.JPMasterSyncId.JPMasterSyncId_Pay = payEntity.ShainSyncIdDictionary[JPIntegrationMasterType.StaffPay].ToString();
         }
 
         #endregion
@@ -1149,7 +1147,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                 }
             }
 
-            jkEntity.JPMasterSyncId.JPMasterSyncId_Shaho = payEntity.ShainSyncIdDictionary[JPIntegrationMasterType.ShainShaho].ToString();
+            jkEntity.JPMasterSyncId.JPMasterSyncId_Shaho = payEntity.ShainSyncIdDictionary[JPIntegrationMasterType.StaffShaho].ToString();
         }
 
         /// <summary>
@@ -1165,7 +1163,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             // 厚年喪失
             jkEntity.Shaho.KoseiNenkinSoshitsubi = payEntity.ShainShaho.KoseiNenkinSoshitsubi;
 
-            jkEntity.JPMasterSyncId.JPMasterSyncId_Shaho = payEntity.ShainSyncIdDictionary[JPIntegrationMasterType.ShainShaho].ToString();
+            jkEntity.JPMasterSyncId.JPMasterSyncId_Shaho = payEntity.ShainSyncIdDictionary[JPIntegrationMasterType.StaffShaho].ToString();
         }
 
         /// <summary>
@@ -1356,7 +1354,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                         }
                         else if (pair.Target != null)
                         {
-                            jkFamily.LineOperationType = (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.Modify;
+                            jkFamily.LineOperationType = (short)OperationType.Modify;
                             jkFamily.PayNotIntegrationFlag = 0;
                         }
                     }
@@ -1365,7 +1363,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                         // 新規作成
                         jkFamily = new BEJPStaffFamily
                         {
-                            LineOperationType = (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.Create,
+                            LineOperationType = (short)OperationType.Create,
                         };
                         jkEntity.FamilyList.Add(jkFamily);
                     }
@@ -1374,19 +1372,19 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                         if(outOfIntegrationFamilyUniqueIdList.Contains(pair.Source.UniqueId))
                         {
                             //家族を統合から除外する
-                            jkFamily.LineOperationType = (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.Modify;
+                            jkFamily.LineOperationType = (short)OperationType.Modify;
                             jkFamily.PayNotIntegrationFlag = 1;
                             continue;
                         }
                         if (pair.Target == null)
                         {
                             // 削除
-                            jkFamily.LineOperationType = (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.Erase;
+                            jkFamily.LineOperationType = (short)OperationType.Erase;
                             continue;
                         }
 
                         // 修正
-                        jkFamily.LineOperationType = (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.Modify;
+                        jkFamily.LineOperationType = (short)OperationType.Modify;
                     }
                 } //新規人事家族の連携状態を更新
                 else if (jkFamily == null)
@@ -1399,7 +1397,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                     // 新規作成
                     jkFamily = new BEJPStaffFamily
                     {
-                        LineOperationType = (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.Create,
+                        LineOperationType = (short)OperationType.Create,
                     };
                     jkEntity.FamilyList.Add(jkFamily);
                 }
@@ -1451,9 +1449,9 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                 // ただし、新規の場合は制限をかけない
                 bool downgradeDeduction
                     = (pair.Target.FuyouNo == 0)
-                    ? (pair.Target.HaigushaFlg == BusinessEntity.Shain.HaigushaType.No)
-                    : (pair.Target.FuyouFlg == BusinessEntity.Shain.FuyouType.No);
-                if ((jkFamily.LineOperationType == (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.Create) || !downgradeDeduction)
+                    ? (pair.Target.HaigushaFlg == BusinessEntity.Shain.HaigushaType.Taishogai)
+                    : (pair.Target.FuyouFlg == BusinessEntity.Shain.FuyouType.nashi);
+                if ((jkFamily.LineOperationType == (short)OperationType.Create) || !downgradeDeduction)
                 {
                     jkFamily.HandicapDeduction = ShogaiTypeToHandicapDeduction(pair.Target.ShogaiFlg);
                 }
@@ -1477,8 +1475,8 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 
                 // 同居フラグ
                 bool livingTogetherType
-                    = (pair.Target.FuyouFlg == BusinessEntity.Shain.FuyouType.FuyouRojin)
-                    || (pair.Target.ShogaiFlg == BusinessEntity.Shain.ShogaiType.ShogaiShu);
+                    = (pair.Target.FuyouFlg == BusinessEntity.Shain.FuyouType.dokyo)
+                    || (pair.Target.ShogaiFlg == BusinessEntity.Shain.ShogaiType.dokyo);
                 if (livingTogetherType == true)
                 {
                     jkFamily.LivingTogetherType = 1;
@@ -1490,10 +1488,10 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                 staffFamily =>
                 {
                     if ((staffFamily.PayNotIntegrationFlag != 1) &&
-                        (staffFamily.LineOperationType != (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.Create) &&
-                        (staffFamily.LineOperationType != (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.Modify))
+                        (staffFamily.LineOperationType != (short)OperationType.Create) &&
+                        (staffFamily.LineOperationType != (short)OperationType.Modify))
                     {
-                        staffFamily.LineOperationType = (short)TORMETO.Pay.BusinessEntity.FromJk.OperationType.Erase;
+                        staffFamily.LineOperationType = (short)OperationType.Erase;
                     }
                 }
             );
@@ -1534,10 +1532,10 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
         {
             switch (seibetsu)
             {
-                case BusinessEntity.Shain.FuyouSeibetsuType.Men:
+                case BusinessEntity.Shain.FuyouSeibetsuType.Male:
                     return 1;
 
-                case BusinessEntity.Shain.FuyouSeibetsuType.Women:
+                case BusinessEntity.Shain.FuyouSeibetsuType.Female:
                     return 2;
             }
 
@@ -1553,16 +1551,16 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
         {
             switch (shogaiFlg)
             {
-                case BusinessEntity.Shain.ShogaiType.No:
+                case BusinessEntity.Shain.ShogaiType.nashi:
                     return 0;
 
-                case BusinessEntity.Shain.ShogaiType.ShogaiNasi:
+                case BusinessEntity.Shain.ShogaiType.futsu:
                     return 1;
 
-                case BusinessEntity.Shain.ShogaiType.ShogaiTokubetsu:
+                case BusinessEntity.Shain.ShogaiType.tokubetsu:
                     return 2;
 
-                case BusinessEntity.Shain.ShogaiType.ShogaiShu:
+                case BusinessEntity.Shain.ShogaiType.dokyo:
                     return 3;
             }
 
@@ -1579,28 +1577,28 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
         {
             switch (fuyouFlg)
             {
-                case BusinessEntity.Shain.FuyouType.No:
+                case BusinessEntity.Shain.FuyouType.nashi:
                     return 0;
 
-                case BusinessEntity.Shain.FuyouType.FuyouIri:
+                case BusinessEntity.Shain.FuyouType.ippan:
                     return 1;
 
-                case BusinessEntity.Shain.FuyouType.FuyouTokubetsu:
+                case BusinessEntity.Shain.FuyouType.tokutei:
                     return 2;
 
-                case BusinessEntity.Shain.FuyouType.FuyouRojin:
+                case BusinessEntity.Shain.FuyouType.dokyo:
                     return 3;
 
-                case BusinessEntity.Shain.FuyouType.FuyouTokubetsuRojin:
+                case BusinessEntity.Shain.FuyouType.sonota:
                     return 4;
 
-                case BusinessEntity.Shain.FuyouType.FuyouRojinDoukyo:
+                case BusinessEntity.Shain.FuyouType.nensho:
                     return 5;
 
-                case BusinessEntity.Shain.FuyouType.FuyouTokubetsuRojinDoukyo:
+                case BusinessEntity.Shain.FuyouType.dokusha:
                     return 6;
 
-                case BusinessEntity.Shain.FuyouType.FuyouShu:
+                case BusinessEntity.Shain.FuyouType.dokushotsu:
                     return 7;
             }
 
@@ -1617,13 +1615,13 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
         {
             switch (haigushaFlg)
             {
-                case BusinessEntity.Shain.HaigushaType.No:
+                case BusinessEntity.Shain.HaigushaType.Taishogai:
                     return 0;
 
-                case BusinessEntity.Shain.HaigushaType.Haigusha:
+                case BusinessEntity.Shain.HaigushaType.Shitsugyo:
                     return 1;
 
-                case BusinessEntity.Shain.HaigushaType.HaigushaIra:
+                case BusinessEntity.Shain.HaigushaType.Futan:
                     return 2;
             }
 
@@ -1675,7 +1673,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
         /// <returns>自動変更の有無(人事給与連動設定)</returns>
         private static short AutoFlagToJkFlag(TORMETO.Pay.BusinessEntity.Rendo.AutoIntegrationFlag autoFlag)
         {
-            return (autoFlag == Pay.BusinessEntity.Rendo.AutoIntegrationFlag.Manual) ? (short)1 : (short)2;
+            return (autoFlag == Pay.BusinessEntity.Rendo.AutoIntegrationFlag.CanNotDownload) ? (short)1 : (short)2;
         }
 
         /// <summary>
@@ -1687,11 +1685,11 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
         {
             switch (autoDirectionType)
             {
-                case TORMETO.Pay.BusinessEntity.Rendo.AutoIntegrationDirectionType.OutputOnly:
+                case TORMETO.Pay.BusinessEntity.Rendo.AutoIntegrationDirectionType.ToPay:
                     return 1;
-                case TORMETO.Pay.BusinessEntity.Rendo.AutoIntegrationDirectionType.InputOnly:
+                case TORMETO.Pay.BusinessEntity.Rendo.AutoIntegrationDirectionType.ToJinkyu:
                     return 2;
-                case TORMETO.Pay.BusinessEntity.Rendo.AutoIntegrationDirectionType.OutputInput:
+                case TORMETO.Pay.BusinessEntity.Rendo.AutoIntegrationDirectionType.ToIntegration:
                     return 3;
                 default:
                     return -1; // ないはず
@@ -1707,16 +1705,16 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
         {
             switch (autoApplicationTimeType)
             {
-                case TORMETO.Pay.BusinessEntity.Rendo.AutoApplicationTimeType.UsingInputDate:
+                case TORMETO.Pay.BusinessEntity.Rendo.AutoApplicationTimeType.AnnounceDay:
                     return 1;
 
-                case TORMETO.Pay.BusinessEntity.Rendo.AutoApplicationTimeType.UsingCutOffDate:
+                case TORMETO.Pay.BusinessEntity.Rendo.AutoApplicationTimeType.AnnounceDayPlus1:
                     return 2;
 
-                case TORMETO.Pay.BusinessEntity.Rendo.AutoApplicationTimeType.UsingDayOfMonth:
+                case TORMETO.Pay.BusinessEntity.Rendo.AutoApplicationTimeType.SpecifiedDate:
                     return 3;
 
-                case TORMETO.Pay.BusinessEntity.Rendo.AutoApplicationTimeType.UsingNextMonth:
+                case TORMETO.Pay.BusinessEntity.Rendo.AutoApplicationTimeType.PayPeriodStartDay:
                     return 4;
 
                 default:

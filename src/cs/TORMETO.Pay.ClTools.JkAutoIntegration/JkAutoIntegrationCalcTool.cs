@@ -40,7 +40,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 
             switch (jkReserve.ItemType)
             {
-                case ItemType.Staff:
+                case ItemType.Shurojokyo:
                     // 内容が「退職者」の場合、退職者の設定項目を取得
                     // それ以外は社員の設定項目
                     sourceValue = jkReserve.Content == NAIYO_TAISHOKUSHA
@@ -48,20 +48,20 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                         : setting.AutoApplicationTime_StaffWork;
                     break;
 
-                case ItemType.Employee:
+                case ItemType.KyushokuJiyu:
                     sourceValue = setting.AutoApplicationTime_StaffWork;
                     break;
 
-                case ItemType.Retired:
+                case ItemType.TaishokuDate:
                     sourceValue = setting.AutoApplicationTime_Retired;
                     break;
 
-                case ItemType.Org:
-                case ItemType.Post:
+                case ItemType.Bumon:
+                case ItemType.Yakushoku:
                     sourceValue = setting.AutoApplicationTime_OrgPost;
                     break;
 
-                case ItemType.PayItem:
+                case ItemType.KyuyoTaikei:
                     sourceValue = setting.AutoApplicationTime_PayItemName;
                     break;
             }

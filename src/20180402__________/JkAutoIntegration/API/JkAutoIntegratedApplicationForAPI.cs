@@ -3,11 +3,7 @@ using TORMETO.ApplicationIntegration;
 using TORMETO.BaseFramework;
 using TORMETO.IntegrationClient;
 using TORMETO.Pay.BusinessEntity.Master;
-using TORMETO.Pay.BusinessEntity.Sakusei;
 using TORMETO.Pay.BusinessEntity.Tool;
-using TORMETO.Pay.BusinessInterface.Sakusei;
-using TORMETO.Pay.ClientProxy.Sakusei;
-using TORMETO.Pay.CalcTools.CalcDay;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration.API
 {

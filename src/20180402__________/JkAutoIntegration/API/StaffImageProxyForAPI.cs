@@ -1,8 +1,5 @@
 using System.IO;
 using TORMETO.BaseFramework;
-using TORMETO.Pay.BusinessEntity.Sakusei;
-using TORMETO.Pay.BusinessInterface.Sakusei;
-using TORMETO.Pay.ClientProxy.Sakusei;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration.API
 {

@@ -4,12 +4,9 @@ using System.Linq;
 using JKResources = TORMETO.Pay.ClCommon;
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Rendo;
-using TORMETO.Pay.BusinessInterface.Shain;
 using KG = TORMETO.BaseFramework;
-using TORMETO.Pay.ClientProxy.Common;
 using ST = TORMETO.ClientTemplates;
 using TORMETO.Pay.ClTools.JkAutoIntegration.API;
-using TORMETO.Pay.ClTools.JkAutoIntegration.Sync;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 {
@@ -366,7 +363,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 			}
 
 			//人事連動モードを変換
-			AutoIntegrationFlag jkFlag = (payIntegrationSetting.AutoFlag == 1 ? AutoIntegrationFlag.可能 : AutoIntegrationFlag.不可);
+			AutoIntegrationFlag jkFlag = (payIntegrationSetting.AutoFlag == 1 ? AutoIntegrationFlag.Valid : AutoIntegrationFlag.CanNotDownload);
 			if (beJinjiRendo.AutoFlag != jkFlag)
 			{
 				result.SetErrorInfo(string.Empty, string.Format(JKResources.PayExclamationMessage.AutoIntegrationNotEqualSetting, "人事", JkAutoIntegrationDefine.JkAppName));
@@ -387,7 +384,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 				}
 				result.AutoFlagDict[masterType] = currentFlag;
 
-				if (masterType == JPIntegrationMasterType.部署)
+				if (masterType == JPIntegrationMasterType.Org)
 				{
 					//部署のみ連動方向あり
 					AutoIntegrationDirectionType targetType = this.GetDirectionType(beJinjiRendo, masterType);
@@ -430,34 +427,34 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 		{
 			switch (masterType)
 			{
-				case JPIntegrationMasterType.会社:
+				case JPIntegrationMasterType.Comp:
 					return jinjiRendo.AutoFlag_Comp;
-				case JPIntegrationMasterType.部署:
+				case JPIntegrationMasterType.Org:
 					return jinjiRendo.AutoFlag_Org;
-				case JPIntegrationMasterType.職種:
+				case JPIntegrationMasterType.Post:
 					return jinjiRendo.AutoFlag_Post;
-				case JPIntegrationMasterType.給与科目:
+				case JPIntegrationMasterType.PayItemName:
 					return jinjiRendo.AutoFlag_PayItemName;
-				case JPIntegrationMasterType.社員基本:
+				case JPIntegrationMasterType.Staff:
 					return jinjiRendo.AutoFlag_StaffBasic;
-				case JPIntegrationMasterType.社員顔画像:
+				case JPIntegrationMasterType.FaceImage:
 					return jinjiRendo.AutoFlag_StaffFaceImage;
-				case JPIntegrationMasterType.勤務状況:
+				case JPIntegrationMasterType.StaffWork:
 					return jinjiRendo.AutoFlag_StaffWork;
-				case JPIntegrationMasterType.所属情報:
+				case JPIntegrationMasterType.StaffBelong:
 					return jinjiRendo.AutoFlag_StaffBelong;
-				case JPIntegrationMasterType.社員住所:
+				case JPIntegrationMasterType.StaffAddress:
 					return jinjiRendo.AutoFlag_StaffAddress;
-				case JPIntegrationMasterType.社員住居地:
+				case JPIntegrationMasterType.MapImage:
 					return jinjiRendo.AutoFlag_StaffMapImage;
-				case JPIntegrationMasterType.支給控除情報:
+				case JPIntegrationMasterType.StaffPay:
 					return jinjiRendo.AutoFlag_StaffPay;
-				case JPIntegrationMasterType.社員社会保健:
+				case JPIntegrationMasterType.StaffShaho:
 					return jinjiRendo.AutoFlag_StaffShaho;
-				case JPIntegrationMasterType.社員家族:
+				case JPIntegrationMasterType.StaffFamily:
 					return jinjiRendo.AutoFlag_StaffFamily;
 				default:
-					return AutoIntegrationFlag.不可;
+					return AutoIntegrationFlag.CanNotDownload;
 			}
 		}
 
@@ -472,34 +469,34 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 		{
 			switch (masterType)
 			{
-				case JPIntegrationMasterType.会社:
-					return paySetting.AutoFlag_Comp == 1 ? AutoIntegrationFlag.可能 : AutoIntegrationFlag.不可;
-				case JPIntegrationMasterType.部署:
-					return paySetting.AutoFlag_Org == 1 ? AutoIntegrationFlag.可能 : AutoIntegrationFlag.不可;
-				case JPIntegrationMasterType.職種:
-					return paySetting.AutoFlag_Post == 1 ? AutoIntegrationFlag.可能 : AutoIntegrationFlag.不可;
-				case JPIntegrationMasterType.給与科目:
-					return paySetting.AutoFlag_PayItemName == 1 ? AutoIntegrationFlag.可能 : AutoIntegrationFlag.不可;
-				case JPIntegrationMasterType.社員基本:
-					return paySetting.AutoFlag_StaffBasic == 1 ? AutoIntegrationFlag.可能 : AutoIntegrationFlag.不可;
-				case JPIntegrationMasterType.社員顔画像:
-					return paySetting.AutoFlag_StaffFaceImage == 1 ? AutoIntegrationFlag.可能 : AutoIntegrationFlag.不可;
-				case JPIntegrationMasterType.勤務状況:
-					return paySetting.AutoFlag_StaffWork == 1 ? AutoIntegrationFlag.可能 : AutoIntegrationFlag.不可;
-				case JPIntegrationMasterType.所属情報:
-					return paySetting.AutoFlag_StaffBelong == 1 ? AutoIntegrationFlag.可能 : AutoIntegrationFlag.不可;
-				case JPIntegrationMasterType.社員住所:
-					return paySetting.AutoFlag_StaffAddress == 1 ? AutoIntegrationFlag.可能 : AutoIntegrationFlag.不可;
-				case JPIntegrationMasterType.社員住居地:
-					return paySetting.AutoFlag_StaffMapImage == 1 ? AutoIntegrationFlag.可能 : AutoIntegrationFlag.不可;
-				case JPIntegrationMasterType.支給控除情報:
-					return paySetting.AutoFlag_StaffPay == 1 ? AutoIntegrationFlag.可能 : AutoIntegrationFlag.不可;
-				case JPIntegrationMasterType.社員社会保健:
-					return paySetting.AutoFlag_StaffShaho == 1 ? AutoIntegrationFlag.可能 : AutoIntegrationFlag.不可;
-				case JPIntegrationMasterType.社員家族:
-					return paySetting.AutoFlag_StaffFamily == 1 ? AutoIntegrationFlag.可能 : AutoIntegrationFlag.不可;
+				case JPIntegrationMasterType.Comp:
+					return paySetting.AutoFlag_Comp == 1 ? AutoIntegrationFlag.Valid : AutoIntegrationFlag.CanNotDownload;
+				case JPIntegrationMasterType.Org:
+					return paySetting.AutoFlag_Org == 1 ? AutoIntegrationFlag.Valid : AutoIntegrationFlag.CanNotDownload;
+				case JPIntegrationMasterType.Post:
+					return paySetting.AutoFlag_Post == 1 ? AutoIntegrationFlag.Valid : AutoIntegrationFlag.CanNotDownload;
+				case JPIntegrationMasterType.PayItemName:
+					return paySetting.AutoFlag_PayItemName == 1 ? AutoIntegrationFlag.Valid : AutoIntegrationFlag.CanNotDownload;
+				case JPIntegrationMasterType.Staff:
+					return paySetting.AutoFlag_StaffBasic == 1 ? AutoIntegrationFlag.Valid : AutoIntegrationFlag.CanNotDownload;
+				case JPIntegrationMasterType.FaceImage:
+					return paySetting.AutoFlag_StaffFaceImage == 1 ? AutoIntegrationFlag.Valid : AutoIntegrationFlag.CanNotDownload;
+				case JPIntegrationMasterType.StaffWork:
+					return paySetting.AutoFlag_StaffWork == 1 ? AutoIntegrationFlag.Valid : AutoIntegrationFlag.CanNotDownload;
+				case JPIntegrationMasterType.StaffBelong:
+					return paySetting.AutoFlag_StaffBelong == 1 ? AutoIntegrationFlag.Valid : AutoIntegrationFlag.CanNotDownload;
+				case JPIntegrationMasterType.StaffAddress:
+					return paySetting.AutoFlag_StaffAddress == 1 ? AutoIntegrationFlag.Valid : AutoIntegrationFlag.CanNotDownload;
+				case JPIntegrationMasterType.MapImage:
+					return paySetting.AutoFlag_StaffMapImage == 1 ? AutoIntegrationFlag.Valid : AutoIntegrationFlag.CanNotDownload;
+				case JPIntegrationMasterType.StaffPay:
+					return paySetting.AutoFlag_StaffPay == 1 ? AutoIntegrationFlag.Valid : AutoIntegrationFlag.CanNotDownload;
+				case JPIntegrationMasterType.StaffShaho:
+					return paySetting.AutoFlag_StaffShaho == 1 ? AutoIntegrationFlag.Valid : AutoIntegrationFlag.CanNotDownload;
+				case JPIntegrationMasterType.StaffFamily:
+					return paySetting.AutoFlag_StaffFamily == 1 ? AutoIntegrationFlag.Valid : AutoIntegrationFlag.CanNotDownload;
 				default:
-					return AutoIntegrationFlag.不可;
+					return AutoIntegrationFlag.CanNotDownload;
 			}
 		}
 
@@ -512,9 +509,9 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 		/// <returns>連動方向</returns>
 		protected AutoIntegrationDirectionType GetDirectionType(BEJinjiRendo jinjiRendo, JPIntegrationMasterType masterType)
 		{
-			return (masterType == JPIntegrationMasterType.部署
+			return (masterType == JPIntegrationMasterType.Org
 					? jinjiRendo.AutoDirectionType_Org
-					: AutoIntegrationDirectionType.人事から給与);
+					: AutoIntegrationDirectionType.ToPay);
 		}
 
 		/// <summary>
@@ -526,19 +523,19 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 		/// <returns>連動方向</returns>
 		protected AutoIntegrationDirectionType GetDirectionType(BEPayIntegrationSetting paySetting, JPIntegrationMasterType masterType)
 		{
-			if (masterType == JPIntegrationMasterType.部署)
+			if (masterType == JPIntegrationMasterType.Org)
 			{
 				switch (paySetting.AutoDirectionType_Org)
 				{
 					case 1:
-						return AutoIntegrationDirectionType.人事から給与;
+						return AutoIntegrationDirectionType.ToPay;
 					case 3:
-						return AutoIntegrationDirectionType.相互;
+						return AutoIntegrationDirectionType.ToIntegration;
 					case 2:
-						return AutoIntegrationDirectionType.給与から人事;
+						return AutoIntegrationDirectionType.ToJinkyu;
 				}
 			}
-			return AutoIntegrationDirectionType.人事から給与;
+			return AutoIntegrationDirectionType.ToPay;
 		}
 
 		/// <summary>
@@ -554,14 +551,14 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 
 			//人事取込区分の判定
 			bool wasOrgSame = true;
-			if (activeMasterTypeList.Contains(JPIntegrationMasterType.部署) || activeMasterTypeList.Contains(JPIntegrationMasterType.会社))
+			if (activeMasterTypeList.Contains(JPIntegrationMasterType.Org) || activeMasterTypeList.Contains(JPIntegrationMasterType.Comp))
 			{
 				wasOrgSame = (beJinjiRendo.BumonCodeKeta == payIntegrationSetting.LatestOrgHistoryCodeLength);
 			}
 
 			//給与インポート区分の判定
 			bool wasStaffSame = true;
-			if (activeMasterTypeList.Contains(JPIntegrationMasterType.社員基本) || activeMasterTypeList.Contains(JPIntegrationMasterType.会社))
+			if (activeMasterTypeList.Contains(JPIntegrationMasterType.Staff) || activeMasterTypeList.Contains(JPIntegrationMasterType.Comp))
 			{
 				wasStaffSame = (beJinjiRendo.ShainCodeKeta == payIntegrationSetting.StaffCodeLength);
 			}
@@ -600,17 +597,17 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 		{
 			//関連マスタを判定
 			List<JPIntegrationMasterType> relatedTypeList = new List<JPIntegrationMasterType>();
-			if (masterTypeList.Exists(masterType => masterType == JPIntegrationMasterType.部署
-													|| masterType == JPIntegrationMasterType.支給控除情報))
+			if (masterTypeList.Exists(masterType => masterType == JPIntegrationMasterType.Org
+													|| masterType == JPIntegrationMasterType.StaffPay))
 			{
 				//部署・支給控除情報が入っていれば、給与科目も取得する
-				relatedTypeList.Add(JPIntegrationMasterType.給与科目);
+				relatedTypeList.Add(JPIntegrationMasterType.PayItemName);
 			}
-			if (masterTypeList.Exists(masterType => masterType == JPIntegrationMasterType.所属情報))
+			if (masterTypeList.Exists(masterType => masterType == JPIntegrationMasterType.StaffBelong))
 			{
 				//所属情報が入っていれば、部署と職種も取得する
-				relatedTypeList.Add(JPIntegrationMasterType.部署);
-				relatedTypeList.Add(JPIntegrationMasterType.職種);
+				relatedTypeList.Add(JPIntegrationMasterType.Org);
+				relatedTypeList.Add(JPIntegrationMasterType.Post);
 			}
 
 			//取得
@@ -637,7 +634,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 		{
 			//取得
 			MasterProxy master = this.IntegrationHost.CreateMasterProxy();
-			BusinessEntitiesResult<List<BEMasterKind>, List<BEMasterData>> result
+			KG.BusinessEntitiesResult<List<BEMasterKind>, List<BEMasterData>> result
 				= master.Find(masterKindDefinitionNumberList.ConvertAll(target => (int)target));
 			if (result.Status != KG.BusinessStatus.Success)
 			{
@@ -659,7 +656,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 							this.DataCache.Post.MasterDataList.AddRange(masterDataList);
 						});
 					}
-					else if (masterKind.SystemDefinitionNumber == (int)MasterKindDefinitionNumber.続柄)
+					else if (masterKind.SystemDefinitionNumber == (int)MasterKindDefinitionNumber.Relation)
 					{
 						//キャッシュ更新
 						this.DataCache.Relation.LockScope(() =>
@@ -669,7 +666,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 							this.DataCache.Relation.MasterDataList.AddRange(masterDataList);
 						});
 					}
-					else if (masterKind.SystemDefinitionNumber == (int)MasterKindDefinitionNumber.事由コード)
+					else if (masterKind.SystemDefinitionNumber == (int)MasterKindDefinitionNumber.Job)
 					{
 						//キャッシュ更新
 						this.DataCache.Job.LockScope(() =>
@@ -790,7 +787,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 		{
 			//条件を作成
 			BEJPStaffCondition condition = new BEJPStaffCondition();
-			condition.JPStaffDataCondition = this.CreateCondition(masterTypeList);
+			condition.JPStaffDataCondition = CreateCondition(masterTypeList);
 
 			//取得
 			StaffProxy staff = this.IntegrationHost.CreateStaffProxy();
@@ -819,7 +816,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 		{
 			//条件を作成
 			BEJPStaffCondition condition = new BEJPStaffCondition();
-			condition.JPStaffDataCondition = this.CreateCondition(masterTypeList);
+			condition.JPStaffDataCondition = CreateCondition(masterTypeList);
 			condition.IdList = staffIdList;
 
 			//取得

@@ -9,6 +9,26 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 {
     public class BEJPStaff : BusinessEntityBase, IMasterIntId, IEntityId, IMasterCode
     {
+        /// <summary>
+        /// 勤務状態の定数
+        /// </summary>
+        public enum WorkingTypeConstant
+        {
+            /// <summary>
+            /// 入社前
+            /// </summary>
+            EmployedBeforeWork = 10,
+
+            /// <summary>
+            /// 在職
+            /// </summary>
+            Employed = 20,
+
+            /// <summary>
+            /// 退職
+            /// </summary>
+            Retired = 30,
+        }
 
         //
         // ▼このエンティティにプロパティを追加した場合はCopyTo()をきちんと更新すること！▼

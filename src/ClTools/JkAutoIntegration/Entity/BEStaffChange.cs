@@ -5,6 +5,17 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
 {
     public class BEStaffChange : BusinessEntityBase
     {
+        /// <summary>
+        /// 主務・兼務の定数
+        /// </summary>
+        public enum MainTypeConstant
+        {
+            /// <summary>
+            /// 主務
+            /// </summary>
+            Shumu = 1,
+        }
+
         public Int16 LineDistinctionNumber { get; set; }
         public Int32 AnnounceTypeId { get; set; }
         public IntDate AnnounceDate { get; set; }

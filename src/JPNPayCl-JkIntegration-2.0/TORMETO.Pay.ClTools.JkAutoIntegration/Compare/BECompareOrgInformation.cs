@@ -52,9 +52,9 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             this.OrgDict = dataCache.Org.TargetList.ToDictionary(entity => entity.OldId);
             this.KyuyoTaikeiDict = masterInfo.KyuyoTaikeiList.ToDictionary(taikei => taikei.TaikeiKihon.Id);
             this.PayItemNameDict = dataCache.PayItemName.TargetList.ToDictionary(payItem => payItem.Id);
-            var jkTaikeiSyncs = payMasterSyncList.FindAll(masterSync => masterSync.MasterType == JPIntegrationMasterType.KyuyoTaikei);
-            var payTaikeiSyncs = dataCache.JPMasterSync.TargetList.FindAll(masterSync => masterSync.MasterType == JPIntegrationMasterType.KyuyoTaikei);
-            this.CrossTaikeiDict = jkTaikeiSyncs.ToDictionaryCrossId(payTaikeiSyncs);
+            var jkTaikeiSyncs = payMasterSyncList.FindAll(masterSync => masterSync.MasterType == JPIntegrationMasterType.PayItemName);
+            var payTaikeiSyncs = dataCache.JPMasterSync.TargetList.FindAll(masterSync => masterSync.MasterType == JPIntegrationMasterType.PayItemName);
+            this.CrossTaikeiDict = JkAutoIntegrationTool.ToDictionaryCrossId(jkTaikeiSyncs, payTaikeiSyncs);
             // 給与体系なしは0と-1しかnullは来ない
             this.CrossTaikeiDict.Add(0, -1);
             // 給与項目名のコードと体系ＣＤをもとに体系ＣＤを見つける

@@ -55,14 +55,14 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             this.BumonDict = masterInfo.BumonList.ToDictionary(entity => entity.Id);
             this.YakushokuDict = masterInfo.YakushokuList.ToDictionary(yakusyoku => yakusyoku.Id);
 
-            var jkOrgSyncs = dataCache.JPMasterSync.TargetList.FindAll(masterSync => masterSync.MasterType == JPIntegrationMasterType.Soshiki);
-            var paySyncs = payMasterSyncList.FindAll(masterSync => masterSync.MasterType == JPIntegrationMasterType.Soshiki);
-            var dictOrg = jkOrgSyncs.ToDictionaryCrossId(paySyncs);
+            var jkOrgSyncs = dataCache.JPMasterSync.TargetList.FindAll(masterSync => masterSync.MasterType == JPIntegrationMasterType.Org);
+            var paySyncs = payMasterSyncList.FindAll(masterSync => masterSync.MasterType == JPIntegrationMasterType.Org);
+            var dictOrg = JkAutoIntegrationTool.ToDictionaryCrossId(jkOrgSyncs, paySyncs);
             dictOrg.Add(-1, 1); // 未所属の同期は1固定
             this.CrossOrgDict = dictOrg;
-            var jkPostSyncs = dataCache.JPMasterSync.TargetList.FindAll(masterSync => masterSync.MasterType == JPIntegrationMasterType.Yakusyoku);
-            var payPostSyncs = payMasterSyncList.FindAll(masterSync => masterSync.MasterType == JPIntegrationMasterType.Yakusyoku);
-            var dictYakushoku = jkPostSyncs.ToDictionaryCrossId(payPostSyncs);
+            var jkPostSyncs = dataCache.JPMasterSync.TargetList.FindAll(masterSync => masterSync.MasterType == JPIntegrationMasterType.Post);
+            var payPostSyncs = payMasterSyncList.FindAll(masterSync => masterSync.MasterType == JPIntegrationMasterType.Post);
+            var dictYakushoku = JkAutoIntegrationTool.ToDictionaryCrossId(jkPostSyncs, payPostSyncs);
             dictYakushoku.Add(-1, YakusyokuNoEditId);   //対応職種が無い場合、'999を設定
             this.CrossPostDict = dictYakushoku;
             // 人事ｼｽﾃﾑの組織ＣＤを給与商品の部門に一致したら同期テーブルの組織番号をみて見つかったら同期をとる

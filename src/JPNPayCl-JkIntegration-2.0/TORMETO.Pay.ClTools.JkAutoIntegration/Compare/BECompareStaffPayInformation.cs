@@ -40,9 +40,9 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             this.BumonDict = new ReadOnlyDictionary<int, BEBumon>(masterInfo.BumonList.ToDictionary(entity => entity.Id));
             this.KyuyoTaikeiDict = new ReadOnlyDictionary<int, BEKyuyoTaikei>(masterInfo.KyuyoTaikeiList.ToDictionary(taikei => taikei.TaikeiKihon.Id));
             this.PayItemNameDict = new ReadOnlyDictionary<int, BEPayItemName>(dataCache.PayItemName.TargetList.ToDictionary(payItem => payItem.Id));
-            var jkPayItemNameSyncs = dataCache.JPMasterSync.TargetList.FindAll(mastersync => mastersync.MasterType == JPIntegrationMasterType.KyuyoTaikei);
-            var paySyncs = payMasterSyncList.FindAll(masterSync => masterSync.MasterType == JPIntegrationMasterType.KyuyoTaikei);
-            var dict = jkPayItemNameSyncs.ToDictionaryCrossId(paySyncs);
+            var jkPayItemNameSyncs = dataCache.JPMasterSync.TargetList.FindAll(mastersync => mastersync.MasterType == JPIntegrationMasterType.PayItemName);
+            var paySyncs = payMasterSyncList.FindAll(masterSync => masterSync.MasterType == JPIntegrationMasterType.PayItemName);
+            var dict = JkAutoIntegrationTool.ToDictionaryCrossId(jkPayItemNameSyncs, paySyncs);
             dict.Add(-1, 0);
             this.CrossPayItemNameJkIdDict = new ReadOnlyDictionary<int, int>(dict);
             this.CrossPayItemNamePayIdDict = new ReadOnlyDictionary<int, int>(this.CrossPayItemNameJkIdDict.ToDictionary(pair => pair.Value, pair => pair.Key));

@@ -94,13 +94,13 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             // 連動区分
             switch (jinjiRendo.AutoFlag)
             {
-                case AutoIntegrationFlag.自動:
+                case AutoIntegrationFlag.Valid:
                     TextAutoRendo.Text = "自動";
                     // 自動の場合、項目毎の連動方法が表示されるのでテキストを表示する。
                     FlowLayoutPanelRendoDetail.Visible = true;
                     InitializeRendoDetail(jinjiRendo);
                     break;
-                case AutoIntegrationFlag.手動:
+                case AutoIntegrationFlag.CanNotDownload:
                     TextAutoRendo.Text = "手動";
                     // 手動の場合、項目毎の連動方法が無いのでテキストを非表示にする
                     FlowLayoutPanelRendoDetail.Visible = false;
@@ -118,12 +118,12 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
         {
             this.TextComp.Text = GetRendoDetailText(jinjiRendo.AutoFlag_Comp);
             this.TextPost.Text = GetRendoDetailText(jinjiRendo.AutoFlag_Post);
-            this.TextPayItemName.Text = GetRendoDetailText(jinjiRendo.AutoFlag_PayItemName, AutoIntegrationDirectionType.給与から人事);
+            this.TextPayItemName.Text = GetRendoDetailText(jinjiRendo.AutoFlag_PayItemName, AutoIntegrationDirectionType.ToJinkyu);
             this.TextOrg.Text = GetRendoDetailText(jinjiRendo.AutoFlag_Org, jinjiRendo.AutoDirectionType_Org);
             this.TextStaffBasic.Text = GetRendoDetailText(jinjiRendo.AutoFlag_StaffBasic);
             this.TextStaffFaceImage.Text = GetRendoDetailText(jinjiRendo.AutoFlag_StaffFaceImage);
-            this.TextStaffWork.Text = GetRendoDetailText(jinjiRendo.AutoFlag_StaffWork, AutoIntegrationDirectionType.人事から給与);
-            this.TextStaffBelong.Text = GetRendoDetailText(jinjiRendo.AutoFlag_StaffBelong, AutoIntegrationDirectionType.人事から給与);
+            this.TextStaffWork.Text = GetRendoDetailText(jinjiRendo.AutoFlag_StaffWork, AutoIntegrationDirectionType.ToPay);
+            this.TextStaffBelong.Text = GetRendoDetailText(jinjiRendo.AutoFlag_StaffBelong, AutoIntegrationDirectionType.ToPay);
             this.TextStaffAddress.Text = GetRendoDetailText(jinjiRendo.AutoFlag_StaffAddress);
             this.TextStaffMapImage.Text = GetRendoDetailText(jinjiRendo.AutoFlag_StaffMapImage);
             this.TextStaffPay.Text = GetRendoDetailText(jinjiRendo.AutoFlag_StaffPay);
@@ -137,23 +137,23 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
         /// <param name="autoIntegrationFlag"></param>
         /// <param name="directionType"></param>
         /// <returns></returns>
-        private static string GetRendoDetailText(AutoIntegrationFlag autoIntegrationFlag, AutoIntegrationDirectionType directionType = AutoIntegrationDirectionType.双方向)
+        private static string GetRendoDetailText(AutoIntegrationFlag autoIntegrationFlag, AutoIntegrationDirectionType directionType = AutoIntegrationDirectionType.ToIntegration)
         {
             switch (autoIntegrationFlag)
             {
-                case AutoIntegrationFlag.自動:
+                case AutoIntegrationFlag.Valid:
                     switch (directionType)
                     {
-                        case AutoIntegrationDirectionType.双方向:
+                        case AutoIntegrationDirectionType.ToIntegration:
                             return "自動";
-                        case AutoIntegrationDirectionType.人事から給与:
+                        case AutoIntegrationDirectionType.ToPay:
                             return "自動（PCA人事管理→PCA給与）";
-                        case AutoIntegrationDirectionType.給与から人事:
+                        case AutoIntegrationDirectionType.ToJinkyu:
                             return "自動（PCA給与→PCA人事管理）";
                         default:
                             throw new ArgumentException(null, nameof(directionType));
                     }
-                case AutoIntegrationFlag.手動:
+                case AutoIntegrationFlag.CanNotDownload:
                     return "手動";
                 default:
                     throw new ArgumentException(null, nameof(autoIntegrationFlag));

@@ -61,7 +61,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             //支払組織で連携対象外のものをハッシュテーブルに登録
             this.m_OutOfIntegrationIdHash = new HashSet<int>(payMasterSyncList.Where(masterSync =>
                 masterSync.MasterType == JPIntegrationMasterType.Org &&
-                masterSync.JPPairMasterIdState == JPPairMasterIdState.OutOfCoverage).Select(masterSync => masterSync.MasterId));
+                masterSync.JPPairMasterIdState == JPPairMasterIdState.OutOfIntegration).Select(masterSync => masterSync.MasterId));
         }
         #endregion
 

@@ -25,7 +25,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             List<BEShainInformation> sourceShainInfoList = new List<BEShainInformation>() { sourceShainInfo };
             List<BEShainInformation> shainInfoList = new List<BEShainInformation>() { shainInfo };
             List<BEJPMasterSync> payMasterSyncList = new List<BEJPMasterSync>() { payMasterSync };
-            return this.ValidateReferenceToStaff(masterTypeList, sourceShainInfoList, shainInfoList, payMasterSyncList, copyInfo, null, null, KoyomiMode.Standard, false);
+            return this.ValidateReferenceToStaff(masterTypeList, sourceShainInfoList, shainInfoList, payMasterSyncList, copyInfo, null, null, KoyomiMode.Wareki, false);
         }
 
         /// <summary>
@@ -61,7 +61,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             List<BEShainInformation> sourceShainInfoList = new List<BEShainInformation>() { sourceShainInfo };
             List<BEShainInformation> shainInfoList = new List<BEShainInformation>() { shainInfo };
             List<BEJPMasterSync> payMasterSyncList = new List<BEJPMasterSync>() { payMasterSync };
-            BusinessResult result = this.ValidateReferenceToStaff(masterTypeList, sourceShainInfoList, shainInfoList, payMasterSyncList, copyInfo, null, null, KoyomiMode.Standard, false);
+            BusinessResult result = this.ValidateReferenceToStaff(masterTypeList, sourceShainInfoList, shainInfoList, payMasterSyncList, copyInfo, null, null, KoyomiMode.Wareki, false);
             if (result.Status == BusinessStatus.Error)
             {
                 return result;
@@ -131,13 +131,13 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             bool syncData,
             string validateSynbolFunctionCode = null)
         {
-            if (masterTypeList.Contains(JPIntegrationMasterType.受給者) && masterInfo.Kaisha == null)
+            if (masterTypeList.Contains(JPIntegrationMasterType.StaffPay) && masterInfo.Kaisha == null)
             {
                 throw new TormetoArgumentException("給与データを編集する場合は、会社基本情報を指定してください。");
             }
             BECopyToStaffInformation copyInfo = this.CreateCopyToSaffInformation(masterTypeList, payMasterSyncList, masterInfo, false);
             IEnumerable<BEJPMasterSync> payShainMasterSyncs = payMasterSyncList.Where(masterSync => JkAutoIntegrationTool.IsStaffMasterType(masterSync.MasterType));
-            KoyomiMode koyomiMode = masterInfo == null || masterInfo.Kaisha == null ? KoyomiMode.Standard : masterInfo.Kaisha.Koyomi;
+            KoyomiMode koyomiMode = masterInfo == null || masterInfo.Kaisha == null ? KoyomiMode.Wareki : masterInfo.Kaisha.Koyomi;
             BusinessResult result = this.ValidateReferenceToStaff(masterTypeList, sourceShainInfoList, shainInfoList, payShainMasterSyncs, copyInfo, outOfIntegrationFamilyUniqueIdList, reserveList, koyomiMode, syncData, validateSynbolFunctionCode);
             if (result.Status == BusinessStatus.Error)
             {
@@ -189,15 +189,15 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             bool checkStaffAddress = false;
             masterTypeList.ForEach(masterType =>
             {
-                if (masterType == JPIntegrationMasterType.社員所属)
+                if (masterType == JPIntegrationMasterType.StaffBelong)
                 {
                     checkStaffBelong = forCreate;
                 }
-                else if (masterType == JPIntegrationMasterType.受給者)
+                else if (masterType == JPIntegrationMasterType.StaffPay)
                 {
                     checkStaffPay = true;
                 }
-                else if (masterType == JPIntegrationMasterType.社員家族)
+                else if (masterType == JPIntegrationMasterType.StaffFamily)
                 {
                     checkStaffFamily = true;
                     if (outOfIntegrationFamilyUniqueIdList == null)
@@ -205,7 +205,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
                         outOfIntegrationFamilyUniqueIdList = new List<Guid>();
                     }
                 }
-                else if (masterType == JPIntegrationMasterType.社員連絡)
+                else if (masterType == JPIntegrationMasterType.StaffAddress)
                 {
                     checkStaffAddress = true;
                 }
@@ -242,14 +242,14 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
                     if (!copyInfo.CrossOrgDict.ContainsKey(shainInfo.Shain.BumonId))
                     {
                         errorCode = "640";
-                        errorMessage = string.Format(@"{0}自動連動が有効ですが、参照している{1}が{2}に存在しないため、登録できません。", "人事", JkAutoIntegrationTool.GetMasterName(JPIntegrationMasterType.所属), JkAutoIntegrationDefine.JkAppName);
+                        errorMessage = string.Format(@"{0}自動連動が有効ですが、参照している{1}が{2}に存在しないため、登録できません。", "人事", JkAutoIntegrationTool.GetMasterName(JPIntegrationMasterType.StaffBelong), JkAutoIntegrationDefine.JkAppName);
                         break;
                     }
                     //       結合キー項目に入っている役職を指定して、給与側に役職が存在しなければNG
                     if (!copyInfo.CrossPostDict.ContainsKey(shainInfo.Shain.YakushokuId))
                     {
                         errorCode = "640";
-                        errorMessage = string.Format(@"{0}自動連動が有効ですが、参照している{1}が{2}に存在しないため、登録できません。", "人事", JkAutoIntegrationTool.GetMasterName(JPIntegrationMasterType.役職), JkAutoIntegrationDefine.JkAppName);
+                        errorMessage = string.Format(@"{0}自動連動が有効ですが、参照している{1}が{2}に存在しないため、登録できません。", "人事", JkAutoIntegrationTool.GetMasterName(JPIntegrationMasterType.Post), JkAutoIntegrationDefine.JkAppName);
                         break;
                     }
                 }
@@ -263,7 +263,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
                         if (!copyInfo.CrossPayItemNameDict.ContainsKey(shainInfo.Shain.KyuyoTaikeiId))
                         {
                             errorCode = "640";
-                            errorMessage = string.Format(@"{0}自動連動が有効ですが、参照している{1}が{2}に存在しないため、登録できません。", "人事", JkAutoIntegrationTool.GetMasterName(JPIntegrationMasterType.給与項目), JkAutoIntegrationDefine.JkAppName);
+                            errorMessage = string.Format(@"{0}自動連動が有効ですが、参照している{1}が{2}に存在しないため、登録できません。", "人事", JkAutoIntegrationTool.GetMasterName(JPIntegrationMasterType.PayItemName), JkAutoIntegrationDefine.JkAppName);
                             break;
                         }
                     }
@@ -271,7 +271,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
                     {
                         BEShainInformation sourceShainInfo = sourceShainInfoDict[shainInfo.Id];
                         BEJPStaff staff = sourceStaffDict[shainInfo.Id];
-                        BusinessResult result = this.ValidateStaffPayForModify(sourceShainInfo, shainInfo, reserveDict, staff, copyInfo, koyomiMode);
+                        BusinessResult result = ValidateStaffPayForModify(sourceShainInfo, shainInfo, reserveDict, staff, copyInfo, koyomiMode);
                         if (result.Status == BusinessStatus.Error)
                         {
                             errorCode = result.ErrorCode;

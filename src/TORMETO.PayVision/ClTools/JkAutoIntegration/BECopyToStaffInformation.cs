@@ -60,44 +60,44 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             {
                 switch (masterType)
                 {
-                    case JPIntegrationMasterType.CROSSORGANIZATION:
+                    case JPIntegrationMasterType.StaffBelong:
                         // 他組織対応作成をする場合のみ
                         if (useCreate)
                         {
                             // 組織は、JK側の組織連携IDを取得
                             var orgList = JkAutoIntegrationTool.ToDictionaryCrossId(
-                                payMasterSyncList.Where(masterSync => masterSync.MasterType == JPIntegrationMasterType.ORGANIZATION),
-                                dataCache.JPMasterSync.TargetList.Where(masterSync => masterSync.MasterType == JPIntegrationMasterType.ORGANIZATION));
+                                payMasterSyncList.Where(masterSync => masterSync.MasterType == JPIntegrationMasterType.Org),
+                                dataCache.JPMasterSync.TargetList.Where(masterSync => masterSync.MasterType == JPIntegrationMasterType.Org));
 
                             CrossOrgDict = new ReadOnlyDictionary<int, int>(orgList);
 
                             // 職位は、(非)役職から、一時出向で利用することは無いものとし、JK側の組織連携IDを文字列として'-'で初期化して取得
                             var yakushokuId = masterInfo.YakushokuList.Find(yakushoku => yakushoku.Code == "999").Id;
                             var postList = JkAutoIntegrationTool.ToDictionaryCrossId(
-                                payMasterSyncList.Where(masterSync => masterSync.MasterType == JPIntegrationMasterType.POST),
-                                dataCache.JPMasterSync.TargetList.Where(masterSync => masterSync.MasterType == JPIntegrationMasterType.POST));
+                                payMasterSyncList.Where(masterSync => masterSync.MasterType == JPIntegrationMasterType.Post),
+                                dataCache.JPMasterSync.TargetList.Where(masterSync => masterSync.MasterType == JPIntegrationMasterType.Post));
                             postList[yakushokuId] = -1;
 
                             CrossPostDict = new ReadOnlyDictionary<int, int>(postList);
                         }
                         break;
 
-                    case JPIntegrationMasterType.PAYITEMNAME:
+                    case JPIntegrationMasterType.StaffPay:
                         // 支給控除項目名は、028参照ロジックより、基本給を'0'固定で取得し、それ以外もJK側の組織連携IDを文字列として'-'で初期化して取得
                         var payItemList = JkAutoIntegrationTool.ToDictionaryCrossId(
-                            payMasterSyncList.Where(masterSync => masterSync.MasterType == JPIntegrationMasterType.PAYITEM),
-                            dataCache.JPMasterSync.TargetList.Where(masterSync => masterSync.MasterType == JPIntegrationMasterType.PAYITEM));
+                            payMasterSyncList.Where(masterSync => masterSync.MasterType == JPIntegrationMasterType.PayItemName),
+                            dataCache.JPMasterSync.TargetList.Where(masterSync => masterSync.MasterType == JPIntegrationMasterType.PayItemName));
                         payItemList[0] = -1;
 
                         CrossPayItemNameDict = new ReadOnlyDictionary<int, int>(payItemList);
                         break;
 
-                    case JPIntegrationMasterType.SHAKAIHOKEN:
+                    case JPIntegrationMasterType.StaffShaho:
                         // 社会保険辞書
                         ShakaiHokenDict = new ReadOnlyDictionary<int, BEShakaiHoken>(masterInfo.ShakaiHokenList.ToDictionary(shakaiHoken => shakaiHoken.Id));
                         break;
 
-                    case JPIntegrationMasterType.RELATION:
+                    case JPIntegrationMasterType.StaffFamily:
                         // 続柄辞書
                         RelationDict = ToDictionaryRelation(dataCache.Relation.MasterDataList);
                         // 職業辞書

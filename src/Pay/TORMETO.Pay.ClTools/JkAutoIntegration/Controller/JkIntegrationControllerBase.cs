@@ -5,7 +5,6 @@ using TORMETO.BaseFramework;
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.ClTools.JkAutoIntegration.Interface;
 using TORMETO.Pay.ClientProxy;
-using TORMETO.Pay.BusinessComponent;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 {
@@ -19,7 +18,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
         public BusinessResult LockAllOrg()
         {
             OrgProxy orgProxy = IntegrationHost.CreateOrgProxy();
-            var result = orgProxy.LockAll(isLockEntity: true);
+            var result = orgProxy.LockAll(isCheckExist: true);
             if (result.Status != BusinessStatus.Success)
             {
                 return result;
@@ -55,7 +54,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
         public BusinessResult LockAllOrgWithoutEntity()
         {
             OrgProxy orgProxy = IntegrationHost.CreateOrgProxy();
-            var result = orgProxy.LockAll(isLockEntity: false);
+            var result = orgProxy.LockAll(isCheckExist: false);
             if (result.Status != BusinessStatus.Success)
             {
                 return result;
@@ -377,7 +376,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             }
             
             PayItemNameProxy payItemNameProxy = IntegrationHost.CreatePayItemNameProxy();
-            var result = payItemNameProxy.BatchLock(loclTargetList, isLockEntity: true);
+            var result = payItemNameProxy.BatchLock(loclTargetList, isCheckExist: true);
             if (result.Status != BusinessStatus.Success)
             {
                 return result;
@@ -419,7 +418,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             }
 
             PayItemNameProxy payItemNameProxy = IntegrationHost.CreatePayItemNameProxy();
-            var result = payItemNameProxy.BatchLock(loclTargetList, isLockEntity: false);
+            var result = payItemNameProxy.BatchLock(loclTargetList, isCheckExist: false);
             if (result.Status != BusinessStatus.Success)
             {
                 return result;

@@ -39,5 +39,20 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
         /// 家族
         /// </summary>
         Family,
+
+        /// <summary>
+        /// すべて
+        /// </summary>
+        All,
+
+        /// <summary>
+        /// 異動（所属の変更履歴）
+        /// </summary>
+        Change,
+
+        /// <summary>
+        /// 休職・退職
+        /// </summary>
+        Layoff,
     }
 }

@@ -5,19 +5,11 @@ using TORMETO.BaseFramework;
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Rendo;
 using TORMETO.Pay.BusinessEntity.Shain;
-using TORMETO.Pay.BusinessEntity.Setting;
-using TORMETO.Pay.BusinessInterface.Info;
-using TORMETO.Pay.BusinessInterface.Shain;
 using TORMETO.Pay.ClCommon;
 using TORMETO.Pay.ClTools.JkAutoIntegration.Interface;
-using TORMETO.Pay.ClTools.JkAutoIntegration.Reader;
-using TORMETO.Pay.ClTools.JkAutoIntegration.Updater;
 using TORMETO.Pay.Tools;
-using TORMETO.Pay.Tools.CalcTools;
-using TORMETO.BaseFramework.ClientProxy.JkPayIntegration;
 using System.Linq;
 using TORMETO.Pay.ClientProxy;
-using TORMETO.Pay.ClTools.JkAutoIntegration.Referrer;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 {
@@ -34,7 +26,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
         /// <returns>生成した給与情報同期情報作成コンポーネント。</returns>
         public CompSyncInfoCreator CreateSyncInfoCreatorComp(BEJPMasterSync payMasterSync, BEKaisha payEntity)
         {
-            System.Collections.Generic.List<BEJPMasterSync> soRegulations = this.DataCache.JPMasterSync.TargetList.FindAll(masterSync => masterSync.MasterType == JPIntegrationMasterType.So規定設定);
+            System.Collections.Generic.List<BEJPMasterSync> soRegulations = this.DataCache.JPMasterSync.TargetList.FindAll(masterSync => masterSync.MasterType == JPIntegrationMasterType.Comp);
             return new CompSyncInfoCreator(new System.Collections.Generic.List<BEJPMasterSync> { payMasterSync }, soRegulations, payEntity,
                 this.DataCache.Comp.Target);
         }

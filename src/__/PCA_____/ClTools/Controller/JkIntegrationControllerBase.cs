@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TORMETO.BaseFramework;
-using TORMETO.BusinessComponent;
 using TORMETO.Pay.BusinessEntity;
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Shain;
-using TORMETO.Pay.BusinessInterface;
 using TORMETO.Pay.ClientProxy;
 using TORMETO.Pay.Tools;
 
@@ -61,7 +59,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
         /// </remarks>
         public BusinessResult CheckConstraintsShain(List<JPIntegrationMasterType> masterTypeList, BEJPStaff staff, List<BEJPMasterSync> payMasterSyncList)
         {
-            if (masterTypeList.Contains(JPIntegrationMasterType.Taikei))
+            if (masterTypeList.Contains(JPIntegrationMasterType.StaffPay))
             {
                 var jkStartDateList = staff.PayList.Select(staffPay => staffPay.StartDate).ToList();
                 IntDate jkStartDateContainsToday = JkAutoIntegrationTool.FindContainsDate(jkStartDateList, IntDate.Today);
@@ -103,17 +101,17 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             BusinessResult result = new BusinessResult();
 
             //日付が未設定の場合は「未設定」と表示する。
-            Func<IntDate, string> toDisplayDate = targetDate => !targetDate.IsEmpty() ? targetDate.ToDisplayString(koyomiMode, IntDateDisplayStyle.YmdKanji) : "未設定";
+            Func<IntDate, string> toDisplayDate = targetDate => !targetDate.IsEmpty() ? targetDate.ToDisplayString(koyomiMode, IntDateDisplayStyle.Full) : "未設定";
 
             //人事の編集後の情報を使用して、給与の修正後のスタッフの情報を取得する。また、削除予定を取り除かないと本来の情報でないため、ここでしっかりとリストを完成させる。
             BEJPStaff shainStaff = (BEJPStaff)jkStaff.Clone();
             JkIntegrationValueCopier_ToJk.CopyToStaff(new List<JPIntegrationMasterType>
             {
-                JPIntegrationMasterType.Taikei
+                JPIntegrationMasterType.StaffPay
             }, sourceShain, shainInfo, null, shainStaff, copyInfo, false, null);
 
             //ValidateとCheckの関係上、Validateで削除履歴について考えなくて良いように編集して判定へ流す。
-            shainStaff.PayList.RemoveAll(staffPay => staffPay.LineOperationType == (int)BEOperationStatus.Remove);
+            shainStaff.PayList.RemoveAll(staffPay => staffPay.LineOperationType == (int)OperationType.Erase);
 
             //削除処理を行ったため、逆順になっている可能性がある。XMLで保存するため、ソートを行う。
             shainStaff.PayList.Sort((a, b) => IntDate.Compare(a.StartDate, b.StartDate));
@@ -283,7 +281,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
         /// </returns>
         private BusinessResult PrepareCreateReferenceToStaffForCreate(List<JPIntegrationMasterType> masterTypeList, IEnumerable<BEShainInformation> shainInfos)
         {
-            if (!masterTypeList.Contains(JPIntegrationMasterType.Fuyou))
+            if (!masterTypeList.Contains(JPIntegrationMasterType.StaffFamily))
             {
                 return new BusinessResult();
             }
@@ -313,7 +311,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
         /// </exception>
         private BusinessResult PrepareCreateReferenceToStaffForModify(List<JPIntegrationMasterType> masterTypeList, IEnumerable<BEShainInformation> sourceShainInfos, IEnumerable<BEShainInformation> shainInfos)
         {
-            if (!masterTypeList.Contains(JPIntegrationMasterType.Fuyou))
+            if (!masterTypeList.Contains(JPIntegrationMasterType.StaffFamily))
             {
                 return new BusinessResult();
             }
@@ -358,7 +356,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
         /// </returns>
         private BusinessResult CreateReferenceToStaff(List<JPIntegrationMasterType> masterTypeList, IEnumerable<BEShainInformation> shainInfos, BECopyToStaffInformation copyInfo)
         {
-            if (!masterTypeList.Contains(JPIntegrationMasterType.Fuyou))
+            if (!masterTypeList.Contains(JPIntegrationMasterType.StaffFamily))
             {
                 return new BusinessResult();
             }
@@ -378,8 +376,8 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 
             MasterProxy proxy = IntegrationHost.CreateMasterProxy();
 
-            MasterDataCreater relationCreater = new MasterDataCreater(this.DataCache.Relation, proxy, MasterKindDefinitionNumber.Relation);
-            MasterDataCreater jobCreater = new MasterDataCreater(this.DataCache.Job, proxy, MasterKindDefinitionNumber.Job);
+            MasterDataCreater relationCreater = new MasterDataCreater(this.DataCache.Relation, proxy, JkAutoIntegrationDefine.MasterDataCodeLength);
+            MasterDataCreater jobCreater = new MasterDataCreater(this.DataCache.Job, proxy, JkAutoIntegrationDefine.MasterDataCodeLength);
             foreach (BEShainFuyou shainFuyou in shainFuyouList)
             {
                 if (!relationCreater.ContainsText(shainFuyou.Tsuzukigara))

@@ -24,7 +24,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             BEPayItemName jkTarget = this.DataCache.PayItemName.FindEntity(pairMasterId);
             if (jkTarget == null)
             {
-                return this.CreateNotExistResult();
+                return CreateNotExistResult();
             }
 
             BEPayItemName jkAfterEntity = (BEPayItemName)jkTarget.Clone();
@@ -284,7 +284,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             BEMasterData jkEntity = this.DataCache.Post.FindEntity(pairMasterId);
             if (jkEntity == null)
             {
-                return this.CreateNotExistResult();
+                return CreateNotExistResult();
             }
 
             var modifyEntity = (BEMasterData)jkEntity.Clone();
@@ -345,7 +345,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             BEMasterData jkTarget = this.DataCache.Post.FindEntity(pairMasterId);
             if (jkTarget == null)
             {
-                return this.CreateNotExistResult();
+                return CreateNotExistResult();
             }
 
             BEMasterData jkAfterEntity = (BEMasterData)jkTarget.Clone();
@@ -434,7 +434,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
                     throw new BaseFramework.TormetoArgumentException("指定されたマスターは読み込まれていません。Findを実行してください。");
                 }
 
-                Common.Const.MasterKindDefinitionNumber definitionNumber = (Common.Const.MasterKindDefinitionNumber)jpMasterData.Target.SystemDefinitionNumber;
+                MasterKindDefinitionNumber definitionNumber = (MasterKindDefinitionNumber)jpMasterData.Target.SystemDefinitionNumber;
                 this.InitializeNameHash(definitionNumber, jpMasterData.MasterDataList);
 
                 this.m_MasterKindId = jpMasterData.Target.Id;
@@ -446,11 +446,11 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
                 this.m_MasterKindName = BaseFramework.Tool.GetEnumFieldText(definitionNumber);
             }
 
-            private void InitializeNameHash(Common.Const.MasterKindDefinitionNumber definitionNumber, List<BEMasterData> masterDataList)
+            private void InitializeNameHash(MasterKindDefinitionNumber definitionNumber, List<BEMasterData> masterDataList)
             {
                 switch (definitionNumber)
                 {
-                    case Common.Const.MasterKindDefinitionNumber.Relation:
+                    case MasterKindDefinitionNumber.Relation:
                         {
                             this.m_NameHash = new HashSet<string>(
                                 masterDataList.Select(relation => relation.ShortName)
@@ -458,7 +458,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
                             return;
                         }
 
-                    case Common.Const.MasterKindDefinitionNumber.Job:
+                    case MasterKindDefinitionNumber.Job:
                         {
                             this.m_NameHash = new HashSet<string>(
                                 masterDataList.Select(job => job.Name1)
@@ -598,11 +598,11 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
                 };
             }
 
-            private Func<string, string, BEMasterData> GetCreateEntityFunc(Common.Const.MasterKindDefinitionNumber definitionNumber)
+            private Func<string, string, BEMasterData> GetCreateEntityFunc(MasterKindDefinitionNumber definitionNumber)
             {
                 switch (definitionNumber)
                 {
-                    case Common.Const.MasterKindDefinitionNumber.Relation:
+                    case MasterKindDefinitionNumber.Relation:
                         {
                             return (code, text) => new BEMasterData()
                             {
@@ -613,7 +613,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
                             };
                         }
 
-                    case Common.Const.MasterKindDefinitionNumber.Job:
+                    case MasterKindDefinitionNumber.Job:
                         {
                             return (code, text) => new BEMasterData()
                             {

@@ -1,6 +1,5 @@
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Rendo;
-using TORMETO.Pay.ClTools.JkApiProxy;
 using System.Collections.Generic;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration
@@ -37,8 +36,8 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
         {
             get
             {
-                return (JPUpdateState == JPUpdateState.JkLatest && DirectionType == AutoIntegrationDirectionType.JKtoPay)
-                    || (JPUpdateState == JPUpdateState.PayLatest && DirectionType == AutoIntegrationDirectionType.PaytoJK);
+                return (JPUpdateState == JPUpdateState.JkLatest && DirectionType == AutoIntegrationDirectionType.ToPay)
+                    || (JPUpdateState == JPUpdateState.PayLatest && DirectionType == AutoIntegrationDirectionType.ToJinkyu);
             }
         }
         /// <summary>

@@ -58,7 +58,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
         public BESyncContentReserve(SyncReserveState state, BEShainReserve payReserve, BEShainReserve jkReserve, BEPayIntegrationSetting setting)
         {
             State = state;
-            DirectionType = AutoIntegrationDirectionType.Default;
+            DirectionType = AutoIntegrationDirectionType.ToPay;
             if (payReserve != null)
             {
                 m_EraseReserveList.Add(payReserve);

@@ -1,6 +1,5 @@
 using TORMETO.BaseFramework;
 using TORMETO.Pay.BusinessEntity.Shain;
-using TORMETO.Pay.ClTools.JkApiProxy;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration
 {

@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using TORMETO.BaseFramework;
-using TORMETO.ClientProxy;
 using TORMETO.Pay.BusinessEntity;
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Rendo;
-using TORMETO.Pay.BusinessInterface;
 using TORMETO.Pay.ClientProxy;
 using TORMETO.Pay.ClCommon;
 using System.Windows.Forms;
@@ -38,7 +36,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller {
 
         public override List<JPIntegrationMasterType> ActiveMasterTypeList {
             get {
-                return AutoFlagDict.Where((pair) => pair.Value == AutoIntegrationFlag.REALTIME).Select((pair) => pair.Key).ToList();
+                return AutoFlagDict.Where((pair) => pair.Value == AutoIntegrationFlag.Valid).Select((pair) => pair.Key).ToList();
             }
         }
 
@@ -52,7 +50,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller {
             // 初期値
             InitializeIntegrationMode(new CheckAutoFlagsResult());
 
-            m_OrgDirection = AutoIntegrationDirectionType.Rendo;
+            m_OrgDirection = AutoIntegrationDirectionType.ToPay;
 
         }
 
@@ -83,7 +81,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller {
             m_JinjiRendo = lockResult.Target;
 
             // 連動先が空だったら未設定という意味である
-            if (string.IsNullOrEmpty(m_JinjiRendo.DatabaseName) || m_JinjiRendo.AutoFlag == AutoIntegrationFlag.AUTO) {
+            if (string.IsNullOrEmpty(m_JinjiRendo.DatabaseName) || m_JinjiRendo.AutoFlag == AutoIntegrationFlag.CanNotDownload) {
                 m_HaveToManual = true;
                 return result;
             }
@@ -98,7 +96,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller {
             JkInstalled = applicationValidateResult.JkInstalled;
 
             // 自動連動時   :人事がインストールされていないかバージョンが新しくない場合はマニュアル連動に切り替える
-            if (m_JinjiRendo.AutoFlag == AutoIntegrationFlag.AUTO) {
+            if (m_JinjiRendo.AutoFlag == AutoIntegrationFlag.Valid) {
                 if (!applicationValidateResult.JkInstalled || !applicationValidateResult.IsRequiredVersionLater) {
                     m_HaveToManual = true;
                     return result;
@@ -201,7 +199,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller {
             }
 
             // 比較元の会社基本情報と比較先の会社基本情報を比較する。
-            if (AutoFlagDict[JPIntegrationMasterType.COMPMST] == AutoIntegrationFlag.REALTIME) {
+            if (AutoFlagDict[JPIntegrationMasterType.Comp] == AutoIntegrationFlag.Valid) {
 
                 BusinessBoolResult comapreResult = CheckCompSync();
 
@@ -245,7 +243,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller {
 
                     temp.AutoFlagDict[autoType] = GetAutoMode(m_JinjiRendo, autoType);
 
-                    if (autoType == JPIntegrationMasterType.ORG) {
+                    if (autoType == JPIntegrationMasterType.Org) {
                         temp.DirectionDict[autoType] = GetDirectionType(m_JinjiRendo, autoType);
                     }
                 }
@@ -383,7 +381,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller {
             }
 
             // スタートアップ時には同期しているか見て、不一致ならば停止させる。
-            if (AutoFlagDict[JPIntegrationMasterType.COMPMST] == AutoIntegrationFlag.REALTIME) {
+            if (AutoFlagDict[JPIntegrationMasterType.Comp] == AutoIntegrationFlag.Valid) {
 
                 BusinessBoolResult comapreResult = CheckCompSync();
 
@@ -410,7 +408,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller {
         private BusinessBoolResult CheckCompSync() {
             BusinessBoolResult compareResult = new BusinessBoolResult() { BusinessValue = true };
 
-            BusinessEntityResult<CompareSyncResult> entityResult = base.CompareMasterSync(new List<JPIntegrationMasterType> { JPIntegrationMasterType.COMPMST });
+            BusinessEntityResult<CompareSyncResult> entityResult = base.CompareMasterSync(new List<JPIntegrationMasterType> { JPIntegrationMasterType.Comp });
 
             if (entityResult.Status == BusinessStatus.Error) {
                 compareResult.SetErrorInfo(entityResult.ErrorCode, entityResult.ErrorMessage);
@@ -495,9 +493,9 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller {
 
             AutoFlagDict = new ReadOnlyDictionary<JPIntegrationMasterType, AutoIntegrationFlag>(checkAutoFlagsResult.AutoFlagDict);
 
-            m_OrgDirection = checkAutoFlagsResult.DirectionDict[JPIntegrationMasterType.ORG];
+            m_OrgDirection = checkAutoFlagsResult.DirectionDict[JPIntegrationMasterType.Org];
 
-            EditModeOrg = m_OrgDirection != AutoIntegrationDirectionType.Jinji;
+            EditModeOrg = m_OrgDirection != AutoIntegrationDirectionType.ToPay;
         }
 
 
@@ -540,14 +538,14 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller {
 
 
         private List<JPIntegrationMasterType> FindAllIsRendo(List<JPIntegrationMasterType> masterTypeList) {
-            return masterTypeList.FindAll((masterType) => (AutoFlagDict[masterType] == AutoIntegrationFlag.REALTIME && (masterType != JPIntegrationMasterType.ORG || EditModeOrg)));
+            return masterTypeList.FindAll((masterType) => (AutoFlagDict[masterType] == AutoIntegrationFlag.Valid && (masterType != JPIntegrationMasterType.Org || EditModeOrg)));
         }
 
         public override AutoIntegrationDirectionType GetDirectionType(JPIntegrationMasterType masterType) {
-            if (masterType == JPIntegrationMasterType.ORG) {
+            if (masterType == JPIntegrationMasterType.Org) {
                 return this.m_OrgDirection;
             } 
-            return AutoIntegrationDirectionType.Rendo;
+            return AutoIntegrationDirectionType.ToPay;
         }
     }
 }

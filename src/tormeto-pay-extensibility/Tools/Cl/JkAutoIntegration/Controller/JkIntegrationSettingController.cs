@@ -11,7 +11,6 @@ using TORMETO.Pay.BusinessEntity.Shain;
 using TORMETO.Pay.ClCommon;
 using TORMETO.Pay.Tools;
 
-using TORMETO.Pay.BusinessEntity.Shaho;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 {
@@ -530,7 +529,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
         public String CheckConstraintsStartAutoIntegrationMasters(BEJinjiRendo beJinjiRendo, List<BEShainInformation> shainInfoList, BEMasterInformation masterInfo)
         {
             // すべて手動の場合は例外なし
-            if (beJinjiRendo.AutoFlag == AutoIntegrationFlag.Manual)
+            if (beJinjiRendo.AutoFlag == AutoIntegrationFlag.CanNotDownload)
             {
                 return String.Empty;
             }
@@ -1140,12 +1139,12 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
         /// <returns>連動の各区分の連動方向のタイプ</returns>
         public override AutoIntegrationDirectionType GetDirectionType(JPIntegrationMasterType masterType)
         {
-            if (this.DataCache.PayIntegrationSetting == null || masterType != JPIntegrationMasterType.Shain)
+            if (this.DataCache.PayIntegrationSetting == null || masterType != JPIntegrationMasterType.Staff)
             {
-                return AutoIntegrationDirectionType.WithLeft;
+                return AutoIntegrationDirectionType.ToPay;
             }
 
-            return this.GetDirectionType(this.DataCache.PayIntegrationSetting.Target, JPIntegrationMasterType.Shain);
+            return this.GetDirectionType(this.DataCache.PayIntegrationSetting.Target, JPIntegrationMasterType.Staff);
         }
     }
 }

@@ -150,5 +150,10 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
         /// メッセージ用の人事連動メニュー操作説明への参照を表します。
         /// </summary>
         public const string JinjiRendoProgramStringOnMessage = "「随時」-「人事連動」-「人事連動設定」";
+
+        /// <summary>
+        /// 人事の区分マスタデータ（続柄・職業）のコード桁数を表します。
+        /// </summary>
+        public const int MasterDataCodeLength = 3;
     }
 }

@@ -2,16 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TORMETO.BaseFramework;
-using TORMETO.BaseFramework.DateTimeCommon;
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Shain;
-using TORMETO.Pay.BusinessEntity.TM;
-using TORMETO.Pay.BusinessInterface.Shain;
-using TORMETO.Pay.ClTools.JkAutoIntegration.Requester;
-using TORMETO.Pay.CommonTools.Shaho;
-using TORMETO.Pay.LongData.Qualification.QualificationByYear;
-using TORMETO.Pay.Shain.JkRecordInformation;
-using TORMETO.Pay.Shaho;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 {
@@ -515,7 +507,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             var copyInfo = CreateCopyToSaffInformation(masterTypeList, payMasterSyncList, masterInfo, true);
 
             var targetStaff = new BEJPStaff();
-            JkIntegrationValueCopier_ToJk.CopyToStaff(masterTypeList, null, shainInfo, reserveList, targetStaff, copyInfo, true);
+            JkIntegrationValueCopier_ToJk.CopyToStaff(masterTypeList, null, shainInfo, reserveList, targetStaff, copyInfo, true, null);
 
             // 連携同期IDを生成して割り当てる
             targetStaff.JPMasterSyncId.JPMasterSyncId_Address = Guid.NewGuid().ToString();
@@ -585,7 +577,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             shainInfoList.ForEach(shainInfo =>
             {
                 var jpStaff = new BEJPStaff();
-                JkIntegrationValueCopier_ToJk.CopyToStaff(masterTypeList, null, shainInfo, null, jpStaff, copyInfo, true);
+                JkIntegrationValueCopier_ToJk.CopyToStaff(masterTypeList, null, shainInfo, null, jpStaff, copyInfo, true, null);
                 jpStaffList.Add(jpStaff);
             });
 

@@ -6,7 +6,6 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
     using TORMETO.BaseFramework;
     using TORMETO.Pay.BusinessEntity.Master;
     using TORMETO.Pay.BusinessEntity.Shain;
-    using TORMETO.Pay.BusinessInterface.Shain;
     using TORMETO.Pay.ClTools.JkAutoIntegration.Interface;
 
     /// <summary>
@@ -226,7 +225,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             var currentEntity = this.DataCache.Staff.FindEntity(pairMasterId);
             if (currentEntity == null)
             {
-                var error = this.CreateNotExistResult();
+                var error = CreateNotExistResult();
                 return new BusinessEntityResult<BEJPStaff>
                 {
                     ErrorCode = error.ErrorCode,
@@ -237,14 +236,14 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             var copiedEntity = (BEJPStaff)currentEntity.Clone();
 
             // 予約情報から社員を更新
-            var createReserveList = createList != null ? createList.FindAll(reserve => reserve.ItemType == ItemType.Tanto) : new List<BEShainReserve>();
-            var modifyReserveList = modifyList != null ? modifyList.FindAll(reserve => reserve.ItemType == ItemType.Tanto) : new List<BEShainReserve>();
-            var eraseReserveList = eraseList != null ? eraseList.FindAll(reserve => reserve.ItemType == ItemType.Tanto) : new List<BEShainReserve>();
+            var createReserveList = createList != null ? createList.FindAll(reserve => reserve.ItemType == ItemType.Syokusyu) : new List<BEShainReserve>();
+            var modifyReserveList = modifyList != null ? modifyList.FindAll(reserve => reserve.ItemType == ItemType.Syokusyu) : new List<BEShainReserve>();
+            var eraseReserveList = eraseList != null ? eraseList.FindAll(reserve => reserve.ItemType == ItemType.Syokusyu) : new List<BEShainReserve>();
             JkIntegrationValueCopier_ToJk.CopyToStaffReserve(shainInfo, createReserveList, modifyReserveList, eraseReserveList, copiedEntity, copyInfo);
             copiedEntity.JPMasterSyncId.JPMasterSyncId_Pay = shainInfo.ShainSyncIdDictionary[JPIntegrationMasterType.Staff].ToString();
 
             var staffProxy = IntegrationHost.CreateStaffProxy();
-            var result = staffProxy.Modify(copiedEntity, this.CreateCondition(targetTypeList));
+            var result = staffProxy.Modify(copiedEntity, CreateCondition(targetTypeList));
             if (result.Status != BusinessStatus.Success)
             {
                 return result;
@@ -283,7 +282,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
                 BEJPStaff currentEntity = null;
                 if (!currentEntityDictionary.TryGetValue(pairMasterId, out currentEntity))
                 {
-                    var error = this.CreateNotExistResult();
+                    var error = CreateNotExistResult();
                     return new BusinessEntityResult<List<BEJPStaff>>
                     {
                         ErrorCode = error.ErrorCode,
@@ -300,7 +299,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             }
 
             var staffProxy = IntegrationHost.CreateStaffProxy();
-            var result = staffProxy.BatchModify(list, this.CreateCondition(targetTypeList));
+            var result = staffProxy.BatchModify(list, CreateCondition(targetTypeList));
             if (result.Status != BusinessStatus.Success)
             {
                 return result;
@@ -325,16 +324,16 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             var copyInfo = this.CreateCopyToSaffInformation(targetTypeList, payMasterSyncList, null, false);
 
             if (shainInfo.Shain.KyuyoTaikeiId != 0 && !copyInfo.CrossPayItemNameDict.ContainsKey(shainInfo.Shain.KyuyoTaikeiId) ||
-                (createList != null && createList.Where(reserve => reserve.ItemType == ItemType.Tanto && reserve.Content != 0).Any(reserve => !copyInfo.CrossPayItemNameDict.ContainsKey(reserve.Content))) ||
-                (modifyList != null && modifyList.Where(reserve => reserve.ItemType == ItemType.Tanto && reserve.Content != 0).Any(reserve => !copyInfo.CrossPayItemNameDict.ContainsKey(reserve.Content))) ||
-                (eraseList != null && eraseList.Where(reserve => reserve.ItemType == ItemType.Tanto && reserve.Content != 0).Any(reserve => !copyInfo.CrossPayItemNameDict.ContainsKey(reserve.Content))))
+                (createList != null && createList.Where(reserve => reserve.ItemType == ItemType.Syokusyu && reserve.Content != 0).Any(reserve => !copyInfo.CrossPayItemNameDict.ContainsKey(reserve.Content))) ||
+                (modifyList != null && modifyList.Where(reserve => reserve.ItemType == ItemType.Syokusyu && reserve.Content != 0).Any(reserve => !copyInfo.CrossPayItemNameDict.ContainsKey(reserve.Content))) ||
+                (eraseList != null && eraseList.Where(reserve => reserve.ItemType == ItemType.Syokusyu && reserve.Content != 0).Any(reserve => !copyInfo.CrossPayItemNameDict.ContainsKey(reserve.Content))))
             {
-                var errorMessage = string.Format("{0}自動連動が有効ですが、参照している{1}が{2}に存在しないため、登録できません。", "人事", JkAutoIntegrationTool.GetMasterName(JPIntegrationMasterType.Tanto), JkAutoIntegrationDefine.JkAppName);
+                var errorMessage = string.Format("{0}自動連動が有効ですが、参照している{1}が{2}に存在しないため、登録できません。", "人事", JkAutoIntegrationTool.GetMasterName(JPIntegrationMasterType.Post), JkAutoIntegrationDefine.JkAppName);
                 return new BusinessResult
                 {
                     ErrorCode = string.Empty,
                     ErrorMessage = errorMessage,
-                    ErrorLevel = BusinessErrorLevel.Warn,
+                    ErrorLevel = BusinessErrorLevel.Warning,
                 };
             }
 
@@ -359,23 +358,23 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             {
                 var errorMessage = string.Empty;
 
-                if (reserve.ItemType == ItemType.Busho)
+                if (reserve.ItemType == ItemType.Bumon)
                 {
                     if (pairBushoDictionary == null)
                     {
-                        pairBushoDictionary = JkAutoIntegrationTool.ToDictionaryCrossId(payMasterSyncList.FindAll(masterSync => masterSync.MasterType == JPIntegrationMasterType.Busho), DataCache.JPMasterSync.TargetList.FindAll(masterSync => masterSync.MasterType == JPIntegrationMasterType.Busho));
+                        pairBushoDictionary = JkAutoIntegrationTool.ToDictionaryCrossId(payMasterSyncList.FindAll(masterSync => masterSync.MasterType == JPIntegrationMasterType.Org), DataCache.JPMasterSync.TargetList.FindAll(masterSync => masterSync.MasterType == JPIntegrationMasterType.Org));
                     }
 
                     if (!pairBushoDictionary.ContainsKey(reserve.Content))
                     {
-                        errorMessage = string.Format("{0}自動連動が有効ですが、参照している{1}が{2}に存在しないため、登録できません。", "人事", JkAutoIntegrationTool.GetMasterName(JPIntegrationMasterType.Busho), JkAutoIntegrationDefine.PayAppName);
+                        errorMessage = string.Format("{0}自動連動が有効ですが、参照している{1}が{2}に存在しないため、登録できません。", "人事", JkAutoIntegrationTool.GetMasterName(JPIntegrationMasterType.Org), JkAutoIntegrationDefine.PayAppName);
                     }
                 }
                 else if (reserve.ItemType == ItemType.Yakushoku)
                 {
                     if (pairYakushokuDictionary == null)
                     {
-                        pairYakushokuDictionary = JkAutoIntegrationTool.ToDictionaryCrossId(payMasterSyncList.FindAll(masterSync => masterSync.MasterType == JPIntegrationMasterType.Yakushoku), DataCache.JPMasterSync.TargetList.FindAll(masterSync => masterSync.MasterType == JPIntegrationMasterType.Yakushoku));
+                        pairYakushokuDictionary = JkAutoIntegrationTool.ToDictionaryCrossId(payMasterSyncList.FindAll(masterSync => masterSync.MasterType == JPIntegrationMasterType.Post), DataCache.JPMasterSync.TargetList.FindAll(masterSync => masterSync.MasterType == JPIntegrationMasterType.Post));
 
                         // 役職コード999は登録不要のため、存在するものとして扱う。
                         var noneId = yakushokuList.Find(yakushoku => yakushoku.Code == "999").Id;
@@ -384,20 +383,20 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 
                     if (!pairYakushokuDictionary.ContainsKey(reserve.Content))
                     {
-                        errorMessage = string.Format("{0}自動連動が有効ですが、参照している{1}が{2}に存在しないため、登録できません。", "人事", JkAutoIntegrationTool.GetMasterName(JPIntegrationMasterType.Yakushoku), JkAutoIntegrationDefine.PayAppName);
+                        errorMessage = string.Format("{0}自動連動が有効ですが、参照している{1}が{2}に存在しないため、登録できません。", "人事", JkAutoIntegrationTool.GetMasterName(JPIntegrationMasterType.Post), JkAutoIntegrationDefine.PayAppName);
                     }
                 }
-                else if (reserve.ItemType == ItemType.Tanto)
+                else if (reserve.ItemType == ItemType.Syokusyu)
                 {
                     if (pairTantoDictionary == null)
                     {
-                        pairTantoDictionary = JkAutoIntegrationTool.ToDictionaryCrossId(payMasterSyncList.FindAll(masterSync => masterSync.MasterType == JPIntegrationMasterType.Tanto), DataCache.JPMasterSync.TargetList.FindAll(masterSync => masterSync.MasterType == JPIntegrationMasterType.Tanto));
+                        pairTantoDictionary = JkAutoIntegrationTool.ToDictionaryCrossId(payMasterSyncList.FindAll(masterSync => masterSync.MasterType == JPIntegrationMasterType.Post), DataCache.JPMasterSync.TargetList.FindAll(masterSync => masterSync.MasterType == JPIntegrationMasterType.Post));
                     }
 
                     // 任意なので、0以外が入っている場合のみ確認する。
                     if (reserve.Content != 0 && !pairTantoDictionary.ContainsKey(reserve.Content))
                     {
-                        errorMessage = string.Format("{0}自動連動が有効ですが、参照している{1}が{2}に存在しないため、登録できません。", "人事", JkAutoIntegrationTool.GetMasterName(JPIntegrationMasterType.Tanto), JkAutoIntegrationDefine.PayAppName);
+                        errorMessage = string.Format("{0}自動連動が有効ですが、参照している{1}が{2}に存在しないため、登録できません。", "人事", JkAutoIntegrationTool.GetMasterName(JPIntegrationMasterType.Post), JkAutoIntegrationDefine.PayAppName);
                     }
                 }
 
@@ -425,12 +424,12 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
                 return BEShainInformation.StaffJPIntegrationMasterTypes.ToList();
             }
 
-            var deletedWork = this.ActiveMasterTypeList.Contains(JPIntegrationMasterType.Work) && eraseList.Any(reserve => reserve.ItemType == ItemType.WorkNissu || reserve.ItemType == ItemType.WorkNissuKeisan || reserve.ItemType == ItemType.WorkJikan);
+            var deletedWork = this.ActiveMasterTypeList.Contains(JPIntegrationMasterType.StaffWork) && eraseList.Any(reserve => reserve.ItemType == ItemType.Shurojokyo || reserve.ItemType == ItemType.KyushokuJiyu || reserve.ItemType == ItemType.TaishokuDate);
 
             var result = new List<JPIntegrationMasterType>();
 
-            var types = deletedWork && JkIntegrationCompareTool.CompareStaffWorkReserve(shainInfo, currentEntity, reserveList, KoyomiMode.Staff, this.DataCache.PayIntegrationSetting.Target).Any()
-                      ? new[] { JPIntegrationMasterType.Work }
+            var types = deletedWork && JkIntegrationCompareTool.CompareStaffWorkReserve(shainInfo, currentEntity, reserveList, KoyomiMode.Wareki, this.DataCache.PayIntegrationSetting.Target).Any()
+                      ? new[] { JPIntegrationMasterType.StaffWork }
                       : new JPIntegrationMasterType[] { };
 
             result.AddRange(types);

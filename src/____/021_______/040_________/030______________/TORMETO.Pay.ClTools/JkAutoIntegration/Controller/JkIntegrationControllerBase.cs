@@ -195,7 +195,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
         public BaseFramework.BusinessEntityResult<List<BEJPStaff>> BatchChangeCodeStaff(List<BusinessEntity.Shain.BEShainInformation> shainInfoList, List<BusinessEntity.Master.BEJPMasterSync> payMasterSyncList)
         {
             var staffDict = DataCache.Staff.TargetList.ToDictionary(staff => staff.Id);
-            var jpMasterSyncDict = payMasterSyncList.Where(masterSync => masterSync.MasterType == BusinessEntity.Master.JPIntegrationMasterType.JPStaff).ToDictionary(masterSync => masterSync.MasterId); // 人事社員の同期だけ
+            var jpMasterSyncDict = payMasterSyncList.Where(masterSync => masterSync.MasterType == BusinessEntity.Master.JPIntegrationMasterType.Staff).ToDictionary(masterSync => masterSync.MasterId); // 人事社員の同期だけ
 
             var jpStaffMasterIdHash = new HashSet<int>();
             var jpChangeCodeTargetList = new List<BEJPStaff>();
@@ -207,7 +207,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
                 {
                     var copyEntity = (BEJPStaff) jpBefore.Clone();
                     copyEntity.Code = shainInfo.Shain.Code;
-                    copyEntity.JPMasterSyncId.JPMasterSyncId_Basic = shainInfo.ShainSyncIdDictionary[BusinessEntity.Master.JPIntegrationMasterType.JPStaff].ToString();
+                    copyEntity.JPMasterSyncId.JPMasterSyncId_Basic = shainInfo.ShainSyncIdDictionary[BusinessEntity.Master.JPIntegrationMasterType.Staff].ToString();
 
                     // 存在したデータの人給ID
                     jpStaffMasterIdHash.Add(jpBefore.Id);
@@ -239,7 +239,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             });
 
             // 上記、上記より下が実行されたら、「JP_マスタ同期」を更新する
-            UpdateLocalJPMasterSync(new[] { BusinessEntity.Master.JPIntegrationMasterType.JPStaff }, jpChangeCodeTargetList);
+            UpdateLocalJPMasterSync(new[] { BusinessEntity.Master.JPIntegrationMasterType.Staff }, jpChangeCodeTargetList);
 
             return result;
         }
@@ -265,7 +265,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
 
             var jkChangeCodeEntity = (BEJPStaff) sourceEntity.Clone();
             jkChangeCodeEntity.Code = afterShainInfo.Shain.Code;
-            jkChangeCodeEntity.JPMasterSyncId.JPMasterSyncId_Basic = afterShainInfo.ShainSyncIdDictionary[BusinessEntity.Master.JPIntegrationMasterType.JPStaff].ToString();
+            jkChangeCodeEntity.JPMasterSyncId.JPMasterSyncId_Basic = afterShainInfo.ShainSyncIdDictionary[BusinessEntity.Master.JPIntegrationMasterType.Staff].ToString();
 
 
             var proxy = IntegrationHost.CreateStaffProxy();
@@ -285,7 +285,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             });
 
             // 上記、上記より下が実行されたら、「JP_マスタ同期」を更新する
-            UpdateLocalJPMasterSync(new[] { BusinessEntity.Master.JPIntegrationMasterType.JPStaff }, new List<BEJPStaff>() { jkChangeCodeEntity });
+            UpdateLocalJPMasterSync(new[] { BusinessEntity.Master.JPIntegrationMasterType.Staff }, new List<BEJPStaff>() { jkChangeCodeEntity });
 
             return result;
         }
@@ -357,30 +357,30 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             {
                 switch (masterType)
                 {
-                    case BusinessEntity.Master.JPIntegrationMasterType.JPStaff:
-                    case BusinessEntity.Master.JPIntegrationMasterType.Shain:
+                    case BusinessEntity.Master.JPIntegrationMasterType.Staff:
+                    case BusinessEntity.Master.JPIntegrationMasterType.FaceImage:
                         groupHashSet.Add(StaffTargetItemGroupType.Personal);
                         groupHashSet.Add(StaffTargetItemGroupType.ImageIndex);
                         break;
-                    case BusinessEntity.Master.JPIntegrationMasterType.Tokyu:
+                    case BusinessEntity.Master.JPIntegrationMasterType.StaffWork:
                         groupHashSet.Add(StaffTargetItemGroupType.Work);
                         groupHashSet.Add(StaffTargetItemGroupType.Layoff);
                         break;
-                    case BusinessEntity.Master.JPIntegrationMasterType.Tokusho:
+                    case BusinessEntity.Master.JPIntegrationMasterType.StaffBelong:
                         groupHashSet.Add(StaffTargetItemGroupType.Change);
                         break;
-                    case BusinessEntity.Master.JPIntegrationMasterType.KaigoJigyosho:
-                    case BusinessEntity.Master.JPIntegrationMasterType.KaigoHokensha:
+                    case BusinessEntity.Master.JPIntegrationMasterType.MapImage:
+                    case BusinessEntity.Master.JPIntegrationMasterType.StaffAddress:
                         groupHashSet.Add(StaffTargetItemGroupType.Address);
                         groupHashSet.Add(StaffTargetItemGroupType.ImageIndex);
                         break;
-                    case BusinessEntity.Master.JPIntegrationMasterType.Pay:
+                    case BusinessEntity.Master.JPIntegrationMasterType.StaffPay:
                         groupHashSet.Add(StaffTargetItemGroupType.Pay);
                         break;
-                    case BusinessEntity.Master.JPIntegrationMasterType.Shaho:
+                    case BusinessEntity.Master.JPIntegrationMasterType.StaffShaho:
                         groupHashSet.Add(StaffTargetItemGroupType.Shaho);
                         break;
-                    case BusinessEntity.Master.JPIntegrationMasterType.Family:
+                    case BusinessEntity.Master.JPIntegrationMasterType.StaffFamily:
                         groupHashSet.Add(StaffTargetItemGroupType.Family);
                         break;
                     default : break;
@@ -537,7 +537,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
         {
             var masterTypeList = ActiveMasterTypeList;
             var shainInfoList = new List<BusinessEntity.Shain.BEShainInformation>() { shainInfo };
-            return ValidateReferenceToStaff(masterTypeList, null, shainInfoList, null, copyInfo);
+            return ValidateReferenceToStaff(masterTypeList, null, shainInfoList, null, copyInfo, null, null, BaseFramework.KoyomiMode.Wareki, false);
         }
 
         /// <summary>
@@ -569,7 +569,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             var masterTypeList = ActiveMasterTypeList;
             var shainInfoList = new List<BusinessEntity.Shain.BEShainInformation>() { shainInfo };
 
-            var result = ValidateReferenceToStaff(masterTypeList, null, shainInfoList, null, copyInfo);
+            var result = ValidateReferenceToStaff(masterTypeList, null, shainInfoList, null, copyInfo, null, null, BaseFramework.KoyomiMode.Wareki, false);
             if (result.Status == BaseFramework.BusinessStatus.DataError)
             {
                 return result;
