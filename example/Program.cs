@@ -30,6 +30,7 @@ namespace PayHost
             ["report-items"] = ("report-items [data]                 payroll item values formatted for reports", AreaJJobs.ReportItems),
             ["jk-link"] = ("jk-link [data]                      start and end the link with Jk step by step", AreaBJobs.JkLink),
             ["jk-masters"] = ("jk-masters [data]                   create, find, modify, erase the Jk masters", AreaBJobs.JkMasters),
+            ["jk-start"] = ("jk-start [data]                     start the auto-integration of a Pay program, its mode, shut down", AreaCJobs.JkStart),
         };
 
         [STAThread]
