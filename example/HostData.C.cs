@@ -22,6 +22,9 @@ namespace PayHost
         /// <summary>Department security: the departments a caller may not see.</summary>
         public List<BEBumonSecurity> BumonSecurity { get; set; } = new List<BEBumonSecurity>();
 
+        /// <summary>What the link setting screen changes in Pay's link setting before writing it to Jk (jk-setting).</summary>
+        public Newtonsoft.Json.Linq.JObject JkSettingChange { get; set; }
+
         /// <summary>The Pay-side edits that jk-edit writes through to Jk.</summary>
         public JkEditData JkEdit { get; set; } = new JkEditData();
     }

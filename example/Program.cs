@@ -31,6 +31,7 @@ namespace PayHost
             ["jk-link"] = ("jk-link [data]                      start and end the link with Jk step by step", AreaBJobs.JkLink),
             ["jk-masters"] = ("jk-masters [data]                   create, find, modify, erase the Jk masters", AreaBJobs.JkMasters),
             ["jk-start"] = ("jk-start [data]                     start the auto-integration of a Pay program, its mode, shut down", AreaCJobs.JkStart),
+            ["jk-setting"] = ("jk-setting [data]                   the Jk link setting: data areas, read, lock, change, write, check", AreaCJobs.JkSetting),
         };
 
         [STAThread]

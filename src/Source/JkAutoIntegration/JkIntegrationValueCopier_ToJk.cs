@@ -1673,7 +1673,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
         /// <returns>自動変更の有無(人事給与連動設定)</returns>
         private static short AutoFlagToJkFlag(TORMETO.Pay.BusinessEntity.Rendo.AutoIntegrationFlag autoFlag)
         {
-            return (autoFlag == Pay.BusinessEntity.Rendo.AutoIntegrationFlag.CanNotDownload) ? (short)1 : (short)2;
+            return (autoFlag == Pay.BusinessEntity.Rendo.AutoIntegrationFlag.CanNotDownload) ? (short)2 : (short)1;
         }
 
         /// <summary>

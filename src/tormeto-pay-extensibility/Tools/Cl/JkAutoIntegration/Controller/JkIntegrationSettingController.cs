@@ -49,7 +49,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
         {
             get
             {
-                if (DataCache.PayIntegrationSetting == null)
+                if (DataCache.PayIntegrationSetting.Target == null)
                 {
                     return new List<JPIntegrationMasterType>();
                 }
@@ -213,6 +213,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
                 return logonResult;
             }
 
+            this.CommonDataAreaList.AddRange(entityResult.Target);
             return logonResult;
         }
 
@@ -316,6 +317,10 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             }
 
             BusinessResult selectResult = this.IntegrationHost.SelectDataArea(dataAreaName);
+            if (selectResult.Status == BusinessStatus.Success)
+            {
+                this.m_SelectedDataAreaName = dataAreaName;
+            }
             return selectResult;
         }
 
@@ -1139,7 +1144,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
         /// <returns>連動の各区分の連動方向のタイプ</returns>
         public override AutoIntegrationDirectionType GetDirectionType(JPIntegrationMasterType masterType)
         {
-            if (this.DataCache.PayIntegrationSetting == null || masterType != JPIntegrationMasterType.Staff)
+            if (this.DataCache.PayIntegrationSetting.Target == null || masterType != JPIntegrationMasterType.Staff)
             {
                 return AutoIntegrationDirectionType.ToPay;
             }
