@@ -215,7 +215,7 @@ namespace TORMETO.Pay.BusinessEntity.Master
     {
         [EnumFieldText("なし")]
         None = 0,
-        [EnumFieldText("PCA人事管理")]
+        [EnumFieldText("TORMETO人事")]
         Jk = 1,
     }
 }
