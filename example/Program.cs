@@ -33,6 +33,7 @@ namespace PayHost
             ["jk-start"] = ("jk-start [data]                     start the auto-integration of a Pay program, its mode, shut down", AreaCJobs.JkStart),
             ["jk-setting"] = ("jk-setting [data]                   the Jk link setting: data areas, read, lock, change, write, check", AreaCJobs.JkSetting),
             ["jk-status"] = ("jk-status [data]                    the Jk integration status dialog of a Pay program", AreaCJobs.JkStatus),
+            ["jk-edit"] = ("jk-edit [data]                      Pay master edits written through to Jk with their sync ids", AreaCJobs.JkEdit),
         };
 
         [STAThread]

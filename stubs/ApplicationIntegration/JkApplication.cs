@@ -514,6 +514,10 @@ namespace TORMETO.ApplicationIntegration
             CheckNotLocked(session, table.Resource, JkXml.Int(stored, "Id"));
             var changed = new XElement(stored);
             JkXml.Set(changed, "Code", JkXml.Str(entity, "Code"));
+            if (entity.Element("JPMasterSyncId") != null)
+            {
+                changed.Add(new XElement(entity.Element("JPMasterSyncId")));
+            }
             return Store(table, changed, create: false);
         }
 
@@ -560,8 +564,9 @@ namespace TORMETO.ApplicationIntegration
                 string syncId = element == null ? JkXml.Str(row, "JPMasterSyncId") : JkXml.Str(row.Element("JPMasterSyncId"), element);
                 if (!string.IsNullOrEmpty(syncId))
                 {
+                    var pair = m_Sync.FirstOrDefault(s => JkXml.Int(s, "MasterType") == (int)type && JkXml.Int(s, "MasterId") == JkXml.Int(row, "Id"));
                     PutSync(new XElement("BEIntegrationMasterSync", new XElement("MasterType", (int)type), new XElement("MasterId", JkXml.Int(row, "Id")),
-                        new XElement("PairMasterId", 0), new XElement("SyncId", syncId), new XElement("UpdateTime", JkXml.Time(time))), false);
+                        new XElement("PairMasterId", JkXml.Int(pair, "PairMasterId")), new XElement("SyncId", syncId), new XElement("UpdateTime", JkXml.Time(time))), false);
                 }
             }
             row.Element("JPMasterSyncId")?.Remove();

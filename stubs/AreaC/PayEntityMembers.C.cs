@@ -178,10 +178,18 @@ namespace TORMETO.Pay.BusinessEntity.Master
 
     public partial class BETaikeiKoumoku
     {
-        /// <summary>体系項目を初期状態（項目なし）にします。</summary>
+        /// <summary>
+        /// 体系項目を初期状態にします：給与の基本の項目（BA001～BA029）と支給・控除のユーザー定義項目を、登録された項目の名前で持ちます。
+        /// </summary>
         public static void InitEntity(BETaikeiKoumoku taikeiKoumoku)
         {
-            taikeiKoumoku.Koumokus = new List<BEKoumoku>();
+            var codes = Enumerable.Range(1, 29).Select(i => "BA" + i.ToString("000"))
+                .Concat(MDKoumoku.KyuyoShikyu.UserCode).Concat(MDKoumoku.KyuyoKojo.UserCode);
+            taikeiKoumoku.Koumokus = codes.Select(code =>
+            {
+                string name = MDKoumokuTable.Find(code)?.Name ?? string.Empty;
+                return new BEKoumoku { Code = code, Name = name, PrintName = name };
+            }).ToList();
         }
     }
 

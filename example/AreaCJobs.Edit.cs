@@ -1,0 +1,217 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using TORMETO.BaseFramework;
+using TORMETO.Pay.BusinessEntity.Master;
+using TORMETO.Pay.BusinessEntity.Shain;
+using TORMETO.Pay.ClientProxy;
+using TORMETO.Pay.ClTools.JkAutoIntegration;
+using TORMETO.Pay.ClTools.JkAutoIntegration.Controller;
+
+namespace PayHost
+{
+    public static partial class AreaCJobs
+    {
+        private static readonly List<JPIntegrationMasterType> s_EditMasters = new List<JPIntegrationMasterType>
+        {
+            JPIntegrationMasterType.Post, JPIntegrationMasterType.PayItemName, JPIntegrationMasterType.Org, JPIntegrationMasterType.Staff,
+        };
+
+        /// <summary>
+        /// jk-edit: the Pay master screens save a Post, a PayItemName, an Org and a Staff: each edit is written through to Jk
+        /// by the controller and the sync ids of both sides are written; an erase Jk refuses is shown as the screen shows it.
+        /// </summary>
+        public static int JkEdit(HostContext host, string[] args)
+        {
+            var output = host.Output;
+            LoadPay(host.Data);
+            using (var messages = new MessageLog(output))
+            using (var controller = new JkAutoIntegrationController(host.Data.JkClient.ToClientProcessInfo()))
+            {
+                if (!Start(host, controller, s_EditMasters))
+                {
+                    controller.Shutdown();
+                    return 2;
+                }
+                EditPost(host, controller);
+                EditPayItemName(host, controller);
+                controller.Shutdown();
+                output.WriteLine("Shutdown");
+                return 0;
+            }
+        }
+
+        private static void EditPost(HostContext host, JkAutoIntegrationController controller)
+        {
+            var output = host.Output;
+            var edit = host.Data.JkEdit;
+            var caption = host.Data.JkClient.Caption;
+            var table = PayServer.Table<BEYakushoku>();
+            output.WriteLine("LockPost: {0}", Outcome(controller.LockPost()));
+            PrintPosts(host, controller);
+
+            var yakushoku = table.Create(PayServer.Copy(edit.NewPost));
+            var created = controller.CreatePost(yakushoku);
+            output.WriteLine("CreatePost {0} {1}: {2}", yakushoku.Code, yakushoku.Name, Outcome(created));
+            int pairId = created.Target.Id;
+            PairSync(host, controller, JPIntegrationMasterType.Post, yakushoku.Id, pairId, created.Target.JPMasterSyncId);
+            PrintPosts(host, controller);
+
+            yakushoku.Name = edit.PostNewName;
+            yakushoku.JPMasterSyncId = Guid.NewGuid();
+            table.Modify(yakushoku, out yakushoku);
+            output.WriteLine("ModifyPost {0}: {1}", yakushoku.Name, Outcome(controller.ModifyPost(yakushoku, pairId)));
+            PutPaySync(host, JPIntegrationMasterType.Post, yakushoku.Id, pairId, yakushoku.JPMasterSyncId);
+            PrintPosts(host, controller);
+
+            yakushoku.Code = edit.PostNewCode;
+            yakushoku.JPMasterSyncId = Guid.NewGuid();
+            table.Modify(yakushoku, out yakushoku);
+            output.WriteLine("ChangeCodePost {0}: {1}", yakushoku.Code, Outcome(controller.ChangeCodePost(pairId, yakushoku)));
+            PutPaySync(host, JPIntegrationMasterType.Post, yakushoku.Id, pairId, yakushoku.JPMasterSyncId);
+            PrintPosts(host, controller);
+
+            foreach (var payPost in table.Find())
+            {
+                var sync = PaySync(JPIntegrationMasterType.Post, payPost.Id);
+                if (sync == null || sync.PairMasterId <= 0)
+                {
+                    continue;
+                }
+                var referred = controller.CheckReferredPost(sync.PairMasterId);
+                bool erase = referred.Status == BusinessStatus.Success && JkAutoIntegrationTool.ShowCheckReferredMessageDialog(null, referred.Target, caption);
+                output.WriteLine("CheckReferredPost {0} {1}: {2}", payPost.Code, payPost.Name, Referred(erase, referred));
+                if (!erase || payPost.Id != yakushoku.Id)
+                {
+                    continue;
+                }
+                output.WriteLine("ErasePost {0}: {1}", payPost.Code, Outcome(controller.ErasePost(sync.PairMasterId)));
+                table.Erase(payPost.Id);
+                EraseSync(JPIntegrationMasterType.Post, payPost.Id);
+            }
+            PrintPosts(host, controller);
+            output.WriteLine("UnlockPost: {0}", Outcome(controller.UnlockPost()));
+        }
+
+        private static void EditPayItemName(HostContext host, JkAutoIntegrationController controller)
+        {
+            var output = host.Output;
+            var edit = host.Data.JkEdit;
+            var caption = host.Data.JkClient.Caption;
+            var table = PayServer.Table<BEKyuyoTaikei>();
+            output.WriteLine("FindPayItemName: {0}", Outcome(controller.FindPayItemName()));
+            PrintPayItemNames(host, controller);
+
+            var taikei = table.Create(PayServer.Copy(edit.NewPayItemName));
+            taikei.TaikeiKihon.Id = taikei.Id;
+            table.Modify(taikei, out taikei);
+            var created = controller.CreatePayItemName(taikei.TaikeiKihon);
+            output.WriteLine("CreatePayItemName {0} {1}: {2}", taikei.TaikeiKihon.Code, taikei.TaikeiKihon.Name, Outcome(created));
+            int pairId = created.Target.Id;
+            PairSync(host, controller, JPIntegrationMasterType.PayItemName, taikei.TaikeiKihon.Id, pairId, created.Target.JPMasterSyncId);
+            PrintPayItemNames(host, controller);
+
+            output.WriteLine("LockPayItemName {0}: {1}", pairId, Outcome(controller.LockPayItemName(pairId)));
+            taikei.TaikeiKihon.Name = edit.PayItemNameNewName;
+            taikei.TaikeiKihon.JPMasterSyncId = Guid.NewGuid();
+            table.Modify(taikei, out taikei);
+            output.WriteLine("ModifyPayItemName {0}: {1}", taikei.TaikeiKihon.Name, Outcome(controller.ModifyPayItemName(taikei.TaikeiKihon, pairId)));
+            PutPaySync(host, JPIntegrationMasterType.PayItemName, taikei.TaikeiKihon.Id, pairId, taikei.TaikeiKihon.JPMasterSyncId);
+            PrintPayItemNames(host, controller);
+
+            taikei.TaikeiKihon.Code = edit.PayItemNameNewCode;
+            taikei.TaikeiKihon.JPMasterSyncId = Guid.NewGuid();
+            table.Modify(taikei, out taikei);
+            output.WriteLine("ChangeCodePayItemName {0}: {1}", taikei.TaikeiKihon.Code, Outcome(controller.ChangeCodePayItemName(pairId, taikei.TaikeiKihon)));
+            PutPaySync(host, JPIntegrationMasterType.PayItemName, taikei.TaikeiKihon.Id, pairId, taikei.TaikeiKihon.JPMasterSyncId);
+            PrintPayItemNames(host, controller);
+
+            foreach (var payTaikei in table.Find())
+            {
+                var sync = PaySync(JPIntegrationMasterType.PayItemName, payTaikei.TaikeiKihon.Id);
+                if (sync == null || sync.PairMasterId <= 0)
+                {
+                    continue;
+                }
+                var referred = controller.CheckReferredPayItemName(sync.PairMasterId);
+                bool erase = referred.Status == BusinessStatus.Success && JkAutoIntegrationTool.ShowCheckReferredMessageDialog(null, referred.Target, caption);
+                output.WriteLine("CheckReferredPayItemName {0} {1}: {2}", payTaikei.TaikeiKihon.Code, payTaikei.TaikeiKihon.Name, Referred(erase, referred));
+                if (!erase || payTaikei.Id != taikei.Id)
+                {
+                    continue;
+                }
+                output.WriteLine("ErasePayItemName {0}: {1}", payTaikei.TaikeiKihon.Code, Outcome(controller.ErasePayItemName(sync.PairMasterId)));
+                table.Erase(payTaikei.Id);
+                EraseSync(JPIntegrationMasterType.PayItemName, payTaikei.TaikeiKihon.Id);
+            }
+            PrintPayItemNames(host, controller);
+            output.WriteLine("UnlockPayItemName: {0}", Outcome(controller.UnlockPayItemName()));
+        }
+
+        private static void PrintPayItemNames(HostContext host, JkAutoIntegrationController controller)
+        {
+            var pay = PayServer.Table<BEKyuyoTaikei>().Find().Select(t => t.TaikeiKihon.Id + " " + t.TaikeiKihon.Code + " " + t.TaikeiKihon.Name
+                + Sync(PaySync(JPIntegrationMasterType.PayItemName, t.TaikeiKihon.Id)));
+            controller.FindJPMasterSync(new List<JPIntegrationMasterType> { JPIntegrationMasterType.PayItemName });
+            var jk = controller.FindPayItemName() is BusinessEntityResult<List<BEPayItemName>> names
+                ? names.Target.Select(p => p.Id + " " + p.Code + " " + p.Name + Sync(controller.GetJPMasterSyncPayItemName(p.Id))) : Enumerable.Empty<string>();
+            host.Output.WriteLine("  Pay pay systems: {0}", string.Join(", ", pay));
+            host.Output.WriteLine("  Jk pay item names: {0}", string.Join(", ", jk));
+        }
+
+        private static string Referred(bool erase, BusinessResult referred)
+        {
+            return erase ? "may be erased" : referred.Status == BusinessStatus.Success ? "refused" : Outcome(referred);
+        }
+
+        private static void PrintPosts(HostContext host, JkAutoIntegrationController controller)
+        {
+            var pay = PayServer.Table<BEYakushoku>().Find().Select(y => y.Id + " " + y.Code + " " + y.Name + Sync(PaySync(JPIntegrationMasterType.Post, y.Id)));
+            controller.FindPost();
+            controller.FindJPMasterSync(new List<JPIntegrationMasterType> { JPIntegrationMasterType.Post });
+            var jk = controller.FindPost() is BusinessEntitiesResult<BEMasterKind, List<BEMasterData>> posts
+                ? posts.Target2.Select(p => p.Id + " " + p.Code + " " + p.Name1 + Sync(controller.GetJPMasterSyncPost(p.Id))) : Enumerable.Empty<string>();
+            host.Output.WriteLine("  Pay posts: {0}", string.Join(", ", pay));
+            host.Output.WriteLine("  Jk posts: {0}", string.Join(", ", jk));
+        }
+
+        /// <summary>Writes the sync ids of a new pair on both sides: Pay's row and Jk's row point at each other with one sync id.</summary>
+        private static void PairSync(HostContext host, JkAutoIntegrationController controller, JPIntegrationMasterType type, int payId, int jkId, string syncId)
+        {
+            var id = Guid.Parse(syncId);
+            PutPaySync(host, type, payId, jkId, id);
+            var jk = controller.BatchModifyMasterSync(new List<BEJPMasterSync>
+            {
+                new BEJPMasterSync { MasterType = type, MasterId = jkId, PairMasterId = payId, SyncId = id },
+            });
+            host.Output.WriteLine("  sync ids {0} Pay {1} <-> Jk {2}: {3}", type, payId, jkId, Outcome(jk));
+        }
+
+        private static void PutPaySync(HostContext host, JPIntegrationMasterType type, int payId, int jkId, Guid syncId)
+        {
+            new CPJPMasterSync().BatchModifyNotAutoSetUpdateTime(host.Data.JkClient.CallerId, new List<BEJPMasterSync>
+            {
+                new BEJPMasterSync { MasterType = type, MasterId = payId, PairMasterId = jkId, SyncId = syncId, UpdateTime = DateTime.Now },
+            });
+        }
+
+        private static BEJPMasterSync PaySync(JPIntegrationMasterType type, int payId)
+        {
+            return PayServer.Table<BEJPMasterSync>().Find(s => s.MasterType == type && s.MasterId == payId).FirstOrDefault();
+        }
+
+        private static void EraseSync(JPIntegrationMasterType type, int payId)
+        {
+            var sync = PaySync(type, payId);
+            if (sync != null)
+            {
+                PayServer.Table<BEJPMasterSync>().Erase(sync.Id);
+            }
+        }
+
+        private static string Sync(BEJPMasterSync sync)
+        {
+            return sync == null ? " (no sync id)" : string.Format(" (sync {0}, pair {1})", sync.SyncId.ToString().Substring(28), sync.PairMasterId);
+        }
+    }
+}
