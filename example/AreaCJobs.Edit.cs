@@ -35,6 +35,7 @@ namespace PayHost
                 }
                 EditPost(host, controller);
                 EditPayItemName(host, controller);
+                EditOrg(host, controller);
                 controller.Shutdown();
                 output.WriteLine("Shutdown");
                 return 0;
@@ -157,6 +158,106 @@ namespace PayHost
                 ? names.Target.Select(p => p.Id + " " + p.Code + " " + p.Name + Sync(controller.GetJPMasterSyncPayItemName(p.Id))) : Enumerable.Empty<string>();
             host.Output.WriteLine("  Pay pay systems: {0}", string.Join(", ", pay));
             host.Output.WriteLine("  Jk pay item names: {0}", string.Join(", ", jk));
+        }
+
+        private static void EditOrg(HostContext host, JkAutoIntegrationController controller)
+        {
+            var output = host.Output;
+            var edit = host.Data.JkEdit;
+            var caption = host.Data.JkClient.Caption;
+            var table = PayServer.Table<BEBumon>();
+            output.WriteLine("LockAllOrg: {0}", Outcome(controller.LockAllOrg()));
+            PrintOrgs(host, controller);
+
+            var bumon = PayServer.Copy(edit.NewOrg);
+            bumon.JPMasterSyncId = Guid.NewGuid();
+            bumon = table.Create(bumon);
+            var saved = SaveBumon(host, controller);
+            output.WriteLine("BatchUpdateOrg (new {0} {1}): {2}", bumon.Code, bumon.Name, saved);
+            PrintOrgs(host, controller);
+
+            bumon.Name = edit.OrgNewName;
+            bumon.JPMasterSyncId = Guid.NewGuid();
+            table.Modify(bumon, out bumon);
+            saved = SaveBumon(host, controller);
+            output.WriteLine("BatchUpdateOrg (renamed {0} {1}): {2}", bumon.Code, bumon.Name, saved);
+            PrintOrgs(host, controller);
+
+            foreach (var payBumon in table.Find())
+            {
+                var sync = PaySync(JPIntegrationMasterType.Org, payBumon.Id);
+                if (sync == null || sync.PairMasterId <= 0 || payBumon.Id != bumon.Id && payBumon.Id != bumon.ParentId)
+                {
+                    continue;
+                }
+                var referred = controller.CheckReferredOrg(new List<int> { sync.PairMasterId });
+                bool erase = referred.Status == BusinessStatus.Success && JkAutoIntegrationTool.ShowCheckReferredMessageDialog(null, referred.Target, caption);
+                output.WriteLine("CheckReferredOrg {0} {1}: {2}", payBumon.Code, payBumon.Name, Referred(erase, referred));
+                if (erase && payBumon.Id == bumon.Id)
+                {
+                    table.Erase(payBumon.Id);
+                    EraseSync(JPIntegrationMasterType.Org, payBumon.Id);
+                    saved = SaveBumon(host, controller);
+                    output.WriteLine("BatchUpdateOrg (erased {0}): {1}", payBumon.Code, saved);
+                }
+            }
+            PrintOrgs(host, controller);
+            output.WriteLine("UnlockOrg: {0}", Outcome(controller.UnlockOrg()));
+        }
+
+        /// <summary>
+        /// The department screen saves its whole tree: the departments carry Pay's sync ids, the constraints are checked,
+        /// the tree is written to Jk, and the sync ids of the departments Jk created are paired.
+        /// </summary>
+        private static string SaveBumon(HostContext host, JkAutoIntegrationController controller)
+        {
+            var bumonList = PayServer.Table<BEBumon>().Find();
+            foreach (var bumon in bumonList)
+            {
+                var sync = PaySync(JPIntegrationMasterType.Org, bumon.Id);
+                bumon.JPMasterSyncId = bumon.JPMasterSyncId != Guid.Empty ? bumon.JPMasterSyncId : sync?.SyncId ?? Guid.Empty;
+                bumon.Children = bumonList.Where(child => child.ParentId == bumon.Id).ToList();
+            }
+            var tree = bumonList.Where(bumon => bumon.ParentId == 0).ToList();
+            var paySyncs = PayServer.Table<BEJPMasterSync>().Find();
+            var checkedResult = controller.CheckConstraintsOrg(tree, paySyncs);
+            if (checkedResult.Status != BusinessStatus.Success)
+            {
+                return "refused " + Outcome(checkedResult);
+            }
+            var saved = controller.BatchUpdateOrg(tree, paySyncs);
+            if (saved.Status != BusinessStatus.Success)
+            {
+                return Outcome(saved);
+            }
+            foreach (var bumon in bumonList)
+            {
+                var org = saved.Target.FirstOrDefault(o => o.Code == bumon.Code);
+                var sync = PaySync(JPIntegrationMasterType.Org, bumon.Id);
+                if (org == null)
+                {
+                    continue;
+                }
+                if (sync == null || sync.PairMasterId <= 0)
+                {
+                    PairSync(host, controller, JPIntegrationMasterType.Org, bumon.Id, org.OldId, org.JPMasterSyncId);
+                }
+                else
+                {
+                    PutPaySync(host, JPIntegrationMasterType.Org, bumon.Id, org.OldId, Guid.Parse(org.JPMasterSyncId));
+                }
+            }
+            return "ok";
+        }
+
+        private static void PrintOrgs(HostContext host, JkAutoIntegrationController controller)
+        {
+            var pay = PayServer.Table<BEBumon>().Find().Select(b => b.Id + " " + b.Code + " " + b.Name + Sync(PaySync(JPIntegrationMasterType.Org, b.Id)));
+            controller.FindAllOrg();
+            var jkSyncs = controller.FindJPMasterSync(new List<JPIntegrationMasterType> { JPIntegrationMasterType.Org }).Target ?? new List<BEJPMasterSync>();
+            var jk = controller.FindAllOrgByCashe().Select(o => o.OldId + " " + o.Code + " " + o.Name + Sync(jkSyncs.FirstOrDefault(s => s.MasterId == o.OldId)));
+            host.Output.WriteLine("  Pay departments: {0}", string.Join(", ", pay));
+            host.Output.WriteLine("  Jk orgs: {0}", string.Join(", ", jk));
         }
 
         private static string Referred(bool erase, BusinessResult referred)

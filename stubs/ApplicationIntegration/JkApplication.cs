@@ -685,15 +685,32 @@ namespace TORMETO.ApplicationIntegration
                 throw NotFound("OrgHistory");
             }
             CheckNotLocked(session, "JPOrg", 0);
+            var kept = new HashSet<int>(Items(body).Select(org => JkXml.Int(org, "Id")).Where(id => id > 0));
             foreach (var old in table.Rows.Where(org => JkXml.Int(org, "OrgHistoryId") == orgHistoryId).ToList())
             {
                 table.Rows.Remove(old);
-                m_Sync.RemoveAll(s => JkXml.Int(s, "MasterType") == (int)JPIntegrationMasterType.Org && JkXml.Int(s, "MasterId") == JkXml.Int(old, "Id"));
+                if (!kept.Contains(JkXml.Int(old, "Id")))
+                {
+                    m_Sync.RemoveAll(s => JkXml.Int(s, "MasterType") == (int)JPIntegrationMasterType.Org && JkXml.Int(s, "MasterId") == JkXml.Int(old, "Id"));
+                }
             }
+            var oldIdsByTempId = new Dictionary<int, int>();
             var stored = Items(body).Select(org =>
             {
                 JkXml.Set(org, "OrgHistoryId", orgHistoryId);
-                return Store(table, org, create: true);
+                int tempId = JkXml.Int(org, "TempId");
+                if (oldIdsByTempId.TryGetValue(JkXml.Int(org, "ParentTempId"), out var parentOldId))
+                {
+                    JkXml.Set(org, "ParentOldId", parentOldId);
+                }
+                org.Element("TempId")?.Remove();
+                org.Element("ParentTempId")?.Remove();
+                var row = Store(table, org, create: true);
+                if (tempId > 0)
+                {
+                    oldIdsByTempId[tempId] = JkXml.Int(row, "OldId");
+                }
+                return row;
             }).ToList();
             return SerializeList("BEJPOrg", stored);
         }

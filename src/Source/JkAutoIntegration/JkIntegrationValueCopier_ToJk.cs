@@ -168,7 +168,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
         {
             // 体系基本マスタJPマスター同期情報(給与)Dict
             System.Collections.Generic.Dictionary<int, int> payBumonSyncDict = payMasterSyncList.Where(
-                masterSync => masterSync.MasterType == JPIntegrationMasterType.Org)
+                masterSync => masterSync.MasterType == JPIntegrationMasterType.PayItemName)
                 .ToDictionary(masterSync => masterSync.MasterId, masterSync => masterSync.PairMasterId);
 
             // 組織Dict
@@ -203,7 +203,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
         {
             // 体系基本マスタJPマスター同期情報(給与)Dict
             System.Collections.Generic.Dictionary<int, int> payBumonSyncDict = payMasterSyncList.Where(
-                masterSync => masterSync.MasterType == JPIntegrationMasterType.Org)
+                masterSync => masterSync.MasterType == JPIntegrationMasterType.PayItemName)
                 .ToDictionary(masterSync => masterSync.MasterId, masterSync => masterSync.PairMasterId);
 
             // 部門コードで組織Dict
