@@ -36,6 +36,7 @@ namespace PayHost
                 EditPost(host, controller);
                 EditPayItemName(host, controller);
                 EditOrg(host, controller);
+                EditStaff(host, controller);
                 controller.Shutdown();
                 output.WriteLine("Shutdown");
                 return 0;
@@ -258,6 +259,86 @@ namespace PayHost
             var jk = controller.FindAllOrgByCashe().Select(o => o.OldId + " " + o.Code + " " + o.Name + Sync(jkSyncs.FirstOrDefault(s => s.MasterId == o.OldId)));
             host.Output.WriteLine("  Pay departments: {0}", string.Join(", ", pay));
             host.Output.WriteLine("  Jk orgs: {0}", string.Join(", ", jk));
+        }
+
+        private static void EditStaff(HostContext host, JkAutoIntegrationController controller)
+        {
+            var output = host.Output;
+            var edit = host.Data.JkEdit;
+            var caption = host.Data.JkClient.Caption;
+            var table = PayServer.Table<BEShainInformation>();
+            var masterInfo = new BEMasterInformation
+            {
+                Kaisha = PayServer.Table<BEKaisha>().Find().FirstOrDefault(),
+                BumonList = PayServer.Table<BEBumon>().Find(),
+                YakushokuList = PayServer.Table<BEYakushoku>().Find(),
+                KyuyoTaikeiList = PayServer.Table<BEKyuyoTaikei>().Find(),
+            };
+            var staffTypes = controller.ActiveMasterTypeList.Where(JkAutoIntegrationTool.IsStaffMasterType).ToList();
+            output.WriteLine("FindStaff: {0}", Outcome(controller.FindStaff(staffTypes)));
+            PrintStaff(host, controller);
+
+            var shain = PayServer.Copy(edit.NewStaff);
+            BEShainInformation.StaffJPIntegrationMasterTypes.ToList().ForEach(type => shain.ShainSyncIdDictionary[type] = Guid.NewGuid());
+            shain = table.Create(shain);
+            var check = controller.CheckConstraintsStaffForCreate(new List<BEShainInformation> { shain }, PayServer.Table<BEJPMasterSync>().Find(), masterInfo);
+            output.WriteLine("CheckConstraintsStaffForCreate {0} {1}: {2}", shain.Shain.Code, shain.Shain.Name, Outcome(check));
+            var created = controller.CreateStaff(shain, PayServer.Table<BEJPMasterSync>().Find(), masterInfo);
+            output.WriteLine("CreateStaff {0} {1}: {2}", shain.Shain.Code, shain.Shain.Name, Outcome(created));
+            int pairId = created.Target.Id;
+            foreach (var type in BEShainInformation.StaffJPIntegrationMasterTypes)
+            {
+                shain.ShainSyncIdDictionary[type] = Guid.Parse(created.Target.JPMasterSyncId.GetSyncId(type));
+                PutPaySync(host, type, shain.Id, pairId, shain.ShainSyncIdDictionary[type]);
+            }
+            table.Modify(shain, out shain);
+            var paired = controller.BatchModifyMasterSync(BEShainInformation.StaffJPIntegrationMasterTypes.Select(type => new BEJPMasterSync
+            {
+                MasterType = type, MasterId = pairId, PairMasterId = shain.Id, SyncId = shain.ShainSyncIdDictionary[type],
+            }).ToList());
+            output.WriteLine("  sync ids of the staff's {0} masters Pay {1} <-> Jk {2}: {3}", BEShainInformation.StaffJPIntegrationMasterTypes.Count, shain.Id, pairId, Outcome(paired));
+            PrintStaff(host, controller);
+
+            output.WriteLine("LockStaff {0}: {1}", pairId, Outcome(controller.LockStaff(pairId, staffTypes)));
+            var source = table.Get(shain.Id);
+            shain.Shain.Name = edit.StaffNewName;
+            shain.Shain.Sei = edit.StaffNewName.Split(' ')[0];
+            shain.ShainSyncIdDictionary[JPIntegrationMasterType.Staff] = Guid.NewGuid();
+            table.Modify(shain, out shain);
+            var modified = controller.ModifyStaff(staffTypes, source, shain, pairId, PayServer.Table<BEJPMasterSync>().Find(), masterInfo);
+            output.WriteLine("ModifyStaff {0}: {1}", shain.Shain.Name, Outcome(modified));
+            PutPaySync(host, JPIntegrationMasterType.Staff, shain.Id, pairId, shain.ShainSyncIdDictionary[JPIntegrationMasterType.Staff]);
+            PrintStaff(host, controller);
+
+            shain.Shain.Code = edit.StaffNewCode;
+            shain.ShainSyncIdDictionary[JPIntegrationMasterType.Staff] = Guid.NewGuid();
+            table.Modify(shain, out shain);
+            output.WriteLine("ChangeCodeStaff {0}: {1}", shain.Shain.Code, Outcome(controller.ChangeCodeStaff(pairId, shain)));
+            PutPaySync(host, JPIntegrationMasterType.Staff, shain.Id, pairId, shain.ShainSyncIdDictionary[JPIntegrationMasterType.Staff]);
+            PrintStaff(host, controller);
+
+            var referred = controller.CheckReferredStaff(pairId);
+            bool erase = referred.Status == BusinessStatus.Success && JkAutoIntegrationTool.ShowCheckReferredMessageDialog(null, referred.Target, caption);
+            output.WriteLine("CheckReferredStaff {0}: {1}", shain.Shain.Code, Referred(erase, referred));
+            if (erase)
+            {
+                output.WriteLine("EraseStaff {0}: {1}", shain.Shain.Code, Outcome(controller.EraseStaff(pairId)));
+                table.Erase(shain.Id);
+                BEShainInformation.StaffJPIntegrationMasterTypes.ToList().ForEach(type => EraseSync(type, shain.Id));
+            }
+            PrintStaff(host, controller);
+            output.WriteLine("UnlockStaff: {0}", Outcome(controller.UnlockStaff()));
+        }
+
+        private static void PrintStaff(HostContext host, JkAutoIntegrationController controller)
+        {
+            var pay = PayServer.Table<BEShainInformation>().Find().Select(s => s.Id + " " + s.Shain.Code + " " + s.Shain.Name + Sync(PaySync(JPIntegrationMasterType.Staff, s.Id)));
+            var staffTypes = controller.ActiveMasterTypeList.Where(JkAutoIntegrationTool.IsStaffMasterType).ToList();
+            var jkSyncs = controller.FindJPMasterSync(new List<JPIntegrationMasterType> { JPIntegrationMasterType.Staff }).Target ?? new List<BEJPMasterSync>();
+            var staff = controller.FindStaff(controller.FindStaffCodeList().BusinessValue ?? new List<string>(), staffTypes).Target ?? new List<BEJPStaff>();
+            var jk = staff.Select(s => s.Id + " " + s.Code + " " + s.Personal.LastName + " " + s.Personal.FirstName + Sync(jkSyncs.FirstOrDefault(sync => sync.MasterId == s.Id)));
+            host.Output.WriteLine("  Pay staff: {0}", string.Join(", ", pay));
+            host.Output.WriteLine("  Jk staff: {0}", string.Join(", ", jk));
         }
 
         private static string Referred(bool erase, BusinessResult referred)
