@@ -109,6 +109,10 @@ namespace PayHost
                     shain.Shain.BumonId = shozoku.BumonId;
                     shain.Shain.YakushokuId = shozoku.YakushokuId;
                 }
+                foreach (var sync in data.JPMasterSync.Where(s => s.MasterId == shain.Id && BEShainInformation.StaffJPIntegrationMasterTypes.Contains(s.MasterType)))
+                {
+                    shain.ShainSyncIdDictionary[sync.MasterType] = sync.SyncId;
+                }
                 PayServer.Table<BEShainInformation>().Create(shain);
             }
             PayServer.Table<BEJinjiRendo>().Create(data.JinjiRendo);

@@ -34,6 +34,7 @@ namespace PayHost
             ["jk-setting"] = ("jk-setting [data]                   the Jk link setting: data areas, read, lock, change, write, check", AreaCJobs.JkSetting),
             ["jk-status"] = ("jk-status [data]                    the Jk integration status dialog of a Pay program", AreaCJobs.JkStatus),
             ["jk-edit"] = ("jk-edit [data]                      Pay master edits written through to Jk with their sync ids", AreaCJobs.JkEdit),
+            ["jk-compare"] = ("jk-compare [data]                   compare Pay and Jk: sync ids, unsynced data, value copy both ways", AreaCJobs.JkCompare),
         };
 
         [STAThread]
