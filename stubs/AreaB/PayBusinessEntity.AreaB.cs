@@ -118,7 +118,7 @@ namespace TORMETO.Pay.BusinessEntity.Master
         /// <summary>部門ツリーを並列（一覧）にします。</summary>
         public static IEnumerable<BEBumon> GetParallel(List<BEBumon> bumonList)
         {
-            return bumonList;
+            return bumonList.SelectMany(bumon => new[] { bumon }.Concat(GetParallel(bumon.Children ?? new List<BEBumon>())));
         }
     }
 }
