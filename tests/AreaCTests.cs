@@ -148,7 +148,7 @@ namespace PayTests
             var text = HostRun.Verb(out int code, "jk-start", data);
             Assert.Equal(2, code);
             Assert.Contains("人事自動連動が有効ですが、TORMETO人事と会社基本情報が同期できていません。", text);
-            Assert.Equal("program locks: Jk [], Pay []", Lines(text, "program locks").LastOrDefault() ?? "program locks: Jk [], Pay []");
+            Assert.DoesNotContain("mode:", text);
         }
 
         [Fact]

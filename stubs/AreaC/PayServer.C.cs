@@ -67,7 +67,6 @@ namespace TORMETO.Pay.BusinessEntity.Rendo
     public partial class BEJinjiRendo
     {
         public int Id { get; set; }
-        public DateTime UpdateTime { get; set; }
     }
 }
 
