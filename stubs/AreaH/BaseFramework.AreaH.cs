@@ -113,16 +113,6 @@ namespace TORMETO.BaseFramework
     /// <summary>文字列のツール。</summary>
     public static partial class StringTool
     {
-        /// <summary>先頭から length 文字（足りなければ全体）。</summary>
-        public static string GetStartSubString(string value, int length)
-        {
-            if (string.IsNullOrEmpty(value))
-            {
-                return string.Empty;
-            }
-            return value.Length <= length ? value : value.Substring(0, length);
-        }
-
         /// <summary>照合順序に従い部分一致を判定します。</summary>
         public static bool Contains(string value, string part, DatabaseCollationType collation)
         {

@@ -83,13 +83,6 @@ namespace TORMETO.Pay.BusinessEntity.Master
         public string KaishaJyoho10 { get; set; }
     }
 
-    public partial class BEKaisha
-    {
-        /// <summary>事業主の姓（カナ）。</summary>
-        public string EmployerSeiKana { get; set; }
-        /// <summary>事業主の名（カナ）。</summary>
-        public string EmployerMeiKana { get; set; }
-    }
 }
 
 namespace TORMETO.BaseFramework
