@@ -35,6 +35,11 @@ namespace PayHost
             ["jk-link"] = ("jk-link [data]                      start and end the link with Jk step by step", AreaBJobs.JkLink),
             ["jk-masters"] = ("jk-masters [data]                   create, find, modify, erase the Jk masters", AreaBJobs.JkMasters),
             ["mynumber"] = ("mynumber [data] [continue]          log on to Mn, licence query; continue: what lies behind it", AreaMJobs.MyNumber),
+            ["jk-start"] = ("jk-start [data]                     start the auto-integration of a Pay program, its mode, shut down", AreaCJobs.JkStart),
+            ["jk-setting"] = ("jk-setting [data]                   the Jk link setting: data areas, read, lock, change, write, check", AreaCJobs.JkSetting),
+            ["jk-status"] = ("jk-status [data]                    the Jk integration status dialog of a Pay program", AreaCJobs.JkStatus),
+            ["jk-edit"] = ("jk-edit [data]                      Pay master edits written through to Jk with their sync ids", AreaCJobs.JkEdit),
+            ["jk-compare"] = ("jk-compare [data]                   compare Pay and Jk: sync ids, unsynced data, value copy both ways", AreaCJobs.JkCompare),
             ["load-helpers"] = ("load-helpers [data]                 masters and staff loaded by load helpers into a holder; a missing master's error box", AreaDJobs.LoadHelpers),
         };
 

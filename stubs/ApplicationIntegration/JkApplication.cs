@@ -514,6 +514,10 @@ namespace TORMETO.ApplicationIntegration
             CheckNotLocked(session, table.Resource, JkXml.Int(stored, "Id"));
             var changed = new XElement(stored);
             JkXml.Set(changed, "Code", JkXml.Str(entity, "Code"));
+            if (entity.Element("JPMasterSyncId") != null)
+            {
+                changed.Add(new XElement(entity.Element("JPMasterSyncId")));
+            }
             return Store(table, changed, create: false);
         }
 
@@ -560,8 +564,9 @@ namespace TORMETO.ApplicationIntegration
                 string syncId = element == null ? JkXml.Str(row, "JPMasterSyncId") : JkXml.Str(row.Element("JPMasterSyncId"), element);
                 if (!string.IsNullOrEmpty(syncId))
                 {
+                    var pair = m_Sync.FirstOrDefault(s => JkXml.Int(s, "MasterType") == (int)type && JkXml.Int(s, "MasterId") == JkXml.Int(row, "Id"));
                     PutSync(new XElement("BEIntegrationMasterSync", new XElement("MasterType", (int)type), new XElement("MasterId", JkXml.Int(row, "Id")),
-                        new XElement("PairMasterId", 0), new XElement("SyncId", syncId), new XElement("UpdateTime", JkXml.Time(time))), false);
+                        new XElement("PairMasterId", JkXml.Int(pair, "PairMasterId")), new XElement("SyncId", syncId), new XElement("UpdateTime", JkXml.Time(time))), false);
                 }
             }
             row.Element("JPMasterSyncId")?.Remove();
@@ -680,15 +685,32 @@ namespace TORMETO.ApplicationIntegration
                 throw NotFound("OrgHistory");
             }
             CheckNotLocked(session, "JPOrg", 0);
+            var kept = new HashSet<int>(Items(body).Select(org => JkXml.Int(org, "Id")).Where(id => id > 0));
             foreach (var old in table.Rows.Where(org => JkXml.Int(org, "OrgHistoryId") == orgHistoryId).ToList())
             {
                 table.Rows.Remove(old);
-                m_Sync.RemoveAll(s => JkXml.Int(s, "MasterType") == (int)JPIntegrationMasterType.Org && JkXml.Int(s, "MasterId") == JkXml.Int(old, "Id"));
+                if (!kept.Contains(JkXml.Int(old, "Id")))
+                {
+                    m_Sync.RemoveAll(s => JkXml.Int(s, "MasterType") == (int)JPIntegrationMasterType.Org && JkXml.Int(s, "MasterId") == JkXml.Int(old, "Id"));
+                }
             }
+            var oldIdsByTempId = new Dictionary<int, int>();
             var stored = Items(body).Select(org =>
             {
                 JkXml.Set(org, "OrgHistoryId", orgHistoryId);
-                return Store(table, org, create: true);
+                int tempId = JkXml.Int(org, "TempId");
+                if (oldIdsByTempId.TryGetValue(JkXml.Int(org, "ParentTempId"), out var parentOldId))
+                {
+                    JkXml.Set(org, "ParentOldId", parentOldId);
+                }
+                org.Element("TempId")?.Remove();
+                org.Element("ParentTempId")?.Remove();
+                var row = Store(table, org, create: true);
+                if (tempId > 0)
+                {
+                    oldIdsByTempId[tempId] = JkXml.Int(row, "OldId");
+                }
+                return row;
             }).ToList();
             return SerializeList("BEJPOrg", stored);
         }

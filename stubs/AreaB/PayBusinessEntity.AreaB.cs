@@ -118,7 +118,7 @@ namespace TORMETO.Pay.BusinessEntity.Master
         /// <summary>部門ツリーを並列（一覧）にします。</summary>
         public static IEnumerable<BEBumon> GetParallel(List<BEBumon> bumonList)
         {
-            return bumonList;
+            return bumonList.SelectMany(bumon => new[] { bumon }.Concat(GetParallel(bumon.Children ?? new List<BEBumon>())));
         }
     }
 }
@@ -144,6 +144,12 @@ namespace TORMETO.Pay.BusinessEntity.Rendo
     public enum AutoIntegrationDirectionType
     {
         None = 0,
+        /// <summary>人事から給与。</summary>
+        ToPay = 1,
+        /// <summary>給与から人事。</summary>
+        ToJinkyu = 2,
+        /// <summary>双方向。</summary>
+        ToIntegration = 3,
     }
 
     /// <summary>給与側の人事連動設定。</summary>

@@ -1,7 +1,7 @@
 // Stand-in for the parts of the maker's framework that PayClTool and PayShainImageLoader call: the local user
 // profile (an in-memory store, like the common profile), the text file writer (Shift-JIS lines written to a real
 // file) and the text output engine, the Pay program's setup folders, the staff-image block size, the output
-// destination a report engine carries, the id of Pay's master sync rows, and the string tools PayClTool uses.
+// destination a report engine carries, and the string tools PayClTool uses.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -115,14 +115,6 @@ namespace TORMETO.Pay.Tools
     {
         /// <summary>社員画像を一度に取得する社員の数。</summary>
         public const int FindShainImageBlockCount = 100;
-    }
-}
-
-namespace TORMETO.Pay.BusinessEntity.Master
-{
-    public partial class BEJPMasterSync
-    {
-        public int Id { get; set; }
     }
 }
 

@@ -28,8 +28,6 @@ namespace TORMETO.Pay.BusinessEntity.Master
 
     public partial class BETaikeiKihon
     {
-        /// <summary>給与体系の Id（給与体系と同じ値）。</summary>
-        public int Id { get; set; }
         public DateTime UpdateTime { get; set; }
     }
 

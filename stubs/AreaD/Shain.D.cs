@@ -1,7 +1,7 @@
-// Stand-in for staff entities of TORMETO.Pay.BusinessEntity.Shain that the load helpers, PayClTool and
-// PayShainReserveComparer read, and their proxies on the in-memory Pay server (stubs/ClientProxy/PayServer.cs):
-// staff reservations (社員予約), staff images, monthly wage input, the social-insurance enrolment of a staff member,
-// the monthly statement conditions, and the staff lock (whole table or record by record) with its lock records.
+// Stand-in for staff entities of TORMETO.Pay.BusinessEntity.Shain that the load helpers and PayClTool read, and
+// their proxies on the in-memory Pay server (stubs/ClientProxy/PayServer.cs): staff reservations (社員予約), staff
+// images, monthly wage input, the monthly statement conditions, and the staff lock (whole table or record by record)
+// with its lock records.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,35 +34,6 @@ namespace TORMETO.BaseFramework
 
 namespace TORMETO.Pay.BusinessEntity.Shain
 {
-    /// <summary>社会保険の加入区分。</summary>
-    public enum ShahoKanyu
-    {
-        /// <summary>未加入。</summary>
-        Mikanyu,
-        /// <summary>加入。</summary>
-        Kanyu,
-    }
-
-    public partial class BEShainShaho
-    {
-        public ShahoKanyu KenkoHokenKanyu { get; set; }
-        public ShahoKanyu KoseiNenkinKanyu { get; set; }
-    }
-
-    /// <summary>社員予約（発令日に反映する社員の変更）。</summary>
-    [Serializable]
-    public partial class BEShainReserve : BusinessEntityBase
-    {
-        public int Id { get; set; }
-        public int ShainId { get; set; }
-        /// <summary>予約の種類。</summary>
-        public int ItemType { get; set; }
-        /// <summary>発令日。</summary>
-        public IntDate AnnounceDay { get; set; }
-        /// <summary>申請日時。</summary>
-        public DateTime ApplicationTime { get; set; }
-    }
-
     [Serializable]
     public partial class BEShainReserveCondition : BEMasterConditionBase
     {
@@ -71,7 +42,6 @@ namespace TORMETO.Pay.BusinessEntity.Shain
     public partial class BEShainImage
     {
         public int Id { get; set; }
-        public int ShainId { get; set; }
     }
 
     [Serializable]

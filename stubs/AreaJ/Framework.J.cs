@@ -20,7 +20,7 @@ namespace TORMETO.BaseFramework
     {
         Equal,
         Greater,
-        /// <summary>値の一覧のどれかに一致。</summary>
+        /// <summary>一覧のいずれかに一致。</summary>
         In,
         /// <summary>値の一覧のどれか（論理和）。</summary>
         Or,
