@@ -11,7 +11,7 @@ using TORMETO.UITools;
 namespace PayHost
 {
     /// <summary>Jobs of area D: master loading through load helpers and load functions, and the screen controller bases.</summary>
-    public static class AreaDJobs
+    public static partial class AreaDJobs
     {
         private const string AppId = "Pay";
 

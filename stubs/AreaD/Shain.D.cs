@@ -1,7 +1,7 @@
 // Stand-in for staff entities of TORMETO.Pay.BusinessEntity.Shain that the load helpers and PayClTool read, and
 // their proxies on the in-memory Pay server (stubs/ClientProxy/PayServer.cs): staff reservations (社員予約), staff
-// images, monthly wage input, the monthly statement conditions, and the staff lock (whole table or record by record)
-// with its lock records.
+// images, monthly wage input, the monthly statement conditions, the staff lock (whole table or record by record)
+// with its lock records, and the staff on the roll at a condition's base date (Kijunbi).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -87,6 +87,22 @@ namespace TORMETO.Pay.BusinessEntity.Shain
 
 namespace TORMETO.Pay.ClientProxy
 {
+    /// <summary>基準日の在籍者。</summary>
+    internal static class ShainRoll
+    {
+        /// <summary>条件に基準日があれば、その日に在籍している社員（入社日がその日以前で、退職日がないかその日以後）だけにします。</summary>
+        public static BusinessEntityResult<List<BEShainInformation>> OnRoll(BusinessEntityResult<List<BEShainInformation>> result, BEShainInformationCondition condition)
+        {
+            var kijunbi = condition?.Kijunbi;
+            if (kijunbi.HasValue && result.Target != null)
+            {
+                result.Target.RemoveAll(s => (s.Shain.NyushaDate != IntDate.Empty && s.Shain.NyushaDate > kijunbi.Value)
+                    || (s.Shain.TaishokuDate != IntDate.Empty && s.Shain.TaishokuDate < kijunbi.Value));
+            }
+            return result;
+        }
+    }
+
     public partial class CPShainReserve
     {
         public BusinessEntityResult<List<BEShainReserve>> Find(string callerId, BEShainReserveCondition condition) => MasterFinder.Find<BEShainReserve>(condition, r => r.Id);

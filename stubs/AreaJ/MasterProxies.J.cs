@@ -148,7 +148,7 @@ namespace TORMETO.Pay.ClientProxy
     public partial class CPShainInformation
     {
         public BusinessResult SyncCache(string callerId) => MasterFinder.Synced();
-        public BusinessEntityResult<List<BEShainInformation>> Find(string callerId, BEShainInformationCondition condition) => MasterFinder.Find<BEShainInformation>(condition, s => s.Shain.Code);
+        public BusinessEntityResult<List<BEShainInformation>> Find(string callerId, BEShainInformationCondition condition) => ShainRoll.OnRoll(MasterFinder.Find<BEShainInformation>(condition, s => s.Shain.Code), condition);
 
         public BusinessEntityResult<List<BEShainInformation>> FindZennen(string callerId, BEShainInformationCondition condition)
         {

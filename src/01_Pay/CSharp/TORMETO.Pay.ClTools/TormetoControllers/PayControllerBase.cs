@@ -483,7 +483,7 @@ namespace TORMETO.Pay.ClTools
             }
 
             // 比較対象のマスタ情報をフィルタを追加して削る
-            var filerdTargetList = compareTargetList.Where(type => jkBaseController.AutoFlagDict[type] == AutoIntegrationFlag.して).ToList();
+            var filerdTargetList = compareTargetList.Where(type => jkBaseController.AutoFlagDict[type] == AutoIntegrationFlag.Valid).ToList();
             if (filerdTargetList.Count <= 0)
             {
                 return true;
