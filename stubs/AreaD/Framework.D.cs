@@ -42,7 +42,6 @@ namespace TORMETO.BaseFramework.TextFileTools
     public enum TextEncodingType
     {
         ShiftJis,
-        Utf8,
     }
 
     /// <summary>項目を1行に並べて書くテキストファイルの書き込み。</summary>
@@ -56,7 +55,7 @@ namespace TORMETO.BaseFramework.TextFileTools
         public TextFileWriter(string path, TextEncodingType encodingType)
         {
             m_Path = path;
-            m_Encoding = encodingType == TextEncodingType.ShiftJis ? Encoding.GetEncoding("Shift_JIS") : new UTF8Encoding(false);
+            m_Encoding = Encoding.GetEncoding("Shift_JIS");
         }
 
         /// <summary>次の行の項目を加えます。</summary>

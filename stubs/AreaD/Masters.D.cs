@@ -41,14 +41,12 @@ namespace TORMETO.Pay.BusinessEntity.Master
     public partial class BEKeisanTable
     {
         public int KyuyoTaikeiId { get; set; }
-        public string Code { get; set; }
     }
 
     /// <summary>給与体系の項目の単価。</summary>
     [Serializable]
     public partial class BEKoumokuTanka
     {
-        public string KoumokuCode { get; set; }
     }
 
     public partial class BETaikeiKoumoku
@@ -69,8 +67,7 @@ namespace TORMETO.Pay.BusinessEntity.Master
         public List<BEKeisanTable> KeisanTables { get; set; }
         public BETaikeiMeisaishoLayout TaikeiMeisaishoLayout { get; set; }
 
-        /// <summary>複製（各部も複製します）。</summary>
-        public BEKyuyoTaikei Clone() => ClientProxy.PayServer.Copy(this);
+        public new BEKyuyoTaikei Clone() => (BEKyuyoTaikei)base.Clone();
     }
 
     /// <summary>給与体系基本の検索条件。</summary>
@@ -167,7 +164,7 @@ namespace TORMETO.Pay.ClientProxy
 
     public partial class CPKeisanshiki
     {
-        public BusinessEntityResult<List<BEKeisanshiki>> Find(string callerId, BEKeisanshikiCondition condition)
+        private BusinessEntityResult<List<BEKeisanshiki>> Find(string callerId, BEKeisanshikiCondition condition)
         {
             return TaikeiParts.Find(condition, t => t.Keisanshikis?.Select(k => { k.KyuyoTaikeiId = t.Id; return k; }));
         }
@@ -180,7 +177,7 @@ namespace TORMETO.Pay.ClientProxy
 
     public partial class CPKeisanTable
     {
-        public BusinessEntityResult<List<BEKeisanTable>> Find(string callerId, BEKeisanTableCondition condition)
+        private BusinessEntityResult<List<BEKeisanTable>> Find(string callerId, BEKeisanTableCondition condition)
         {
             return TaikeiParts.Find(condition, t => t.KeisanTables?.Select(k => { k.KyuyoTaikeiId = t.Id; return k; }));
         }
@@ -194,7 +191,7 @@ namespace TORMETO.Pay.ClientProxy
     public partial class CPTaikeiKoumoku
     {
         /// <summary>給与体系の項目を取得します。単価は IsGetKoumokuTanka のときだけ付けます。</summary>
-        public BusinessEntityResult<List<BETaikeiKoumoku>> Find(string callerId, BETaikeiKoumokuCondition condition)
+        private BusinessEntityResult<List<BETaikeiKoumoku>> Find(string callerId, BETaikeiKoumokuCondition condition)
         {
             return TaikeiParts.Find(condition, t =>
             {
@@ -216,7 +213,7 @@ namespace TORMETO.Pay.ClientProxy
 
     public partial class CPTaikeiMeisaishoLayout
     {
-        public BusinessEntityResult<List<BETaikeiMeisaishoLayout>> Find(string callerId, BETaikeiMeisaishoLayoutCondition condition)
+        private BusinessEntityResult<List<BETaikeiMeisaishoLayout>> Find(string callerId, BETaikeiMeisaishoLayoutCondition condition)
         {
             return TaikeiParts.Find(condition, t => t.TaikeiMeisaishoLayout == null ? null : new[] { t.TaikeiMeisaishoLayout }.Select(l => { l.KyuyoTaikeiId = t.Id; return l; }));
         }

@@ -15,10 +15,6 @@ namespace TORMETO.BaseFramework
     [Serializable]
     public partial class BEExclusiveRecord
     {
-        /// <summary>ロックした表。</summary>
-        public string TableName { get; set; }
-        /// <summary>ロックした行の Id（表全体のロックなら 0）。</summary>
-        public int RecordId { get; set; }
     }
 
     /// <summary>ロックの記録を持つエンティティの結果。</summary>
@@ -57,7 +53,6 @@ namespace TORMETO.Pay.BusinessEntity.Shain
     public partial class BEGetsujiChinginNyuryoku : BusinessEntityBase
     {
         public int Id { get; set; }
-        public int ShainId { get; set; }
     }
 
     [Serializable]
@@ -154,7 +149,7 @@ namespace TORMETO.Pay.ClientProxy
         /// 社員を取得してロックします。isPartial なら取得した社員の行ごとに、そうでなければ表全体をロックします。
         /// 他の呼び出し元がロックしていれば UpdateConflict で、何もロックしません。
         /// </summary>
-        public BusinessEntityWithLockResultList<List<BEShainInformation>> AllLock(string callerId, BEShainInformationCondition condition, bool isPartial)
+        private BusinessEntityWithLockResultList<List<BEShainInformation>> AllLock(string callerId, BEShainInformationCondition condition, bool isPartial)
         {
             var found = Find(callerId, condition);
             var ids = isPartial ? found.Target.Select(s => s.Id).ToList() : new List<int> { 0 };
@@ -167,7 +162,7 @@ namespace TORMETO.Pay.ClientProxy
                 return result;
             }
             result.Target = found.Target;
-            var records = ids.Select(id => new BEExclusiveRecord { TableName = ShainTableName, RecordId = id }).ToList();
+            var records = ids.Select(id => new BEExclusiveRecord()).ToList();
             if (isPartial)
             {
                 result.ExclusiveRecordList = records;
