@@ -65,6 +65,12 @@ namespace TORMETO.Pay.BusinessEntity.Master
     /// <summary>業務エンティティの種類（参照元の表示に使います）。</summary>
     public enum BusinessEntityType
     {
+        /// <summary>部門。</summary>
+        [System.ComponentModel.Description("部門")]
+        Bumon = 1,
+        /// <summary>社員。</summary>
+        [System.ComponentModel.Description("社員")]
+        Shain = 2,
     }
 
     /// <summary>給与側マスターの参照情報。</summary>

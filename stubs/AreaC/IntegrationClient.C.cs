@@ -47,6 +47,7 @@ namespace TORMETO.IntegrationClient
     {
         private readonly RegisteredApplication m_Application;
         private IntegrationSession m_Session;
+        private string m_SessionPassword;
 
         private ApiInvoker(RegisteredApplication application)
         {
@@ -85,11 +86,11 @@ namespace TORMETO.IntegrationClient
         public IIntegratedResult Call(IntegrationRequest request)
         {
             var account = request.Account ?? new IntegrationAccount();
-            if (m_Session == null || m_Session.User.UserId != account.UserId || m_Session.DataArea != request.DataArea)
+            if (m_Session == null || m_Session.User.UserId != account.UserId || m_SessionPassword != account.Password || m_Session.DataArea != request.DataArea)
             {
                 EndSession();
                 var user = m_Application.Users.FirstOrDefault(u => u.UserId == account.UserId);
-                if (user == null || !account.IntegratedSecurity && account.Password != null && user.Password != account.Password)
+                if (user == null || !account.IntegratedSecurity && user.Password != account.Password)
                 {
                     return IntegratedResult.Error("ASI-LGN-001", "ユーザーIDまたはパスワードが正しくありません。");
                 }
@@ -98,6 +99,7 @@ namespace TORMETO.IntegrationClient
                     return IntegratedResult.Error("ASI-DTA-003", "データ領域 '" + request.DataArea + "' は存在しないか、使用できません。");
                 }
                 m_Session = new IntegrationSession(user) { DataArea = request.DataArea };
+                m_SessionPassword = account.Password;
             }
             var verb = request.MethodName == "InvokeVerb" ? request.Verb : request.MethodName;
             return m_Application.Execute(m_Session, verb, request.Uri, request.Entity ?? request.Condition);

@@ -198,6 +198,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.API
                 IntegrationAccount account = new IntegrationAccount();
                 account.IntegratedSecurity = false;
                 account.UserId = this.UserId;
+                account.Password = this.Password;
                 request.Account = account;
             }
             request.ProgramId = this.ProgramId;

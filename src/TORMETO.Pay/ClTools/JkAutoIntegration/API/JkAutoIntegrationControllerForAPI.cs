@@ -8,10 +8,8 @@ using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Rendo;
 using TORMETO.Pay.BusinessEntity.Shain;
 using TORMETO.Pay.ClTools.JkAutoIntegration.Controller;
-using TORMETO.Pay.ClCommon.Rendo;
 using TORMETO.Pay.ClTools.JkAutoIntegration.Interface;
 using System.Collections.ObjectModel;
-using TORMETO.Pay.ClTools.JkAutoIntegration.JkTool;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration.API {
 	/// <summary>
@@ -298,7 +296,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.API {
 		public override List<JPIntegrationMasterType> ActiveMasterTypeList {
 			get {
 				return AutoFlagDict
-					.Where((pair) => pair.Value == AutoIntegrationFlag.Auto)
+					.Where((pair) => pair.Value == AutoIntegrationFlag.Valid)
 					.Select((pair) => pair.Key)
 					.ToList();
 			}
@@ -355,7 +353,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.API {
 				return resultEntity;
 			}
 			m_JinjiRendo = jinjiRendoResult.Target;
-			if (String.IsNullOrEmpty(m_JinjiRendo.DatabaseName) || m_JinjiRendo.AutoFlag == AutoIntegrationFlag.Manual) {
+			if (String.IsNullOrEmpty(m_JinjiRendo.DatabaseName) || m_JinjiRendo.AutoFlag == AutoIntegrationFlag.CanNotDownload) {
 				m_HaveToManual = true;
 				return resultEntity;
 			}
@@ -518,7 +516,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.API {
 				}
 
 				//法人だけはマスター同期チェック
-				if (this.AutoFlagDict[JPIntegrationMasterType.Comp] == AutoIntegrationFlag.Auto) {
+				if (this.AutoFlagDict[JPIntegrationMasterType.Comp] == AutoIntegrationFlag.Valid) {
 					var hasNotSyncResult = this.CheckCompSync();
 					if (hasNotSyncResult.Status == BusinessStatus.Error) {
 						resultEntity.SetErrorInfo(hasNotSyncResult.ErrorCode, hasNotSyncResult.ErrorMessage);
@@ -543,7 +541,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.API {
 			BusinessBoolResult resultEntity = new BusinessBoolResult { BusinessValue = true };
 
 			//給与で未登録のデータがあるか
-			BusinessEntityResult<CompareSyncResult> payHasNotSyncResult = this.CompareMasterSync(new List<JPIntegrationMasterType> { JPIntegrationMasterType.Comp }, null);
+			BusinessEntityResult<CompareSyncResult> payHasNotSyncResult = this.CompareMasterSync(new List<JPIntegrationMasterType> { JPIntegrationMasterType.Comp });
 			if (payHasNotSyncResult.Status == BusinessStatus.Error) {
 				resultEntity.SetErrorInfo(payHasNotSyncResult.ErrorCode, payHasNotSyncResult.ErrorMessage);
 				return resultEntity;
@@ -586,7 +584,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.API {
 			}
 
 			if (this.ActiveMasterTypeList.Contains(JPIntegrationMasterType.Comp)
-				|| this.ActiveMasterTypeList.Contains(JPIntegrationMasterType.TeatBase)) {
+				|| this.ActiveMasterTypeList.Contains(JPIntegrationMasterType.Staff)) {
 
 				if (kaisha.ShainCodeKeta != jpComp.StaffCodeLength) {
 					resultEntity.SetErrorInfo(this.ErrorCode + "955", ErrorMessageConstraint.GetJkAutoIntegrationSyncFailCodeDigitMessage());
@@ -617,8 +615,8 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.API {
 		/// <returns>[引数にある]、[設定が自動]、[組織連携が給与から人事ではないもの]のみが含まれるリスト。</returns>
 		private List<JPIntegrationMasterType> FindAllIsRendo(IEnumerable<JPIntegrationMasterType> masterTypeList) {
 			return masterTypeList
-				.Where((masterType) => this.AutoFlagDict[masterType] == AutoIntegrationFlag.Auto
-				&& !(masterType == JPIntegrationMasterType.Org && this.DirectionTypeDict[JPIntegrationMasterType.Org] == AutoIntegrationDirectionType.JinziPlusToPapaya)
+				.Where((masterType) => this.AutoFlagDict[masterType] == AutoIntegrationFlag.Valid
+				&& !(masterType == JPIntegrationMasterType.Org && this.DirectionTypeDict[JPIntegrationMasterType.Org] == AutoIntegrationDirectionType.ToPay)
 				).ToList();
 		}
 
@@ -1106,9 +1104,9 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.API {
 		private static JPIntegrationMasterType ConvertToJPIntegrationMasterType(short builtinType) {
 			switch (builtinType) {
 				//メガネ
-				case 1: return JPIntegrationMasterType.Megane;
+				case 1: return JPIntegrationMasterType.FaceImage;
 				//社員写真
-				case 2: return JPIntegrationMasterType.ShashinImage;
+				case 2: return JPIntegrationMasterType.MapImage;
 				default: throw new TormetoArgumentException("想定外のbuiltinTypeが指定されました。");
 			}
 		}
@@ -1208,8 +1206,8 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.API {
 		/// <returns>人給側で利用できるメガネか社員写真か。</returns>
 		private static short ConvertToBuiltinType(ShainImageType type) {
 			switch (type) {
-				case ShainImageType.Megane: return 1;
-				case ShainImageType.Shashin: return 2;
+				case ShainImageType.Face: return 1;
+				case ShainImageType.Map: return 2;
 				default: throw new TormetoArgumentException("想定外のtypeが指定されました。");
 			}
 		}
