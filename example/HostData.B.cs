@@ -42,6 +42,7 @@ namespace PayHost
             app.Versions["PublicVersion"] = Jk.PublicVersion;
             app.Versions["PublicRevision"] = Jk.PublicRevision;
             app.SystemValues["SystemAreaIdentity.Internal"] = Jk.SystemAreaIdentity;
+            app.Trial = Jk.Trial;
             app.Users.AddRange(Jk.Users);
             foreach (var data in Jk.DataAreas)
             {
@@ -75,6 +76,8 @@ namespace PayHost
         public string PublicVersion { get; set; }
         public string PublicRevision { get; set; }
         public string SystemAreaIdentity { get; set; }
+        /// <summary>Installed as a trial (not registered): sessionless calls are refused.</summary>
+        public bool Trial { get; set; }
         public List<IntegrationUser> Users { get; set; } = new List<IntegrationUser>();
         public List<JkDataAreaData> DataAreas { get; set; } = new List<JkDataAreaData>();
     }

@@ -30,7 +30,7 @@ namespace TORMETO.ApplicationIntegration
             {
                 if (!m_DataAreas.TryGetValue(name, out var area))
                 {
-                    area = new JkDataArea(name);
+                    area = new JkDataArea(name) { Application = this };
                     m_DataAreas.Add(name, area);
                 }
                 return area;
@@ -342,6 +342,8 @@ namespace TORMETO.ApplicationIntegration
                     return GetStaffSyncInfo(body);
                 case "StaffSyncInfo/Sync":
                     return SyncStaff(body);
+                case "Session/CheckSessionlessConstraint":
+                    return CheckSessionlessConstraint();
                 default:
                     throw new JkError("001", "'" + resource + "' に対する '" + verb + "' は使用できません。");
             }
@@ -825,6 +827,7 @@ namespace TORMETO.ApplicationIntegration
             }
             var row = Store(table, image, create);
             JkXml.Set(staff, "UpdateTime", JkXml.Str(row, "UpdateTime"));
+            PutImageSync(staff, row, image, JkXml.ParseTime(JkXml.Str(row, "UpdateTime")));
             row.Element("Image")?.Remove();
             return row;
         }
@@ -843,6 +846,7 @@ namespace TORMETO.ApplicationIntegration
             table.Rows.Remove(stored);
             var time = NextTime();
             JkXml.Set(staff, "UpdateTime", JkXml.Time(time));
+            PutImageSync(staff, stored, image, time);
             return time;
         }
 

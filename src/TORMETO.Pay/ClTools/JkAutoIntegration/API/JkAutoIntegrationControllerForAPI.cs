@@ -817,7 +817,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.API {
 		/// <param name="masterInfo">同じ種類として比較が必要なマスター情報。</param>
 		/// <returns>結果。</returns>
 		public BusinessResult BatchModifyStaffShahoTokyu(List<BEShainInformation> shainInfoList, List<BEJPMasterSync> payMasterSyncList, BEMasterInformation masterInfo) {
-			List<JPIntegrationMasterType> targetMasterType = new List<JPIntegrationMasterType>() { JPIntegrationMasterType.Staff };
+			List<JPIntegrationMasterType> targetMasterType = new List<JPIntegrationMasterType>() { JPIntegrationMasterType.StaffShaho };
 			BECopyToStaffInformation copyTo = this.CreateCopyToSaffInformation(targetMasterType, payMasterSyncList, masterInfo, false);
 
 			List<BEJPStaff> jkStaffList = new List<BEJPStaff>();
@@ -863,7 +863,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.API {
 		/// <returns>結果。</returns>
 		public BusinessResult BatchModifyStaffShahoShikakuSoshitsu(List<BEShainInformation> shainInfoList, List<BEJPMasterSync> payMasterSyncList) {
 
-			List<JPIntegrationMasterType> targetMasterType = new List<JPIntegrationMasterType>() { JPIntegrationMasterType.Staff };
+			List<JPIntegrationMasterType> targetMasterType = new List<JPIntegrationMasterType>() { JPIntegrationMasterType.StaffShaho };
 			List<BEJPStaff> jkStaffList = new List<BEJPStaff>();
 
 			//全部
