@@ -42,7 +42,7 @@ namespace PayHost
                     controller.Shutdown();
                     return 2;
                 }
-                if (!controller.IsJkAutoIntegration())
+                if (!controller.JkInstalled || !controller.IsJkAutoIntegration())
                 {
                     output.WriteLine("manual link: nothing is written to Jk");
                     controller.Shutdown();
@@ -115,13 +115,13 @@ namespace PayHost
             }
             var started = controller.StartUp();
             output.WriteLine("StartUp {0}: {1}; started: {2}", string.Join(",", controller.IntegrationMasterTypeList), Outcome(started), controller.IsStartedUp ? "yes" : "no");
+            PrintProgramLocks(host);
             if (started.Status != BusinessStatus.Success)
             {
                 return false;
             }
             output.WriteLine("  auto: [{0}]; IsJkAutoIntegration: {1}", string.Join(" ", controller.ActiveMasterTypeList),
                 controller.IsJkAutoIntegration() ? "yes" : "no");
-            PrintProgramLocks(host);
             return true;
         }
 
