@@ -239,6 +239,8 @@ namespace PayHost
             public string CertB { get; }
             public string CertC { get; }
             public ClientProcessInfo ClientInfo { get; }
+            /// <summary>The send form's destination (area I sends the same data to the Mynaportal).</summary>
+            public DenshiShinseiSendType SendType { get; set; } = DenshiShinseiSendType.EGov;
             private DenshiShinseiResult m_Result;
 
             private string MakeCertificate(string name, string subject)
@@ -374,7 +376,7 @@ namespace PayHost
                         built.ErrorList.Count > 0 ? " (" + string.Join(" ", built.ErrorList).Trim() + ")" : string.Empty);
                 }
                 var sendCondition = new DenshiShinseiSendCondition { TodokeFlag = todokeFlag, TeishutsuModes = Data.TeishutsuModes, FdLayoutVersion = Data.FdLayoutVersion };
-                using (var controller = DenshiShinseiControllerFactory.Create(DenshiShinseiSendType.EGov, ClientInfo, Host.Data.Kaisha))
+                using (var controller = DenshiShinseiControllerFactory.Create(SendType, ClientInfo, Host.Data.Kaisha))
                 {
                     m_Result = controller.Send(null, sendCondition, info, Data.DataAreas.Count > 0 ? Data.DataAreas : null);
                 }

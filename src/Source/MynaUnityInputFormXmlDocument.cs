@@ -100,7 +100,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
 
             // [選択した電子申請手続き(SelectedProcedures/SelectedProcedure)] - Xml構造をつくる
             XmlNode selectedProceduresElem = this.Document.SelectSingleNode("descendant::md:SelectedProcedures", this.NsManager);
-            XmlNode selectedProcedureElem = this.AppendChild(selectedProceduresElem, "SelectedProcedure", null, this.NamespaceURIMd);
+            XmlNode selectedProcedureElem = this.AppendChild(selectedProceduresElem, "SelectedProcedure", null, NamespaceURIMd);
             this.AppendAttribute(selectedProcedureElem, "pid", "006000012070001f0007lrr-sve7-ct2m-4dei-fkqxsz1sm342001");
 
             // 各電子申請手続き(OriginProcedures/OriginProcedure)のデータ辞書
@@ -126,7 +126,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
                         }
                         if (!string.IsNullOrEmpty(value))
                         {
-                            this.AppendChild(fragment, "Value", value, this.NamespaceURIMd);
+                            this.AppendChild(fragment, "Value", value, NamespaceURIMd);
                         }
                     }
                 }

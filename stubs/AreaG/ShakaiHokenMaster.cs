@@ -118,7 +118,7 @@ namespace TORMETO.Pay.BusinessEntity.Master
 
     /// <summary>社会保険の登録：電子申請の固有項目（社労士の情報など）。</summary>
     [Serializable]
-    public partial class BEShakaiHokenDenshiShinsei : BusinessEntityBase
+    public partial class BEShakaiHokenDenshiShinsei : BEDenshiShinsei
     {
         /// <summary>チェックで見つかった不備の種類。</summary>
         public enum CheckDataType
@@ -251,7 +251,7 @@ namespace TORMETO.Pay.BusinessEntity.Master
 
     /// <summary>雇用保険の登録：電子申請の固有項目（社労士の情報）。</summary>
     [Serializable]
-    public partial class BEKoyoHokenDenshiShinsei : BusinessEntityBase
+    public partial class BEKoyoHokenDenshiShinsei : BEDenshiShinsei
     {
         public string SharoshiNo { get; set; } = string.Empty;
         public string DenshiBaitaiSharoshiName { get; set; } = string.Empty;

@@ -163,12 +163,10 @@ namespace TORMETO.Pay.BusinessEntity.Master
         public string ShinseiAddress2 { get; set; }
         public string ShinseiAddress1Kana { get; set; }
         public string ShinseiAddress2Kana { get; set; }
-        public string ShinseiTel { get; set; }
         public string ShinseiFax { get; set; }
         public string ShinseiYakushoku { get; set; }
         public string ShinseiBumon { get; set; }
         public string ShinseiBumonKana { get; set; }
-        public string ShinseiMailAddress { get; set; }
         public string RenrakuSei { get; set; }
         public string RenrakuMei { get; set; }
         public string RenrakuSeiKana { get; set; }
@@ -206,12 +204,10 @@ namespace TORMETO.Pay.BusinessEntity.Master
         public string ShinseiAddress2 { get; set; }
         public string ShinseiAddress1Kana { get; set; }
         public string ShinseiAddress2Kana { get; set; }
-        public string ShinseiTel { get; set; }
         public string ShinseiFax { get; set; }
         public string ShinseiYakushoku { get; set; }
         public string ShinseiBumon { get; set; }
         public string ShinseiBumonKana { get; set; }
-        public string ShinseiMailAddress { get; set; }
         public string RenrakuSei { get; set; }
         public string RenrakuMei { get; set; }
         public string RenrakuSeiKana { get; set; }

@@ -40,7 +40,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
         public string GetXml(List<BEDenshiShinseiAttachDocument> attachmentDocumentList)
         {
             var procedures = Document.SelectSingleNode("descendant::md:SelectedProcedures", NsManager);
-            var procedure = AppendChild(procedures, "SelectedProcedure", namespaceURI: NamespaceURIMd);
+            var procedure = AppendChild(procedures, "SelectedProcedure", nameSpace: NamespaceURIMd);
             AppendAttribute(procedure, "pid", "006000012070001f0007lrr-sve7-ct2m-4dei-fkqxsz1sm342001");
             var knockOutProcedures = SelectNodes(Document, "OriginProcedure");
             foreach (XmlNode knockOutProcedure in knockOutProcedures)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 using TORMETO.BaseFramework;
@@ -21,13 +22,15 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
     }
 
     /// <summary>
-    /// 電子申請の送信画面のコントローラーです。e-Gov への利用者IDの登録、ログイン、一括申請、電子証明書の変更と、社保FD履歴の登録を行います。
+    /// 電子申請の送信画面のコントローラーです。e-Gov への利用者IDの登録、ログイン、一括申請、電子証明書の変更、
+    /// マイナポータルへのログイン、申請、電子証明書の更新と、社保FD履歴の登録を行います。
     /// </summary>
     public class DenshiShinseiSendController : IDisposable
     {
         private readonly DenshiShinseiSendForm m_Form;
         private readonly ClientProcessInfo m_ClientInfo;
         private readonly EGovClientSession m_Session;
+        private readonly MynaClientSession m_MynaSession;
 
         /// <summary>
         /// コントローラーを作成します。
@@ -42,6 +45,9 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
                 case DenshiShinseiSendType.EGov:
                     m_Session = new EGovClientSession(clientInfo);
                     break;
+                case DenshiShinseiSendType.Myna:
+                    m_MynaSession = new MynaClientSession(clientInfo, denshiShinseiInfo.Kaisha);
+                    break;
                 default:
                     throw new TormetoArgumentException("想定外の引数denshiShinseiSendTypeが指定されました。");
             }
@@ -55,17 +61,17 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
         /// <summary>
         /// 検証環境に接続中か
         /// </summary>
-        public bool IsTestMode => m_Session.Proxy.IsTestMode;
+        public bool IsTestMode => m_Session?.Proxy.IsTestMode ?? m_MynaSession.Proxy.IsTestMode;
 
         /// <summary>
         /// 体験モードか
         /// </summary>
-        public bool IsDemoMode => m_Session.Proxy.IsDemoMode;
+        public bool IsDemoMode => m_Session?.Proxy.IsDemoMode ?? m_MynaSession.Proxy.IsDemoMode;
 
         /// <summary>
         /// e-Gov の利用者ID
         /// </summary>
-        public string EGovUserId => m_Session.UserId;
+        public string EGovUserId => m_Session?.UserId;
 
         /// <summary>
         /// 画面の表示後の初期処理：利用者IDが未登録なら登録します（体験モードでは登録しません）。
@@ -73,7 +79,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
         /// <returns>続けられるなら true、画面を閉じるなら false</returns>
         public bool Initialize()
         {
-            if (!string.IsNullOrEmpty(EGovUserId) || IsDemoMode)
+            if (m_Session == null || !string.IsNullOrEmpty(EGovUserId) || IsDemoMode)
             {
                 return true;
             }
@@ -98,6 +104,11 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
         /// </summary>
         public void ChangeCertificate()
         {
+            if (m_MynaSession != null)
+            {
+                m_MynaSession.ChangeCertificate(m_Form, DenshiShinseiInfo.ShakaiHoken.ShakaiHokenDenshiShinsei);
+                return;
+            }
             if (string.IsNullOrEmpty(EGovUserId) && !IsDemoMode)
             {
                 m_Form.ShowExclamation("e-Gov電子申請システムの利用者IDが登録されていません。" + Environment.NewLine + "先に利用者IDを登録してください。");
@@ -111,6 +122,10 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
         /// </summary>
         public DenshiShinseiApplyResult BatchApply(List<BEDenshiShinseiApplyCondition> conditionList)
         {
+            if (m_MynaSession != null)
+            {
+                return BatchApplyMyna(conditionList);
+            }
             var result = new DenshiShinseiApplyResult();
             if (!m_Form.ShowQuestion(CommonDialogQuestionMessage.EGovConfirmTransfer, true)
                 || !m_Session.Login(m_Form, true))
@@ -140,6 +155,41 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
         }
 
         /// <summary>
+        /// 送信の確認とマイナポータルへのログインのあと、手続を1件ずつマイナポータルに申請し、参照番号を取得します。成功したら画面の結果を OK にします。
+        /// </summary>
+        private DenshiShinseiApplyResult BatchApplyMyna(List<BEDenshiShinseiApplyCondition> conditionList)
+        {
+            var result = new DenshiShinseiApplyResult();
+            var denshiShinsei = DenshiShinseiSendTool.IsKoyoProcedure(conditionList[0].SendItemType)
+                ? (BEDenshiShinsei)DenshiShinseiInfo.KoyoHoken.KoyoHokenDenshiShinsei
+                : DenshiShinseiInfo.ShakaiHoken.ShakaiHokenDenshiShinsei;
+            if (!m_Form.ShowQuestion(CommonDialogQuestionMessage.MynaConfirmTransfer, true)
+                || !m_MynaSession.Login(m_Form, denshiShinsei))
+            {
+                result.Cancellation = true;
+                return result;
+            }
+            var referenceNumberList = new List<string>();
+            foreach (var condition in conditionList)
+            {
+                var applyResult = m_MynaSession.Run(m_Form, "マイナポータルへ送信しています。",
+                    () => m_MynaSession.Proxy.BatchApplyAsync(condition, m_MynaSession.LoginType, m_MynaSession.LoginCertificate, m_MynaSession.CorporateNumber));
+                var refResult = applyResult.Status != BusinessStatus.Success ? applyResult
+                    : m_MynaSession.Run(m_Form, "申請の参照番号を取得しています。", () => m_MynaSession.Proxy.GetRefNumber(applyResult.BusinessValue));
+                if (refResult.Status != BusinessStatus.Success)
+                {
+                    result.Status = BusinessStatus.Error;
+                    result.SetErrorInfo(refResult.ErrorCode, "【" + Tool.GetEnumFieldText(condition.SendItemType) + "】" + Environment.NewLine + refResult.ErrorMessage);
+                    return result;
+                }
+                referenceNumberList.Add((refResult as BusinessStringResult)?.BusinessValue);
+            }
+            result.Target = new BEDenshiShinseiApply { SendNumber = string.Join("、", referenceNumberList.Where(referenceNumber => !string.IsNullOrEmpty(referenceNumber))), SendDate = DateTime.Now };
+            m_Form.DialogResult = DialogResult.OK;
+            return result;
+        }
+
+        /// <summary>
         /// 社保FD履歴を Pay サーバーに登録します。
         /// </summary>
         public void RegistShahoFdRireki(BEShahoFdRireki shahoFdRireki)
@@ -156,6 +206,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
         /// </summary>
         public void Dispose()
         {
+            m_MynaSession?.Logout();
         }
     }
 }

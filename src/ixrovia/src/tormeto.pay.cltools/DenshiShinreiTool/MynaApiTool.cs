@@ -89,7 +89,14 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
             if (listener == null)
                 throw new ArgumentNullException(nameof(listener));
 
-            Process.Start(uriBuilder.ToString());
+            try
+            {
+                Process.Start(uriBuilder.ToString());
+            }
+            catch (System.ComponentModel.Win32Exception)
+            {
+                // URLを開くブラウザがない環境（Mono など）でも、認証の結果は待ち受けに届くので待ちます
+            }
             HttpListenerContext context;
             NameValueCollection responseQueryParams;
             do
