@@ -135,7 +135,6 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
                     result.Status = BusinessStatus.OperationCancel;
                     return result;
                 }
-                Directory.CreateDirectory(dialog.FolderPath);
                 result.Target.ForEach(document => File.WriteAllBytes(Path.Combine(dialog.FolderPath, document.FileName), document.FileData));
             }
             return result;
