@@ -221,8 +221,8 @@ namespace TORMETO.BaseFramework
     /// <summary>プロファイルの保存単位。</summary>
     public enum ProfileStorageUnit
     {
-        /// <summary>利用者ごと。</summary>
-        User,
+        /// <summary>Windows の利用者ごと。</summary>
+        WindowsUser,
         /// <summary>システム日付（データ領域）ごと。</summary>
         SystemDate,
     }
@@ -234,7 +234,7 @@ namespace TORMETO.BaseFramework
     {
         public static ProfileSettings CreateRoamingUserProfile(ClientProcessInfo clientInfo)
         {
-            return CreateRoamingUserProfile(clientInfo, ProfileStorageUnit.User);
+            return CreateRoamingUserProfile(clientInfo, ProfileStorageUnit.WindowsUser);
         }
 
         public static ProfileSettings CreateRoamingUserProfile(ClientProcessInfo clientInfo, ProfileStorageUnit unit)
