@@ -94,7 +94,7 @@ namespace PayHost
         /// Puts the Pay program's database into the Pay server: the company, masters, staff, the Jk link setting, the
         /// system area, Pay's sync ids and department security; Jk's sync ids paired with them; Pay's installed version.
         /// </summary>
-        private static void LoadPay(HostData data)
+        internal static void LoadPay(HostData data)
         {
             PayServer.Reset();
             PayServer.Table<BEKaisha>().Create(data.Kaisha);

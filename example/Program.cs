@@ -27,6 +27,7 @@ namespace PayHost
             ["egov-inquiry"] = ("egov-inquiry [data] [trial]         send, then list status, official documents and comments", AreaHJobs.Inquiry),
             ["egov-cert"] = ("egov-cert [data]                    append, update and delete e-Gov certificates", AreaHJobs.Certificate),
             ["copy-result"] = ("copy-result [data]                  result of a payment-date master copy, then again once unlocked", AreaKJobs.CopyResult),
+            ["shaho-check"] = ("shaho-check [data] [round] [kick] [sakanobori] [form]   social-insurance check before input, P340, next grade reflected", AreaKJobs.ShahoCheck),
             ["shaho-csv"] = ("shaho-csv [data] [Shaho|Kenpo|Kikin]...  social-insurance CSV: 資格取得届・資格喪失届, 70歳到達届 checks", AreaGJobs.ShahoCsv),
             ["koyo-csv"] = ("koyo-csv [data]                     employment-insurance CSV: 資格取得届・資格喪失届", AreaGJobs.KoyoCsv),
             ["report"] = ("report [data] [pdf-path]            staff report with Code39 barcodes: PDF, then printed from the preview", AreaJJobs.Report),

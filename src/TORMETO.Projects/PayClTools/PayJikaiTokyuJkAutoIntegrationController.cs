@@ -42,7 +42,7 @@ namespace TORMETO.Pay.ClTools
         }
 
         /// <summary>
-        /// 人事自動連動を開始して、次回等級を反映する社員の人事社員を取得します。
+        /// 人事自動連動を開始して、次回等級を反映する社員の人事社員をロックします（ロックは破棄時のログオフで解除されます）。
         /// </summary>
         /// <param name="shainIdList">次回等級を反映する社員のID</param>
         /// <param name="isShowWaitDialog">待機ダイアログを表示するかどうか</param>
@@ -91,7 +91,7 @@ namespace TORMETO.Pay.ClTools
         }
 
         /// <summary>
-        /// 人事自動連動を開始して、連動するときは社員に対応する人事社員を取得します。
+        /// 人事自動連動を開始して、連動するときは社員に対応する人事社員をロックして取得します。
         /// </summary>
         private BusinessResult StartJkAutoIntegrationCore(List<int> shainIdList)
         {
@@ -113,7 +113,7 @@ namespace TORMETO.Pay.ClTools
                 return startUpResult;
             }
 
-            return this.FindStaff(FindPayMasterSync(shainIdList).ConvertAll(masterSync => masterSync.PairMasterId), s_MasterTypeList);
+            return this.BatchLockStaff(FindPayMasterSync(shainIdList).ConvertAll(masterSync => masterSync.PairMasterId), s_MasterTypeList);
         }
 
         /// <summary>
