@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Windows.Forms;
 using Newtonsoft.Json.Linq;
 using TORMETO.BaseFramework;
 using TORMETO.Pay.BusinessEntity.Master;
+using TORMETO.Pay.BusinessEntity.Shain;
 using TORMETO.Pay.ClCommon;
+using TORMETO.Pay.ClTools;
 using TORMETO.UITools;
 using Xunit;
 
@@ -139,6 +142,43 @@ namespace PayTests
             {
                 menu.UpdateMultipleClients(new[] { "P340" }, null);
             }
+        }
+
+        [Fact]
+        public void ImportWithBothKindsOrTwoRoundsOfOneStaffIsRefused()
+        {
+            var info = new ClientProcessInfo { ProgramId = "P240", Caption = "受入" };
+            var shain = new BEShainInformation();
+            shain.Shain.Id = 1;
+            var results = new List<PayShahoCheckResult>();
+            var shown = new List<string>();
+            EventHandler<ShownMessageEventArgs> record = (sender, e) => shown.Add(e.Text);
+            MessageBoxRecord.Shown += record;
+            try
+            {
+                using (var owner = new Form())
+                {
+                    var manager = new PayShahoCheckManager(info, owner, false);
+                    manager.EndChecked += (sender, e) => results.Add(e.ShahoCheckResult);
+                    var condition = new PayShahoCheckCondition { IsCheckShahoTaisho = true, TsukiCode = 4 };
+                    condition.ShahoCheckConditionByShains.Add(new PayShahoCheckByShainCondition { KyuSho = KyuSho.Kyuyo, ShainInformation = shain });
+                    condition.ShahoCheckConditionByShains.Add(new PayShahoCheckByShainCondition { KyuSho = KyuSho.Shoyo, ShainInformation = shain });
+                    manager.CheckForInput(condition, null);
+                    condition.ShahoCheckConditionByShains[1].KyuSho = KyuSho.Kyuyo;
+                    manager.CheckForInput(condition, null);
+                }
+            }
+            finally
+            {
+                MessageBoxRecord.Shown -= record;
+            }
+            Assert.Equal(new[]
+            {
+                "受入ファイルに給与と賞与のデータが含まれているため「社会保険対象者チェック」を起動できません。",
+                "受入ファイルに1人につき複数支給回のデータが含まれているため「社会保険対象者チェック」を起動できません。",
+            }, shown);
+            Assert.All(results, result => Assert.False(result.IsContinuationInput));
+            Assert.Equal(2, results.Count);
         }
 
         private static string ShahoSyncId(int id) => "2b8d6a40-5c1e-4f7a-9e3b-00000000050" + id;

@@ -151,10 +151,7 @@ namespace TORMETO.UITools
         /// <summary>クライアントプログラムを起動できなかった理由を表示します。</summary>
         public static DialogResult ShowLaunchResult(IWin32Window owner, ClientLaunchResult launchResult, string caption)
         {
-            string text = launchResult == ClientLaunchResult.Failure_Launched
-                ? "プログラムは既に起動しています。"
-                : "プログラムを起動できませんでした。(" + launchResult + ")";
-            return MessageBoxRecord.Show(owner, text, caption, ShownMessageKind.Exclamation);
+            return MessageBoxRecord.Show(owner, "プログラムを起動できませんでした。(" + launchResult + ")", caption, ShownMessageKind.Exclamation);
         }
     }
 }

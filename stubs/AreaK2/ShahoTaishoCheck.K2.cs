@@ -58,10 +58,8 @@ namespace TORMETO.Pay.BusinessEntity.Shain
         public int ShainId { get; set; }
         public KyuSho KyuSho { get; set; }
         public short TsukiCode { get; set; }
-        public IntDate Sikyubi { get; set; }
         /// <summary>チェックの内容。</summary>
         public string CheckNaiyo { get; set; }
-        public DateTime UpdateTime { get; set; }
 
         public partial class Key : IEquatable<Key>
         {
@@ -123,8 +121,6 @@ namespace TORMETO.Pay.BusinessEntity.Shain
     public partial class BEShahoTaishoCheckInfo
     {
         public int ShainId { get; set; }
-        public short TsukiCode { get; set; }
-        public IntDate Sikyubi { get; set; }
         public string Naiyo { get; set; }
         /// <summary>チェック画面では直せない（手続きが必要な）もの。</summary>
         public bool IsError { get; set; }
@@ -227,10 +223,7 @@ namespace TORMETO.Pay.ClientProxy
                 {
                     continue;
                 }
-                Func<string, BEShahoTaishoCheckInfo> info = naiyo => new BEShahoTaishoCheckInfo
-                {
-                    ShainId = c.ShainInformation.Shain.Id, TsukiCode = c.TsukiCode, Sikyubi = sikyubi, Naiyo = naiyo,
-                };
+                Func<string, BEShahoTaishoCheckInfo> info = naiyo => new BEShahoTaishoCheckInfo { ShainId = c.ShainInformation.Shain.Id, Naiyo = naiyo };
                 var monthEnd = new IntDate(sikyubi.Year, sikyubi.Month, 1).AddMonths(1).AddDays(-1);
                 int age = AgeCalcEngine.Calculate(monthEnd, c.ShainInformation.Shain.Birthday, true);
                 if (40 <= age && age < 65 && shaho.KaigoHokenTaisho != KaigoTaisho.Taisho)

@@ -127,11 +127,7 @@ namespace TORMETO.Pay.ClCommon
         {
             var shainTable = PayServer.Table<BEShainInformation>();
             var rirekiTable = PayServer.Table<BEShainShahoCheckRireki>();
-            var condition = new BEShahoTaishoCheckInfoCondition
-            {
-                KyuSho = m_Condition.KyuSho,
-                Kaisha = PayServer.Table<BEKaisha>().Find().FirstOrDefault(),
-            };
+            var condition = new BEShahoTaishoCheckInfoCondition { KyuSho = m_Condition.KyuSho };
             foreach (var target in m_Condition.GetTargets())
             {
                 var shain = shainTable.Get(target.ShainId);
@@ -171,7 +167,6 @@ namespace TORMETO.Pay.ClCommon
                     ShainId = shain.Shain.Id,
                     KyuSho = condition.KyuSho,
                     TsukiCode = c.TsukiCode,
-                    Sikyubi = shainInfos[0].Sikyubi,
                     CheckNaiyo = CPShahoTaishoCheckInfo.JoinNaiyo(shainInfos),
                 });
                 reflects.Add(new BEShainShahoCheckReflect
