@@ -30,6 +30,7 @@ namespace PayHost
             ["myna-inquiry"] = ("myna-inquiry [data] [trial]         send, then list applications, procedures, messages; fetch an official document", AreaIJobs.Inquiry),
             ["myna-cert"] = ("myna-cert [data]                    update the Mynaportal user's certificate (A to C)", AreaIJobs.Certificate),
             ["copy-result"] = ("copy-result [data]                  result of a payment-date master copy, then again once unlocked", AreaKJobs.CopyResult),
+            ["shaho-check"] = ("shaho-check [data] [round] [kick] [sakanobori] [form]   social-insurance check before input, P340, next grade reflected", AreaKJobs.ShahoCheck),
             ["shaho-csv"] = ("shaho-csv [data] [Shaho|Kenpo|Kikin]...  social-insurance CSV: 資格取得届・資格喪失届, 70歳到達届 checks", AreaGJobs.ShahoCsv),
             ["koyo-csv"] = ("koyo-csv [data]                     employment-insurance CSV: 資格取得届・資格喪失届", AreaGJobs.KoyoCsv),
             ["report"] = ("report [data] [pdf-path]            staff report with Code39 barcodes: PDF, then printed from the preview", AreaJJobs.Report),
