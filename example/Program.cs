@@ -26,7 +26,11 @@ namespace PayHost
             ["egov-send"] = ("egov-send [data] [trial]            send the procedures through the e-Gov send form (attachment, 2 signatures)", AreaHJobs.Send),
             ["egov-inquiry"] = ("egov-inquiry [data] [trial]         send, then list status, official documents and comments", AreaHJobs.Inquiry),
             ["egov-cert"] = ("egov-cert [data]                    append, update and delete e-Gov certificates", AreaHJobs.Certificate),
+            ["myna-send"] = ("myna-send [data] [gbiz|trial]       send the procedures through the send form to the Mynaportal (certificate or gBizID login)", AreaIJobs.Send),
+            ["myna-inquiry"] = ("myna-inquiry [data] [trial]         send, then list applications, procedures, messages; fetch an official document", AreaIJobs.Inquiry),
+            ["myna-cert"] = ("myna-cert [data]                    update the Mynaportal user's certificate (A to C)", AreaIJobs.Certificate),
             ["copy-result"] = ("copy-result [data]                  result of a payment-date master copy, then again once unlocked", AreaKJobs.CopyResult),
+            ["shaho-check"] = ("shaho-check [data] [round] [kick] [sakanobori] [form]   social-insurance check before input, P340, next grade reflected", AreaKJobs.ShahoCheck),
             ["shaho-csv"] = ("shaho-csv [data] [Shaho|Kenpo|Kikin]...  social-insurance CSV: 資格取得届・資格喪失届, 70歳到達届 checks", AreaGJobs.ShahoCsv),
             ["koyo-csv"] = ("koyo-csv [data]                     employment-insurance CSV: 資格取得届・資格喪失届", AreaGJobs.KoyoCsv),
             ["report"] = ("report [data] [pdf-path]            staff report with Code39 barcodes: PDF, then printed from the preview", AreaJJobs.Report),
@@ -40,6 +44,7 @@ namespace PayHost
             ["jk-status"] = ("jk-status [data]                    the Jk integration status dialog of a Pay program", AreaCJobs.JkStatus),
             ["jk-edit"] = ("jk-edit [data]                      Pay master edits written through to Jk with their sync ids", AreaCJobs.JkEdit),
             ["jk-compare"] = ("jk-compare [data]                   compare Pay and Jk: sync ids, unsynced data, value copy both ways", AreaCJobs.JkCompare),
+            ["jk-api"] = ("jk-api [data]                       a web-API caller: Jk session, controller checks, Org, staff insurance and image writes", AreaFJobs.JkApi),
             ["load-helpers"] = ("load-helpers [data]                 masters and staff loaded by load helpers into a holder; a missing master's error box", AreaDJobs.LoadHelpers),
         };
 
