@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using TORMETO.BaseFramework;
 using TORMETO.Pay.BusinessEntity;
 using TORMETO.ApplicationIntegration;
+using TORMETO.IntegrationClient;
 using TORMETO.ClientTemplates;
 using TORMETO.Pay.ClientProxy;
 using TORMETO.Pay.BusinessEntity.Master;
