@@ -63,7 +63,11 @@ namespace TORMETO.UITools
         {
             base.OnLoad(e);
             ArrangeButtons();
+            OnLoadCompleted();
         }
+
+        /// <summary>Load を終えたときの処理（ほかの部分で書きます）。</summary>
+        partial void OnLoadCompleted();
 
         private void ArrangeButtons()
         {

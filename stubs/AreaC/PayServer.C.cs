@@ -146,16 +146,18 @@ namespace TORMETO.Pay.ClientProxy
             }
             return new BusinessEntityResult<List<BEJPMasterSync>>
             {
-                Target = PayServer.Table<BEJPMasterSync>().Find(sync => types.Count == 0 || types.Contains(sync.MasterType)),
+                Target = PayServer.Table<BEJPMasterSync>().Find(sync => (types.Count == 0 || types.Contains(sync.MasterType))
+                    && (condition.MasterIdOperator != WhereQueryOperator.Equal || sync.MasterId == condition.MasterId)),
             };
         }
 
         /// <summary>
         /// 同期情報を一括で登録・更新します（マスター種類とマスターIDが同じ行を置き換えます）。更新日時は渡された値のままです。
         /// </summary>
-        public BusinessResult BatchModifyNotAutoSetUpdateTime(string callerId, List<BEJPMasterSync> masterSyncList)
+        public BusinessEntityResult<List<BEJPMasterSync>> BatchModifyNotAutoSetUpdateTime(string callerId, List<BEJPMasterSync> masterSyncList)
         {
             var table = PayServer.Table<BEJPMasterSync>();
+            var modified = new List<BEJPMasterSync>();
             foreach (var sync in masterSyncList)
             {
                 var stored = table.Find(row => row.MasterType == sync.MasterType && row.MasterId == sync.MasterId).FirstOrDefault();
@@ -164,8 +166,9 @@ namespace TORMETO.Pay.ClientProxy
                 var time = row.UpdateTime;
                 row = table.Create(row);
                 table.SetUpdateTime(row.Id, time);
+                modified.Add(PayServer.Copy(table.Get(row.Id)));
             }
-            return new BusinessResult();
+            return new BusinessEntityResult<List<BEJPMasterSync>> { Target = modified };
         }
     }
 

@@ -22,6 +22,10 @@ namespace TORMETO.Controls
         Alphabet = 2,
         Symbol = 4,
         HalfWidthKana = 8,
+        HiraganaSingleByteKey = 16,
+        LetterNumeric = Numeric | Alphabet,
+        HalfWidth = 32,
+        SingleByte = Numeric | Alphabet | Symbol | HalfWidthKana,
     }
 
     /// <summary>パスの入力方法。</summary>
@@ -572,6 +576,9 @@ namespace TORMETO.Controls
                     break;
                 case TormetoFunctionCommand function:
                     function.Click += (s, e) => Raise(commandItem);
+                    break;
+                case Control control:
+                    commandItem.EnabledChanged += (s, e) => control.Enabled = commandItem.Enabled;
                     break;
             }
         }

@@ -148,7 +148,15 @@ namespace TORMETO.Pay.ClientProxy
     public partial class CPShainInformation
     {
         public BusinessResult SyncCache(string callerId) => MasterFinder.Synced();
-        public BusinessEntityResult<List<BEShainInformation>> Find(string callerId, BEShainInformationCondition condition) => MasterFinder.Find<BEShainInformation>(condition, s => s.Shain.Code);
+        public BusinessEntityResult<List<BEShainInformation>> Find(string callerId, BEShainInformationCondition condition)
+        {
+            var result = MasterFinder.Find<BEShainInformation>(condition, s => s.Shain.Code);
+            if (condition.IdOperator == WhereQueryOperator.In && condition.IdCollection != null)
+            {
+                result.Target = result.Target.Where(s => condition.IdCollection.Contains(s.Id)).ToList();
+            }
+            return result;
+        }
 
         public BusinessEntityResult<List<BEShainInformation>> FindZennen(string callerId, BEShainInformationCondition condition)
         {

@@ -106,6 +106,8 @@ namespace TORMETO.Pay.BusinessEntity.Master
     public enum KyuyoTaikeiAcquireFlags
     {
         None = 0,
+        ShoyoPayCodeList = 1 << 0,
+        KyokaiTekiyoIchiranList = 1 << 1,
     }
 
     /// <summary>社会保険の取得範囲。</summary>

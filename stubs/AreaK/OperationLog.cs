@@ -21,6 +21,10 @@ namespace TORMETO.BaseFramework
         OutputSendMail,
         /// <summary>汎用データ作成。</summary>
         OutputHanyo,
+        /// <summary>処理の開始。</summary>
+        Start,
+        /// <summary>処理の終了。</summary>
+        End,
     }
 
     /// <summary>操作ログ。</summary>

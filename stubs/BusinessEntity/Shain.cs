@@ -35,6 +35,7 @@ namespace TORMETO.Pay.BusinessEntity.Shain
         ShainTekiyo = 1 << 20,
         ShainTsukinhi = 1 << 21,
         Yukyu = 1 << 22,
+        All = ~0,
     }
 
     /// <summary>就労状況。</summary>

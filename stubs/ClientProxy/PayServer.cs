@@ -13,7 +13,7 @@ using TORMETO.BaseFramework;
 namespace TORMETO.Pay.ClientProxy
 {
     /// <summary>The in-memory Pay server.</summary>
-    public static class PayServer
+    public static partial class PayServer
     {
         private static readonly object s_Sync = new object();
         private static readonly Dictionary<Type, object> s_Tables = new Dictionary<Type, object>();

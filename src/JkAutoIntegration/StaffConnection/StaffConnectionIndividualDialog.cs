@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using TORMETO.BaseFramework;
-using TORMETO.BaseFramework.Application;
 using TORMETO.Controls;
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Shain;
@@ -218,7 +217,10 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection
         /// </summary>
         protected override void ClickOkButton()
         {
-            FormExtension.WaitCursorScope( this, () =>
+            // ダイアログを閉じます。
+            base.ClickOkButton();
+
+            WaitCursorExtension.WaitCursorScope( this, () =>
             {
 
                 if ( !ValidateFromItem() ) {
@@ -232,9 +234,6 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection
                 DialogResult = eventArgs.ConnectResult;
 
             } );
-
-            // ダイアログを閉じます。
-            base.ClickOkButton();
 
         }
 
@@ -445,7 +444,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection
                 return;
             }
 
-            FormExtension.WaitCursorScope( this, () =>
+            WaitCursorExtension.WaitCursorScope( this, () =>
             {
 
                 var eventArgs = new ConnectEventArgs(ConnectType.DeletePayShain, m_PayEntity, null, null );

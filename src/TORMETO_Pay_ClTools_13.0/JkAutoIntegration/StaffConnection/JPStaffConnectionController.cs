@@ -5,14 +5,11 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using TORMETO.BaseFramework;
 using TORMETO.BaseFramework.ClientProxy;
-using TORMETO.BaseFramework.ClientProxy.JkPayIntegration;
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Shain;
-using TORMETO.Pay.BusinessEntity.Staff;
 using TORMETO.Pay.BusinessEntity.Tool;
 using TORMETO.Pay.ClientProxy;
 using TORMETO.Pay.ClTools.JkAutoIntegration.Controller;
-using TORMETO.Pay.ClTools.JkAutoIntegration.Message;
 using TORMETO.UITools;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
@@ -197,7 +194,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
             var staffStateDict = staffSyncFindResult.Target.ToDictionary(sync => sync.MasterId, sync => sync.JPPairMasterIdState);
             bool isMismatch = targetShainList.Exists(shain => staffDict.ContainsKey(shain.Shain.Code) && !EqualsByMultipleKey(shain, staffDict[shain.Shain.Code]));
             bool isOutOfIntegration = targetShainList.Exists(shain => staffDict.ContainsKey(shain.Shain.Code)
-                && staffStateDict?[staffDict[shain.Shain.Code].Id] == JPPairMasterIdState.Others);
+                && staffStateDict?[staffDict[shain.Shain.Code].Id] == JPPairMasterIdState.OutOfIntegration);
             StaffConnectionListGuideType guideType;
             if (isMismatch && isOutOfIntegration) {
                 guideType = StaffConnectionListGuideType.ComplexPair;
@@ -257,7 +254,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
                 var payLockResult = this.LockShainPay(e.ShainId);
                 if (payLockResult.Status == BusinessStatus.Business) {
                     JkAutoIntegrationTool.ShowBusinessErrorBox(owner, new BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult>(payLockResult, new BusinessResult()), owner.Text);
-                    if (payLockResult.PayExGetFailureType() == ResultFailureType.RecordNotFound) {
+                    if (payLockResult.PayExGetFailureType() == ResultFailureType.AlreadyDeleted) {
                         owner.DeleteRow(e.ShainId);
                         ErasedShainIdList.Add(e.ShainId);
                     }
@@ -600,7 +597,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
             var changedShain = shain.CloneWithoutMasterEntity(false);
             changedShain.Shain.Code = newCode;
             if (changedShain.IsChangedIntegrationValue_StaffBasic(shain)) {
-                changedShain.SetNewSyncId(new List<JPIntegrationMasterType> { JPIntegrationMasterType.StaffBasic });
+                changedShain.SetNewSyncId(new List<JPIntegrationMasterType> { JPIntegrationMasterType.Staff });
             }
             var changeResult = CPShainInformationFactory.Create().ChangeCode(m_ClientInfo.CallerId, changedShain);
             if (changeResult.Status == BusinessStatus.Success) {
@@ -762,7 +759,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
             if (m_LockedPayProcess != null) {
                 return new BIExclusiveProcessResult { StartedProcess = m_LockedPayProcess };
             }
-            var lockResult = ProgramLockTool.LockPayProgramWithAllowingRepeated(m_ClientInfo, JPIntegrationMasterType.StaffBasic, Caption, false);
+            var lockResult = ProgramLockTool.LockPayProgramWithAllowingRepeated(m_ClientInfo, JPIntegrationMasterType.Staff, Caption, false);
             m_LockedPayProcess = lockResult.StartedProcess;
             return lockResult;
         }
@@ -777,7 +774,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
                 return new BIExclusiveProcessResult { StartedProcess = m_LockedJkProcess };
             }
             var payAsClientInfo = new JkAutoIntegrationPayClientProcessInfo(m_ClientInfo);
-            var lockResult = m_JkIntegrationController.LockProgramWithAllowingRepeated(JPIntegrationMasterType.StaffBasic, payAsClientInfo, Caption, false);
+            var lockResult = m_JkIntegrationController.LockProgramWithAllowingRepeated(JPIntegrationMasterType.Staff, payAsClientInfo, Caption, false);
             m_LockedJkProcess = lockResult.StartedProcess;
             return lockResult;
         }
@@ -832,7 +829,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
             /// <summary>
             /// 会社情報を取得するタスクです。
             /// </summary>
-            private Task<BusinessEntityWithLockResult<BEKaisha>> m_FindKaishaTask = null;
+            private Task<BusinessEntityResult<BEKaisha>> m_FindKaishaTask = null;
             /// <summary>
             /// 部門情報を取得するタスクです。
             /// </summary>
@@ -1075,7 +1072,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
             /// JKマスタ紐付情報の取得を非同期で行います。
             /// </summary>
             private void BeginFindMasterSync() {
-                var shainMasterTypeList = new List<JPIntegrationMasterType> { JPIntegrationMasterType.Staff, JPIntegrationMasterType.Section, JPIntegrationMasterType.Position };
+                var shainMasterTypeList = new List<JPIntegrationMasterType> { JPIntegrationMasterType.Staff, JPIntegrationMasterType.Org, JPIntegrationMasterType.Post };
                 var payCondition = new BEJPMasterSyncCondition {
                     MasterTypeCollection = shainMasterTypeList,
                     MasterTypeOperator = WhereQueryOperator.In

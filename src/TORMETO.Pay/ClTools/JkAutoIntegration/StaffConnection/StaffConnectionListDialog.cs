@@ -1,5 +1,4 @@
 using TORMETO.BaseFramework;
-using TORMETO.ClientTemplates.Common;
 using TORMETO.Controls;
 using TORMETO.Pay.BusinessEntity.Shain;
 using TORMETO.UITools;

@@ -1,5 +1,4 @@
 using TORMETO.BaseFramework;
-using TORMETO.ClientTemplates.Common;
 using TORMETO.UITools;
 using System.Collections.Generic;
 using System.Windows.Forms;

@@ -1,5 +1,4 @@
 using TORMETO.BaseFramework;
-using TORMETO.ClientTemplates.Common;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection
 {
