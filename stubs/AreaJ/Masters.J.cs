@@ -118,6 +118,8 @@ namespace TORMETO.Pay.BusinessEntity.Master
         MeisaishoLayout = 1 << 4,
         /// <summary>明細書の構成（電子化・賃金台帳）。</summary>
         MeisaishoStructure = 1 << 5,
+        ShoyoPayCodeList = 1 << 6,
+        KyokaiTekiyoIchiranList = 1 << 7,
     }
 
     /// <summary>社会保険の取得範囲。</summary>
