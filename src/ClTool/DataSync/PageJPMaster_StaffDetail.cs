@@ -8,7 +8,6 @@ using TORMETO.Controls;
 using TORMETO.Pay.BusinessEntity;
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Shain;
-using TORMETO.Pay.ClTools.JkAutoIntegration.Common;
 using TORMETO.Pay.BusinessEntity.Rendo;
 using TORMETO.UITools;
 

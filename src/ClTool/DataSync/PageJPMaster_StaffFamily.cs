@@ -6,7 +6,6 @@ using TORMETO.Controls;
 using TORMETO.Pay.BusinessEntity;
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Shain;
-using TORMETO.Pay.ClTools.JkAutoIntegration.Common;
 using TORMETO.Pay.BusinessEntity.Rendo;
 using TORMETO.UITools;
 
@@ -96,7 +95,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                                     : familyContent.OperationType;
 
                 var directionType = (familyContent.DirectionType == AutoIntegrationDirectionType.None ||
-                                     familyContent.DirectionType == AutoIntegrationDirectionType.JkToPay)
+                                     familyContent.DirectionType == AutoIntegrationDirectionType.ToPay)
                                     ? keyRow.ReflectOperation.DirectionType
                                     : familyContent.DirectionType;
 

@@ -9,7 +9,7 @@ using TORMETO.Pay.BusinessEntity.Shain;
 using TORMETO.Pay.ClCommon;
 using TORMETO.Pay.ClTools.JkAutoIntegration.Controller;
 using TORMETO.Pay.ClientProxy;
-using static TORMETO.Pay.ClCommon.PayClTool;
+using static TORMETO.Pay.ClTools.PayClTool;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 {
@@ -164,7 +164,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             if (!loadHelperList.Exists(target => target is ShakaiHokenLoadHelper))
             {
                 // 会社情報用の社会保険のload helperを補う
-                if (staffSyncInfoList.Exists(target => target.UnsyncContentDict.ContainsKey(JPIntegrationMasterType.ShakaiHoken)))
+                if (staffSyncInfoList.Exists(target => target.UnsyncContentDict.ContainsKey(JPIntegrationMasterType.StaffShaho)))
                 {
                     loadHelperList.Add(GetLoadHelper_ShakaiHoken(restoreMasterInfo));
                 }

@@ -82,7 +82,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
         private void InitializeDetailPageDict()
         {
-            m_DetailPageDict[JPIntegrationMasterType.StaffBasic]        = Tuple.Create<TabPage, PageJPMaster_StaffDetail>(this.TabPageStaffBasic, this.PageBasic);
+            m_DetailPageDict[JPIntegrationMasterType.Staff]        = Tuple.Create<TabPage, PageJPMaster_StaffDetail>(this.TabPageStaffBasic, this.PageBasic);
             m_DetailPageDict[JPIntegrationMasterType.StaffFace]         = Tuple.Create<TabPage, PageJPMaster_StaffDetail>(this.TabPageStaffFaceImage, this.PageFaceImage);
             m_DetailPageDict[JPIntegrationMasterType.StaffWork]        = Tuple.Create<TabPage, PageJPMaster_StaffDetail>(this.TabPageStaffWork, this.PageStaffWork);
             m_DetailPageDict[JPIntegrationMasterType.StaffAddress]      = Tuple.Create<TabPage, PageJPMaster_StaffDetail>(this.TabPageStaffAddress, this.PageAddress);

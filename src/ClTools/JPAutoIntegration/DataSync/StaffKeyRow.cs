@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 
 using TORMETO.BaseFramework;
-using TORMETO.Pay.BusinessInterface;
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Rendo;
 

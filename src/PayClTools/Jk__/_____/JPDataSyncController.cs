@@ -6,8 +6,6 @@ using System.Windows.Forms;
 using TORMETO.Controls;
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Rendo;
-using TORMETO.Pay.BusinessInterface.Master;
-using TORMETO.Pay.BusinessInterface.Rendo;
 using TORMETO.Pay.ClCommon;
 using TORMETO.Pay.ClientProxy;
 
@@ -417,7 +415,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             {
                 switch (executedContent.DirectionType)
                 {
-                    case AutoIntegrationDirectionType.PayToPersonal:
+                    case AutoIntegrationDirectionType.ToJinkyu:
                         switch (executedContent.OperationType)
                         {
                             case SyncOperationType.Create:
@@ -426,7 +424,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
                             case SyncOperationType.Modify:
                                 if (executedContent.MasterType == JPIntegrationMasterType.Staff
-                                    && executedContent.StaffFamilyContentList.Any(target => target.DirectionType == AutoIntegrationDirectionType.PersonalToPay))
+                                    && executedContent.StaffFamilyContentList.Any(target => target.DirectionType == AutoIntegrationDirectionType.ToPay))
                                 {
                                     hasChangedCode = true;
                                 }
@@ -434,7 +432,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                         }
                         break;
 
-                    case AutoIntegrationDirectionType.PersonalToPay:
+                    case AutoIntegrationDirectionType.ToPay:
                         if (executedContent.OperationType == SyncOperationType.Erase
                             && (JkAutoIntegrationTool.IsStaffMasterType(executedContent.MasterType) == false
                             || executedContent.MasterType == JPIntegrationMasterType.DCTaikeiMast))

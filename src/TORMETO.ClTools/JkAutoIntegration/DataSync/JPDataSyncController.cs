@@ -9,14 +9,9 @@ using TORMETO.BaseFramework;
 using TORMETO.Controls;
 using TORMETO.Pay.BusinessEntity;
 using TORMETO.Pay.BusinessEntity.Master;
-using TORMETO.Pay.BusinessEntity.Nenmatu;
 using TORMETO.Pay.BusinessEntity.Rendo;
 using TORMETO.Pay.BusinessEntity.Shain;
-using TORMETO.Pay.BusinessInterface.Master;
 using TORMETO.Pay.ClientProxy;
-using TORMETO.Pay.ClientProxy.Nenmatu;
-using TORMETO.Pay.ClientProxy.Shain;
-using TORMETO.Pay.ClientProxy.SyoruiShuturyoku;
 using TORMETO.UITools;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {

@@ -3,8 +3,6 @@ using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Rendo;
 using TORMETO.Pay.BusinessEntity.Shain;
 using TORMETO.Pay.ClientProxy;
-using TORMETO.Pay.ClTools.JkAutoIntegration.JkIntegration;
-using TORMETO.Pay.ClTools.JkAutoIntegration.Util;
 using TORMETO.UITools;
 using System;
 using System.Collections.Generic;
@@ -38,10 +36,10 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             bool isModifyShain = false;
 
             // 扶養情報の削除確認を行う
-            if (toJkList.Contains(JPIntegrationMasterType.Fuyou))
+            if (toJkList.Contains(JPIntegrationMasterType.StaffFamily))
             {
                 // 扶養情報の除外確認
-                var exceptEntities = entity.UnsyncContentDict[JPIntegrationMasterType.Fuyou].StaffFamilyContentList.FindAll(family =>
+                var exceptEntities = entity.UnsyncContentDict[JPIntegrationMasterType.StaffFamily].StaffFamilyContentList.FindAll(family =>
                 family.DirectionType == AutoIntegrationDirectionType.OnlyPayAutoIntegration &&
                 family.OperationType == SyncOperationType.Erase);
                 if (exceptEntities.Count > 0)
@@ -88,7 +86,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                     .Modify(
                     this.m_ClientInfo.CallerId,
                     clonedPayEntity,
-                    this.GetModifyShainAquireType(new List<JPIntegrationMasterType> { JPIntegrationMasterType.Fuyou }),
+                    this.GetModifyShainAquireType(new List<JPIntegrationMasterType> { JPIntegrationMasterType.StaffFamily }),
                     false);
                 if (payResult.Status != BusinessStatus.Success)
                 {
@@ -149,7 +147,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             // 残っている扶養者領域れている年調情報の配列に対して
             // ソース側で存在しない扶養者UniqueIdを持っている場合、配列から除外する
             this.SetShainNenchoValues(
-                new List<JPIntegrationMasterType> { JPIntegrationMasterType.Fuyou },
+                new List<JPIntegrationMasterType> { JPIntegrationMasterType.StaffFamily },
                 payEntity,
                 clonedPayEntity);
         }

@@ -232,20 +232,20 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSyncDialog.CheckInAdvance
 
             if (IsItemFromPayToJkOnly(item))
             {
-                if (directionType != AutoIntegrationDirectionType.FromPayToJk)
+                if (directionType != AutoIntegrationDirectionType.ToJinkyu)
                 {
                     // このフラグがついている場合は、給与と人事から見た方向は無順方向で固定とする
                     isDirectionReversed = true;
-                    directionType = AutoIntegrationDirectionType.FromPayToJk;
+                    directionType = AutoIntegrationDirectionType.ToJinkyu;
                 }
             }
             else if (IsItemFromJkToPayOnly())
             {
                 // 今現在は逆順方向で固定されている項目がない。
-                if (directionType != AutoIntegrationDirectionType.FromJkToPay)
+                if (directionType != AutoIntegrationDirectionType.ToPay)
                 {
                     isDirectionReversed = true;
-                    directionType = AutoIntegrationDirectionType.FromJkToPay;
+                    directionType = AutoIntegrationDirectionType.ToPay;
                 }
             }
 
@@ -253,8 +253,8 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSyncDialog.CheckInAdvance
             {
                 ItemName = itemName,
                 Operation = ToDirectionString(directionType) + " 修正",
-                Before = (directionType == AutoIntegrationDirectionType.FromPayToJk ? item.JkDisplayText : item.PayDisplayText),
-                After = (directionType == AutoIntegrationDirectionType.FromPayToJk ? item.PayDisplayText : item.JkDisplayText),
+                Before = (directionType == AutoIntegrationDirectionType.ToJinkyu ? item.JkDisplayText : item.PayDisplayText),
+                After = (directionType == AutoIntegrationDirectionType.ToJinkyu ? item.PayDisplayText : item.JkDisplayText),
                 AlignmentValue = item.Alignment,
                 IsOld = (isDirectionReversed ? !isOld : isOld),
             };
@@ -292,7 +292,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSyncDialog.CheckInAdvance
             bool usePayEntity = true;
 
             if (syncInfo.PayEntity == null
-             || syncInfo.JkEntity != null && syncInfo.UnsyncContentDict.ContainsKey(JPIntegrationMasterType.社員基本) && syncInfo.UnsyncContentDict[JPIntegrationMasterType.社員基本].DirectionType == AutoIntegrationDirectionType.FromJkToPay)
+             || syncInfo.JkEntity != null && syncInfo.UnsyncContentDict.ContainsKey(JPIntegrationMasterType.社員基本) && syncInfo.UnsyncContentDict[JPIntegrationMasterType.社員基本].DirectionType == AutoIntegrationDirectionType.ToPay)
             {
                 usePayEntity = false;
             }
@@ -328,7 +328,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSyncDialog.CheckInAdvance
             bool usePayEntity = true;
 
             if (contentStaffFamily.PayEntity == null
-             || contentStaffFamily.JkEntity != null && contentStaffFamily.DirectionType == AutoIntegrationDirectionType.FromJkToPay)
+             || contentStaffFamily.JkEntity != null && contentStaffFamily.DirectionType == AutoIntegrationDirectionType.ToPay)
             {
                 usePayEntity = false;
             }
@@ -365,7 +365,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSyncDialog.CheckInAdvance
             bool usePayEntity = true;
 
             if (contentStaffPay.PayEntity == null
-             || contentStaffPay.JkEntity != null && contentStaffPay.DirectionType == AutoIntegrationDirectionType.FromJkToPay)
+             || contentStaffPay.JkEntity != null && contentStaffPay.DirectionType == AutoIntegrationDirectionType.ToPay)
             {
                 usePayEntity = false;
             }
@@ -437,7 +437,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSyncDialog.CheckInAdvance
 
             switch (contentStaffFamily.DirectionType)
             {
-                case AutoIntegrationDirectionType.FromJkToPay:
+                case AutoIntegrationDirectionType.ToPay:
                     if (contentStaffFamily.JkEntity.Spouse != 1)
                     {
                         // 配偶者ではない場合は「障害者（配偶者を除く。）」「なし」で判断できる
@@ -448,7 +448,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSyncDialog.CheckInAdvance
                         return contentStaffFamily.JkEntity.ConsortDeduction == 0;
                     }
 
-                case AutoIntegrationDirectionType.FromPayToJk:
+                case AutoIntegrationDirectionType.ToJinkyu:
                     if (contentStaffFamily.PayEntity.FuyouNo != 0)
                     {
                         // 扶養親族の場合は「障害者」で判断できる
@@ -474,10 +474,10 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSyncDialog.CheckInAdvance
         {
             switch (directionType)
             {
-                case AutoIntegrationDirectionType.FromJkToPay:
+                case AutoIntegrationDirectionType.ToPay:
                     return "給与";
 
-                case AutoIntegrationDirectionType.FromPayToJk:
+                case AutoIntegrationDirectionType.ToJinkyu:
                     return "人事";
 
                 default:

@@ -6,7 +6,6 @@ using TORMETO.BaseFramework;
 using TORMETO.BaseFramework.ClientProxy;
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Shain;
-using TORMETO.Pay.BusinessInterface.Shain;
 using TORMETO.Pay.ClientProxy;
 using TORMETO.Pay.ClTools.JkAutoIntegration.Controller;
 
@@ -22,7 +21,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
         private Func<BusinessRecordLocksResult> GetBatchLockFunction_KyuyoTaikei(Dictionary<JPIntegrationMasterType, List<int>> payIdListDict)
         {
             List<int> midasiIds;
-            if (!payIdListDict.TryGetValue(JPIntegrationMasterType.KyuyoTaikei, out midasiIds))
+            if (!payIdListDict.TryGetValue(JPIntegrationMasterType.PayItemName, out midasiIds))
             {
                 return null;
             }
@@ -40,7 +39,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
         private Func<BusinessRecordLocksResult> GetBatchLockFunction_Bumon(Dictionary<JPIntegrationMasterType, List<int>> payIdListDict)
         {
-            if (!payIdListDict.ContainsKey(JPIntegrationMasterType.Bumon))
+            if (!payIdListDict.ContainsKey(JPIntegrationMasterType.Org))
             {
                 return null;
             }
@@ -239,15 +238,15 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             var masterTypeAll = new HashSet<JPIntegrationMasterType>(payIdListDict.Keys);
             var condition = new BEJPMasterSyncCondition() { MasterTypeOperator = WhereQueryOperator.In };
 
-            if (payIdListDict.ContainsKey(JPIntegrationMasterType.Bumon) || payIdListDict.ContainsKey(JPIntegrationMasterType.NenJuseiShatu))
+            if (payIdListDict.ContainsKey(JPIntegrationMasterType.Org) || payIdListDict.ContainsKey(JPIntegrationMasterType.NenJuseiShatu))
             {
-                masterTypeAll.Add(JPIntegrationMasterType.KyuyoTaikei);
+                masterTypeAll.Add(JPIntegrationMasterType.PayItemName);
             }//給与体系系
 
             if (payIdListDict.ContainsKey(JPIntegrationMasterType.Shain) || payIdListDict.ContainsKey(JPIntegrationMasterType.ShainShozoku))
             {
-                masterTypeAll.Add(JPIntegrationMasterType.Yakushoku);
-                masterTypeAll.Add(JPIntegrationMasterType.Bumon);
+                masterTypeAll.Add(JPIntegrationMasterType.Post);
+                masterTypeAll.Add(JPIntegrationMasterType.Org);
             }
 
             condition.MasterTypeCollection = masterTypeAll.ToList();
@@ -263,7 +262,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
         private YakushokuLoadHelper GetLoadHelper_Yakushoku(Dictionary<JPIntegrationMasterType, List<int>> payIdListDict, BEMasterInformation masterHolder)
         {
             var isYakushokuShain = payIdListDict.ContainsKey(JPIntegrationMasterType.ShainShozoku);
-            if (!isYakushokuShain && !payIdListDict.ContainsKey(JPIntegrationMasterType.Yakushoku))
+            if (!isYakushokuShain && !payIdListDict.ContainsKey(JPIntegrationMasterType.Post))
             {
                 return null;
             }
@@ -271,7 +270,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             var condition = new BEYakushokuCondition() { ByCache = true };
 
             List<int> midasiIds;
-            if (!isYakushokuShain && payIdListDict.TryGetValue(JPIntegrationMasterType.Yakushoku, out midasiIds) && midasiIds.Count > 0)
+            if (!isYakushokuShain && payIdListDict.TryGetValue(JPIntegrationMasterType.Post, out midasiIds) && midasiIds.Count > 0)
             {
                 condition.IdCollection = midasiIds;
                 condition.IdOperator = WhereQueryOperator.In;
@@ -288,7 +287,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
         private ShakaiHokenLoadHelper GetLoadHelper_ShakaiHoken(Dictionary<JPIntegrationMasterType, List<int>> payIdListDict, BEMasterInformation masterHolder)
         {
-            if (!payIdListDict.ContainsKey(JPIntegrationMasterType.ShakaiHoken))
+            if (!payIdListDict.ContainsKey(JPIntegrationMasterType.StaffShaho))
             {
                 return null;
             }
@@ -305,7 +304,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
         private KoyoHokenLoadHelper GetLoadHelper_KoyoHoken(Dictionary<JPIntegrationMasterType, List<int>> payIdListDict, BEMasterInformation masterHolder)
         {
-            if (!payIdListDict.ContainsKey(JPIntegrationMasterType.ShakaiHoken))
+            if (!payIdListDict.ContainsKey(JPIntegrationMasterType.StaffShaho))
             {
                 return null;
             }
@@ -334,8 +333,8 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
         private KyuyoTaikeiLoadHelper GetLoadHelper_KyuyoTaikei(Dictionary<JPIntegrationMasterType, List<int>> payIdListDict, BEMasterInformation masterHoler)
         {
-            var isNenpouShatu = payIdListDict.ContainsKey(JPIntegrationMasterType.Bumon) || payIdListDict.ContainsKey(JPIntegrationMasterType.NenJuseiShatu);
-            if (!isNenpouShatu && !payIdListDict.ContainsKey(JPIntegrationMasterType.KyuyoTaikei))
+            var isNenpouShatu = payIdListDict.ContainsKey(JPIntegrationMasterType.Org) || payIdListDict.ContainsKey(JPIntegrationMasterType.NenJuseiShatu);
+            if (!isNenpouShatu && !payIdListDict.ContainsKey(JPIntegrationMasterType.PayItemName))
             {
                 return null;
             }
@@ -343,7 +342,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             var condition = new BEKyuyoTaikeiCondition() { KyuyoTaikeiAcquireFlags = GetKyuyoTaikeiAcquireFlags(payIdListDict.Keys), ByCache = true };
 
             List<int> midasiIds;
-            if (!isNenpouShatu && payIdListDict.TryGetValue(JPIntegrationMasterType.KyuyoTaikei, out midasiIds) && midasiIds.Count > 0)
+            if (!isNenpouShatu && payIdListDict.TryGetValue(JPIntegrationMasterType.PayItemName, out midasiIds) && midasiIds.Count > 0)
             {
                 condition.IdCollection = midasiIds;
                 condition.IdOperator = WhereQueryOperator.In;
@@ -355,7 +354,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
         private KyuyoTaikeiAcquireFlags GetKyuyoTaikeiAcquireFlags(IEnumerable<JPIntegrationMasterType> masterTypeList)
         {
             var flag = KyuyoTaikeiAcquireFlags.None;
-            if (masterTypeList.Contains(JPIntegrationMasterType.KyuyoTaikei) || masterTypeList.Contains(JPIntegrationMasterType.NenJuseiShatu))
+            if (masterTypeList.Contains(JPIntegrationMasterType.PayItemName) || masterTypeList.Contains(JPIntegrationMasterType.NenJuseiShatu))
             {
                 flag |= KyuyoTaikeiAcquireFlags.OsoiTaisho;
             }
@@ -376,7 +375,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
         private BumonLoadHelper GetLoadHelper_Bumon(Dictionary<JPIntegrationMasterType, List<int>> payIdListDict, BEMasterInformation masterHolder)
         {
-            var isShainInfo = payIdListDict.ContainsKey(JPIntegrationMasterType.Bumon) || payIdListDict.ContainsKey(JPIntegrationMasterType.ShainShozoku)
+            var isShainInfo = payIdListDict.ContainsKey(JPIntegrationMasterType.Org) || payIdListDict.ContainsKey(JPIntegrationMasterType.ShainShozoku)
                 || payIdListDict.ContainsKey(JPIntegrationMasterType.NenJuseiShatu);
             if (!isShainInfo)
             {
@@ -444,7 +443,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                     case JPIntegrationMasterType.NenJuseiShatu:
                         loadShainAcquireType |= ShainAcquireType.Kazoku | ShainAcquireType.Nenmatsu;
                         break;
-                    case JPIntegrationMasterType.ShakaiHoken:
+                    case JPIntegrationMasterType.StaffShaho:
                         loadShainAcquireType |= ShainAcquireType.ShakaiHoken | ShainAcquireType.KoyoHoken;
                         break;
                     case JPIntegrationMasterType.KaifuZandaka:

@@ -232,7 +232,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                     if (syncInfoContainer.BumonEntityList.Count > 0)
                     {
                         var jpOrgDirection =
-                                m_JkIntegrationController.GetDirectionType(JPIntegrationMasterType.Bumon);
+                                m_JkIntegrationController.GetDirectionType(JPIntegrationMasterType.Org);
                         dialog.OrgPriorityDirection = jpOrgDirection;
 
                         dialog.FuncGetBumonFullCode = bumon => bumon?.GetCode(m_MasterInfo.BumonList, m_MasterInfo.Kaisha.BumonCodeKeta);
@@ -242,7 +242,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                     dialog.FuncPayBumonIsOutOfIntegration = bumonId =>
                     {
                         BEJPMasterSync syncInfo;
-                        if (m_PayJPMasterSyncDict.TryGetValue(Tuple.Create(JPIntegrationMasterType.Bumon, bumonId), out syncInfo) && syncInfo != null)
+                        if (m_PayJPMasterSyncDict.TryGetValue(Tuple.Create(JPIntegrationMasterType.Org, bumonId), out syncInfo) && syncInfo != null)
                         {
                             return syncInfo.JPPairMasterIdState == JPPairMasterIdState.OutOfIntegration;
                         }

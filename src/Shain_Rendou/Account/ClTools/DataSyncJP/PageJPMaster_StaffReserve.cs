@@ -9,7 +9,6 @@ using TORMETO.Pay.BusinessEntity;
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Rendo;
 using TORMETO.Pay.BusinessEntity.Shain;
-using TORMETO.Pay.BusinessComponent.JkAutoIntegration;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 {

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TORMETO.BaseFramework;
-using TORMETO.Pay.BaseTools.Common;
 using TORMETO.Pay.BusinessEntity.Master;
-using TORMETO.Pay.BusinessEntity.StaffReserve;
 using TORMETO.Pay.BusinessEntity.Shain;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync

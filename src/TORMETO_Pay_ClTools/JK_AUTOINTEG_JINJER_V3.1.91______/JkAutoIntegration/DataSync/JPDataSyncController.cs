@@ -1,9 +1,7 @@
 using TORMETO.BaseFramework;
-using TORMETO.Pay.BusinessComponent.Tool;
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Rendo;
 using TORMETO.Pay.BusinessEntity.Shain;
-using TORMETO.Pay.BusinessInterface;
 using TORMETO.Pay.CalcTools;
 using TORMETO.Pay.ClientProxy;
 using TORMETO.Pay.ClTools.JkAutoIntegration.Controller;
@@ -202,7 +200,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 				Target = new List<BESyncInfo<BEShainInformation, BEJPStaff>>()
 			};
 			List<BESyncInfo<BEShainInformation, BEJPStaff>> list = (from target in targetEntityList
-			where target.UnsyncContentDict[JPIntegrationMasterType.StaffBasic].DirectionType == AutoIntegrationDirectionType.JkToPay
+			where target.UnsyncContentDict[JPIntegrationMasterType.Staff].DirectionType == AutoIntegrationDirectionType.ToPay
 			select target).ToList<BESyncInfo<BEShainInformation, BEJPStaff>>();
 			if (list.Count > 0)
 			{
@@ -218,7 +216,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 				{
 					BESyncInfo<BEShainInformation, BEJPStaff> bESyncInfo = toPayEntityDict[resultTarget.Shain.Id];
 					BESyncInfo<BEShainInformation, BEJPStaff> item = new BESyncInfo<BEShainInformation, BEJPStaff>(resultTarget, bESyncInfo.JkEntity);
-					item.UnsyncContentDict[JPIntegrationMasterType.StaffBasic] = bESyncInfo.UnsyncContentDict[JPIntegrationMasterType.StaffBasic];
+					item.UnsyncContentDict[JPIntegrationMasterType.Staff] = bESyncInfo.UnsyncContentDict[JPIntegrationMasterType.Staff];
 					businessEntityResult.Target.Add(item);
 				});
 			}
@@ -237,7 +235,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 				{
 					BESyncInfo<BEShainInformation, BEJPStaff> bESyncInfo = toJkEntityDict[resultTarget.Id];
 					BESyncInfo<BEShainInformation, BEJPStaff> item = new BESyncInfo<BEShainInformation, BEJPStaff>(bESyncInfo.PayEntity, resultTarget);
-					item.UnsyncContentDict[JPIntegrationMasterType.StaffBasic] = bESyncInfo.UnsyncContentDict[JPIntegrationMasterType.StaffBasic];
+					item.UnsyncContentDict[JPIntegrationMasterType.Staff] = bESyncInfo.UnsyncContentDict[JPIntegrationMasterType.Staff];
 					businessEntityResult.Target.Add(item);
 				});
 			}
@@ -251,11 +249,11 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 				payEntity.Shain.Code = entity.JkEntity.Code;
 				JPDataSyncController.DifferenceFlags differenceFlags = this.GetModifyDifferenceFlags(new List<BESyncContent>
 				{
-					entity.UnsyncContentDict[JPIntegrationMasterType.StaffBasic]
+					entity.UnsyncContentDict[JPIntegrationMasterType.Staff]
 				});
 				if (!differenceFlags.HasFlag(JPDataSyncController.DifferenceFlags.AnotherCode))
 				{
-					payEntity.ShainSyncIdDictionary[JPIntegrationMasterType.StaffBasic] = Guid.Parse(entity.JkEntity.JPMasterSyncId.GetSyncId(JPIntegrationMasterType.StaffBasic));
+					payEntity.ShainSyncIdDictionary[JPIntegrationMasterType.Staff] = Guid.Parse(entity.JkEntity.JPMasterSyncId.GetSyncId(JPIntegrationMasterType.Staff));
 				}
 				payEntity.ExceptValidateByErase = true;
 				return payEntity;
@@ -270,7 +268,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 				int index = this.m_ShainInfoList.FindIndex((BEShainInformation target) => target.Shain.Id == resultTarget.Shain.Id);
 				this.m_ShainInfoList.RemoveAt(index);
 				this.m_ShainInfoList.Insert(index, resultTarget);
-				this.m_PayJPMasterSyncDict[Tuple.Create<JPIntegrationMasterType, int>(JPIntegrationMasterType.StaffBasic, resultTarget.Shain.Id)].SyncId = resultTarget.ShainSyncIdDictionary[JPIntegrationMasterType.StaffBasic];
+				this.m_PayJPMasterSyncDict[Tuple.Create<JPIntegrationMasterType, int>(JPIntegrationMasterType.Staff, resultTarget.Shain.Id)].SyncId = resultTarget.ShainSyncIdDictionary[JPIntegrationMasterType.Staff];
 			});
 			return businessEntityResult;
 		}

@@ -39,17 +39,17 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
         /// <param name="entity">情報</param>
         private void Set(BESyncInfo<BEBumon, BEJPOrg> entity)
         {
-            if (!entity.UnsyncContentDict.Keys.Any(key => key == JPIntegrationMasterType.Bumon))
+            if (!entity.UnsyncContentDict.Keys.Any(key => key == JPIntegrationMasterType.Org))
             {
                 return;
             }
-            var content = entity.UnsyncContentDict[JPIntegrationMasterType.Bumon];
+            var content = entity.UnsyncContentDict[JPIntegrationMasterType.Org];
 
             PayBumonId = entity.PayEntity?.Id;
             JkOrgOldId = entity.JkEntity?.OldId;
 
             Status = ToStatus(content.OperationType);
-            DisplayIsPay = content.DirectionType == AutoIntegrationDirectionType.ToJk;
+            DisplayIsPay = content.DirectionType == AutoIntegrationDirectionType.ToJinkyu;
         }
 
         private static BumonViewItemStatus ToStatus(SyncOperationType syncOperationType)

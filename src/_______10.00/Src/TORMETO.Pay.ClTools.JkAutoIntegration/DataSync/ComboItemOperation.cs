@@ -81,7 +81,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                         case AutoIntegrationDirectionType.ToPay:
                             return OperationText.CreateToPay;
 
-                        case AutoIntegrationDirectionType.ToJk:
+                        case AutoIntegrationDirectionType.ToJinkyu:
                             return OperationText.CreateToJk;
 
                         default:
@@ -98,7 +98,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                                 ? OperationText.ChangeToIntegration
                                 : OperationText.ModifyPay;
 
-                        case AutoIntegrationDirectionType.ToJk:
+                        case AutoIntegrationDirectionType.ToJinkyu:
                             return isWithoutIntegration
                                 ? OperationText.ChangeToIntegration
                                 : OperationText.ModifyJk;
@@ -115,7 +115,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                         case AutoIntegrationDirectionType.ToPay:
                             return OperationText.EraseFromPay;
 
-                        case AutoIntegrationDirectionType.ToJk:
+                        case AutoIntegrationDirectionType.ToJinkyu:
                             return OperationText.EraseFromJk;
 
                         default:

@@ -5,11 +5,9 @@ using TORMETO.BaseFramework;
 using TORMETO.Controls;
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Rendo;
-using TORMETO.Pay.BusinessInterface.Master;
 using TORMETO.Pay.ClientProxy;
 using TORMETO.Pay.ClTools.JkAutoIntegration.Controller;
 using TORMETO.UITools;
-using BEMasterData = TORMETO.IntegrationClient.PriviNix.Haiyou.BusinessEntity.Master.BEMasterData;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 {
@@ -126,7 +124,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
         private Boolean ErasePost(CurrentWorkerState state, BEYakushoku payEntity, BEMasterData jkEntity)
         {
-            if (state.DirectionType == AutoIntegrationDirectionType.Jk2Pay)
+            if (state.DirectionType == AutoIntegrationDirectionType.ToPay)
             {
                 BusinessResult result = this.EraseYakushokuCore(payEntity);
 
@@ -138,7 +136,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
                 return true;
             }
-            else if (state.DirectionType == AutoIntegrationDirectionType.Pay2Jk)
+            else if (state.DirectionType == AutoIntegrationDirectionType.ToJinkyu)
             {
                 BusinessResult result = this.ErasePostCore(jkEntity);
 
@@ -239,7 +237,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
         private Boolean CreatePayItemName(CurrentWorkerState state, BEKyuyoTaikei payEntity)
         {
-            if (state.DirectionType == AutoIntegrationDirectionType.Pay2Jk)
+            if (state.DirectionType == AutoIntegrationDirectionType.ToJinkyu)
             {
                 BusinessEntityResult<BEPayItemName> result = this.CreatePayItemNameCore(payEntity);
                 if (result.Status != BusinessStatus.Success)
@@ -272,7 +270,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
         {
             DifferenceFlags differenceFlags = this.GetModifyDifferenceFlags(entity.UnsyncContentDict.Values);
 
-            if (state.DirectionType == AutoIntegrationDirectionType.Pay2Jk)
+            if (state.DirectionType == AutoIntegrationDirectionType.ToJinkyu)
             {
                 BusinessResult result = this.ModifyPayItemNameValues(payEntity, jkEntity, differenceFlags);
                 if (result.Status != BusinessStatus.Success)
@@ -329,7 +327,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
         private Boolean ErasePayItemName(CurrentWorkerState state, BEPayItemName jkEntity)
         {
-            if (state.DirectionType == AutoIntegrationDirectionType.Pay2Jk)
+            if (state.DirectionType == AutoIntegrationDirectionType.ToJinkyu)
             {
                 BusinessResult result = this.ErasePayItemNameCore(jkEntity);
                 if (result.Status != BusinessStatus.Success)
@@ -354,8 +352,8 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
         private void ExecuteOrg(WaitContext context, Object executeState)
         {
             WorkerState<BEBumon, BEJPOrg> state = (WorkerState<BEBumon, BEJPOrg>)executeState;
-            BESyncContent entity = (state.TargetEntities.FirstOrDefault(target => target.UnsyncContentDict[JPIntegrationMasterType.Organization].OperationType != SyncOperationType.WithoutIntegration)
-                                    ?? state.TargetEntities.First()).UnsyncContentDict[JPIntegrationMasterType.Organization];
+            BESyncContent entity = (state.TargetEntities.FirstOrDefault(target => target.UnsyncContentDict[JPIntegrationMasterType.Org].OperationType != SyncOperationType.WithoutIntegration)
+                                    ?? state.TargetEntities.First()).UnsyncContentDict[JPIntegrationMasterType.Org];
 
             CurrentWorkerState currentState = new CurrentWorkerState
             {
@@ -372,7 +370,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             }
 
             // 成功した連携情報を成功リストへ追加
-            state.SuccessEntityList.AddRange(state.TargetEntities.Select(target => target.UnsyncContentDict[JPIntegrationMasterType.Organization]));
+            state.SuccessEntityList.AddRange(state.TargetEntities.Select(target => target.UnsyncContentDict[JPIntegrationMasterType.Org]));
         }
 
         private Boolean BatchModifyOrg(CurrentWorkerState state, List<BESyncInfo<BEBumon, BEJPOrg>> syncInfoEntities)
@@ -381,7 +379,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
             Dictionary<Int32, SyncOperationType> operationDict = syncInfoEntities
                                                                     .Where(crossEntity => crossEntity.PayEntity != null)
-                                                                    .ToDictionary(crossEntity => crossEntity.PayEntity.Id, crossEntity => crossEntity.UnsyncContentDict[JPIntegrationMasterType.Organization].OperationType);
+                                                                    .ToDictionary(crossEntity => crossEntity.PayEntity.Id, crossEntity => crossEntity.UnsyncContentDict[JPIntegrationMasterType.Org].OperationType);
 
             if (operationDict.Values.Count(operationType => operationType == SyncOperationType.WithoutIntegration) != syncInfoEntities.Count)
             {
@@ -405,7 +403,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             List<BEBumon> allTreeBumonList = this.RestructureTreeBumonList(payTreeBumonList);
 
             IEnumerable<BEJPMasterSync> changeSyncInfoList = m_PayJPMasterSyncDict.Values
-                                                                .Where(target => target.MasterType == JPIntegrationMasterType.Organization)
+                                                                .Where(target => target.MasterType == JPIntegrationMasterType.Org)
                                                                 .Select(target =>
                                                                         {
                                                                             BEJPMasterSync clone = target.Clone();
@@ -433,7 +431,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                                             .Where(target => target.MasterType == JPIntegrationMasterType.PayItemName)
                                             .Union(changeSyncInfoList).ToList();
 
-            if (state.DirectionType == AutoIntegrationDirectionType.Jk2Pay)
+            if (state.DirectionType == AutoIntegrationDirectionType.ToPay)
             {
                 BusinessEntityBatchModifyResult<List<BEBumon>> modifyResult = this.BatchModifyBumonCore(allTreeBumonList, allSyncInfoList);
                 if (modifyResult.Status != BusinessStatus.Success || state.IsCancel)
@@ -442,10 +440,10 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                 }
                 return modifyResult;
             }
-            else if (state.DirectionType == AutoIntegrationDirectionType.Pay2Jk)
+            else if (state.DirectionType == AutoIntegrationDirectionType.ToJinkyu)
             {
                 // JPMasterSyncの機能コードを組織のものに変換する
-                payTreeBumonList.ForEach(target => target.JPMasterSyncId = m_PayJPMasterSyncDict[Tuple.Create(JPIntegrationMasterType.Organization, target.Id)].SyncId);
+                payTreeBumonList.ForEach(target => target.JPMasterSyncId = m_PayJPMasterSyncDict[Tuple.Create(JPIntegrationMasterType.Org, target.Id)].SyncId);
 
                 BusinessEntityBatchModifyResult<List<BEBumon>> modifyResult = this.BatchModifyOrgCore(allTreeBumonList, allSyncInfoList);
                 if (modifyResult.Status != BusinessStatus.Success || state.IsCancel)

@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TORMETO.BaseFramework;
-using TORMETO.Pay.BusinessEntity.Identity;
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Shain;
 using TORMETO.Pay.ClTools.JkAutoIntegration.Controller;
-using TORMETO.Pay.ClTools.JkAutoIntegration.Voucher;
-using TORMETO.Pay.Runner;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 {

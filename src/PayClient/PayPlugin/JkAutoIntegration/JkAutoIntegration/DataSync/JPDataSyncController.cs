@@ -8,17 +8,11 @@ using TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection;
 using TORMETO.Pay.ClTools.JkAutoIntegration.Controller;
 
 using TORMETO.BaseFramework;
-using TORMETO.Pay.BusinessInterface.Shain;
 using TORMETO.Pay.BusinessEntity.Shain;
 
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.ClCommon;
 using TORMETO.Pay.ClientProxy;
-using TORMETO.BusinessEntity;
-using TORMETO.BusinessEntity.SaAttendance;
-using TORMETO.Pay.BusinessEntity.Base;
-using TORMETO.Pay.BusinessEntity.Bonus;
-using TORMETO.Pay.BusinessEntity.MonRetire;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 {
@@ -467,7 +461,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
         /// <returns>【給与】本体の排他対象(または排他しない)</returns>
         private Func<BusinessRecordLocksResult> GetLockFunction_Kaisha(Dictionary<JPIntegrationMasterType, List<int>> payIdListDict)
         {
-            if (!payIdListDict.ContainsKey(JPIntegrationMasterType.Kaisha))
+            if (!payIdListDict.ContainsKey(JPIntegrationMasterType.Comp))
             {
                 return null;
             }
@@ -483,7 +477,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
         /// <returns>役職の排他対象(または排他しない)</returns>
         private Func<BusinessRecordLocksResult> GetBatchLockFunction_Yakushoku(Dictionary<JPIntegrationMasterType, List<int>> payIdListDict)
         {
-            if (!payIdListDict.ContainsKey(JPIntegrationMasterType.Yakushoku))
+            if (!payIdListDict.ContainsKey(JPIntegrationMasterType.Post))
             {
                 return null;
             }

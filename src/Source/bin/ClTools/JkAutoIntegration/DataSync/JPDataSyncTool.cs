@@ -3,14 +3,9 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using TORMETO.BaseFramework;
-using Pay.BusinessEntity.Shain;
 using TORMETO.Pay.BusinessEntity.Shain;
-using Pay.BusinessEntity.Shain.Base;
-using Pay.BusinessEntity.Shain.Detail;
-using Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Rendo;
-using TORMETO.Pay.BusinessEntity.Exec.Chohyo;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 {
@@ -43,12 +38,12 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 		/// </summary>
 		private static readonly JPIntegrationMasterType[] s_OrderedStaffMasterTypes = new JPIntegrationMasterType[]
 		{
-			JPIntegrationMasterType.StaffBasic,
-			JPIntegrationMasterType.StaffFaceImage,
+			JPIntegrationMasterType.Staff,
+			JPIntegrationMasterType.FaceImage,
 			JPIntegrationMasterType.StaffWork,
 			JPIntegrationMasterType.StaffBelong,
 			JPIntegrationMasterType.StaffAddress,
-			JPIntegrationMasterType.StaffMapImage,
+			JPIntegrationMasterType.MapImage,
 			JPIntegrationMasterType.StaffPay,
 			JPIntegrationMasterType.StaffShaho,
 			JPIntegrationMasterType.StaffFamily,
@@ -77,13 +72,13 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 					case JPIntegrationMasterType.Org:
 						toolHelperDict[masterType] = new OrgSyncToolHelper();
 						break;
-					case JPIntegrationMasterType.StaffBasic:
+					case JPIntegrationMasterType.Staff:
 						toolHelperDict[masterType] = new StaffBasicSyncToolHelper();
 						break;
 					case JPIntegrationMasterType.StaffWork:
 						toolHelperDict[masterType] = new StaffWorkSyncToolHelper();
 						break;
-					case JPIntegrationMasterType.StaffFaceImage:
+					case JPIntegrationMasterType.FaceImage:
 						toolHelperDict[masterType] = new StaffFaceImageSyncToolHelper();
 						break;
 					case JPIntegrationMasterType.StaffBelong:
@@ -92,7 +87,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 					case JPIntegrationMasterType.StaffAddress:
 						toolHelperDict[masterType] = new StaffAddressHelper();
 						break;
-					case JPIntegrationMasterType.StaffMapImage:
+					case JPIntegrationMasterType.MapImage:
 						toolHelperDict[masterType] = new StaffMapSyncToolHelper();
 						break;
 					case JPIntegrationMasterType.StaffPay:
@@ -275,7 +270,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 		/// <returns>マスター種類が社員画像系かどうか。</returns>
 		public static bool IsStaffImageMasterType(JPIntegrationMasterType masterType)
 		{
-			return masterType == JPIntegrationMasterType.StaffFaceImage || masterType == JPIntegrationMasterType.StaffMapImage;
+			return masterType == JPIntegrationMasterType.FaceImage || masterType == JPIntegrationMasterType.MapImage;
 		}
 
 		/// <summary>
@@ -314,7 +309,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 		{
 			if (entity.JPExistState != JPExistState.Both)
 			{
-				return new List<BESyncContent>() { entity.UnsyncContentDict[JPIntegrationMasterType.StaffBasic] };
+				return new List<BESyncContent>() { entity.UnsyncContentDict[JPIntegrationMasterType.Staff] };
 			}
 			return entity.UnsyncContentDict.Values.Where((difference) => ContainsNotStaffReserveContent(difference)).ToList();
 		}
@@ -1006,7 +1001,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 		{
 			protected override JPIntegrationMasterType MasterType
 			{
-				get { return JPIntegrationMasterType.StaffBasic; }
+				get { return JPIntegrationMasterType.Staff; }
 			}
 		}
 
@@ -1043,7 +1038,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 		{
 			protected override JPIntegrationMasterType MasterType
 			{
-				get { return JPIntegrationMasterType.StaffFaceImage; }
+				get { return JPIntegrationMasterType.FaceImage; }
 			}
 
 			public override ShainImageType ImageType
@@ -1086,7 +1081,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 		{
 			protected override JPIntegrationMasterType MasterType
 			{
-				get { return JPIntegrationMasterType.StaffMapImage; }
+				get { return JPIntegrationMasterType.MapImage; }
 			}
 
 			public override ShainImageType ImageType

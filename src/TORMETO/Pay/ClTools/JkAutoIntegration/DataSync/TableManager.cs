@@ -335,11 +335,11 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             {
                 case nameof(IRowData.ItemPayValue):
                     // 給与→人事
-                    priorityDirectionType = AutoIntegrationDirectionType.PayToJk;
+                    priorityDirectionType = AutoIntegrationDirectionType.ToJinkyu;
                     break;
                 case nameof(IRowData.ItemJkValue):
                     // 人事→給与
-                    priorityDirectionType = AutoIntegrationDirectionType.JkToPay;
+                    priorityDirectionType = AutoIntegrationDirectionType.ToPay;
                     break;
                 default:
                     // 上記以外はExceptionを返します。

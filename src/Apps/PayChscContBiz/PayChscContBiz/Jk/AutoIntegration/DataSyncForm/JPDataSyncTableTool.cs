@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Linq;
 using TORMETO.BaseFramework;
-using TORMETO.BaseFramework.Collection;
 using TORMETO.Controls;
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Shain;
