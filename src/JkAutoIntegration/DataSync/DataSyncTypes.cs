@@ -50,6 +50,15 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
     /// </summary>
     internal interface IKey
     {
+        /// <summary>
+        /// 表示用給与側ソートキー
+        /// </summary>
+        string PaySortKey { get; set; }
+
+        /// <summary>
+        /// 表示用人事側ソートキー
+        /// </summary>
+        string JkSortKey { get; set; }
     }
 
     /// <summary>

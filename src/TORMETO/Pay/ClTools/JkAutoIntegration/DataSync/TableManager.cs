@@ -333,11 +333,11 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
             switch (cellName)
             {
-                case nameof(IRowData.ItemPayValue):
+                case "ItemPayValue":
                     // 給与→人事
                     priorityDirectionType = AutoIntegrationDirectionType.ToJinkyu;
                     break;
-                case nameof(IRowData.ItemJkValue):
+                case "ItemJkValue":
                     // 人事→給与
                     priorityDirectionType = AutoIntegrationDirectionType.ToPay;
                     break;
@@ -376,7 +376,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
                 if (dirCol != null)
                 {
-                    var columnType = (cellName == nameof(IRowData.ItemPayValue)) ?
+                    var columnType = (cellName == "ItemPayValue") ?
                         dirCol.PayColumnType : dirCol.JkColumnType;
 
                     switch (columnType)
@@ -557,9 +557,9 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                     return GetCheckCellData(rowData, rowCell);
                 case nameof(IRowData.ItemName):
                     return GetItemNameCellData(rowData, rowCell);
-                case nameof(IRowData.ItemPayValue):
+                case "ItemPayValue":
                     return GetItemPayValuesCellData(rowIndex, rowData, rowCell);
-                case nameof(IRowData.ItemJkValue):
+                case "ItemJkValue":
                     return GetItemJkValuesCellData(rowIndex, rowData, rowCell);
                 case nameof(ISyncInfo.Note):
                     return GetNoteCellData(rowData, rowCell);
