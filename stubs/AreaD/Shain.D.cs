@@ -11,12 +11,6 @@ using TORMETO.Pay.BusinessEntity.Shain;
 
 namespace TORMETO.BaseFramework
 {
-    /// <summary>排他ロックの記録。</summary>
-    [Serializable]
-    public partial class BEExclusiveRecord
-    {
-    }
-
     /// <summary>ロックの記録を持つエンティティの結果。</summary>
     [Serializable]
     public partial class BusinessEntityWithLockResultList<T> : BusinessEntityResult<T>
@@ -30,7 +24,6 @@ namespace TORMETO.BaseFramework
 
 namespace TORMETO.Pay.BusinessEntity.Shain
 {
-    [Serializable]
     public partial class BEShainReserveCondition : BEMasterConditionBase
     {
     }
@@ -40,12 +33,10 @@ namespace TORMETO.Pay.BusinessEntity.Shain
         public int Id { get; set; }
     }
 
-    [Serializable]
     public partial class BEShainImageCondition : BEMasterConditionBase
     {
         /// <summary>対象の社員 Id（null なら全員）。</summary>
         public List<int> ShainIdCollection { get; set; }
-        public WhereQueryOperator ShainIdOperator { get; set; }
     }
 
     /// <summary>月次の賃金入力。</summary>
@@ -100,27 +91,15 @@ namespace TORMETO.Pay.ClientProxy
 
     public partial class CPShainReserve
     {
-        public BusinessEntityResult<List<BEShainReserve>> Find(string callerId, BEShainReserveCondition condition) => MasterFinder.Find<BEShainReserve>(condition, r => r.Id);
         public IAsyncResult BeginFind(string callerId, BEShainReserveCondition condition, AsyncCallback callback, object state) => AsyncCall.Begin(() => Find(callerId, condition), callback, state);
         public BusinessEntityResult<List<BEShainReserve>> EndFind(IAsyncResult asyncResult) => AsyncCall.End<BusinessEntityResult<List<BEShainReserve>>>(asyncResult);
     }
 
-    public static partial class CPShainReserveFactory { public static CPShainReserve Create() => new CPShainReserve(); }
-
     public partial class CPShainImage
     {
-        /// <summary>社員画像を取得します（ShainIdCollection があれば、その社員の分だけ）。</summary>
-        public BusinessEntityResult<List<BEShainImage>> Find(string callerId, BEShainImageCondition condition)
-        {
-            var ids = condition?.ShainIdCollection == null ? null : new HashSet<int>(condition.ShainIdCollection);
-            return new BusinessEntityResult<List<BEShainImage>> { Target = PayServer.Table<BEShainImage>().Find(i => ids == null || ids.Contains(i.ShainId)) };
-        }
-
         public IAsyncResult BeginFind(string callerId, BEShainImageCondition condition, AsyncCallback callback, object state) => AsyncCall.Begin(() => Find(callerId, condition), callback, state);
         public BusinessEntityResult<List<BEShainImage>> EndFind(IAsyncResult asyncResult) => AsyncCall.End<BusinessEntityResult<List<BEShainImage>>>(asyncResult);
     }
-
-    public static partial class CPShainImageFactory { public static CPShainImage Create() => new CPShainImage(); }
 
     public partial class CPGetsujiChinginNyuryoku
     {
@@ -192,11 +171,6 @@ namespace TORMETO.Pay.BusinessEntity.Shain
         public BEShainReferValue ShainReferValue { get; set; }
     }
 
-    public partial class BEShainInformationCondition
-    {
-        /// <summary>対象の社員 Id（null か空なら全員）。</summary>
-        public List<int> IdCollection { get; set; }
-    }
 }
 
 namespace TORMETO.Pay.BusinessEntity.Master

@@ -37,6 +37,7 @@ namespace TORMETO.Pay.BusinessEntity.Shain
         Yukyu = 1 << 22,
         /// <summary>社員の基本情報。</summary>
         Shain = 1 << 23,
+        All = ~0,
     }
 
     /// <summary>就労状況。</summary>
