@@ -43,6 +43,7 @@ namespace PayHost
             ["jk-setting"] = ("jk-setting [data]                   the Jk link setting: data areas, read, lock, change, write, check", AreaCJobs.JkSetting),
             ["jk-status"] = ("jk-status [data]                    the Jk integration status dialog of a Pay program", AreaCJobs.JkStatus),
             ["jk-edit"] = ("jk-edit [data]                      Pay master edits written through to Jk with their sync ids", AreaCJobs.JkEdit),
+            ["staffconn"] = ("staffconn [data] [shots-folder]     connect the Pay staff that have no Jk partner, one choice per staff", AreaE2Jobs.StaffConn),
             ["jk-compare"] = ("jk-compare [data]                   compare Pay and Jk: sync ids, unsynced data, value copy both ways", AreaCJobs.JkCompare),
             ["jk-api"] = ("jk-api [data]                       a web-API caller: Jk session, controller checks, Org, staff insurance and image writes", AreaFJobs.JkApi),
         };

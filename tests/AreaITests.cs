@@ -146,7 +146,9 @@ namespace PayTests
                 var config = XDocument.Load(configPath);
                 config.Root.Element("Myna").SetElementValue("Password", "wrong");
                 config.Save(configPath);
+                // the refused log-in leaves the certificate dialog open (OK reset to None): the person cancels it
                 var script = run.SendScript(false)
+                    .Then("EGovCertificateSelectDialog", form => form.Close(), "電子証明書の選択")
                     .Then("DenshiShinseiSendForm", form => form.Close());
                 var result = run.Inner.Send(script);
                 Assert.Null(script.Failure);

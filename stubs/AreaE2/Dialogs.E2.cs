@@ -12,6 +12,48 @@ namespace TORMETO.UITools
 {
     public partial class TormetoDialog
     {
+        private bool m_InOkClick;
+        private DialogResult m_PendingResult;
+
+        /// <summary>
+        /// ダイアログの結果。OK ボタンの処理の中で設定された結果は、処理を終えてから適用します（処理の途中で OK にしてから
+        /// None に戻すと閉じません。Mono のフォームは OK を設定した時点で閉じ始めるため、ここで預かります）。
+        /// </summary>
+        public new DialogResult DialogResult
+        {
+            get { return m_InOkClick ? m_PendingResult : base.DialogResult; }
+            set
+            {
+                if (m_InOkClick)
+                {
+                    m_PendingResult = value;
+                }
+                else
+                {
+                    base.DialogResult = value;
+                }
+            }
+        }
+
+        /// <summary>OK ボタンが押されたときに、その処理を行い、決まった結果を適用します。</summary>
+        private void PerformOkClick()
+        {
+            m_InOkClick = true;
+            m_PendingResult = DialogResult.None;
+            try
+            {
+                ClickOkButton();
+            }
+            finally
+            {
+                m_InOkClick = false;
+            }
+            if (m_PendingResult != DialogResult.None)
+            {
+                base.DialogResult = m_PendingResult;
+            }
+        }
+
         /// <summary>表示された（Load を終えた）か。</summary>
         public bool IsLoaded { get; private set; }
 

@@ -169,6 +169,7 @@ namespace TORMETO.UITools
             {
                 return;
             }
+            m_ListView.SelectedIndices.Clear();
             m_Entities.RemoveAt(index);
             Refresh();
             if (m_Entities.Count > 0)
@@ -235,7 +236,10 @@ namespace TORMETO.UITools
 
         private void Refresh()
         {
-            m_ListView.SelectedIndices.Clear();
+            if (m_ListView.VirtualListSize <= m_Entities.Count)
+            {
+                m_ListView.SelectedIndices.Clear();
+            }
             m_ListView.VirtualListSize = m_Entities.Count;
             m_ListView.Invalidate();
         }

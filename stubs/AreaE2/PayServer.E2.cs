@@ -99,7 +99,7 @@ namespace TORMETO.Pay.BusinessEntity.Master
     public partial class BEJPMasterSyncCondition
     {
         public int MasterId { get; set; }
-        public WhereQueryOperator MasterIdOperator { get; set; }
+        public WhereQueryOperator? MasterIdOperator { get; set; }
     }
 }
 
@@ -114,7 +114,7 @@ namespace TORMETO.Pay.BusinessEntity.Shain
     public partial class BEShainInformationCondition
     {
         public List<int> IdCollection { get; set; }
-        public WhereQueryOperator IdOperator { get; set; }
+        public WhereQueryOperator? IdOperator { get; set; }
     }
 
     /// <summary>社員情報を1件取得するときの条件。</summary>

@@ -51,7 +51,7 @@ namespace TORMETO.UITools
             ButtonHelp = new Button { Text = "ヘルプ", Size = new Size(75, 23), Name = "ButtonHelp" };
             StatusBar = new StatusStrip { Name = "StatusBar" };
             StatusBar.Items.Add(new ToolStripStatusLabel("\u3000") { Spring = false });
-            ButtonOK.Click += (s, e) => ClickOkButton();
+            ButtonOK.Click += (s, e) => PerformOkClick();
             Controls.Add(ButtonOK);
             Controls.Add(ButtonCancel);
             Controls.Add(ButtonHelp);

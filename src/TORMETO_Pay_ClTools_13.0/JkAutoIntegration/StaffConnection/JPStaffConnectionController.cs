@@ -122,7 +122,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
 
             // 社員の関連付けに必要な情報の取得完了を待機
             var preparedShainInfoResult = m_PreparedMasterInfo.EndFindShain();
-            if (preparedShainInfoResult.Status == BusinessStatus.Business) {
+            if (preparedShainInfoResult.Status == BusinessStatus.Error) {
                 JkAutoIntegrationTool.ShowBusinessErrorBox(owner, new BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult>(preparedShainInfoResult, new BusinessResult()), m_ClientInfo.Caption);
                 return StaffConnectionState.NotShown;
             }
@@ -135,7 +135,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
 
             // 社員の関連付けに必要なその他のマスター情報の取得完了を待機
             var prepareMasterResult = m_PreparedMasterInfo.EndFindMasterInfo();
-            if (prepareMasterResult.Status == BusinessStatus.Business) {
+            if (prepareMasterResult.Status == BusinessStatus.Error) {
                 JkAutoIntegrationTool.ShowBusinessErrorBox(owner, new BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult>(prepareMasterResult, new BusinessResult()), m_ClientInfo.Caption);
                 return StaffConnectionState.NotShown;
             }
@@ -144,7 +144,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
             var targetShainList = m_PreparedMasterInfo.ShainList;
             targetShainList.JoinMaster(m_PreparedMasterInfo.MasterInfo, false);
             var guideTypeResult = GetGuideType(targetShainList, showsGeneralGuide);
-            if (guideTypeResult.Status == BusinessStatus.Business) {
+            if (guideTypeResult.Status == BusinessStatus.Error) {
                 JkAutoIntegrationTool.ShowBusinessErrorBox(owner, new BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult>(guideTypeResult, new BusinessResult()), m_ClientInfo.Caption);
                 return StaffConnectionState.NotShown;
             }
@@ -175,7 +175,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
             }
             var staffMasterTypeList = m_JkIntegrationController.ActiveMasterTypeList.Where(masterType => JkAutoIntegrationTool.IsStaffMasterType(masterType)).ToList();
             var staffFindResult = m_JkIntegrationController.FindStaff(targetShainList.ConvertAll(shain => shain.Shain.Code), staffMasterTypeList);
-            if (staffFindResult.Status == BusinessStatus.Business) {
+            if (staffFindResult.Status == BusinessStatus.Error) {
                 var staffErrorResult = new BusinessResult<StaffConnectionListGuideType> {
                     BusinessValue = StaffConnectionListGuideType.General
                 };
@@ -183,7 +183,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
                 return staffErrorResult;
             }
             var staffSyncFindResult = m_JkIntegrationController.FindJPMasterSync(new List<JPIntegrationMasterType> { staffMasterTypeList.First() });
-            if (staffSyncFindResult.Status == BusinessStatus.Business) {
+            if (staffSyncFindResult.Status == BusinessStatus.Error) {
                 var syncErrorResult = new BusinessResult<StaffConnectionListGuideType> {
                     BusinessValue = StaffConnectionListGuideType.General
                 };
@@ -235,7 +235,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
             var owner = sender as StaffConnectionListDialog;
 
             var connectPreparingResult = this.PrepareCorrect();
-            if (connectPreparingResult.Status == BusinessStatus.Business) {
+            if (connectPreparingResult.Status == BusinessStatus.Error) {
                 JkAutoIntegrationTool.ShowBusinessErrorBox(owner, connectPreparingResult, owner.Text);
                 return;
             }
@@ -244,7 +244,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
             if (lockProgramResult.HasConflicted()) {
                 ProgramLockTool.ShowConflictedClientsDialog(owner, lockProgramResult);
                 return;
-            } else if (lockProgramResult.Status == BusinessStatus.Business) {
+            } else if (lockProgramResult.Status == BusinessStatus.Error) {
                 JkAutoIntegrationTool.ShowBusinessErrorBox(owner, lockProgramResult, Caption);
                 return;
             }
@@ -252,7 +252,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
             BEExclusiveRecord shainPayLockRecord = null;
             try {
                 var payLockResult = this.LockShainPay(e.ShainId);
-                if (payLockResult.Status == BusinessStatus.Business) {
+                if (payLockResult.Status == BusinessStatus.Error) {
                     JkAutoIntegrationTool.ShowBusinessErrorBox(owner, new BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult>(payLockResult, new BusinessResult()), owner.Text);
                     if (payLockResult.PayExGetFailureType() == ResultFailureType.AlreadyDeleted) {
                         owner.DeleteRow(e.ShainId);
@@ -271,7 +271,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
                 #region JK用に新たに抽出が必要な情報を取得
                 // 画像ハッシュは最新の情報を取得
                 var shainImageFindResult = this.FindShainImageHash(e.ShainId);
-                if (shainImageFindResult.Status == BusinessStatus.Business) {
+                if (shainImageFindResult.Status == BusinessStatus.Error) {
                     JkAutoIntegrationTool.ShowBusinessErrorBox(owner, new BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult>(shainImageFindResult, new BusinessResult()), owner.Text);
                     return;
                 }
@@ -289,7 +289,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
 
                 var shainJk = default(BEJPStaff);
                 var jkLockResult = LockShainJk(shainPay, out shainJk);
-                if (jkLockResult.Status == BusinessStatus.Business) {
+                if (jkLockResult.Status == BusinessStatus.Error) {
                     JkAutoIntegrationTool.ShowBusinessErrorBox(owner, new BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult>(new BusinessResult(), jkLockResult), owner.Text);
                     return;
                 }
@@ -300,7 +300,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
                 }
             } finally {
                 var unlockResult = UnlockShainAsync(shainPayLockRecord);
-                if (unlockResult.Status == BusinessStatus.Business) {
+                if (unlockResult.Status == BusinessStatus.Error) {
                     JkAutoIntegrationTool.ShowBusinessErrorBox(owner, unlockResult, owner.Text);
                 }
             }
@@ -313,7 +313,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
         private BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult> PrepareCorrect() {
             // 補正のために必要な情報を取得
             var paymentAreaUserResult = m_PreparedMasterInfo.EndFindLogOnPayAreaUser();
-            if (paymentAreaUserResult.Status == BusinessStatus.Business) {
+            if (paymentAreaUserResult.Status == BusinessStatus.Error) {
                 return new BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult>(paymentAreaUserResult, new BusinessResult());
             }
             return new BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult>(new BusinessResult(), new BusinessResult());
@@ -336,7 +336,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
                 MasterIdOperator = WhereQueryOperator.Equal
             };
             var paySyncFindResult = CPJPMasterSyncFactory.Create().Find(m_ClientInfo.CallerId, paySyncCondition);
-            if (paySyncFindResult.Status == BusinessStatus.Business) {
+            if (paySyncFindResult.Status == BusinessStatus.Error) {
                 JkAutoIntegrationTool.ShowBusinessErrorBox(owner, new BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult>(paySyncFindResult, new BusinessResult()), caption);
                 return false;
             } else if (paySyncFindResult.Target == null || paySyncFindResult.Target.Count <= 0 || paySyncFindResult.Target[0].JPPairMasterIdState != JPPairMasterIdState.Pair) {
@@ -345,7 +345,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
             }
 
             var syncFindResult = m_JkIntegrationController.FindJPMasterSync(staffMasterTypeList);
-            if (syncFindResult.Status == BusinessStatus.Business) {
+            if (syncFindResult.Status == BusinessStatus.Error) {
                 JkAutoIntegrationTool.ShowBusinessErrorBox(owner, new BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult>(new BusinessResult(), syncFindResult), caption);
                 return false;
             }
@@ -401,7 +401,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
             // 社員を紐付けるマスターのマスター詳細区分が社員系であるマスター詳細区分だけを抽出
             var staffMasterTypeList = this.m_JkIntegrationController.ActiveMasterTypeList.Where(masterType => JkAutoIntegrationTool.IsStaffMasterType(masterType)).ToList();
             var staffFindResult = this.m_JkIntegrationController.FindStaff(new List<string> { shainPay.Shain.Code }, staffMasterTypeList);
-            if (staffFindResult.Status == BusinessStatus.Business || staffFindResult.Target == null || staffFindResult.Target.Count <= 0) { return staffFindResult; }
+            if (staffFindResult.Status == BusinessStatus.Error || staffFindResult.Target == null || staffFindResult.Target.Count <= 0) { return staffFindResult; }
 
             staff = m_PreparedMasterInfo.LogOnPayAreaUser.IsAreaAdmin
                 ? staffFindResult.Target.Find(entity => entity.Code == shainPay.Shain.Code) // 管理者なら社員コードのみで特定する
@@ -409,7 +409,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
 
             if (staff == null || m_JkIntegrationController.IsLockedStaff(staff.Id)) { return new BusinessResult(); }
             var staffLockResult = this.m_JkIntegrationController.LockStaff(staff.Id, staffMasterTypeList);
-            if (staffLockResult.Status == BusinessStatus.Business) {
+            if (staffLockResult.Status == BusinessStatus.Error) {
                 return staffLockResult;
             }
             return this.m_JkIntegrationController.FindStaffImageHash(staffMasterTypeList, staff.Id);
@@ -477,7 +477,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
             e.ConnectResult = DialogResult.None;
 
             var connectPreparingResult = this.PrepareConnect();
-            if (connectPreparingResult.Status == BusinessStatus.Business) {
+            if (connectPreparingResult.Status == BusinessStatus.Error) {
                 JkAutoIntegrationTool.ShowBusinessErrorBox(owner, connectPreparingResult, owner.Text);
                 return;
             }
@@ -489,7 +489,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
             try {
                 if (e.ConnectType == ConnectType.DeletePayShain) {
                     var eraseResult = this.ErasePay(e.PayEntity);
-                    if (eraseResult.Status == BusinessStatus.Business) {
+                    if (eraseResult.Status == BusinessStatus.Error) {
                         JkAutoIntegrationTool.ShowBusinessErrorBox(owner, new BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult>(eraseResult, new BusinessResult()), owner.Text);
                         return;
                     }
@@ -501,7 +501,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
                     m_ClientInfo.CallerId,
                     new BEShainReserveCondition { ShainId = payEntity.Id, ShainIdOperator = WhereQueryOperator.Equal }
                 );
-                if (reserveFindResult.Status == BusinessStatus.Business) {
+                if (reserveFindResult.Status == BusinessStatus.Error) {
                     JkAutoIntegrationTool.ShowBusinessErrorBox(owner, new BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult>(reserveFindResult, new BusinessResult()), owner.Text);
                     return;
                 }
@@ -511,7 +511,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
                     // コードを変更する場合は、コードを変更した社員情報でJK側の職員を作成する
                     if (e.PayEntity.Shain.Code != e.NewCode) {
                         var codeChangeResult = this.ChangeCodePay(e.NewCode, e.PayEntity);
-                        if (codeChangeResult.Status == BusinessStatus.Business) {
+                        if (codeChangeResult.Status == BusinessStatus.Error) {
                             JkAutoIntegrationTool.ShowBusinessErrorBox(owner, new BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult>(codeChangeResult, new BusinessResult()), owner.Text);
                             return;
                         }
@@ -525,7 +525,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
                     }
 
                     var createResult = this.CreateStaffJk(payEntity, reserveFindResult.Target);
-                    if (createResult.Status == BusinessStatus.Business) {
+                    if (createResult.Status == BusinessStatus.Error) {
                         JkAutoIntegrationTool.ShowBusinessErrorBox(owner, new BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult>(new BusinessResult(), createResult), owner.Text);
                         return;
                     }
@@ -535,7 +535,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
                 }
 
                 var batchModifyPairMasterIdResult = this.BatchModifyPairMasterId(payEntity, reserveFindResult.Target, jkEntity);
-                if (batchModifyPairMasterIdResult.Status == BusinessStatus.Business) {
+                if (batchModifyPairMasterIdResult.Status == BusinessStatus.Error) {
                     JkAutoIntegrationTool.ShowBusinessErrorBox(owner, batchModifyPairMasterIdResult, owner.Text);
                     return;
                 }
@@ -559,17 +559,17 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
         private BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult> PrepareConnect() {
             // JKマスタ紐付情報が必要なため
             var syncMasterResult = m_PreparedMasterInfo.EndFindMasterSync();
-            if (syncMasterResult.Status == BusinessStatus.Business) {
+            if (syncMasterResult.Status == BusinessStatus.Error) {
                 return new BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult>(syncMasterResult, new BusinessResult());
             }
 
             var jkRelatedMasterDataResult = m_PreparedMasterInfo.EndFindJkRelatedStaffMasters();
-            if (jkRelatedMasterDataResult.Status == BusinessStatus.Business) {
+            if (jkRelatedMasterDataResult.Status == BusinessStatus.Error) {
                 return new BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult>(new BusinessResult(), jkRelatedMasterDataResult);
             }
 
             var masterDataResult = m_PreparedMasterInfo.EndFindJkMasterDatas();
-            if (masterDataResult.Status == BusinessStatus.Business) {
+            if (masterDataResult.Status == BusinessStatus.Error) {
                 return new BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult>(new BusinessResult(), masterDataResult);
             }
 
@@ -615,19 +615,19 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
         private BusinessEntityResult<BEJPStaff> CreateStaffJk(BEShainInformation shain, List<BEShainReserve> reserveList) {
             var result = new BusinessEntityResult<BEJPStaff>();
             var constraintResult = m_JkIntegrationController.CheckConstraintsStaffForCreate(new List<BEShainInformation>{ shain}, m_PreparedMasterInfo.MasterSyncList, m_PreparedMasterInfo.MasterInfo, null);
-            if (constraintResult.Status == BusinessStatus.Business) {
+            if (constraintResult.Status == BusinessStatus.Error) {
                 result.SetErrorInfo(constraintResult.ErrorCode, constraintResult.ErrorMessage);
                 return result;
             }
             var createResult = m_JkIntegrationController.CreateStaff(shain, reserveList, m_PreparedMasterInfo.MasterSyncList, m_PreparedMasterInfo.MasterInfo);
-            if (createResult.Status == BusinessStatus.Business) {
+            if (createResult.Status == BusinessStatus.Error) {
                 return createResult;
             }
             CreatedStaffList.Add(createResult.Target);
 
             var staffMasterTypeList = BEShainInformation.StaffJPIntegrationMasterTypes.ToList();
             var refreshResult = m_JkIntegrationController.RefreshJPMasterSync(staffMasterTypeList, new List<int> { createResult.Target.Id });
-            if (refreshResult.Status == BusinessStatus.Business) {
+            if (refreshResult.Status == BusinessStatus.Error) {
                 result.SetErrorInfo(refreshResult.ErrorCode, refreshResult.ErrorMessage);
                 return result;
             }
@@ -652,14 +652,14 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
                 MasterIdOperator = WhereQueryOperator.Equal
             };
             var payMasterSyncFindResult = CPJPMasterSyncFactory.Create().Find(m_ClientInfo.CallerId, payMasterSyncCondition);
-            if (payMasterSyncFindResult.Status == BusinessStatus.Business) {
+            if (payMasterSyncFindResult.Status == BusinessStatus.Error) {
                 return new BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult>(payMasterSyncFindResult, new BusinessResult());
             }
             #endregion
 
             #region JK側のJKマスタ紐付情報抽出
             var jkMasterSyncFindResult = this.m_JkIntegrationController.FindJPMasterSyncCache(staffMasterTypeList, new List<int> { shainJk.Id });
-            var masterSyncList = payMasterSyncFindResult.Target.Concat(m_PreparedMasterInfo.MasterSyncList).ToList();
+            var masterSyncList = payMasterSyncFindResult.Target.Concat(m_PreparedMasterInfo.MasterSyncList.Where(sync => sync.MasterId != shainPay.Id || !staffMasterTypeList.Contains(sync.MasterType))).ToList();
             #endregion
 
             this.m_JkIntegrationController.SetImageHashToStaff(shainJk);
@@ -943,7 +943,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
                 results.Add(EndFindYakushoku());
                 results.Add(EndFindKyuyoTaikei());
                 results.Add(EndFindShakaiHoken());
-                return results.Find(result => result.Status == BusinessStatus.Business) ?? new BusinessResult();
+                return results.Find(result => result.Status == BusinessStatus.Error) ?? new BusinessResult();
             }
 
             /// <summary>
@@ -970,7 +970,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
                 this.m_FindBumonTask = Task.Run(() => {
                     var payBumonFactory = CPBumonFactory.Create();
                     var syncCacheResult = payBumonFactory.SyncCache(m_ClientInfo.CallerId);
-                    if (syncCacheResult.Status == BusinessStatus.Business) {
+                    if (syncCacheResult.Status == BusinessStatus.Error) {
                         var retValue = new BusinessEntityResult<List<BEBumon>>();
                         retValue.SetErrorInfo(syncCacheResult.ErrorCode, syncCacheResult.ErrorMessage);
                         return retValue;
@@ -996,7 +996,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
                 this.m_FindYakushokuTask = Task.Run(() => {
                     var payYakushokuFactory = CPYakushokuFactory.Create();
                     var syncCacheResult = payYakushokuFactory.SyncCache(m_ClientInfo.CallerId);
-                    if (syncCacheResult.Status == BusinessStatus.Business) {
+                    if (syncCacheResult.Status == BusinessStatus.Error) {
                         var retValue = new BusinessEntityResult<List<BEYakushoku>>();
                         retValue.SetErrorInfo(syncCacheResult.ErrorCode, syncCacheResult.ErrorMessage);
                         return retValue;
@@ -1022,7 +1022,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
                 this.m_FindKyuyoTaikeiTask = Task.Run(() => {
                     var payKyuyoTaikeiFactory = CPKyuyoTaikeiFactory.Create();
                     var syncCacheResult = payKyuyoTaikeiFactory.SyncCache(m_ClientInfo.CallerId);
-                    if (syncCacheResult.Status == BusinessStatus.Business) {
+                    if (syncCacheResult.Status == BusinessStatus.Error) {
                         var retValue = new BusinessEntityResult<List<BEKyuyoTaikei>>();
                         retValue.SetErrorInfo(syncCacheResult.ErrorCode, syncCacheResult.ErrorMessage);
                         return retValue;
@@ -1049,7 +1049,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
                 this.m_FindShakaiHokenTask = Task.Run(() => {
                     var payShakaiHokenFactory = CPShakaiHokenFactory.Create();
                     var syncCacheResult = payShakaiHokenFactory.SyncCache(m_ClientInfo.CallerId);
-                    if (syncCacheResult.Status == BusinessStatus.Business) {
+                    if (syncCacheResult.Status == BusinessStatus.Error) {
                         var retValue = new BusinessEntityResult<List<BEShakaiHoken>>();
                         retValue.SetErrorInfo(syncCacheResult.ErrorCode, syncCacheResult.ErrorMessage);
                         return retValue;
@@ -1104,7 +1104,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
                 m_FindShainTask = Task.Run(() => {
                     var clShainInfo = CPShainInformationFactory.Create();
                     var result = clShainInfo.SyncCache(m_ClientInfo.CallerId);
-                    if (result.Status == BusinessStatus.Business) {
+                    if (result.Status == BusinessStatus.Error) {
                         var retValue = new BusinessEntityResult<List<BEShainInformation>>();
                         retValue.SetErrorInfo(result.ErrorCode, result.ErrorMessage);
                         return retValue;
