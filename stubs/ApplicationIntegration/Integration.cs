@@ -300,6 +300,63 @@ namespace TORMETO.ApplicationIntegration
         }
     }
 
+    /// <summary>An in-memory application (Jk, Mn) made of named data areas: adds, finds and lists them, and releases what an
+    /// ended session held in each.</summary>
+    public abstract class DataAreaApplication<TArea> : RegisteredApplication where TArea : class
+    {
+        private readonly Dictionary<string, TArea> m_DataAreas = new Dictionary<string, TArea>();
+
+        /// <summary>Adds an empty data area (or returns the one with the name).</summary>
+        public TArea AddDataArea(string name)
+        {
+            lock (m_DataAreas)
+            {
+                if (!m_DataAreas.TryGetValue(name, out var area))
+                {
+                    area = NewDataArea(name);
+                    m_DataAreas.Add(name, area);
+                }
+                return area;
+            }
+        }
+
+        public TArea GetDataArea(string name)
+        {
+            lock (m_DataAreas)
+            {
+                return m_DataAreas.TryGetValue(name, out var area) ? area : null;
+            }
+        }
+
+        public override List<BECommonDataArea> GetDataAreas(IntegrationUser user)
+        {
+            lock (m_DataAreas)
+            {
+                return m_DataAreas.Keys.Where(name => user.DataAreas.Count == 0 || user.DataAreas.Contains(name))
+                    .Select(name => new BECommonDataArea { Name = name }).ToList();
+            }
+        }
+
+        public override void EndSession(IntegrationSession session)
+        {
+            lock (m_DataAreas)
+            {
+                foreach (var area in m_DataAreas.Values)
+                {
+                    lock (area)
+                    {
+                        ReleaseSession(area, session.Id);
+                    }
+                }
+            }
+        }
+
+        protected abstract TArea NewDataArea(string name);
+
+        /// <summary>Releases the locks the session held in the data area.</summary>
+        protected abstract void ReleaseSession(TArea area, int sessionId);
+    }
+
     /// <summary>インストールされている（連携先として登録された）アプリケーション。</summary>
     public static partial class IntegrationRegistry
     {

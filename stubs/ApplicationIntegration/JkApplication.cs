@@ -19,40 +19,11 @@ using TORMETO.Pay.BusinessEntity.Master;
 namespace TORMETO.ApplicationIntegration
 {
     /// <summary>The in-memory Jk application.</summary>
-    public partial class JkApplication : RegisteredApplication
+    public partial class JkApplication : DataAreaApplication<JkDataArea>
     {
-        private readonly Dictionary<string, JkDataArea> m_DataAreas = new Dictionary<string, JkDataArea>();
+        protected override JkDataArea NewDataArea(string name) => new JkDataArea(name) { Application = this };
 
-        /// <summary>Adds an empty data area (or returns the one with the name).</summary>
-        public JkDataArea AddDataArea(string name)
-        {
-            lock (m_DataAreas)
-            {
-                if (!m_DataAreas.TryGetValue(name, out var area))
-                {
-                    area = new JkDataArea(name) { Application = this };
-                    m_DataAreas.Add(name, area);
-                }
-                return area;
-            }
-        }
-
-        public JkDataArea GetDataArea(string name)
-        {
-            lock (m_DataAreas)
-            {
-                return m_DataAreas.TryGetValue(name, out var area) ? area : null;
-            }
-        }
-
-        public override List<BECommonDataArea> GetDataAreas(IntegrationUser user)
-        {
-            lock (m_DataAreas)
-            {
-                return m_DataAreas.Keys.Where(name => user.DataAreas.Count == 0 || user.DataAreas.Contains(name))
-                    .Select(name => new BECommonDataArea { Name = name }).ToList();
-            }
-        }
+        protected override void ReleaseSession(JkDataArea area, int sessionId) => area.ReleaseSession(sessionId);
 
         public override IIntegratedResult Execute(IntegrationSession session, string verb, string uri, string body)
         {
@@ -60,20 +31,6 @@ namespace TORMETO.ApplicationIntegration
             lock (area)
             {
                 return area.Execute(session, verb, new JkRequest(uri), body);
-            }
-        }
-
-        public override void EndSession(IntegrationSession session)
-        {
-            lock (m_DataAreas)
-            {
-                foreach (var area in m_DataAreas.Values)
-                {
-                    lock (area)
-                    {
-                        area.ReleaseSession(session.Id);
-                    }
-                }
             }
         }
     }

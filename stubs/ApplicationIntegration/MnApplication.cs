@@ -13,48 +13,19 @@ using System.Xml.Linq;
 namespace TORMETO.ApplicationIntegration
 {
     /// <summary>The in-memory Mn application.</summary>
-    public partial class MnApplication : RegisteredApplication
+    public partial class MnApplication : DataAreaApplication<MnDataArea>
     {
         private const string LicenseResource = "ProductServiceLicenseStatus";
 
         /// <summary>The verbs that only a linked application (one of AppIdentities) may send.</summary>
         private static readonly string[] s_IdentifiedVerbs = { "AuthenticateMyNumber", "GetMyNumber", "ModifyMyNumber", "EntryMyNumberOpLog" };
 
-        private readonly Dictionary<string, MnDataArea> m_DataAreas = new Dictionary<string, MnDataArea>();
-
         /// <summary>The identities (AppIdentity) of the applications allowed to read and write my numbers.</summary>
         public List<string> AppIdentities { get; } = new List<string>();
 
-        /// <summary>Adds an empty data area (or returns the one with the name).</summary>
-        public MnDataArea AddDataArea(string name)
-        {
-            lock (m_DataAreas)
-            {
-                if (!m_DataAreas.TryGetValue(name, out var area))
-                {
-                    area = new MnDataArea(name);
-                    m_DataAreas.Add(name, area);
-                }
-                return area;
-            }
-        }
+        protected override MnDataArea NewDataArea(string name) => new MnDataArea(name);
 
-        public MnDataArea GetDataArea(string name)
-        {
-            lock (m_DataAreas)
-            {
-                return m_DataAreas.TryGetValue(name, out var area) ? area : null;
-            }
-        }
-
-        public override List<BaseFramework.BECommonDataArea> GetDataAreas(IntegrationUser user)
-        {
-            lock (m_DataAreas)
-            {
-                return m_DataAreas.Keys.Where(name => user.DataAreas.Count == 0 || user.DataAreas.Contains(name))
-                    .Select(name => new BaseFramework.BECommonDataArea { Name = name }).ToList();
-            }
-        }
+        protected override void ReleaseSession(MnDataArea area, int sessionId) => area.ReleaseSession(sessionId);
 
         /// <summary>The licence status is the product's, not a data area's.</summary>
         public override bool NeedsDataArea(string uri)
@@ -82,20 +53,6 @@ namespace TORMETO.ApplicationIntegration
             lock (area)
             {
                 return area.Execute(session, verb, request, body);
-            }
-        }
-
-        public override void EndSession(IntegrationSession session)
-        {
-            lock (m_DataAreas)
-            {
-                foreach (var area in m_DataAreas.Values)
-                {
-                    lock (area)
-                    {
-                        area.ReleaseSession(session.Id);
-                    }
-                }
             }
         }
     }

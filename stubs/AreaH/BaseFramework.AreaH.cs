@@ -45,13 +45,9 @@ namespace TORMETO.BaseFramework
             return m_AppOptions.Contains(option);
         }
 
-        /// <summary>ランチャーのメニューを前面に出す要求（ホストが設定します）。</summary>
-        public event EventHandler LauncherMenuActivating;
-
-        /// <summary>ランチャーのメニューを前面に出します。</summary>
+        /// <summary>ランチャーのメニューを前面に出します（ランチャーはホストの側にあり、ここでは何もしません）。</summary>
         public void ActivateLauncherMenu()
         {
-            LauncherMenuActivating?.Invoke(this, EventArgs.Empty);
         }
     }
 

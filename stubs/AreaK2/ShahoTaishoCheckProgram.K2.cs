@@ -22,14 +22,11 @@ namespace TORMETO.Pay.ClCommon
     {
         protected P340KickConditionBase(string sourceProgramCaption, bool isShowConditionForm, bool isCancelByError, KyuSho kyuSho)
         {
-            SourceProgramCaption = sourceProgramCaption;
             IsShowConditionForm = isShowConditionForm;
             IsCancelByError = isCancelByError;
             KyuSho = kyuSho;
         }
 
-        /// <summary>起動元の画面タイトル。</summary>
-        public string SourceProgramCaption { get; }
         /// <summary>条件画面を表示するか。</summary>
         public bool IsShowConditionForm { get; }
         /// <summary>エラーがあれば起動元の処理を取りやめさせるか。</summary>

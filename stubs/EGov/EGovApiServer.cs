@@ -11,44 +11,29 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Xml;
 using System.Text;
-using System.Threading;
 using System.Xml;
+using TORMETO.Stubs.Http;
 
 namespace TORMETO.Stubs.EGov
 {
     /// <summary>The e-Gov API stand-in server.</summary>
-    public sealed partial class EGovApiServer : IDisposable
+    public sealed partial class EGovApiServer : LoopbackApiServer
     {
         private const string DateFormat = "yyyyMMddHHmmss";
         private readonly object m_Sync = new object();
-        private readonly HttpListener m_Listener = new HttpListener();
-        private readonly Thread m_Thread;
         private readonly Dictionary<string, List<X509Certificate2>> m_Users = new Dictionary<string, List<X509Certificate2>>();
         private readonly Dictionary<string, string> m_AccessKeys = new Dictionary<string, string>();
         private readonly List<SentPackage> m_Packages = new List<SentPackage>();
         private long m_Sequence;
 
         private EGovApiServer()
+            : base("e-Gov API stand-in")
         {
-            int port;
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            BaseUri = new Uri("http://127.0.0.1:" + port + "/");
-            m_Listener.Prefixes.Add(BaseUri.ToString());
-            m_Listener.Start();
-            m_Thread = new Thread(Listen) { IsBackground = true, Name = "e-Gov API stand-in" };
-            m_Thread.Start();
         }
-
-        /// <summary>The server's address (the config file's Url).</summary>
-        public Uri BaseUri { get; }
 
         /// <summary>Starts a server with nothing registered or sent yet.</summary>
         public static EGovApiServer Start()
@@ -84,53 +69,26 @@ namespace TORMETO.Stubs.EGov
             }
         }
 
-        public void Dispose()
-        {
-            m_Listener.Close();
-        }
-
-        private void Listen()
-        {
-            while (m_Listener.IsListening)
-            {
-                HttpListenerContext context;
-                try
-                {
-                    context = m_Listener.GetContext();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-                ThreadPool.QueueUserWorkItem(_ => Serve(context));
-            }
-        }
-
-        private void Serve(HttpListenerContext context)
+        protected override (HttpStatusCode Status, string ContentType, string Body) Answer(HttpListenerRequest request)
         {
             Reply reply;
             try
             {
                 string body;
-                using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+                using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
                 {
                     body = reader.ReadToEnd();
                 }
                 lock (m_Sync)
                 {
-                    reply = Route(context.Request.HttpMethod, context.Request.RawUrl, context.Request.Headers["x-eGovAPI-AccessKey"], body);
+                    reply = Route(request.HttpMethod, request.RawUrl, request.Headers["x-eGovAPI-AccessKey"], body);
                 }
             }
             catch (Exception ex)
             {
                 reply = Reply.Error(HttpStatusCode.InternalServerError, ex.Message);
             }
-            var bytes = Encoding.UTF8.GetBytes(reply.Xml);
-            context.Response.StatusCode = (int)reply.Status;
-            context.Response.ContentType = "application/xml; charset=utf-8";
-            context.Response.ContentLength64 = bytes.Length;
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.Close();
+            return (reply.Status, "application/xml; charset=utf-8", reply.Xml);
         }
 
         private Reply Route(string method, string rawUrl, string accessKey, string body)
@@ -665,9 +623,7 @@ namespace TORMETO.Stubs.EGov
 
         private static string Text(XmlNode node, string xpath) => node.SelectSingleNode(xpath)?.InnerText;
 
-        private static string Escape(string value) => SecurityElementEscape(value ?? string.Empty);
-
-        private static string SecurityElementEscape(string value) => System.Security.SecurityElement.Escape(value);
+        private static string Escape(string value) => System.Security.SecurityElement.Escape(value ?? string.Empty);
 
         private static byte[] Zip(string name, string text)
         {

@@ -15,7 +15,6 @@ using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
@@ -23,17 +22,17 @@ using System.Threading;
 using System.Web;
 using System.Xml;
 using Newtonsoft.Json.Linq;
+using TORMETO.Stubs.Http;
 
 namespace TORMETO.Stubs.Myna
 {
     /// <summary>The Mynaportal API stand-in server.</summary>
-    public sealed class MynaApiServer : IDisposable
+    public sealed class MynaApiServer : LoopbackApiServer
     {
         private const string Prefix = "/Application/api/v1/";
         private const string DateFormat = "yyyyMMddHHmmss";
         private static readonly TimeSpan ProcessingTime = TimeSpan.FromMilliseconds(300);
         private readonly object m_Sync = new object();
-        private readonly HttpListener m_Listener = new HttpListener();
         private readonly Dictionary<string, string> m_Providers = new Dictionary<string, string>();
         private readonly HashSet<string> m_GBizIdCorporateNumbers = new HashSet<string>();
         private readonly List<Account> m_Accounts = new List<Account>();
@@ -42,19 +41,9 @@ namespace TORMETO.Stubs.Myna
         private long m_Sequence;
 
         private MynaApiServer()
+            : base("Mynaportal API stand-in")
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            BaseUri = new Uri("http://127.0.0.1:" + port + "/");
-            m_Listener.Prefixes.Add(BaseUri.ToString());
-            m_Listener.Start();
-            new Thread(Listen) { IsBackground = true, Name = "Mynaportal API stand-in" }.Start();
         }
-
-        /// <summary>The server's address (the config file's Myna/Url).</summary>
-        public Uri BaseUri { get; }
 
         /// <summary>Starts a server that knows no provider, account or application yet.</summary>
         public static MynaApiServer Start()
@@ -106,29 +95,7 @@ namespace TORMETO.Stubs.Myna
             }
         }
 
-        public void Dispose()
-        {
-            m_Listener.Close();
-        }
-
-        private void Listen()
-        {
-            while (m_Listener.IsListening)
-            {
-                HttpListenerContext context;
-                try
-                {
-                    context = m_Listener.GetContext();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-                ThreadPool.QueueUserWorkItem(_ => Serve(context));
-            }
-        }
-
-        private void Serve(HttpListenerContext context)
+        protected override (HttpStatusCode Status, string ContentType, string Body) Answer(HttpListenerRequest http)
         {
             Reply reply;
             try
@@ -136,16 +103,16 @@ namespace TORMETO.Stubs.Myna
                 byte[] body;
                 using (var buffer = new MemoryStream())
                 {
-                    context.Request.InputStream.CopyTo(buffer);
+                    http.InputStream.CopyTo(buffer);
                     body = buffer.ToArray();
                 }
                 var request = new Request
                 {
-                    Method = context.Request.HttpMethod,
-                    Path = Uri.UnescapeDataString(context.Request.Url.AbsolutePath),
-                    Query = HttpUtility.ParseQueryString(context.Request.Url.Query),
-                    AccessKey = context.Request.Headers["X-Access-Key"],
-                    Form = ParseMultipart(context.Request.ContentType, body),
+                    Method = http.HttpMethod,
+                    Path = Uri.UnescapeDataString(http.Url.AbsolutePath),
+                    Query = HttpUtility.ParseQueryString(http.Url.Query),
+                    AccessKey = http.Headers["X-Access-Key"],
+                    Form = ParseMultipart(http.ContentType, body),
                 };
                 lock (m_Sync)
                 {
@@ -156,12 +123,7 @@ namespace TORMETO.Stubs.Myna
             {
                 reply = Reply.Error(HttpStatusCode.InternalServerError, "E9999", ex.Message);
             }
-            var bytes = Encoding.UTF8.GetBytes(reply.Body);
-            context.Response.StatusCode = (int)reply.Status;
-            context.Response.ContentType = reply.ContentType;
-            context.Response.ContentLength64 = bytes.Length;
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.Close();
+            return (reply.Status, reply.ContentType, reply.Body);
         }
 
         private Reply Route(Request request)
@@ -297,8 +259,6 @@ namespace TORMETO.Stubs.Myna
                 account = new Account { AccountId = (10000000 + m_Accounts.Count + 1).ToString(), Certificate = cert };
                 m_Accounts.Add(account);
             }
-            account.Telephone = Text(form, "telephone");
-            account.MailAddress = Text(form, "mail_address");
             session.Owner = account.AccountId;
             return Reply.Json(HttpStatusCode.OK, new JObject { ["result"] = new JObject { ["access_key"] = accessKey, ["account_id"] = account.AccountId } });
         }
@@ -325,8 +285,6 @@ namespace TORMETO.Stubs.Myna
             }
             var account = m_Accounts.Find(a => a.AccountId == accountId);
             account.Certificate = cert;
-            account.Telephone = Text(form, "telephone");
-            account.MailAddress = Text(form, "mail_address");
             return Reply.Json(HttpStatusCode.OK, new JObject { ["result"] = new JObject { ["account_id"] = accountId } });
         }
 
@@ -758,8 +716,6 @@ namespace TORMETO.Stubs.Myna
         {
             public string AccountId;
             public X509Certificate2 Certificate;
-            public string Telephone;
-            public string MailAddress;
         }
 
         private sealed class ApplicationSet
