@@ -3,14 +3,10 @@ namespace TORMETO.Pay.BusinessEntity.Tool
 {
     public static partial class ApplicationInfo
     {
-        /// <summary>給与のアプリケーション名（ホストが設定します）。</summary>
-        public static string AppName { get; set; } = "TORMETO給与";
+        /// <summary>給与のアプリケーション名。</summary>
+        public static string GetAppName() => "TORMETO給与";
 
-        /// <summary>連動する人事のアプリケーション名（ホストが設定します）。</summary>
-        public static string IntegrationAppName { get; set; } = "TORMETO人事";
-
-        public static string GetAppName() => AppName;
-
-        public static string GetIntegrationAppName() => IntegrationAppName;
+        /// <summary>連動する人事のアプリケーション名。</summary>
+        public static string GetIntegrationAppName() => "TORMETO人事";
     }
 }
