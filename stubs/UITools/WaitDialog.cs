@@ -44,6 +44,7 @@ namespace TORMETO.UITools
             Controls.Add(m_Label);
             Controls.Add(m_ProgressBar);
             Controls.Add(m_CancelButton);
+            m_CancelButton.Click += (s, e) => CancelRequested = true;
         }
 
         public bool CancelEnabled
