@@ -40,6 +40,8 @@ namespace TORMETO.Pay.BusinessEntity.Master
         StaffShaho = 17,
         /// <summary>社員-家族。</summary>
         StaffFamily = 18,
+        /// <summary>社員-外国人在留資格情報。</summary>
+        StaffReserve = 20,
     }
 
     /// <summary>給与側のマスター同期情報。</summary>

@@ -70,7 +70,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 		
 		private JPDataSyncTableTool.IColumnCreator[] GetColumnCreators()
 		{
-			return ((MasterType == JPIntegrationMasterType.StaffKengakuShotei)
+			return ((MasterType == JPIntegrationMasterType.StaffShaho)
 					? JPDataSyncTableTool.ColumnCreators_StaffShaho
 					: JPDataSyncTableTool.ColumnCreators_StaffDetail);
 		}
@@ -90,7 +90,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
 			DifferenceState state = ((entity.JPExistState == JPExistState.None)
 									? new DifferenceState(JPExistState.Both, JPUpdateState.None)
-									: JPDataSyncTool.GetStaffState(JPIntegrationMasterType.StaffGeneral, entity));
+									: JPDataSyncTool.GetStaffState(JPIntegrationMasterType.Staff, entity));
 
 			List<ComboItemOperation> comboItemList = JPDataSyncTool.GetSelectableReflectOperation(this.MasterType, state)
 																.Select(target => new ComboItemOperation(target.OperationType, target.DirectionType))
@@ -153,12 +153,12 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 		{
 			var fixToJkItemNameList = new List<string>();
 
-			if (this.MasterType == JPIntegrationMasterType.StaffKengakuShotei) {
+			if (this.MasterType == JPIntegrationMasterType.StaffShaho) {
 				// 本来はそれぞれの行情報にフラグを持たせ、Indexアクセスで済むようにしなければいけないが
 				// 特に余計な注釈(案内ラベル)は他では付けないので保留
 				fixToJkItemNameList = entity.UnsyncContentDict[MasterType].ItemList
 													.Where(target => GetDirectionColumnStyleList(target.SyncItemFlags)
-														.Any(directionStyle => directionStyle.DirectionType == AutoIntegrationDirectionType.RightFixed
+														.Any(directionStyle => directionStyle.DirectionType == AutoIntegrationDirectionType.ToJinkyu
 																			&& directionStyle.PayColumnType == ColumnStyleType.Source
 																			&& directionStyle.JkColumnType == ColumnStyleType.Target))
 													.Select(row => row.Name)
@@ -182,7 +182,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 			}
 
 			GuideLabelFixToJk.Visible = UseGuideLabelFixToJk
-										&& ((ComboItemOperation)LabeledComboBoxOperation.SelectedItem).DirectionType == AutoIntegrationDirectionType.RightFixed;
+										&& ((ComboItemOperation)LabeledComboBoxOperation.SelectedItem).DirectionType == AutoIntegrationDirectionType.ToJinkyu;
 		}
 
 		#endregion
@@ -234,7 +234,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 				syncItemFlags == SyncItemFlags.KaigoHokenTaisho) {
 				list.Add(new DirectionColumnStyle()
 				{
-					DirectionType = AutoIntegrationDirectionType.RightFixed,
+					DirectionType = AutoIntegrationDirectionType.ToJinkyu,
 					PayColumnType = ColumnStyleType.Source,
 					JkColumnType = ColumnStyleType.Target
 				});

@@ -25,7 +25,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
         protected override JPIntegrationMasterType MasterType
         {
-            get { return JPIntegrationMasterType.StaffFuyou; }
+            get { return JPIntegrationMasterType.StaffFamily; }
         }
 
         private TableManager<BESyncContentStaffFamily> TableManager
@@ -151,7 +151,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                 {
                     list.Add(new DirectionColumnStyle()
                     {
-                        DirectionType = AutoIntegrationDirectionType.NoSelect,
+                        DirectionType = AutoIntegrationDirectionType.None,
                         PayColumnType = ColumnStyleType.Source,
                         JkColumnType = ColumnStyleType.Source
                     });

@@ -83,12 +83,12 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
         private void InitializeDetailPageDict()
         {
             m_DetailPageDict[JPIntegrationMasterType.Staff]        = Tuple.Create<TabPage, PageJPMaster_StaffDetail>(this.TabPageStaffBasic, this.PageBasic);
-            m_DetailPageDict[JPIntegrationMasterType.StaffFace]         = Tuple.Create<TabPage, PageJPMaster_StaffDetail>(this.TabPageStaffFaceImage, this.PageFaceImage);
+            m_DetailPageDict[JPIntegrationMasterType.FaceImage]         = Tuple.Create<TabPage, PageJPMaster_StaffDetail>(this.TabPageStaffFaceImage, this.PageFaceImage);
             m_DetailPageDict[JPIntegrationMasterType.StaffWork]        = Tuple.Create<TabPage, PageJPMaster_StaffDetail>(this.TabPageStaffWork, this.PageStaffWork);
             m_DetailPageDict[JPIntegrationMasterType.StaffAddress]      = Tuple.Create<TabPage, PageJPMaster_StaffDetail>(this.TabPageStaffAddress, this.PageAddress);
-            m_DetailPageDict[JPIntegrationMasterType.StaffMap]          = Tuple.Create<TabPage, PageJPMaster_StaffDetail>(this.TabPageStaffMap, this.PageMap);
+            m_DetailPageDict[JPIntegrationMasterType.MapImage]          = Tuple.Create<TabPage, PageJPMaster_StaffDetail>(this.TabPageStaffMap, this.PageMap);
             m_DetailPageDict[JPIntegrationMasterType.StaffPay]          = Tuple.Create<TabPage, PageJPMaster_StaffDetail>(this.TabPageStaffPay, this.PagePay);
-            m_DetailPageDict[JPIntegrationMasterType.StaffSocialAssuranceAndEmploymentInsurance] = Tuple.Create<TabPage, PageJPMaster_StaffDetail>(this.TabPageStaffShaho, this.PageShaho);
+            m_DetailPageDict[JPIntegrationMasterType.StaffShaho] = Tuple.Create<TabPage, PageJPMaster_StaffDetail>(this.TabPageStaffShaho, this.PageShaho);
             m_DetailPageDict[JPIntegrationMasterType.StaffFamily]       = Tuple.Create<TabPage, PageJPMaster_StaffDetail>(this.TabPageStaffFamily, this.PageFamily);
         }
 

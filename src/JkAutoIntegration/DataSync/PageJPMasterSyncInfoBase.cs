@@ -19,7 +19,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
         /// <summary>表示するマスターの種類</summary>
         protected virtual JPIntegrationMasterType MasterType
         {
-            get { return JPIntegrationMasterType.None; }
+            get { return JPIntegrationMasterType.Comp; }
         }
 
         /// <summary>表の制御</summary>

@@ -526,7 +526,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
 			var masterTypeList = m_JkIntegrationController.ActiveMasterTypeList;
 			var imageMasterTypeList = masterTypeList.FindAll(target => JPDataSyncTool.IsStaffImageMasterType(target));
 
-			if (direction == AutoIntegrationDirectionType.Pay) {
+			if (direction == AutoIntegrationDirectionType.ToPay) {
 				// 社員登録で参照イメージを使用する場合は、事前に給振情報に画像を取得して付加します。
 				if (imageMasterTypeList.Count > 0) {
 					var retrieveResult = this.RetrieveStaffImage(imageMasterTypeList, jkEntity);
@@ -544,7 +544,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
 				}
 
 				payEntity = createResult.Target;
-			} else if (direction == AutoIntegrationDirectionType.Jk) {
+			} else if (direction == AutoIntegrationDirectionType.ToJinkyu) {
 				// 社員登録で参照イメージを使用する場合は、事前に給与情報に画像を取得して付加します。
 				if (imageMasterTypeList.Count > 0) {
 					var retrieveResult = this.RetrieveShainImage(imageMasterTypeList, payEntity);

@@ -82,7 +82,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
 
             contentList.RemoveAll(content => content.OperationType == SyncOperationType.None);
 
-            var toPayList = contentList.Where(target => target.DirectionType == AutoIntegrationDirectionType.FromJkData)
+            var toPayList = contentList.Where(target => target.DirectionType == AutoIntegrationDirectionType.ToPay)
                                        .Select(target => target.MasterType)
                                        .ToList();
 

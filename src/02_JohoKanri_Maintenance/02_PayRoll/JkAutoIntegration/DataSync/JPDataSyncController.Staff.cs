@@ -40,7 +40,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             {
                 // 扶養情報の除外確認
                 var exceptEntities = entity.UnsyncContentDict[JPIntegrationMasterType.StaffFamily].StaffFamilyContentList.FindAll(family =>
-                family.DirectionType == AutoIntegrationDirectionType.OnlyPayAutoIntegration &&
+                family.DirectionType == AutoIntegrationDirectionType.ToPay &&
                 family.OperationType == SyncOperationType.Erase);
                 if (exceptEntities.Count > 0)
                 {
@@ -253,7 +253,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
         /// <returns>常勤者情報の除外に成功した場合は <c>true</c> 、成功しない場合は <c>false</c> を返します。</returns>
         bool EraseStaff(CurrentWorkerState state, AutoIntegrationDirectionType direction, BEShainInformation payEntity, BEJPStaff jkEntity)
         {
-            if (direction == AutoIntegrationDirectionType.OnlyPayAutoIntegration)
+            if (direction == AutoIntegrationDirectionType.ToPay)
             {
                 BusinessResult payResult = this.EraseShainCore(payEntity);
                 if (payResult.Status != BusinessStatus.Success)
@@ -262,7 +262,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                     return false;
                 }
             }
-            else if (direction == AutoIntegrationDirectionType.OnlyJkAutoIntegration)
+            else if (direction == AutoIntegrationDirectionType.ToJinkyu)
             {
                 BusinessResult jkResult = this.EraseStaffCore(jkEntity);
                 if (jkResult.Status != BusinessStatus.Success)

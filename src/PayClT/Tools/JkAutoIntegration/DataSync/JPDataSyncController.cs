@@ -186,12 +186,12 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             {
                 if (onlySyncIdContentList.Count == 0)
                 {
-                    if (staffConnectionState == StaffConnectionState.IsCanceled)
+                    if (staffConnectionState == StaffConnectionState.Canceled)
                     {
                         //キャンセルをしていた場合は処理を終了する
                         return false;
                     }
-                    if (staffConnectionState == StaffConnectionState.IsCompleted)
+                    if (staffConnectionState == StaffConnectionState.Shown)
                     {
                         TormetoMessageBox.ShowInformation(owner, "社員の関連付けが完了しました。", Caption);
                         return false;
@@ -342,15 +342,15 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                 switch (requestUpdateState)
                 {
                     case RequestUpdateState.Erase:
-                        syncContent.DirectionType = AutoIntegrationDirectionType.ByJk;
+                        syncContent.DirectionType = AutoIntegrationDirectionType.ToPay;
                         syncContent.OperationType = SyncOperationType.Erase;
                         break;
                     case RequestUpdateState.LoadEntity:
-                        syncContent.DirectionType = AutoIntegrationDirectionType.ByJk;
+                        syncContent.DirectionType = AutoIntegrationDirectionType.ToPay;
                         syncContent.OperationType = SyncOperationType.Modify;
                         break;
                     case RequestUpdateState.LoadJPSyncMaster:
-                        syncContent.DirectionType = AutoIntegrationDirectionType.ByPay;
+                        syncContent.DirectionType = AutoIntegrationDirectionType.ToJinkyu;
                         syncContent.OperationType = SyncOperationType.Create;
                         break;
                     case RequestUpdateState.None:

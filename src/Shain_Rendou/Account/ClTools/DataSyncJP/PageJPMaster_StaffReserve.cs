@@ -124,7 +124,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                                 Note = reserveContent.Comment,
 
                                 // 明細項目操作用オブジェクトを定義
-                                ReflectOperation = new ReflectOperation(reserveContent.OperationType, AutoIntegrationDirectionType.PayOperationToJk),
+                                ReflectOperation = new ReflectOperation(reserveContent.OperationType, AutoIntegrationDirectionType.ToJinkyu),
                             };
                         });
                 list.AddRange(staffReserveRows);

@@ -60,7 +60,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 			{
 				switch (masterType)
 				{
-					case JPIntegrationMasterType.CompInformation:
+					case JPIntegrationMasterType.Comp:
 						toolHelperDict[masterType] = new CompSyncToolHelper();
 						break;
 					case JPIntegrationMasterType.Post:
@@ -797,7 +797,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 		{
 			protected override JPIntegrationMasterType MasterType
 			{
-				get { return JPIntegrationMasterType.CompInformation; }
+				get { return JPIntegrationMasterType.Comp; }
 			}
 		}
 

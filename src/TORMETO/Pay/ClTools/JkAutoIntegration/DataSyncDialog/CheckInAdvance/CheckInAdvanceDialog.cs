@@ -223,11 +223,11 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSyncDialog.CheckInAdvance
             /// <summary>
             /// 列幅
             /// </summary>
-            protected override float ColumnWidth => this.MasterType == JPIntegrationMasterType.StaffAndFamily ? 50 : 30;
+            protected override float ColumnWidth => this.MasterType == JPIntegrationMasterType.StaffFamily ? 50 : 30;
             /// <summary>
             /// ヘッダー表示文字列
             /// </summary>
-            protected override string HeaderText => this.MasterType == JPIntegrationMasterType.StaffAndFamily ? "社員／家族" : "社員";
+            protected override string HeaderText => this.MasterType == JPIntegrationMasterType.StaffFamily ? "社員／家族" : "社員";
             /// <summary>
             /// 値を表示する列かどうか
             /// </summary>
