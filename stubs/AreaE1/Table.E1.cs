@@ -116,14 +116,16 @@ namespace TORMETO.Controls
     /// <summary>表の列の定義。</summary>
     public partial class TormetoColumn
     {
-        public TormetoColumn(string name, int width)
+        public TormetoColumn(string name, float textWidth)
         {
             Name = name;
-            Width = width;
+            TextWidth = textWidth;
         }
 
         public string Name { get; }
-        public int Width { get; set; }
+
+        /// <summary>列の幅（半角文字数）。</summary>
+        public float TextWidth { get; set; }
         public bool CanResize { get; set; }
         public bool AllowUserResize { get; set; }
         public TormetoCellCollection Cells { get; } = new TormetoCellCollection();
@@ -376,7 +378,7 @@ namespace TORMETO.Controls
                         var gridColumn = CreateGridColumn(cell);
                         gridColumn.Name = cell.Name;
                         gridColumn.HeaderText = head ?? string.Empty;
-                        gridColumn.Width = Math.Max(20, column.Width / Math.Max(1, column.Cells.Count));
+                        gridColumn.Width = Math.Max(20, (int)(column.TextWidth * Font.Size) / Math.Max(1, column.Cells.Count));
                         gridColumn.ReadOnly = !cell.EditMode;
                         m_Grid.Columns.Add(gridColumn);
                     }

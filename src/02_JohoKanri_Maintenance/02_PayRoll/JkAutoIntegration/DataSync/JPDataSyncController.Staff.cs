@@ -86,7 +86,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                     .Modify(
                     this.m_ClientInfo.CallerId,
                     clonedPayEntity,
-                    this.GetModifyShainAquireType(new List<JPIntegrationMasterType> { JPIntegrationMasterType.StaffFamily }),
+                    GetModifyShainAquireType(new List<JPIntegrationMasterType> { JPIntegrationMasterType.StaffFamily }),
                     false);
                 if (payResult.Status != BusinessStatus.Success)
                 {

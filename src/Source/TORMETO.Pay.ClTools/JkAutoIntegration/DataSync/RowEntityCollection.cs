@@ -232,7 +232,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
         /// <returns></returns>
         public static string GetPaySortKey(BEShainKingakuK shainKingakuK)
         {
-            return shainKingakuK == null ? null : shainKingakuK.StartDate.ToDisplayString(KoyomiMode.EraYasu, IntDateDisplayStyle.YMDSlash3);
+            return shainKingakuK == null ? null : shainKingakuK.StartDate.ToDisplayString(KoyomiMode.Seireki, IntDateDisplayStyle.YMDSlash3);
         }
 
         /// <summary>
@@ -242,7 +242,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
         /// <returns></returns>
         public static string GetJkSortKey(BEJPStaffPay staffPay)
         {
-            return staffPay == null ? null : staffPay.StartDate.ToDisplayString(KoyomiMode.EraYasu, IntDateDisplayStyle.YMDSlash3);
+            return staffPay == null ? null : staffPay.StartDate.ToDisplayString(KoyomiMode.Seireki, IntDateDisplayStyle.YMDSlash3);
         }
 
         /// <summary>

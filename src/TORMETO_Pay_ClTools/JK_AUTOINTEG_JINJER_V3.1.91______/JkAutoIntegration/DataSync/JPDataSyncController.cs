@@ -15,7 +15,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 		private BusinessEntityResult<BEShainInformation> CreateShainCore(BEJPStaff jkEntity, List<JPIntegrationMasterType> targetMasterTypeList, BESyncInfo<BEShainInformation, BEJPStaff> entity)
 		{
 			BEShainInformation initialShainInfo = this.GetInitialShainInfo(this.m_MasterInfo);
-			List<BEJPMasterSync> list = this.FindRelatedToStaffPayMasterSync(this.m_PayJPMasterSyncDict.Values);
+			List<BEJPMasterSync> list = FindRelatedToStaffPayMasterSync(this.m_PayJPMasterSyncDict.Values);
 			BusinessResult businessResult = this.m_JkIntegrationController.CheckConstraintsShain(targetMasterTypeList, jkEntity, list);
 			BusinessEntityResult<BEShainInformation> result;
 			if (businessResult.Status != BusinessStatus.Success)
@@ -247,7 +247,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 			{
 				BEShainInformation payEntity = entity.PayEntity.CloneWithoutMasterEntity(false);
 				payEntity.Shain.Code = entity.JkEntity.Code;
-				JPDataSyncController.DifferenceFlags differenceFlags = this.GetModifyDifferenceFlags(new List<BESyncContent>
+				JPDataSyncController.DifferenceFlags differenceFlags = GetModifyDifferenceFlags(new List<BESyncContent>
 				{
 					entity.UnsyncContentDict[JPIntegrationMasterType.Staff]
 				});

@@ -268,7 +268,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
         private Boolean ModifyPayItemName(CurrentWorkerState state, BEKyuyoTaikei payEntity, BEPayItemName jkEntity, BESyncInfo<BEKyuyoTaikei, BEPayItemName> entity)
         {
-            DifferenceFlags differenceFlags = this.GetModifyDifferenceFlags(entity.UnsyncContentDict.Values);
+            DifferenceFlags differenceFlags = GetModifyDifferenceFlags(entity.UnsyncContentDict.Values);
 
             if (state.DirectionType == AutoIntegrationDirectionType.ToJinkyu)
             {

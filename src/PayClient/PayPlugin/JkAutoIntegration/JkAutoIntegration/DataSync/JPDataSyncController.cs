@@ -467,7 +467,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             }
 
             var exclusiveRecordParam = new BEExclusiveRecord() { Name = "Kaisha" };
-            return () => this.ConvertToRecordLocksResult(CPPayExclusiveRecordFactory.Create().Lock(
+            return () => ConvertToRecordLocksResult(CPPayExclusiveRecordFactory.Create().Lock(
                                                                    m_ClientInfo.CallerId, exclusiveRecordParam, "会社基本情報"));
         }
 
@@ -487,7 +487,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                 Name = "Yakushoku",
                 TargetMultipleKey = MultipleKey.Empty,
             };
-            return () => this.ConvertToRecordLocksResult(CPPayExclusiveRecordFactory.Create().Lock(
+            return () => ConvertToRecordLocksResult(CPPayExclusiveRecordFactory.Create().Lock(
                                                                    m_ClientInfo.CallerId, exclusiveRecordParam, "役職"));
         }
 
