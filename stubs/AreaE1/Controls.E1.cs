@@ -67,13 +67,6 @@ namespace TORMETO.Controls
 
         /// <summary>利用者が項目を選んだときに発生します。</summary>
         public event EventHandler SelectionChangeCommitted2;
-
-        /// <summary>項目を選び、利用者が選んだときと同じく SelectionChangeCommitted2 を発生させます。</summary>
-        public void CommitSelectedItem(object item)
-        {
-            SelectedItem = item;
-            SelectionChangeCommitted2?.Invoke(this, EventArgs.Empty);
-        }
     }
 
     public partial class TormetoTabControl

@@ -426,23 +426,6 @@ namespace TORMETO.Controls
             }
         }
 
-        /// <summary>セルの値を設定します（利用者の入力と同じく CellValueChanged と ValidatedCell が発生します）。</summary>
-        public void InputCellValue(int rowIndex, string cellName, object value)
-        {
-            SetCellFocus(rowIndex, cellName);
-            var column = m_Grid.Columns[cellName];
-            StoreValue(rowIndex, cellName, value);
-            CellValueChanged?.Invoke(this, new EditingCellEventArgs(cellName, new Point(column.Index, rowIndex), value));
-            OnCellEvent(ValidatedCell, column.Index, rowIndex);
-        }
-
-        /// <summary>ボタンセルを押します。</summary>
-        public void PerformClickButtonCell(int rowIndex, string cellName)
-        {
-            var column = m_Grid.Columns[cellName];
-            OnCellEvent(ClickButtonCell, column.Index, rowIndex);
-        }
-
         private static DataGridViewColumn CreateGridColumn(TormetoCell cell)
         {
             switch (cell.CellType)

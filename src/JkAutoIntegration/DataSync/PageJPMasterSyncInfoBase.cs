@@ -10,17 +10,14 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
     /// </summary>
     /// <typeparam name="TPay">給与側のエンティティの型</typeparam>
     /// <typeparam name="TJk">人事側のエンティティの型</typeparam>
-    internal class PageJPMasterSyncInfoBase<TPay, TJk> : PageJPMasterBase
+    internal abstract class PageJPMasterSyncInfoBase<TPay, TJk> : PageJPMasterBase
         where TPay : class, IMasterIntId
         where TJk : class, IMasterIntId
     {
         #region プロパティ
 
         /// <summary>表示するマスターの種類</summary>
-        protected virtual JPIntegrationMasterType MasterType
-        {
-            get { return JPIntegrationMasterType.Comp; }
-        }
+        protected abstract JPIntegrationMasterType MasterType { get; }
 
         /// <summary>表の制御</summary>
         protected new TableManager<BESyncInfo<TPay, TJk>> TableManager
