@@ -21,6 +21,12 @@ namespace TORMETO.BaseFramework
         Kanji,
         /// <summary>漢字の年月日（年・月・日を2桁に0で埋めます）。</summary>
         KanjiZeroGe2Gr,
+        /// <summary>漢字の年月日と曜日。</summary>
+        FullWithWeek,
+        /// <summary>年/月/日（月・日を2桁に空白で埋めます）。</summary>
+        YYYYMMDDSpace,
+        /// <summary>年/月/日（月・日を2桁に0で埋めます。並べ替えに使えます）。</summary>
+        YMDSlash3,
     }
 
     /// <summary>yyyymmdd の整数で表す日付。0 は空。</summary>
@@ -91,6 +97,17 @@ namespace TORMETO.BaseFramework
                 var era = GetEra(this);
                 year = koyomi == KoyomiMode.Wareki ? era.Era + era.Year.ToString("00") + "年" : year;
                 return string.Format("{0}{1:00}月{2:00}日", year, Month, Day);
+            }
+            if (style == IntDateDisplayStyle.YYYYMMDDSpace || style == IntDateDisplayStyle.YMDSlash3)
+            {
+                var yearNumber = koyomi == KoyomiMode.Wareki ? GetEra(this).Era + GetEra(this).Year.ToString("00") : Year.ToString("0000");
+                return style == IntDateDisplayStyle.YMDSlash3
+                    ? string.Format("{0}/{1:00}/{2:00}", yearNumber, Month, Day)
+                    : string.Format("{0}/{1,2}/{2,2}", yearNumber, Month, Day);
+            }
+            if (style == IntDateDisplayStyle.FullWithWeek)
+            {
+                return string.Format("{0}{1}月{2}日（{3}）", year, Month, Day, "日月火水木金土"[(int)new DateTime(Year, Month, Day).DayOfWeek]);
             }
             return style == IntDateDisplayStyle.EraOnly ? year : string.Format("{0}{1}月{2}日", year, Month, Day);
         }
