@@ -260,7 +260,8 @@ namespace TORMETO.Pay.ClientProxy
         public BusinessEntityResult<List<BEShainImage>> Find(string callerId, BEShainImageCondition condition)
         {
             var images = PayServer.Table<BEShainImage>().Find(image => (condition.ShainIdOperator != WhereQueryOperator.Equal || image.ShainId == condition.ShainId)
-                && (condition.ShainIdCollection == null || condition.ShainIdCollection.Contains(image.ShainId)));
+                && (condition.ShainIdCollection == null || condition.ShainIdCollection.Contains(image.ShainId))
+                && (condition.TypeOperator != WhereQueryOperator.In || condition.TypeCollection.Contains(image.Type)));
             foreach (var image in images)
             {
                 if (condition.GetImageHash && image.Image != null)
@@ -291,7 +292,9 @@ namespace TORMETO.Pay.ClientProxy
         {
             return new BusinessEntityResult<List<BEShainReserve>>
             {
-                Target = PayServer.Table<BEShainReserve>().Find(reserve => condition.ShainIdOperator != WhereQueryOperator.Equal || reserve.ShainId == condition.ShainId),
+                Target = PayServer.Table<BEShainReserve>().Find(reserve => (condition.ShainIdOperator != WhereQueryOperator.Equal || reserve.ShainId == condition.ShainId)
+                    && (condition.ShainIdOperator != WhereQueryOperator.In || condition.ShainIdCollection.Contains(reserve.ShainId))
+                    && (condition.ItemTypeOperator != WhereQueryOperator.In || condition.ItemTypeCollection.Contains(reserve.ItemType))),
             };
         }
     }

@@ -132,7 +132,15 @@ namespace TORMETO.Pay.ClientProxy
     public partial class CPKyuyoTaikei
     {
         public BusinessResult SyncCache(string callerId) => MasterFinder.Synced();
-        public BusinessEntityResult<List<BEKyuyoTaikei>> Find(string callerId, BEKyuyoTaikeiCondition condition) => TaikeiParts.WithKihon(MasterFinder.Find<BEKyuyoTaikei>(condition, t => t.TaikeiKihon.Code));
+        public BusinessEntityResult<List<BEKyuyoTaikei>> Find(string callerId, BEKyuyoTaikeiCondition condition)
+        {
+            var result = TaikeiParts.WithKihon(MasterFinder.Find<BEKyuyoTaikei>(condition, t => t.TaikeiKihon.Code));
+            if (condition != null && condition.IdOperator == WhereQueryOperator.In && condition.IdCollection != null)
+            {
+                result.Target = result.Target.Where(t => condition.IdCollection.Contains(t.Id)).ToList();
+            }
+            return result;
+        }
     }
 
     public static partial class CPKyuyoTaikeiFactory { public static CPKyuyoTaikei Create() => new CPKyuyoTaikei(); }
@@ -204,7 +212,15 @@ namespace TORMETO.Pay.ClientProxy
     public partial class CPYakushoku
     {
         public BusinessResult SyncCache(string callerId) => MasterFinder.Synced();
-        public BusinessEntityResult<List<BEYakushoku>> Find(string callerId, BEYakushokuCondition condition) => MasterFinder.Find<BEYakushoku>(condition, b => b.Code);
+        public BusinessEntityResult<List<BEYakushoku>> Find(string callerId, BEYakushokuCondition condition)
+        {
+            var result = MasterFinder.Find<BEYakushoku>(condition, b => b.Code);
+            if (condition != null && condition.IdOperator == WhereQueryOperator.In && condition.IdCollection != null)
+            {
+                result.Target = result.Target.Where(y => condition.IdCollection.Contains(y.Id)).ToList();
+            }
+            return result;
+        }
     }
 
     public static partial class CPYakushokuFactory { public static CPYakushoku Create() => new CPYakushoku(); }

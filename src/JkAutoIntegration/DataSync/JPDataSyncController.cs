@@ -29,9 +29,9 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             Dictionary<JPIntegrationMasterType, List<int>> payIdListDict, List<BEShainReserve> shainReserveHolder)
         {
             List<int> jpIdList = payIdListDict
-                .Where(target => target.Key == JPIntegrationMasterType.Shain_Reserve ||
-                                 target.Key == JPIntegrationMasterType.Shain_Image ||
-                                 target.Key == JPIntegrationMasterType.Shain_Bank)
+                .Where(target => target.Key == JPIntegrationMasterType.StaffWork ||
+                                 target.Key == JPIntegrationMasterType.StaffBelong ||
+                                 target.Key == JPIntegrationMasterType.StaffPayTaikei)
                 .SelectMany(target => target.Value)
                 .Distinct()
                 .ToList();
@@ -45,24 +45,24 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                 ShainIdOperator = WhereQueryOperator.In,
                 ItemTypeCollection = new List<ItemType>()
             };
-            if (payIdListDict.ContainsKey(JPIntegrationMasterType.Shain_Reserve))
+            if (payIdListDict.ContainsKey(JPIntegrationMasterType.StaffWork))
             {
                 // Reserve_ItemUnitを判定条件に含める為、1回のfindで取得する
-                condition.ItemTypeCollection.Add(ItemType.DefaultShiftSetting); // 1(規定シフト)
-                condition.ItemTypeCollection.Add(ItemType.Job); // 2(勤怠_事由)
-                condition.ItemTypeCollection.Add(ItemType.JobUnit); // 3(勤怠_時間)
+                condition.ItemTypeCollection.Add(ItemType.Shurojokyo); // 5(就労状況)
+                condition.ItemTypeCollection.Add(ItemType.KyushokuJiyu); // 6(休職事由)
+                condition.ItemTypeCollection.Add(ItemType.TaishokuDate); // 7(退職日)
             }
-            if (payIdListDict.ContainsKey(JPIntegrationMasterType.Shain_Image))
+            if (payIdListDict.ContainsKey(JPIntegrationMasterType.StaffBelong))
             {
                 // 画像、署名も1回のfindで取得する
-                condition.ItemTypeCollection.Add(ItemType.Signature);
-                condition.ItemTypeCollection.Add(ItemType.Image);
+                condition.ItemTypeCollection.Add(ItemType.Bumon);
+                condition.ItemTypeCollection.Add(ItemType.Yakushoku);
             }
 
-            if (payIdListDict.ContainsKey(JPIntegrationMasterType.Shain_Bank))
+            if (payIdListDict.ContainsKey(JPIntegrationMasterType.StaffPayTaikei))
             {
                 // 奉行金融機関も1回のfindで取得する
-                condition.ItemTypeCollection.Add(ItemType.Bank); // 7(奉行金融機関の取得に必要)
+                condition.ItemTypeCollection.Add(ItemType.KyuyoTaikei); // 4(給与体系)
             }
             if (condition.ItemTypeCollection.Count > 0)
             {
@@ -79,8 +79,8 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             Dictionary<JPIntegrationMasterType, List<int>> payIdListDict, List<BEShainImage> shainImageHolder)
         {
             List<int> jpIdList = new List<int>();
-            if (payIdListDict.TryGetValue(JPIntegrationMasterType.Shain_ImageHash, out List<int> imageHashIdList)) jpIdList.AddRange(imageHashIdList);
-            if (payIdListDict.TryGetValue(JPIntegrationMasterType.Shain_SignatureHash, out List<int> signatureHashIdList)) jpIdList.AddRange(signatureHashIdList);
+            if (payIdListDict.TryGetValue(JPIntegrationMasterType.FaceImage, out List<int> imageHashIdList)) jpIdList.AddRange(imageHashIdList);
+            if (payIdListDict.TryGetValue(JPIntegrationMasterType.MapImage, out List<int> signatureHashIdList)) jpIdList.AddRange(signatureHashIdList);
             jpIdList = jpIdList.Distinct().ToList();
             if (jpIdList.Count < 1)
             {
@@ -177,13 +177,13 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             loadHelperList.RunDataLoad(null, false); // 不足分のマスタの読み込み
             IDataLoadHelper abNormalHelper = loadHelperList.Find(helper =>
             {
-                if (helper.Result.Status != BusinessStatus.Success) return true;
+                if (((BusinessResult)helper.Result).Status != BusinessStatus.Success) return true;
                 helper.SetData();
                 return false;
             });
             if (abNormalHelper != null)
             {
-                return abNormalHelper.Result;
+                return (BusinessResult)abNormalHelper.Result;
             }
             UpdateMasterInfo(restoreMasterInfo);
             if (recreateFlg)

@@ -12,6 +12,12 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
     /// </summary>
     internal class PageJPMaster_StaffPay : PageJPMaster_StaffDetail
     {
+        public static class Message
+        {
+            public static readonly string DifferenceTerm =
+                    "人事自動連動が有効ですが、給与金額の期間（改定日）が給与と人事で異なるため、同期できません。";
+        }
+
         protected override JPIntegrationMasterType MasterType
         {
             get { return JPIntegrationMasterType.StaffPay; }

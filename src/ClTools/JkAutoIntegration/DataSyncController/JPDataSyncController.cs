@@ -190,13 +190,13 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
         private Func<BusinessResult> GetJkMasterFunction_PayItemName(Dictionary<JPIntegrationMasterType, List<int>> idListDict)
         {
-            if (idListDict.ContainsKey(JPIntegrationMasterType.PayItemName) || idListDict.ContainsKey(JPIntegrationMasterType.BonusItemName))
+            if (idListDict.ContainsKey(JPIntegrationMasterType.PayItemName) || idListDict.ContainsKey(JPIntegrationMasterType.StaffPayTaikei))
             {
                 return () => m_JkIntegrationController.FindPayItemName();
             }
 
             List<int> payItemNameIdList;
-            return idListDict.TryGetValue(JPIntegrationMasterType.PayItemType, out payItemNameIdList)
+            return idListDict.TryGetValue(JPIntegrationMasterType.PayItemName, out payItemNameIdList)
                    && payItemNameIdList.Count > 0
                 ? () => m_JkIntegrationController.FindPayItemName(payItemNameIdList)
                 : (Func<BusinessResult>)null;
@@ -251,7 +251,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
         private Func<BusinessResult> GetJkMasterFunction_MasterDatas(Dictionary<JPIntegrationMasterType, List<int>> idListDict)
         {
-            return idListDict.Keys.Any(masterType => masterType == JPIntegrationMasterType.CommutePattern)
+            return idListDict.Keys.Any(masterType => masterType == JPIntegrationMasterType.StaffFamily)
                 ? () => m_JkIntegrationController.FindMasterData(new List<MasterKindDefinitionNumber>
                     {
                         MasterKindDefinitionNumber.Job, MasterKindDefinitionNumber.Relation

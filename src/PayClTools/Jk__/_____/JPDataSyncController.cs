@@ -80,13 +80,13 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
                     if (keyFlagsPair.Value.HasFlag(StaffInvalidDataFlags.StaffPayTerm))
                     {
-                        var message = Pay.ClCommon.PageJPMaster_StaffPay.Message.DifferenceTerm.Replace(mainMessage, string.Empty).Replace(Environment.NewLine, string.Empty);
+                        var message = PageJPMaster_StaffPay.Message.DifferenceTerm.Replace(mainMessage, string.Empty).Replace(Environment.NewLine, string.Empty);
 
                         detailMessages.AppendLine(targetName + "：" + message);
                     }
                     if (keyFlagsPair.Value.HasFlag(StaffInvalidDataFlags.DuplicateIntegrationSpouse))
                     {
-                        var message = Pay.ClCommon.PageJPMaster_StaffFamily.Message.DuplicateIntegrationSpouse.Replace(mainMessage, string.Empty).Replace(Environment.NewLine, string.Empty);
+                        var message = PageJPMaster_StaffFamily.Message.DuplicateIntegrationSpouse.Replace(mainMessage, string.Empty).Replace(Environment.NewLine, string.Empty);
 
                         detailMessages.AppendLine(targetName + "：" + message);
                     }
@@ -384,13 +384,15 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
                 case JPIntegrationMasterType.Staff:
                 case JPIntegrationMasterType.StaffFamily:
-                case JPIntegrationMasterType.StaffAccount:
-                case JPIntegrationMasterType.StaffInscrip:
+                case JPIntegrationMasterType.StaffShaho:
+                case JPIntegrationMasterType.StaffBelong:
                 case JPIntegrationMasterType.StaffPay:
                 case JPIntegrationMasterType.StaffReserve:
-                case JPIntegrationMasterType.StaffInfo:
-                case JPIntegrationMasterType.StaffTransport:
-                case JPIntegrationMasterType.DCTaikeiMast:
+                case JPIntegrationMasterType.StaffWork:
+                case JPIntegrationMasterType.StaffAddress:
+                case JPIntegrationMasterType.StaffPayTaikei:
+                case JPIntegrationMasterType.FaceImage:
+                case JPIntegrationMasterType.MapImage:
                     m_Key.IdType = Key.EntityType.Shain;
                     break;
 
@@ -435,7 +437,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                     case AutoIntegrationDirectionType.ToPay:
                         if (executedContent.OperationType == SyncOperationType.Erase
                             && (JkAutoIntegrationTool.IsStaffMasterType(executedContent.MasterType) == false
-                            || executedContent.MasterType == JPIntegrationMasterType.DCTaikeiMast))
+                            || executedContent.MasterType == JPIntegrationMasterType.StaffPayTaikei))
                         {
                             hasErased = true;
                             break;

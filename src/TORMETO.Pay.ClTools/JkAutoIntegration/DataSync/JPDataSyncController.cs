@@ -32,7 +32,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
             List<BEJPMasterSync> soucePayStaffBasicMasterSyncList = new List<BEJPMasterSync>();
 
             toJkEntityList.ForEach(entity => {
-                BEShainInformation payForClone = entity.PayEntity.CloneWithoutMasterEntity();
+                BEShainInformation payForClone = entity.PayEntity.CloneWithoutMasterEntity(true);
                 var diffFlag = GetModifyDifferenceFlags(new List<BESyncContent> { entity.UnsyncContentDict[JPIntegrationMasterType.Staff] });
                 if (diffFlag.HasFlag(DifferenceFlags.AnotherCode)) {
                     payForClone.ShainSyncIdDictionary[JPIntegrationMasterType.Staff] = Guid.Parse(entity.JkEntity.JPMasterSyncId.GetSyncId(JPIntegrationMasterType.Staff));
@@ -148,7 +148,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
                 }
             }
 
-            var payEntityForClone = payEntity.CloneWithoutMasterEntity();
+            var payEntityForClone = payEntity.CloneWithoutMasterEntity(true);
             var jkEntityForClone = (BEJPStaff)jkEntity.Clone();
 
             var payResult = new BusinessEntityResult<BEShainInformation> { Target = payEntityForClone };
@@ -177,7 +177,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
         /// BusinessStatus.UpdateConflict：更新競合
         /// </returns>
         private BIPayJkAutoIntegrationResult<BusinessEntityResult<BEShainInformation>, BusinessEntityResult<BEJPStaff>> ModifyShainCore(List<JPIntegrationMasterType> toPayList, BEShainInformation payEntity, BEJPStaff jkEntity, BESyncInfo<BEShainInformation, BEJPStaff> entity) {
-            var payEntityClone = payEntity.CloneWithoutMasterEntity();
+            var payEntityClone = payEntity.CloneWithoutMasterEntity(true);
             var jkEntityClone = (BEJPStaff)jkEntity.Clone();
 
             var modifyStaffMasterTypes = new List<JPIntegrationMasterType>();
@@ -187,9 +187,9 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
             var legalWorkKindNoFlags = SyncItemFlags.KenkoHokenTokyu |
                                        SyncItemFlags.KoseiNenkinTokyu |
                                        SyncItemFlags.KaigoHokenTaisho;
-            if (toPayList.Contains(JPIntegrationMasterType.LegalWorkKindNo)
-                && (entity.UnsyncContentDict[JPIntegrationMasterType.LegalWorkKindNo].SyncItemFlags & legalWorkKindNoFlags) != 0) {
-                modifyStaffMasterTypes.Add(JPIntegrationMasterType.LegalWorkKindNo);
+            if (toPayList.Contains(JPIntegrationMasterType.StaffShaho)
+                && (entity.UnsyncContentDict[JPIntegrationMasterType.StaffShaho].SyncItemFlags & legalWorkKindNoFlags) != 0) {
+                modifyStaffMasterTypes.Add(JPIntegrationMasterType.StaffShaho);
             }
             #endregion
 
@@ -219,13 +219,13 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
             var jkResult1 = new BusinessEntityResult<BEJPStaff> { Target = jkEntityClone };
             if (modifyStaffMasterTypes.Count > 0) {
                 jkResult1 = m_JkIntegrationController.ModifyStaff(
-                    staffJPIntegrationMasterTypes: modifyStaffMasterTypes,
-                    sourcePayEntity: payEntityClone,
-                    targetPayEntity: payEntityClone,
-                    jkStaffId: jkEntity.Id,
-                    sourcePayMasterSyncEntityList: new List<BEJPMasterSync>(),
-                    targetPayMasterInformation: m_MasterInfo,
-                    familyImageIdList: null);
+                    masterTypeList: modifyStaffMasterTypes,
+                    sourceShainInfo: payEntityClone,
+                    shainInfo: payEntityClone,
+                    pairMasterId: jkEntity.Id,
+                    payMasterSyncList: new List<BEJPMasterSync>(),
+                    masterInfo: m_MasterInfo,
+                    outOfIntegrationFamilyUniqueIdList: null);
                 if (jkResult1.Status != BusinessStatus.Success) {
                     return new BIPayJkAutoIntegrationResult<BusinessEntityResult<BEShainInformation>, BusinessEntityResult<BEJPStaff>>(new BusinessEntityResult<BEShainInformation>(), jkResult1);
                 }
@@ -256,8 +256,8 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
             // 他システム連携で使用する画像Idリストの更新
 
             //「健康保険」「厚生年金」
-            if (masterTypes.Any(target => target == JPIntegrationMasterType.HealthInsurance || target == JPIntegrationMasterType.WelfarePension)) {
-                loadShainAcquireType |= ShainAcquireType.SharedImage;
+            if (masterTypes.Any(target => target == JPIntegrationMasterType.StaffShaho)) {
+                loadShainAcquireType |= ShainAcquireType.ShainImage;
             }
             return loadShainAcquireType;
         }
@@ -286,7 +286,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
                 }
             }
 
-            var payEntityForClone = payEntity.CloneWithoutMasterEntity();
+            var payEntityForClone = payEntity.CloneWithoutMasterEntity(true);
             var jkEntityForClone = (BEJPStaff)jkEntity.Clone();
 
             var payResult = new BusinessEntityResult<BEShainInformation> { Target = payEntityForClone };

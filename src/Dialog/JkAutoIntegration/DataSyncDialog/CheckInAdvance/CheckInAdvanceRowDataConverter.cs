@@ -41,23 +41,23 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSyncDialog.CheckInAdvance
 
                 switch (masterType)
                 {
-                    case JPIntegrationMasterType.社員基本:
-                    case JPIntegrationMasterType.社員住所_給与:
-                    case JPIntegrationMasterType.社員住所_退職金:
-                    case JPIntegrationMasterType.社員通勤:
+                    case JPIntegrationMasterType.Staff:
+                    case JPIntegrationMasterType.StaffAddress:
+                    case JPIntegrationMasterType.StaffWork:
+                    case JPIntegrationMasterType.StaffShaho:
                         // ［社員基本］［住所＿給与］［住所＿退職金］［通勤］
                         convertTargets.AddRange(ConvertToRowDataListCore(content, content.MasterType, shainCodeAndNameText, content.IsModifingFromOldToNew));
                         SetHideMaster(convertTargets);
                         break;
 
-                    case JPIntegrationMasterType.社員画像:
-                    case JPIntegrationMasterType.個人番号:
+                    case JPIntegrationMasterType.FaceImage:
+                    case JPIntegrationMasterType.MapImage:
                         // ［社員画像］［個人番号］
                         convertTargets.AddRange(ConvertToRowDataListCore_Image(content, content.MasterType, shainCodeAndNameText, content.IsModifingFromOldToNew));
                         SetHideMaster(convertTargets);
                         break;
 
-                    case JPIntegrationMasterType.社員給与:
+                    case JPIntegrationMasterType.StaffPay:
                         // ［社員給与情報］
                         convertTargets.AddRange(ConvertToRowDataListCore(content, content.MasterType, shainCodeAndNameText, content.IsModifingFromOldToNew));
 
@@ -70,7 +70,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSyncDialog.CheckInAdvance
                         SetHideMaster(convertTargets);
                         break;
 
-                    case JPIntegrationMasterType.社員扶養:
+                    case JPIntegrationMasterType.StaffFamily:
 
                         content.StaffFamilyContentList.ForEach((staffFamilyContent) =>
                         {
@@ -85,7 +85,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSyncDialog.CheckInAdvance
 
                         break;
 
-                    case JPIntegrationMasterType.社員パート情報:
+                    case JPIntegrationMasterType.StaffBelong:
                         break;
 
                     default:
@@ -292,7 +292,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSyncDialog.CheckInAdvance
             bool usePayEntity = true;
 
             if (syncInfo.PayEntity == null
-             || syncInfo.JkEntity != null && syncInfo.UnsyncContentDict.ContainsKey(JPIntegrationMasterType.社員基本) && syncInfo.UnsyncContentDict[JPIntegrationMasterType.社員基本].DirectionType == AutoIntegrationDirectionType.ToPay)
+             || syncInfo.JkEntity != null && syncInfo.UnsyncContentDict.ContainsKey(JPIntegrationMasterType.Staff) && syncInfo.UnsyncContentDict[JPIntegrationMasterType.Staff].DirectionType == AutoIntegrationDirectionType.ToPay)
             {
                 usePayEntity = false;
             }

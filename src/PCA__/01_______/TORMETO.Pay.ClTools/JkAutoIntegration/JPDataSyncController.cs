@@ -201,7 +201,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
             var errorHelper = loadHelpers.Find(helper =>
             {
-                if (helper.Result.Status != BusinessStatus.Success)
+                if (((BusinessResult)helper.Result).Status != BusinessStatus.Success)
                 {
                     return true;
                 }
@@ -212,7 +212,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
             if(errorHelper != null)
             {
-                return errorHelper.Result;
+                return (BusinessResult)errorHelper.Result;
             }
 
             /* 社員画像の設定 */
@@ -238,12 +238,12 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             var masterTypeAll = new HashSet<JPIntegrationMasterType>(payIdListDict.Keys);
             var condition = new BEJPMasterSyncCondition() { MasterTypeOperator = WhereQueryOperator.In };
 
-            if (payIdListDict.ContainsKey(JPIntegrationMasterType.Org) || payIdListDict.ContainsKey(JPIntegrationMasterType.NenJuseiShatu))
+            if (payIdListDict.ContainsKey(JPIntegrationMasterType.Org) || payIdListDict.ContainsKey(JPIntegrationMasterType.StaffPayTaikei))
             {
                 masterTypeAll.Add(JPIntegrationMasterType.PayItemName);
             }//給与体系系
 
-            if (payIdListDict.ContainsKey(JPIntegrationMasterType.Shain) || payIdListDict.ContainsKey(JPIntegrationMasterType.ShainShozoku))
+            if (payIdListDict.ContainsKey(JPIntegrationMasterType.Staff) || payIdListDict.ContainsKey(JPIntegrationMasterType.StaffBelong))
             {
                 masterTypeAll.Add(JPIntegrationMasterType.Post);
                 masterTypeAll.Add(JPIntegrationMasterType.Org);
@@ -261,7 +261,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
         private YakushokuLoadHelper GetLoadHelper_Yakushoku(Dictionary<JPIntegrationMasterType, List<int>> payIdListDict, BEMasterInformation masterHolder)
         {
-            var isYakushokuShain = payIdListDict.ContainsKey(JPIntegrationMasterType.ShainShozoku);
+            var isYakushokuShain = payIdListDict.ContainsKey(JPIntegrationMasterType.StaffBelong);
             if (!isYakushokuShain && !payIdListDict.ContainsKey(JPIntegrationMasterType.Post))
             {
                 return null;
@@ -333,7 +333,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
         private KyuyoTaikeiLoadHelper GetLoadHelper_KyuyoTaikei(Dictionary<JPIntegrationMasterType, List<int>> payIdListDict, BEMasterInformation masterHoler)
         {
-            var isNenpouShatu = payIdListDict.ContainsKey(JPIntegrationMasterType.Org) || payIdListDict.ContainsKey(JPIntegrationMasterType.NenJuseiShatu);
+            var isNenpouShatu = payIdListDict.ContainsKey(JPIntegrationMasterType.Org) || payIdListDict.ContainsKey(JPIntegrationMasterType.StaffPayTaikei);
             if (!isNenpouShatu && !payIdListDict.ContainsKey(JPIntegrationMasterType.PayItemName))
             {
                 return null;
@@ -354,9 +354,9 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
         private KyuyoTaikeiAcquireFlags GetKyuyoTaikeiAcquireFlags(IEnumerable<JPIntegrationMasterType> masterTypeList)
         {
             var flag = KyuyoTaikeiAcquireFlags.None;
-            if (masterTypeList.Contains(JPIntegrationMasterType.PayItemName) || masterTypeList.Contains(JPIntegrationMasterType.NenJuseiShatu))
+            if (masterTypeList.Contains(JPIntegrationMasterType.PayItemName) || masterTypeList.Contains(JPIntegrationMasterType.StaffPayTaikei))
             {
-                flag |= KyuyoTaikeiAcquireFlags.OsoiTaisho;
+                flag |= KyuyoTaikeiAcquireFlags.Koumoku;
             }
             return flag;
         }
@@ -375,8 +375,8 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
         private BumonLoadHelper GetLoadHelper_Bumon(Dictionary<JPIntegrationMasterType, List<int>> payIdListDict, BEMasterInformation masterHolder)
         {
-            var isShainInfo = payIdListDict.ContainsKey(JPIntegrationMasterType.Org) || payIdListDict.ContainsKey(JPIntegrationMasterType.ShainShozoku)
-                || payIdListDict.ContainsKey(JPIntegrationMasterType.NenJuseiShatu);
+            var isShainInfo = payIdListDict.ContainsKey(JPIntegrationMasterType.Org) || payIdListDict.ContainsKey(JPIntegrationMasterType.StaffBelong)
+                || payIdListDict.ContainsKey(JPIntegrationMasterType.StaffPayTaikei);
             if (!isShainInfo)
             {
                 return null;
@@ -430,24 +430,24 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             {
                 switch (masterType)
                 {
-                    case JPIntegrationMasterType.Shain:
-                        loadShainAcquireType |= ShainAcquireType.Shain | ShainAcquireType.Kyuyo | ShainAcquireType.IdoJituzan;
+                    case JPIntegrationMasterType.Staff:
+                        loadShainAcquireType |= ShainAcquireType.Shain | ShainAcquireType.ShainKingakuS | ShainAcquireType.ShainTekiyo;
                         break;
-                    case JPIntegrationMasterType.JoseiJisseki:
-                        loadShainAcquireType |= ShainAcquireType.IdoJituzan;
+                    case JPIntegrationMasterType.StaffWork:
+                        loadShainAcquireType |= ShainAcquireType.ShainTekiyo;
                         break;
-                    case JPIntegrationMasterType.JoketeiJogai:
-                    case JPIntegrationMasterType.JoginChinjoku:
-                        loadShainAcquireType |= ShainAcquireType.IdoJituzan;
+                    case JPIntegrationMasterType.StaffAddress:
+                    case JPIntegrationMasterType.StaffBelong:
+                        loadShainAcquireType |= ShainAcquireType.ShainTekiyo;
                         break;
-                    case JPIntegrationMasterType.NenJuseiShatu:
-                        loadShainAcquireType |= ShainAcquireType.Kazoku | ShainAcquireType.Nenmatsu;
+                    case JPIntegrationMasterType.StaffFamily:
+                        loadShainAcquireType |= ShainAcquireType.ShainFuyou | ShainAcquireType.ShainNencho;
                         break;
                     case JPIntegrationMasterType.StaffShaho:
-                        loadShainAcquireType |= ShainAcquireType.ShakaiHoken | ShainAcquireType.KoyoHoken;
+                        loadShainAcquireType |= ShainAcquireType.ShainShaho | ShainAcquireType.ShainKoyo;
                         break;
-                    case JPIntegrationMasterType.KaifuZandaka:
-                        loadShainAcquireType |= ShainAcquireType.Shain | ShainAcquireType.Kyuyo;
+                    case JPIntegrationMasterType.StaffPay:
+                        loadShainAcquireType |= ShainAcquireType.Shain | ShainAcquireType.ShainKingakuS;
                         break;
                 }
             }

@@ -91,13 +91,13 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                     return updateInfos;
                 }
                 var imageType = new List<ShainImageType>();
-                if (m_JkIntegrationController.ActiveMasterTypeList.Contains(JPIntegrationMasterType.ShainPhoto))
+                if (m_JkIntegrationController.ActiveMasterTypeList.Contains(JPIntegrationMasterType.FaceImage))
                 {
-                    imageType.Add(ShainImageType.ShainPhoto);
+                    imageType.Add(ShainImageType.Face);
                 }
-                if (m_JkIntegrationController.ActiveMasterTypeList.Contains(JPIntegrationMasterType.ShainSignature))
+                if (m_JkIntegrationController.ActiveMasterTypeList.Contains(JPIntegrationMasterType.MapImage))
                 {
-                    imageType.Add(ShainImageType.ShainSignature);
+                    imageType.Add(ShainImageType.Map);
                 }
                 //社員画像情報の参照対象がある場合は、写真及び画像のハッシュを取得する
                 if (imageType.Count > 0)

@@ -19,7 +19,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
             public RowDataComparer()
             {
-                Collation = DatabaseCollationType.LatinCaseInsensitivity;
+                Collation = DatabaseCollationType.BI_JapaneseCiAs;
             }
 
             public virtual int Compare(IGrouping<Tuple<string, string>, IRowData> x, IGrouping<Tuple<string, string>, IRowData> y)

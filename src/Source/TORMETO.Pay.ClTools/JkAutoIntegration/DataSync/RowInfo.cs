@@ -233,7 +233,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             int? payEntityId, int? jkEntityId, DifferenceState differenceState)
             : base(payEntityId, jkEntityId)
         {
-            if (!masterType.IsStaffMasterType())
+            if (!JkAutoIntegrationTool.IsStaffMasterType(masterType))
             {
                 throw new TormetoArgumentException("社員系以外の人給自動連動マスター種類が指定されました。");
             }

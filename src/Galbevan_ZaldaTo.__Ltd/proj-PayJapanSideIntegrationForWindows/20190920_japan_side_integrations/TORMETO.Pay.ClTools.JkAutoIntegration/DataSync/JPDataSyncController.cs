@@ -109,14 +109,14 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             var staffDict = staffSyncEntityList.ToDictionary(target => new JPKeys(target.PayEntity?.Shain.Id, target.JkEntity?.Id));
 
             //変更した社員情報を(実行前)所属任期以外の情報を生成する
-            return RecreateUnsyncStaffEntities(staffDict.Keys.ToList(), staffSyncEntityList, new List<JPIntegrationMasterType> { JPIntegrationMasterType.AnotherRecordHistory })
+            return RecreateUnsyncStaffEntities(staffDict.Keys.ToList(), staffSyncEntityList, new List<JPIntegrationMasterType> { JPIntegrationMasterType.StaffBelong })
                 //所属任期以外の項目が同期済みになった社員リストを作成する
                 .ConvertAll(target =>
                 {
                     var sourceState = (BESyncInfo<BEShainInformation, BEJPStaff>)(staffDict[new JPKeys(target.PayEntity?.Shain.Id, target.JkEntity?.Id)].Clone()); //ForBelong方式で作成した社員情報をForStaffのものに上書きして返す
 
-                    sourceState.UnsyncContentDict[JPIntegrationMasterType.AnotherRecordHistory].ReserveContentList.Clear();
-                    sourceState.UnsyncContentDict[JPIntegrationMasterType.AnotherRecordHistory].ReserveContentList.AddRange(target.UnsyncContentDict[JPIntegrationMasterType.AnotherRecordHistory].ReserveContentList);
+                    sourceState.UnsyncContentDict[JPIntegrationMasterType.StaffBelong].ReserveContentList.Clear();
+                    sourceState.UnsyncContentDict[JPIntegrationMasterType.StaffBelong].ReserveContentList.AddRange(target.UnsyncContentDict[JPIntegrationMasterType.StaffBelong].ReserveContentList);
                     return sourceState;
                 });
         }

@@ -732,7 +732,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 					case JPExistState.Both:
 						switch (state.UpdateState)
 						{
-							case JPUpdateState.Same:
+							case JPUpdateState.None:
 							case JPUpdateState.PayLatest:
 								return new ReflectOperation(SyncOperationType.Modify, AutoIntegrationDirectionType.ToJinkyu);
 							case JPUpdateState.JkLatest:

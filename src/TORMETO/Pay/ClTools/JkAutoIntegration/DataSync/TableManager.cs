@@ -170,8 +170,8 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
                     targetRow.ReflectOperation = JPDataSyncTool.GetInitialReflectOperation(
                         masterType: targetRow.MasterType,
-                        diffState: targetRow.DifferenceState,
-                        narrowedDirections: this.m_NarrowedDirectionTypes);
+                        state: targetRow.DifferenceState,
+                        directionTypes: this.m_NarrowedDirectionTypes);
                 });
             }
 
