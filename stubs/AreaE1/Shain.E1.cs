@@ -1,6 +1,7 @@
 // Stand-in for parts of TORMETO.Pay.BusinessEntity.Shain that the data sync (area E1) reads and writes: the search
 // conditions of staff reserves (by a list of staff and of reserve items) and of staff images (by image types), and the
-// copy of a staff's information onto another without its master references (department, post, pay system, pay day).
+// copy of a staff's information onto another without its master references (department, post, pay system, pay day),
+// and a dependant's name for display (Pay keeps the family name in the first 20 characters and the given name after it).
 using System;
 using System.Collections.Generic;
 using TORMETO.BaseFramework;
@@ -44,6 +45,25 @@ namespace TORMETO.Pay.BusinessEntity.Shain
                 target.Shain.KyuyoTaikei = keep.KyuyoTaikei;
                 target.Shain.Sikyubi = keep.Sikyubi;
             }
+        }
+    }
+
+    public partial class BEShainFuyou
+    {
+        /// <summary>扶養の氏名（姓20文字＋名）を「姓 名」の表示文字列にします。名（姓）が空なら姓（名）だけを返します。</summary>
+        public static string GetFuyouNameString(string name, bool checkMeiEmpty, bool checkSeiEmpty)
+        {
+            string sei = (name ?? string.Empty).GetStartSubString(20).TrimEnd();
+            string mei = (name ?? string.Empty).GetSubString(20, 20).TrimEnd();
+            if (checkMeiEmpty && string.IsNullOrEmpty(mei))
+            {
+                return sei;
+            }
+            if (checkSeiEmpty && string.IsNullOrEmpty(sei))
+            {
+                return mei;
+            }
+            return sei + " " + mei;
         }
     }
 }

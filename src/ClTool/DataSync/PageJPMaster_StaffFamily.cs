@@ -146,8 +146,8 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             var list = new List<DirectionColumnStyle>();
             if (syncItemFlags == SyncItemFlags.ShogaiType) {
                 if (shainFuyou.FuyouNo == 0
-                    ? shainFuyou.HaigushaFlg == HaigushaType.None       // 初期値から変わってない
-                    : shainFuyou.FuyouFlg == FuyouType.None)
+                    ? shainFuyou.HaigushaFlg == HaigushaType.Taishogai       // 初期値から変わってない
+                    : shainFuyou.FuyouFlg == FuyouType.nashi)
                 {
                     list.Add(new DirectionColumnStyle()
                     {

@@ -131,7 +131,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
         {
             base.OnShown(e);
 
-            FormExtension.WakeupAndForeground(this);
+            FormExtensions.WakeupAndForeground(this);
         }
 
         protected override void OnHelp(EventArgs e)

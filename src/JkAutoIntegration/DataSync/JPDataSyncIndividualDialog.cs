@@ -146,7 +146,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
         private void InitializeFormItemValues(BESyncInfo<BusinessEntityShain.BEShainInformation, BEJPStaff> entity, bool forInitialize)
         {
             this.LabelDisplayName.Text = entity.PayEntity.Shain.Code + " " + entity.PayEntity.Shain.Name;
-            this.LabelDisplayName.MaxTextLength = BaseFramework.StringTool.GetStringWidth(this.LabelDisplayName.Text) + 2;
+            this.LabelDisplayName.MaxTextLength = BaseFramework.StringTool.GetStringLength(this.LabelDisplayName.Text) + 2;
 
             UpdateTabPages(entity, forInitialize);
         }

@@ -64,13 +64,13 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
             var allJkSyncList = new List<BEJPMasterSync>();
 
             // 給与の部課のIdと相手製品の部課のIdの組み合わせごとに処理を行います。
-            foreach (var keyValue in this.m_JkIntegrationController.GetMasterIdDictionaryOrg(BEBumon.GetParallel(bumonList))) {
+            foreach (var keyValue in this.m_JkIntegrationController.GetMasterIdDictionaryOrg(BEBumon.GetParallel(bumonList).ToList())) {
                 var payId = keyValue.Key;
                 var jkId = keyValue.Value;
 
 				// 相手製品の部課が登録済みの時、共通のグローバルユニークID (GUID) を生成し、
 				// 給与と相手製品の部課同期情報を作成します。
-                if (BEJPMasterSync.GetJPPairMasterIdState(jkId) == JPPairMasterIdState.CentralMasterQueueRegistered) {
+                if (BEJPMasterSync.GetJPPairMasterIdState(jkId) == JPPairMasterIdState.Pair) {
                     var sharedGuid = Guid.NewGuid();
                     allPaySyncList.Add(CreateJPMasterSyncPay(JPIntegrationMasterType.Org, payId, jkId, sharedGuid));
                     allJkSyncList.Add(CreateJPMasterSyncJk(JPIntegrationMasterType.Org, payId, jkId, sharedGuid));

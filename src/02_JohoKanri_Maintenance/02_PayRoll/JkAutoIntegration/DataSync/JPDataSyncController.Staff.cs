@@ -86,8 +86,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                     .Modify(
                     this.m_ClientInfo.CallerId,
                     clonedPayEntity,
-                    GetModifyShainAquireType(new List<JPIntegrationMasterType> { JPIntegrationMasterType.StaffFamily }),
-                    false);
+                    GetModifyShainAquireType(new List<JPIntegrationMasterType> { JPIntegrationMasterType.StaffFamily }));
                 if (payResult.Status != BusinessStatus.Success)
                 {
                     // NGの場合は失敗
@@ -483,8 +482,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                 this.m_ClientInfo.CallerId,
                 createTargetList,
                 modifyTargetList,
-                eraseTargetList,
-                null);
+                eraseTargetList);
 
             if (shainReserveResult.Status != BusinessStatus.Success)
             {

@@ -334,7 +334,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSyncDialog.CheckInAdvance
             }
 
             string fuyouName = usePayEntity ? BEShainFuyou.GetFuyouNameString(contentStaffFamily.PayEntity.Name, true, true) : BEJPStaffFamily.GetFuyouNameString(contentStaffFamily.JkEntity, true, true);
-            string birthdayText = usePayEntity ? contentStaffFamily.PayEntity.Birthday.ToDisplayString(koyomi) : contentStaffFamily.JkEntity.BirthDate.ToDisplayString(koyomi);
+            string birthdayText = usePayEntity ? contentStaffFamily.PayEntity.Birthday.ToDisplayString(koyomi, IntDateDisplayStyle.YYYYMMDDSpace) : contentStaffFamily.JkEntity.BirthDate.ToDisplayString(koyomi, IntDateDisplayStyle.YYYYMMDDSpace);
 
             if (!string.IsNullOrEmpty(birthdayText))
             {
@@ -372,7 +372,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSyncDialog.CheckInAdvance
 
             IntDate date = usePayEntity ? contentStaffPay.PayEntity.StartDate : contentStaffPay.JkEntity.StartDate;
 
-            return date.IsEmpty() ? "開始日なし" : date.ToDisplayString(koyomi);
+            return date.IsEmpty() ? "開始日なし" : date.ToDisplayString(koyomi, IntDateDisplayStyle.YYYYMMDDSpace);
         }
 
         /// <summary>
@@ -452,12 +452,12 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSyncDialog.CheckInAdvance
                     if (contentStaffFamily.PayEntity.FuyouNo != 0)
                     {
                         // 扶養親族の場合は「障害者」で判断できる
-                        return contentStaffFamily.PayEntity.FuyouFlg == FuyouType.Normal;
+                        return contentStaffFamily.PayEntity.FuyouFlg == FuyouType.ippan;
                     }
                     else
                     {
                         // 配偶者の場合は「障害者」「特別障害者」で判断できる
-                        return contentStaffFamily.PayEntity.HaigushaFlg == HaigushaType.Normal;
+                        return contentStaffFamily.PayEntity.HaigushaFlg == HaigushaType.Shitsugyo;
                     }
 
                 default:

@@ -235,7 +235,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                                 m_JkIntegrationController.GetDirectionType(JPIntegrationMasterType.Org);
                         dialog.OrgPriorityDirection = jpOrgDirection;
 
-                        dialog.FuncGetBumonFullCode = bumon => bumon?.GetCode(m_MasterInfo.BumonList, m_MasterInfo.Kaisha.BumonCodeKeta);
+                        dialog.FuncGetBumonFullCode = bumon => bumon?.GetCode(BEBumon.GetParallel(m_MasterInfo.BumonList).Distinct().ToDictionary(b => b.Id), m_MasterInfo.Kaisha.BumonCodeKeta);
                     }
                     dialog.FuncGetPayBumonList = () => m_MasterInfo.BumonList;
                     dialog.FuncGetJkOrgList = () => m_JkIntegrationController.FindAllOrgByCashe();

@@ -418,7 +418,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                                                                             {
                                                                                 clone.PairMasterId = -1;
                                                                             }
-                                                                            else if (BEJPMasterSync.GetJPPairMasterIdState(clone.PairMasterId) == JPPairMasterIdState.HasMultipleData)
+                                                                            else if (BEJPMasterSync.GetJPPairMasterIdState(clone.PairMasterId) == JPPairMasterIdState.OutOfIntegration)
                                                                             {
                                                                                 // 振分け以外はとりあえずペアは未確定状態とする
                                                                                 clone.PairMasterId = 0;

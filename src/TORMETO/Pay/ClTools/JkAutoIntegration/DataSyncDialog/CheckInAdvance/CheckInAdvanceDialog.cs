@@ -257,8 +257,8 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSyncDialog.CheckInAdvance
             public override void UpdateMasterType(JPIntegrationMasterType masterType, TormetoView view)
             {
                 base.UpdateMasterType(masterType, view);
-                ((ResizableUnit)view.HeadColumns[this.HeaderColumnName]).TextWidth = this.ColumnWidth;
-                ((ResizableUnit)view.BodyColumns[this.BodyColumnName]).TextWidth = this.ColumnWidth;
+                view.HeadColumns[this.HeaderColumnName].TextWidth = this.ColumnWidth;
+                view.BodyColumns[this.BodyColumnName].TextWidth = this.ColumnWidth;
                 view.HeadColumns[this.HeaderColumnName].Cells[this.HeaderCellName].CellStyle.FixText = this.HeaderText;
             }
             #endregion
@@ -928,7 +928,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSyncDialog.CheckInAdvance
             // 
             this.CommandManager.CommandItems.AddRange(new TormetoCommandItem[] { this.CommandRowCopy });
             this.CommandManager.Parent = this;
-            this.CommandManager.Command += new EventHandler<CommandItemEventArgs>(this.CommandManager_Command);
+            this.CommandManager.Command += new CommandItemEventHandler(this.CommandManager_Command);
             this.CommandManager.UpdateCommandUI += new EventHandler<CommandItemEventArgs>(this.CommandManager_UpdateCommandUI);
             // 
             // CommandRowCopy
