@@ -144,6 +144,48 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
         }
 
         #endregion
+        #region 不正データ
+
+        /// <summary>
+        /// 同期できない社員（給与の適用期間の不一致、連動する配偶者の重複）を社員ごとの種類で返します。
+        /// </summary>
+        /// <param name="entityList">実行対象の社員の同期情報</param>
+        /// <returns>同期できない社員の情報</returns>
+        public static InvalidData ValidateValues(List<BESyncInfo<BEShainInformation, BEJPStaff>> entityList)
+        {
+            var invalidData = new InvalidData();
+            (entityList ?? new List<BESyncInfo<BEShainInformation, BEJPStaff>>()).ForEach(entity =>
+            {
+                var flags = StaffInvalidDataFlags.None;
+                if (entity.UnsyncContentDict.ContainsKey(JPIntegrationMasterType.StaffPay)
+                    && JPDataSyncTool.CheckOperationStaffPay(entity) != StaffPayErrorType.None)
+                {
+                    flags |= StaffInvalidDataFlags.StaffPayTerm;
+                }
+                if (entity.UnsyncContentDict.ContainsKey(JPIntegrationMasterType.StaffFamily)
+                    && !JPDataSyncTool.CheckOperationSpouse(entity))
+                {
+                    flags |= StaffInvalidDataFlags.DuplicateIntegrationSpouse;
+                }
+                if (flags != StaffInvalidDataFlags.None)
+                {
+                    invalidData.StaffInvalidDataFlagsDict[new JPKeys(entity.PayEntity?.Shain.Id, entity.JkEntity?.Id)] = flags;
+                }
+            });
+            return invalidData;
+        }
+
+        /// <summary>
+        /// 同期できない社員を実行対象から除きます。
+        /// </summary>
+        /// <param name="executeInfo">実行情報（InvalidData に同期できない社員が設定済み）</param>
+        public static void RemoveInvalidData(ExecuteInfo executeInfo)
+        {
+            executeInfo.TargetContainer.ShainInfoEntityList.RemoveAll(entity =>
+                executeInfo.InvalidData.StaffInvalidDataFlagsDict.ContainsKey(new JPKeys(entity.PayEntity?.Shain.Id, entity.JkEntity?.Id)));
+        }
+
+        #endregion
         #region イベント
 
         /// <summary>社員の参照ボタンがクリックされたときに発生します。</summary>
