@@ -41,23 +41,23 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSyncDialog.CheckInAdvance
 
                 switch (masterType)
                 {
-                    case JPIntegrationMasterType.社員基本:
-                    case JPIntegrationMasterType.社員住所_給与:
-                    case JPIntegrationMasterType.社員住所_退職金:
-                    case JPIntegrationMasterType.社員通勤:
+                    case JPIntegrationMasterType.Staff:
+                    case JPIntegrationMasterType.StaffAddress:
+                    case JPIntegrationMasterType.StaffWork:
+                    case JPIntegrationMasterType.StaffShaho:
                         // ［社員基本］［住所＿給与］［住所＿退職金］［通勤］
                         convertTargets.AddRange(ConvertToRowDataListCore(content, content.MasterType, shainCodeAndNameText, content.IsModifingFromOldToNew));
                         SetHideMaster(convertTargets);
                         break;
 
-                    case JPIntegrationMasterType.社員画像:
-                    case JPIntegrationMasterType.個人番号:
+                    case JPIntegrationMasterType.FaceImage:
+                    case JPIntegrationMasterType.MapImage:
                         // ［社員画像］［個人番号］
                         convertTargets.AddRange(ConvertToRowDataListCore_Image(content, content.MasterType, shainCodeAndNameText, content.IsModifingFromOldToNew));
                         SetHideMaster(convertTargets);
                         break;
 
-                    case JPIntegrationMasterType.社員給与:
+                    case JPIntegrationMasterType.StaffPay:
                         // ［社員給与情報］
                         convertTargets.AddRange(ConvertToRowDataListCore(content, content.MasterType, shainCodeAndNameText, content.IsModifingFromOldToNew));
 
@@ -70,7 +70,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSyncDialog.CheckInAdvance
                         SetHideMaster(convertTargets);
                         break;
 
-                    case JPIntegrationMasterType.社員扶養:
+                    case JPIntegrationMasterType.StaffFamily:
 
                         content.StaffFamilyContentList.ForEach((staffFamilyContent) =>
                         {
@@ -85,7 +85,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSyncDialog.CheckInAdvance
 
                         break;
 
-                    case JPIntegrationMasterType.社員パート情報:
+                    case JPIntegrationMasterType.StaffBelong:
                         break;
 
                     default:
@@ -292,7 +292,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSyncDialog.CheckInAdvance
             bool usePayEntity = true;
 
             if (syncInfo.PayEntity == null
-             || syncInfo.JkEntity != null && syncInfo.UnsyncContentDict.ContainsKey(JPIntegrationMasterType.社員基本) && syncInfo.UnsyncContentDict[JPIntegrationMasterType.社員基本].DirectionType == AutoIntegrationDirectionType.ToPay)
+             || syncInfo.JkEntity != null && syncInfo.UnsyncContentDict.ContainsKey(JPIntegrationMasterType.Staff) && syncInfo.UnsyncContentDict[JPIntegrationMasterType.Staff].DirectionType == AutoIntegrationDirectionType.ToPay)
             {
                 usePayEntity = false;
             }
@@ -334,7 +334,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSyncDialog.CheckInAdvance
             }
 
             string fuyouName = usePayEntity ? BEShainFuyou.GetFuyouNameString(contentStaffFamily.PayEntity.Name, true, true) : BEJPStaffFamily.GetFuyouNameString(contentStaffFamily.JkEntity, true, true);
-            string birthdayText = usePayEntity ? contentStaffFamily.PayEntity.Birthday.ToDisplayString(koyomi) : contentStaffFamily.JkEntity.BirthDate.ToDisplayString(koyomi);
+            string birthdayText = usePayEntity ? contentStaffFamily.PayEntity.Birthday.ToDisplayString(koyomi, IntDateDisplayStyle.YYYYMMDDSpace) : contentStaffFamily.JkEntity.BirthDate.ToDisplayString(koyomi, IntDateDisplayStyle.YYYYMMDDSpace);
 
             if (!string.IsNullOrEmpty(birthdayText))
             {
@@ -372,7 +372,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSyncDialog.CheckInAdvance
 
             IntDate date = usePayEntity ? contentStaffPay.PayEntity.StartDate : contentStaffPay.JkEntity.StartDate;
 
-            return date.IsEmpty() ? "開始日なし" : date.ToDisplayString(koyomi);
+            return date.IsEmpty() ? "開始日なし" : date.ToDisplayString(koyomi, IntDateDisplayStyle.YYYYMMDDSpace);
         }
 
         /// <summary>
@@ -452,12 +452,12 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSyncDialog.CheckInAdvance
                     if (contentStaffFamily.PayEntity.FuyouNo != 0)
                     {
                         // 扶養親族の場合は「障害者」で判断できる
-                        return contentStaffFamily.PayEntity.FuyouFlg == FuyouType.Normal;
+                        return contentStaffFamily.PayEntity.FuyouFlg == FuyouType.ippan;
                     }
                     else
                     {
                         // 配偶者の場合は「障害者」「特別障害者」で判断できる
-                        return contentStaffFamily.PayEntity.HaigushaFlg == HaigushaType.Normal;
+                        return contentStaffFamily.PayEntity.HaigushaFlg == HaigushaType.Shitsugyo;
                     }
 
                 default:

@@ -91,13 +91,13 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                     return updateInfos;
                 }
                 var imageType = new List<ShainImageType>();
-                if (m_JkIntegrationController.ActiveMasterTypeList.Contains(JPIntegrationMasterType.ShainPhoto))
+                if (m_JkIntegrationController.ActiveMasterTypeList.Contains(JPIntegrationMasterType.FaceImage))
                 {
-                    imageType.Add(ShainImageType.ShainPhoto);
+                    imageType.Add(ShainImageType.Face);
                 }
-                if (m_JkIntegrationController.ActiveMasterTypeList.Contains(JPIntegrationMasterType.ShainSignature))
+                if (m_JkIntegrationController.ActiveMasterTypeList.Contains(JPIntegrationMasterType.MapImage))
                 {
-                    imageType.Add(ShainImageType.ShainSignature);
+                    imageType.Add(ShainImageType.Map);
                 }
                 //社員画像情報の参照対象がある場合は、写真及び画像のハッシュを取得する
                 if (imageType.Count > 0)
@@ -235,7 +235,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                                 m_JkIntegrationController.GetDirectionType(JPIntegrationMasterType.Org);
                         dialog.OrgPriorityDirection = jpOrgDirection;
 
-                        dialog.FuncGetBumonFullCode = bumon => bumon?.GetCode(m_MasterInfo.BumonList, m_MasterInfo.Kaisha.BumonCodeKeta);
+                        dialog.FuncGetBumonFullCode = bumon => bumon?.GetCode(BEBumon.GetParallel(m_MasterInfo.BumonList).Distinct().ToDictionary(b => b.Id), m_MasterInfo.Kaisha.BumonCodeKeta);
                     }
                     dialog.FuncGetPayBumonList = () => m_MasterInfo.BumonList;
                     dialog.FuncGetJkOrgList = () => m_JkIntegrationController.FindAllOrgByCashe();
