@@ -97,7 +97,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 		}
 		private void SetShainNenchoValues(List<JPIntegrationMasterType> masterTypeList, BEShainInformation targetPayEntity, BEShainInformation sourcePayEntity)
 		{
-			bool flag = masterTypeList.Exists((JPIntegrationMasterType target) => target == JPIntegrationMasterType.NenmatsuChosaShinkoku);
+			bool flag = masterTypeList.Exists((JPIntegrationMasterType target) => target == JPIntegrationMasterType.StaffFamily);
 			if (flag)
 			{
 				this.SetFuyouValues(targetPayEntity, sourcePayEntity);
