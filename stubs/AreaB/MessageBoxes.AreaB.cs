@@ -85,6 +85,11 @@ namespace TORMETO.Pay.ClCommon
             MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton)
         {
             string text = message + "\n\n" + helpGuide + "\n" + linkText + " (" + helpPath + ")";
+            if (buttons == MessageBoxButtons.YesNo)
+            {
+                bool optionChecked = false;
+                return MessageBoxRecord.Ask(owner, text, caption, ref optionChecked) ? DialogResult.Yes : DialogResult.No;
+            }
             return MessageBoxRecord.Show(owner, text, caption, icon == MessageBoxIcon.Error ? ShownMessageKind.Error : ShownMessageKind.Exclamation);
         }
     }

@@ -190,7 +190,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
         private Func<BusinessResult> GetJkMasterFunction_PayItemName(Dictionary<JPIntegrationMasterType, List<int>> idListDict)
         {
-            if (idListDict.ContainsKey(JPIntegrationMasterType.PayItemName) || idListDict.ContainsKey(JPIntegrationMasterType.StaffPayTaikei))
+            if (idListDict.ContainsKey(JPIntegrationMasterType.Org) || idListDict.ContainsKey(JPIntegrationMasterType.StaffPayTaikei))
             {
                 return () => m_JkIntegrationController.FindPayItemName();
             }

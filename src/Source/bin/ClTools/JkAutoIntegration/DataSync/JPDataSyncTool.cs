@@ -99,6 +99,9 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 					case JPIntegrationMasterType.StaffFamily:
 						toolHelperDict[masterType] = new StaffFamilySyncToolHelper();
 						break;
+					case JPIntegrationMasterType.StaffPayTaikei:
+					case JPIntegrationMasterType.StaffReserve:
+						break;
 					default:
 						throw new TormetoArgumentException(String.Format("想定されていない{0} {1} が指定されました。", "JPIntegrationMasterType", masterType));
 				}
