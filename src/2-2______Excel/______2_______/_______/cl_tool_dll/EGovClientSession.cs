@@ -58,6 +58,14 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
         /// </summary>
         public T Run<T>(IWin32Window owner, string message, Func<Task<T>> call)
         {
+            return RunWithWaitDialog(owner, message, call);
+        }
+
+        /// <summary>
+        /// 待機ダイアログを表示して処理を実行します（e-Gov とマイナポータルの共通）。
+        /// </summary>
+        internal static T RunWithWaitDialog<T>(IWin32Window owner, string message, Func<Task<T>> call)
+        {
             T result = default(T);
             Exception error = null;
             using (var dialog = new WaitDialog { CancelEnabled = false, ProgressBarStyle = ProgressBarStyle.Marquee })

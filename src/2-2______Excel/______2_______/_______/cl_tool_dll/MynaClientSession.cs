@@ -68,29 +68,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
         /// </summary>
         public T Run<T>(IWin32Window owner, string message, Func<Task<T>> call)
         {
-            T result = default(T);
-            Exception error = null;
-            using (var dialog = new WaitDialog { CancelEnabled = false, ProgressBarStyle = ProgressBarStyle.Marquee })
-            {
-                dialog.Callback = (context, state) =>
-                {
-                    context.Message = message;
-                    try
-                    {
-                        result = call().GetAwaiter().GetResult();
-                    }
-                    catch (Exception ex)
-                    {
-                        error = ex;
-                    }
-                };
-                dialog.ShowDialog(owner);
-            }
-            if (error != null)
-            {
-                throw new TormetoException(error.Message, error);
-            }
-            return result;
+            return EGovClientSession.RunWithWaitDialog(owner, message, call);
         }
 
         /// <summary>
