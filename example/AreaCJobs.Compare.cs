@@ -75,7 +75,7 @@ namespace PayHost
             }
         }
 
-        private static void PrintSyncData(HostContext host, string side, CompareSyncData data)
+        internal static void PrintSyncData(HostContext host, string side, CompareSyncData data)
         {
             var lists = new[]
             {

@@ -150,7 +150,7 @@ namespace PayHost
             output.WriteLine("UnlockPayItemName: {0}", Outcome(controller.UnlockPayItemName()));
         }
 
-        private static void PrintPayItemNames(HostContext host, JkAutoIntegrationController controller)
+        internal static void PrintPayItemNames(HostContext host, JkAutoIntegrationController controller)
         {
             var pay = PayServer.Table<BEKyuyoTaikei>().Find().Select(t => t.TaikeiKihon.Id + " " + t.TaikeiKihon.Code + " " + t.TaikeiKihon.Name
                 + Sync(PaySync(JPIntegrationMasterType.PayItemName, t.TaikeiKihon.Id)));
@@ -251,7 +251,7 @@ namespace PayHost
             return "ok";
         }
 
-        private static void PrintOrgs(HostContext host, JkAutoIntegrationController controller)
+        internal static void PrintOrgs(HostContext host, JkAutoIntegrationController controller)
         {
             var pay = PayServer.Table<BEBumon>().Find().Select(b => b.Id + " " + b.Code + " " + b.Name + Sync(PaySync(JPIntegrationMasterType.Org, b.Id)));
             controller.FindAllOrg();
@@ -330,7 +330,7 @@ namespace PayHost
             output.WriteLine("UnlockStaff: {0}", Outcome(controller.UnlockStaff()));
         }
 
-        private static void PrintStaff(HostContext host, JkAutoIntegrationController controller)
+        internal static void PrintStaff(HostContext host, JkAutoIntegrationController controller)
         {
             var pay = PayServer.Table<BEShainInformation>().Find().Select(s => s.Id + " " + s.Shain.Code + " " + s.Shain.Name + Sync(PaySync(JPIntegrationMasterType.Staff, s.Id)));
             var staffTypes = controller.ActiveMasterTypeList.Where(JkAutoIntegrationTool.IsStaffMasterType).ToList();
@@ -346,7 +346,7 @@ namespace PayHost
             return erase ? "may be erased" : referred.Status == BusinessStatus.Success ? "refused" : Outcome(referred);
         }
 
-        private static void PrintPosts(HostContext host, JkAutoIntegrationController controller)
+        internal static void PrintPosts(HostContext host, JkAutoIntegrationController controller)
         {
             var pay = PayServer.Table<BEYakushoku>().Find().Select(y => y.Id + " " + y.Code + " " + y.Name + Sync(PaySync(JPIntegrationMasterType.Post, y.Id)));
             controller.FindPost();
@@ -377,7 +377,7 @@ namespace PayHost
             });
         }
 
-        private static BEJPMasterSync PaySync(JPIntegrationMasterType type, int payId)
+        internal static BEJPMasterSync PaySync(JPIntegrationMasterType type, int payId)
         {
             return PayServer.Table<BEJPMasterSync>().Find(s => s.MasterType == type && s.MasterId == payId).FirstOrDefault();
         }
@@ -391,7 +391,7 @@ namespace PayHost
             }
         }
 
-        private static string Sync(BEJPMasterSync sync)
+        internal static string Sync(BEJPMasterSync sync)
         {
             return sync == null ? " (no sync id)" : string.Format(" (sync {0}, pair {1})", sync.SyncId.ToString().Substring(28), sync.PairMasterId);
         }

@@ -86,7 +86,7 @@ namespace PayHost
             host.Output.WriteLine("{0} {1}: {2}", name, list.Count, string.Join(", ", list));
         }
 
-        private static IDisposable PrintMessages(HostContext host)
+        internal static IDisposable PrintMessages(HostContext host)
         {
             EventHandler<ShownMessageEventArgs> handler = (s, e) => host.Output.WriteLine("[{0}] {1}: {2}", e.Kind, e.Caption, e.Text.Replace("\r\n", " / ").Replace("\n", " / "));
             MessageBoxRecord.Shown += handler;

@@ -96,7 +96,7 @@ namespace PayHost
         }
 
         /// <summary>The Pay program's database for the staff input screen: what area C's Jk jobs load, and the screen's other masters.</summary>
-        private static void FillScreenServer(HostData data)
+        internal static void FillScreenServer(HostData data)
         {
             foreach (var shain in data.Shain)
             {
@@ -115,7 +115,7 @@ namespace PayHost
             data.BankAccount.ForEach(a => PayServer.Table<BEBankAccount>().Create(a));
         }
 
-        private static ClientProcessInfo ScreenClientInfo(HostData data)
+        internal static ClientProcessInfo ScreenClientInfo(HostData data)
         {
             var clientInfo = data.JkClient.ToClientProcessInfo();
             clientInfo.AppId = data.JkClient.AppId;
@@ -123,7 +123,7 @@ namespace PayHost
         }
 
         /// <summary>The screen's base date: the start of the company's year.</summary>
-        private static IntDate ScreenKijunbi(HostData data) => new IntDate(data.Kaisha.Nendo, 1, 1);
+        internal static IntDate ScreenKijunbi(HostData data) => new IntDate(data.Kaisha.Nendo, 1, 1);
 
         private static void PrintScreen(HostContext host, BEMasterInformation masters, List<BEShainInformation> staff, List<BEKoumokuPtn> koumokuPatterns)
         {

@@ -117,6 +117,15 @@ namespace PayHost
         {
             AreaCJobs.LoadPay(data);
             data.StaffConnection.Shain.ForEach(shain => PayServer.Table<BEShainInformation>().Create(shain));
+            FillStaffSyncIds(data);
+            PayServer.Table<BEPayAreaUser>().Create(data.StaffConnection.PayAreaUser);
+            var area = (IntegrationRegistry.Find(data.JkClient.IntegrationAppId ?? string.Empty) as JkApplication)?.GetDataArea(data.JinjiRendo.DatabaseName ?? string.Empty);
+            data.StaffConnection.JkStaff.ForEach(staff => area?.Load("JPStaff", IntegrationHelper.SerializeToXml(staff)));
+        }
+
+        /// <summary>Pay keeps a sync id for every staff master of every staff: the rows the data file leaves out are added, with no pair.</summary>
+        internal static void FillStaffSyncIds(HostData data)
+        {
             // Pay keeps a sync id for every staff master of every staff: the rows the data file leaves out have no pair
             var syncs = PayServer.Table<BEJPMasterSync>().Find();
             var added = new List<BEJPMasterSync>();
@@ -130,13 +139,10 @@ namespace PayHost
                 PayServer.Table<BEShainInformation>().Modify(shain, out _);
             }
             new CPJPMasterSync().BatchModifyNotAutoSetUpdateTime(data.JkClient.CallerId, added);
-            PayServer.Table<BEPayAreaUser>().Create(data.StaffConnection.PayAreaUser);
-            var area = (IntegrationRegistry.Find(data.JkClient.IntegrationAppId ?? string.Empty) as JkApplication)?.GetDataArea(data.JinjiRendo.DatabaseName ?? string.Empty);
-            data.StaffConnection.JkStaff.ForEach(staff => area?.Load("JPStaff", IntegrationHelper.SerializeToXml(staff)));
         }
 
         /// <summary>Selects the row of the staff code in the list.</summary>
-        private static void SelectRow(Form form, string code)
+        internal static void SelectRow(Form form, string code)
         {
             var list = UiScript.Field<ListView>(form, "ListViewTargetShain");
             for (int i = 0; i < list.VirtualListSize; i++)
@@ -152,7 +158,7 @@ namespace PayHost
         }
 
         /// <summary>Does in the individual dialog what the choice says.</summary>
-        private static void Choose(HostContext host, Form form, string choice)
+        internal static void Choose(HostContext host, Form form, string choice)
         {
             host.Output.WriteLine("  dialog: Pay [{0}] Jk [{1}] guide [{2}]", UiScript.Field<Control>(form, "LabelPayShain").Text,
                 UiScript.Field<Control>(form, "LabelJkShain").Visible ? UiScript.Field<Control>(form, "LabelJkShain").Text : "-",

@@ -184,6 +184,12 @@ namespace PayHost
             Field<Button>(form, "ButtonOK").PerformClick();
         }
 
+        /// <summary>Clicks a button through its own click event, also when its page is not in front (PerformClick skips a button that can't take the focus).</summary>
+        public static void Click(Button button)
+        {
+            typeof(Button).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(button, new object[] { EventArgs.Empty });
+        }
+
         /// <summary>Saves a picture of the form (what a person sees) as PNG.</summary>
         public static void Screenshot(Form form, string path)
         {

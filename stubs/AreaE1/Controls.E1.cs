@@ -87,8 +87,19 @@ namespace TORMETO.Controls
             {
                 m_AllPages.Add(page);
             }
-            TabPages.Clear();
-            TabPages.AddRange(m_AllPages.Where(visiblePages.Contains).ToArray());
+            foreach (var page in m_AllPages.Where(page => !visiblePages.Contains(page) && TabPages.Contains(page)).ToList())
+            {
+                TabPages.Remove(page);
+            }
+            int index = 0;
+            foreach (var page in m_AllPages.Where(visiblePages.Contains))
+            {
+                if (!TabPages.Contains(page))
+                {
+                    TabPages.Insert(index, page);
+                }
+                index++;
+            }
         }
     }
 }

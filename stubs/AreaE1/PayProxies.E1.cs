@@ -46,8 +46,24 @@ namespace TORMETO.Pay.ClientProxy
                     ? "他のユーザーによって社員情報が更新されています。" : "選択された社員は他のユーザーによって削除されています。");
                 return result;
             }
+            WriteSyncIds(stored);
             result.Target = stored;
             return result;
+        }
+
+        /// <summary>社員情報の同期IDのうち変わったものを、給与の人給マスター同期情報に書き込みます（更新日時も新しくなります）。</summary>
+        private static void WriteSyncIds(BEShainInformation shain)
+        {
+            var table = PayServer.Table<BEJPMasterSync>();
+            foreach (var pair in shain.ShainSyncIdDictionary.Where(pair => pair.Value != Guid.Empty))
+            {
+                var sync = table.Find(row => row.MasterType == pair.Key && row.MasterId == shain.Id).FirstOrDefault();
+                if (sync != null && sync.SyncId != pair.Value)
+                {
+                    sync.SyncId = pair.Value;
+                    table.Modify(sync, out _);
+                }
+            }
         }
 
         /// <summary>複数の社員のコードをまとめて変更します。変更後のコードが重なるときはどの社員も変更しません。</summary>
@@ -110,6 +126,19 @@ namespace TORMETO.Pay.ClientProxy
 
     public partial class CPYakushoku
     {
+        /// <summary>役職を登録します。ほかの役職が使っているコードでは登録できません。</summary>
+        public BusinessEntityResult<BEYakushoku> Create(string callerId, BEYakushoku yakushoku)
+        {
+            var result = new BusinessEntityResult<BEYakushoku>();
+            if (PayServer.Table<BEYakushoku>().Find(other => other.Code == yakushoku.Code).Count > 0)
+            {
+                result.SetErrorInfo("PAY-YKS-409", string.Format("役職コード '{0}' は既に登録されています。", yakushoku.Code));
+                return result;
+            }
+            result.Target = PayServer.Table<BEYakushoku>().Create(yakushoku);
+            return result;
+        }
+
         /// <summary>役職を更新します。</summary>
         public BusinessEntityResult<BEYakushoku> Modify(string callerId, BEYakushoku yakushoku)
         {

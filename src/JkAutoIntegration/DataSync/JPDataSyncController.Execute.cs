@@ -6,6 +6,7 @@ using TORMETO.BaseFramework;
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Rendo;
 using TORMETO.Pay.BusinessEntity.Shain;
+using TORMETO.Pay.ClientProxy;
 using TORMETO.UITools;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
@@ -50,6 +51,10 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             {
                 container.ShainInfoEntityList = m_JkIntegrationController.CreateSyncInfoCreatorStaff(staffMasterTypeList, payTargetMasterSyncList, jkTargetMasterSyncList,
                                                     m_ShainInfoList, m_ShainReserveDict.Values.SelectMany(reserve => reserve).ToList(), m_MasterInfo).CreateUnsyncList();
+
+                // 社員系の差異の方向は、連動の放り込み方向を初期値とします（社員の初期の反映内容はこの方向から判定されます）
+                container.ShainInfoEntityList.ForEach(entity => entity.UnsyncContentDict.Values.ToList()
+                    .ForEach(content => content.DirectionType = m_JkIntegrationController.GetDirectionType(content.MasterType)));
             }
             return container;
         }
@@ -203,6 +208,13 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
                 switch (content.OperationType)
                 {
+                    case SyncOperationType.Create:
+                        if (!this.CreatePost(currentState, entity.PayEntity, entity.JkEntity))
+                        {
+                            state.Result = currentState.Result;
+                            return;
+                        }
+                        break;
                     case SyncOperationType.Modify:
                         DifferenceFlags flags = GetModifyDifferenceFlags(new[] { content });
                         BusinessResult result = content.DirectionType == AutoIntegrationDirectionType.ToPay
@@ -229,6 +241,48 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                 }
                 state.SuccessEntityList.Add(content);
             }
+        }
+
+        /// <summary>
+        /// 役職を反映先に作成し、同期情報を給与・人給の両方に登録します。
+        /// </summary>
+        private bool CreatePost(CurrentWorkerState state, BEYakushoku payEntity, BEMasterData jkEntity)
+        {
+            int payId;
+            int jkId;
+            if (state.DirectionType == AutoIntegrationDirectionType.ToJinkyu)
+            {
+                BusinessEntityResult<BEMasterData> result = m_JkIntegrationController.CreatePost(payEntity);
+                if (result.Status != BusinessStatus.Success)
+                {
+                    state.SetResult(new BusinessResult(), result);
+                    return false;
+                }
+                payId = payEntity.Id;
+                jkId = result.Target.Id;
+            }
+            else
+            {
+                var newEntity = new BEYakushoku();
+                JkIntegrationValueCopier_ToPay.CopyToYakushoku(newEntity, jkEntity);
+                BusinessEntityResult<BEYakushoku> result = CPYakushokuFactory.Create().Create(m_ClientInfo.CallerId, newEntity);
+                if (result.Status != BusinessStatus.Success)
+                {
+                    state.SetResult(result, new BusinessResult());
+                    return false;
+                }
+                m_MasterInfo.YakushokuList.Add(result.Target);
+                payId = result.Target.Id;
+                jkId = jkEntity.Id;
+            }
+
+            var syncResult = this.UpdateJPMasterSync(JPIntegrationMasterType.Post, payId, jkId, Guid.NewGuid());
+            if (syncResult.Status != BusinessStatus.Success)
+            {
+                state.Result = syncResult;
+                return false;
+            }
+            return true;
         }
 
         /// <summary>

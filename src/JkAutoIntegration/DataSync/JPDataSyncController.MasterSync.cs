@@ -35,7 +35,8 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                 case DataSyncMasterType.Staff:
                     return JPIntegrationMasterType.Staff;
                 case DataSyncMasterType.StaffReserve:
-                    return JPIntegrationMasterType.StaffReserve;
+                    // 社員の予約は社員のプログラムをロックします
+                    return JPIntegrationMasterType.Staff;
                 default:
                     throw new TormetoArgumentException("同期対象の種類が指定されていません。");
             }

@@ -91,7 +91,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
                 var payId = entity.PayEntity?.Id;
                 var jkId = entity.JkEntity?.Id;
-                var keyRow = new MasterKeyRow(this.MasterType, payId, jkId, new DifferenceState(entity.JPExistState, syncContent.JPUpdateState))
+                var keyRow = new MasterKeyRow(this.MasterType, payId, jkId, new DifferenceState(entity.JPExistState, syncContent.JPUpdateState) { UnsyncItemFlags = syncContent.SyncItemFlags })
                 {
                     PaySortKey = entity.PayEntity == null ? null : this.GetCode(entity.PayEntity),
                     JkSortKey = entity.JkEntity == null ? null : this.GetCode(entity.JkEntity),

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using TORMETO.Controls;
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Rendo;
+using TORMETO.UITools;
 
 namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 {
@@ -36,7 +38,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             get { return JPIntegrationMasterType.Org; }
         }
 
-        /// <summary>部門の同期方向の初期値（優先する方向。None のときは絞り込みません）</summary>
+        /// <summary>部門の同期方向の初期値（優先する方向。None・双方向のときは絞り込みません）</summary>
         public AutoIntegrationDirectionType InitalDirection { get; set; } = AutoIntegrationDirectionType.None;
 
         /// <summary>給与の部門の（上位部門を含む）コードを返す関数</summary>
@@ -60,20 +62,34 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
         {
             base.SetValues(list, calledOnLoad);
 
-            if (calledOnLoad && this.InitalDirection != AutoIntegrationDirectionType.None)
+            if (calledOnLoad && this.InitalDirection != AutoIntegrationDirectionType.None && this.InitalDirection != AutoIntegrationDirectionType.ToIntegration)
             {
                 this.TableManager.NarrowSelectableDirection(this.InitalDirection, true);
             }
         }
 
         /// <summary>
-        /// 実行前に選択内容を確認します（部門ツリー全体の制約は実行時にコントローラーが確認します）。
+        /// 実行前に選択内容を確認します。部門はツリー全体を一方向に反映するため、連動対象外以外の行の反映方向は一つでなければなりません
+        /// （部門ツリー全体の制約は実行時にコントローラーが確認します）。
         /// </summary>
         /// <param name="entityList">選択された同期情報</param>
         /// <returns>実行を続けるか</returns>
         public bool ValidateValues(List<BESyncInfo<BEBumon, BEJPOrg>> entityList)
         {
-            return entityList != null;
+            if (entityList == null)
+            {
+                return false;
+            }
+
+            var directionCount = entityList.Select(entity => entity.UnsyncContentDict[JPIntegrationMasterType.Org])
+                .Where(content => content.OperationType != SyncOperationType.WithoutIntegration)
+                .Select(content => content.DirectionType).Distinct().Count();
+            if (directionCount > 1)
+            {
+                TormetoMessageBox.ShowExclamation(this, "部門は、すべての行を同じ方向に反映してください。", this.ClientInfo?.Caption);
+                return false;
+            }
+            return true;
         }
 
         /// <summary>

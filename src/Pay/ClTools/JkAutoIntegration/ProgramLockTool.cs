@@ -47,6 +47,9 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
         {
             switch (masterType)
             {
+                // 給与では会社・部門の同期は社員の登録と同時に操作できないようにします
+                case JPIntegrationMasterType.Comp:
+                case JPIntegrationMasterType.Org:
                 case JPIntegrationMasterType.Staff:
                     return "P110";
                 case JPIntegrationMasterType.StaffPayTaikei:

@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+
+namespace PayHost
+{
+    public partial class HostData
+    {
+        /// <summary>連動データの同期（datasync）。</summary>
+        public DataSyncData DataSync { get; set; } = new DataSyncData();
+    }
+
+    /// <summary>
+    /// What the person at the sync dialog picks: for a tab (Comp, Post, PayItemName, Org, Staff, StaffReserve), the
+    /// operation text to choose on the rows whose Pay or Jk side starts with the given text ("row text=operation text").
+    /// </summary>
+    public class DataSyncData
+    {
+        public Dictionary<string, List<string>> Choices { get; set; } = new Dictionary<string, List<string>>();
+    }
+}
