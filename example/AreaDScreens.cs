@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using TORMETO.BaseFramework;
 using TORMETO.Pay.BusinessEntity.Master;
@@ -33,6 +34,34 @@ namespace PayHost
         public void ChangeAsyncWaitState(bool isWaiting)
         {
             m_Output.WriteLine("wait state: " + (isWaiting ? "loading" : "ready"));
+            if (isWaiting)
+            {
+                // The background load (a BackgroundWorker started next) ends through this thread's synchronization context. Mono's
+                // WinForms one posts to the thread that made the process's first control, which may pump no messages (a test
+                // process has many): the end would never come and the form never close. It comes to this form's thread instead.
+                SynchronizationContext.SetSynchronizationContext(new FormContext(this));
+            }
+        }
+
+        /// <summary>Posts to the thread of a form, through its message loop once the form is shown.</summary>
+        private sealed class FormContext : SynchronizationContext
+        {
+            private readonly Form m_Form;
+
+            public FormContext(Form form)
+            {
+                m_Form = form;
+            }
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                // the form's handle, and so the queue BeginInvoke posts to, is made on its own thread when it is shown
+                SpinWait.SpinUntil(() => m_Form.IsHandleCreated || m_Form.IsDisposed);
+                if (!m_Form.IsDisposed)
+                {
+                    m_Form.BeginInvoke(d, state);
+                }
+            }
         }
 
         public void DoAfterStartupProcess()
