@@ -15,7 +15,7 @@ using TORMETO.Pay.ClTools.JkAutoIntegration.DataSync;
 namespace PayHost
 {
     /// <summary>Jobs of area E1: the data sync dialog ("連動データの同期") that RepairMasterSync opens.</summary>
-    public static class AreaE1Jobs
+    public static partial class AreaE1Jobs
     {
         /// <summary>The tabs of the sync dialog in order: the master, the tab page field, the page field.</summary>
         private static readonly (string Master, string Tab, string Page)[] s_Tabs =
@@ -37,6 +37,19 @@ namespace PayHost
         /// </summary>
         public static int DataSync(HostContext host, string[] args)
         {
+            return RunScreen(host, (script, jk) => script.Then("JPDataSyncDialog", dialog =>
+            {
+                ExecuteTabs(host, dialog, jk());
+                dialog.Close();
+            }));
+        }
+
+        /// <summary>
+        /// Loads the staff input screen as datasync does (the unpaired staff connected first) with the sync dialog's steps
+        /// that <paramref name="addSteps"/> adds (it gets the script and the screen's Jk controller), then compares again.
+        /// </summary>
+        internal static int RunScreen(HostContext host, Action<UiScript, Func<JkAutoIntegrationController>> addSteps)
+        {
             var data = host.Data;
             LoadDataSync(data);
             int exitCode = 0;
@@ -44,11 +57,7 @@ namespace PayHost
             ShainInputController controller = null;
             var script = new UiScript(text => true);
             AddStaffConnectionSteps(host, script);
-            script.Then("JPDataSyncDialog", dialog =>
-            {
-                ExecuteTabs(host, dialog, controller.JkAutoIntegrationController);
-                dialog.Close();
-            });
+            addSteps(script, () => controller.JkAutoIntegrationController);
             script.Run(() =>
             {
                 using (AreaDJobs.PrintMessages(host))
@@ -161,7 +170,7 @@ namespace PayHost
         }
 
         /// <summary>Prints Pay's and Jk's rows of the master with their sync ids.</summary>
-        private static void PrintSides(HostContext host, string master, JkAutoIntegrationController controller)
+        internal static void PrintSides(HostContext host, string master, JkAutoIntegrationController controller)
         {
             switch (master)
             {

@@ -89,6 +89,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             }
 
             PageStaff.ClickStaffRefButton += PageStaff_ClickStaffRefButton;
+            PageStaff.ClickCheckInAdvance += PageStaff_ClickCheckInAdvance;
 
         }
         #endregion
