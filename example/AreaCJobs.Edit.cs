@@ -377,7 +377,7 @@ namespace PayHost
             });
         }
 
-        internal static BEJPMasterSync PaySync(JPIntegrationMasterType type, int payId)
+        private static BEJPMasterSync PaySync(JPIntegrationMasterType type, int payId)
         {
             return PayServer.Table<BEJPMasterSync>().Find(s => s.MasterType == type && s.MasterId == payId).FirstOrDefault();
         }
@@ -391,7 +391,7 @@ namespace PayHost
             }
         }
 
-        internal static string Sync(BEJPMasterSync sync)
+        private static string Sync(BEJPMasterSync sync)
         {
             return sync == null ? " (no sync id)" : string.Format(" (sync {0}, pair {1})", sync.SyncId.ToString().Substring(28), sync.PairMasterId);
         }

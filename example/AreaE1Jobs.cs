@@ -3,19 +3,16 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using TORMETO.BaseFramework;
 using TORMETO.Controls;
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Shain;
 using TORMETO.Pay.ClientProxy;
-using TORMETO.Pay.ClTools.JkAutoIntegration;
 using TORMETO.Pay.ClTools.JkAutoIntegration.Controller;
-using TORMETO.Pay.ClTools.JkAutoIntegration.DataSync;
 
 namespace PayHost
 {
     /// <summary>Jobs of area E1: the data sync dialog ("連動データの同期") that RepairMasterSync opens.</summary>
-    public static partial class AreaE1Jobs
+    public static class AreaE1Jobs
     {
         /// <summary>The tabs of the sync dialog in order: the master, the tab page field, the page field.</summary>
         private static readonly (string Master, string Tab, string Page)[] s_Tabs =
@@ -37,19 +34,6 @@ namespace PayHost
         /// </summary>
         public static int DataSync(HostContext host, string[] args)
         {
-            return RunScreen(host, (script, jk) => script.Then("JPDataSyncDialog", dialog =>
-            {
-                ExecuteTabs(host, dialog, jk());
-                dialog.Close();
-            }));
-        }
-
-        /// <summary>
-        /// Loads the staff input screen as datasync does (the unpaired staff connected first) with the sync dialog's steps
-        /// that <paramref name="addSteps"/> adds (it gets the script and the screen's Jk controller), then compares again.
-        /// </summary>
-        internal static int RunScreen(HostContext host, Action<UiScript, Func<JkAutoIntegrationController>> addSteps)
-        {
             var data = host.Data;
             LoadDataSync(data);
             int exitCode = 0;
@@ -57,7 +41,11 @@ namespace PayHost
             ShainInputController controller = null;
             var script = new UiScript(text => true);
             AddStaffConnectionSteps(host, script);
-            addSteps(script, () => controller.JkAutoIntegrationController);
+            script.Then("JPDataSyncDialog", dialog =>
+            {
+                ExecuteTabs(host, dialog, controller.JkAutoIntegrationController);
+                dialog.Close();
+            });
             script.Run(() =>
             {
                 using (AreaDJobs.PrintMessages(host))
@@ -170,17 +158,10 @@ namespace PayHost
         }
 
         /// <summary>Prints Pay's and Jk's rows of the master with their sync ids.</summary>
-        internal static void PrintSides(HostContext host, string master, JkAutoIntegrationController controller)
+        private static void PrintSides(HostContext host, string master, JkAutoIntegrationController controller)
         {
             switch (master)
             {
-                case "Comp":
-                    var kaisha = PayServer.Table<BEKaisha>().Find().First();
-                    var comp = (controller.GetComp(false) as BusinessEntityResult<BEJPComp>)?.Target;
-                    controller.FindJPMasterSync(new List<JPIntegrationMasterType> { JPIntegrationMasterType.Comp });
-                    host.Output.WriteLine("  Pay company: {0} {1}{2}", kaisha.Code, kaisha.Name, AreaCJobs.Sync(AreaCJobs.PaySync(JPIntegrationMasterType.Comp, kaisha.Id)));
-                    host.Output.WriteLine("  Jk company: {0} {1} (sync {2})", comp?.Code, comp?.Name, comp?.JPMasterSyncId.ToString().Substring(28));
-                    break;
                 case "Post":
                     AreaCJobs.PrintPosts(host, controller);
                     break;
