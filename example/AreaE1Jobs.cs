@@ -26,13 +26,117 @@ namespace PayHost
         };
 
         /// <summary>
-        /// datasync [data]: the staff input screen's controller loads with Pay and Jk differing on the masters; the start-up
+        /// datasync [data] [shots-folder]: the staff input screen's controller loads with Pay and Jk differing on the masters; the start-up
         /// question is answered yes and RepairMasterSync first connects the unpaired Pay staff (the staff connection dialog,
         /// the data file's StaffConnection choices), then opens the sync dialog: on each tab out of sync the rows are printed,
         /// the data file's choices picked and Execute pressed; both sides are printed after each execute. Then, with the
         /// screen still open, the masters are compared again.
         /// </summary>
         public static int DataSync(HostContext host, string[] args)
+        {
+            return RunScreen(host, (script, jk) => script.Then("JPDataSyncDialog", dialog =>
+            {
+                Shoot(args, dialog);
+                ExecuteTabs(host, dialog, jk());
+                dialog.Close();
+            }));
+        }
+
+        /// <summary>
+        /// datasync-check [data] [shots-folder]: as datasync up to the sync dialog; on its staff tab the check-in-advance button opens
+        /// CheckInAdvanceDialog for the checked staff: each tab's before/after rows are printed, all rows copied and the
+        /// clipboard printed; then both dialogs are closed with nothing executed.
+        /// </summary>
+        public static int DataSyncCheck(HostContext host, string[] args)
+        {
+            return RunScreen(host, (script, jk) =>
+            {
+                script.Then("JPDataSyncDialog", dialog =>
+                {
+                    var page = SelectTab(dialog, "TabPageStaff", "PageStaff");
+                    UiScript.Click((Button)page.Controls.Find("ButtonCheckInAdvance", true).Single());
+                    dialog.Close();
+                });
+                script.Then("CheckInAdvanceDialog", dialog =>
+                {
+                    Shoot(args, dialog);
+                    var tabs = UiScript.Field<TabControl>(dialog, "TabControl");
+                    var view = UiScript.Field<TormetoView>(dialog, "ViewMain");
+                    foreach (var tab in tabs.TabPages.Cast<TabPage>().ToList())
+                    {
+                        tabs.SelectedTab = tab;
+                        host.Output.WriteLine("check tab {0}:", tab.Text);
+                        PrintRows(host, view);
+                    }
+                    // the person selects all rows of the tab in front and picks "copy" in the context menu
+                    view.SelectedMultiArea = new[] { new System.Drawing.Rectangle(0, 0, 1, view.DataRowCount) };
+                    UiScript.Field<ToolStripMenuItem>(dialog, "ContextMenuItemCopy").PerformClick();
+                    host.Output.WriteLine("clipboard:");
+                    host.Output.WriteLine(Clipboard.GetText().TrimEnd());
+                    dialog.Close();
+                });
+            });
+        }
+
+        /// <summary>
+        /// datasync-detail [data] [shots-folder]: as datasync up to the sync dialog; on its staff tab the first staff's reference button opens
+        /// JPDataSyncIndividualDialog: its tabs and rows are printed, next and previous move between the staff, and Execute
+        /// syncs the staff in front; both sides are printed after it.
+        /// </summary>
+        public static int DataSyncDetail(HostContext host, string[] args)
+        {
+            return RunScreen(host, (script, jk) =>
+            {
+                script.Then("JPDataSyncDialog", dialog =>
+                {
+                    var table = UiScript.Field<TormetoTable>(SelectTab(dialog, "TabPageStaff", "PageStaff"), "TableMain");
+                    var grid = UiScript.Field<DataGridView>(table, "m_Grid");
+                    var button = table.BodyColumns.SelectMany(column => column.Cells).First(cell => cell.CellType == CellType.Button);
+                    // what the grid does when the person clicks the button of the first row
+                    var clicked = new DataGridViewCellEventArgs(grid.Columns[button.Name].Index, 0);
+                    typeof(TormetoView).GetMethod("Grid_CellContentClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(table, new object[] { grid, clicked });
+                    PrintSides(host, "Staff", jk());
+                    PayServer.Table<BEShainInformation>().Find().ForEach(shain => host.Output.WriteLine("  Pay {0} kana: {1} {2}", shain.Shain.Code, shain.Shain.SeiKana, shain.Shain.MeiKana));
+                    dialog.Close();
+                });
+                script.Then("JPDataSyncIndividualDialog", dialog =>
+                {
+                    Shoot(args, dialog);
+                    PrintDetail(host, dialog);
+                    foreach (var name in new[] { "ButtonNext", "ButtonPrevious" })
+                    {
+                        var move = UiScript.Field<Button>(dialog, name);
+                        if (move.Enabled)
+                        {
+                            UiScript.Click(move);
+                            host.Output.WriteLine("{0}: {1}", name, UiScript.Field<Control>(dialog, "LabelDisplayName").Text);
+                        }
+                    }
+                    UiScript.ClickOk(dialog);
+                });
+            });
+        }
+
+        /// <summary>Prints the staff of the detail dialog, its tabs, and each tab's reflect operation and rows.</summary>
+        private static void PrintDetail(HostContext host, Form dialog)
+        {
+            host.Output.WriteLine("detail: {0}", UiScript.Field<Control>(dialog, "LabelDisplayName").Text);
+            var tabs = UiScript.Field<TabControl>(dialog, "TabMain");
+            foreach (var tab in tabs.TabPages.Cast<TabPage>().ToList())
+            {
+                tabs.SelectedTab = tab;
+                var page = tab.Controls.OfType<UserControl>().Single();
+                var operation = page.Controls.Find("LabeledComboBoxOperation", true).OfType<TormetoLabeledComboBox>().FirstOrDefault();
+                host.Output.WriteLine("detail tab {0}: {1}", tab.Text, operation?.SelectedIndex >= 0 ? operation.Items[operation.SelectedIndex] : null);
+                PrintRows(host, UiScript.Field<TormetoTable>(page, "TableMain"));
+            }
+        }
+
+        /// <summary>
+        /// Loads the staff input screen with the sync dialog's steps that <paramref name="addSteps"/> adds (it gets the script
+        /// and the screen's Jk controller) after the staff connection's, then compares the masters again.
+        /// </summary>
+        private static int RunScreen(HostContext host, Action<UiScript, Func<JkAutoIntegrationController>> addSteps)
         {
             var data = host.Data;
             LoadDataSync(data);
@@ -41,11 +145,7 @@ namespace PayHost
             ShainInputController controller = null;
             var script = new UiScript(text => true);
             AddStaffConnectionSteps(host, script);
-            script.Then("JPDataSyncDialog", dialog =>
-            {
-                ExecuteTabs(host, dialog, controller.JkAutoIntegrationController);
-                dialog.Close();
-            });
+            addSteps(script, () => controller.JkAutoIntegrationController);
             script.Run(() =>
             {
                 using (AreaDJobs.PrintMessages(host))
@@ -112,9 +212,7 @@ namespace PayHost
                 {
                     continue;
                 }
-                tabs.SelectedTab = tab;
-                Application.DoEvents();
-                var page = UiScript.Field<UserControl>(dialog, pageName);
+                var page = SelectTab(dialog, tabName, pageName);
                 var table = UiScript.Field<TormetoTable>(page, "TableMain");
                 host.Output.WriteLine("tab {0}:", tab.Text);
                 PrintRows(host, table);
@@ -125,8 +223,27 @@ namespace PayHost
             }
         }
 
-        /// <summary>Prints the rows of a page's table: each row's cells in the column order.</summary>
-        private static void PrintRows(HostContext host, TormetoTable table)
+        /// <summary>With a shots folder as the verb's argument, saves a picture of the dialog there under its type name.</summary>
+        private static void Shoot(string[] args, Form dialog)
+        {
+            if (args.Length > 0)
+            {
+                // the dialogs open under the button or where the profile says: a picture is taken of the screen
+                dialog.Location = System.Drawing.Point.Empty;
+                UiScript.Screenshot(dialog, System.IO.Path.Combine(args[0], dialog.GetType().Name + ".png"));
+            }
+        }
+
+        /// <summary>Brings a tab of the sync dialog to the front and returns its page.</summary>
+        private static UserControl SelectTab(Form dialog, string tabName, string pageName)
+        {
+            UiScript.Field<TabControl>(dialog, "TabMain").SelectedTab = UiScript.Field<TabPage>(dialog, tabName);
+            Application.DoEvents();
+            return UiScript.Field<UserControl>(dialog, pageName);
+        }
+
+        /// <summary>Prints the rows of a table or view: each row's cells in the column order.</summary>
+        private static void PrintRows(HostContext host, TormetoView table)
         {
             var cellNames = table.BodyColumns.SelectMany(column => column.Cells).Select(cell => cell.Name).ToList();
             for (int row = 0; row < table.DataRowCount; row++)

@@ -48,7 +48,9 @@ namespace PayHost
             ["jk-api"] = ("jk-api [data]                       a web-API caller: Jk session, controller checks, Org, staff insurance and image writes", AreaFJobs.JkApi),
             ["load-helpers"] = ("load-helpers [data]                 masters and staff loaded by load helpers into a holder; a missing master's error box", AreaDJobs.LoadHelpers),
             ["screen-load"] = ("screen-load [data]                  an input screen's controller loads (Jk start-up, masters, staff), with and without background loading", AreaDJobs.ScreenLoad),
-            ["datasync"] = ("datasync [data]                     the sync dialog opened by RepairMasterSync: execute each tab out of sync", AreaE1Jobs.DataSync),
+            ["datasync"] = ("datasync [data] [shots-folder]      the sync dialog opened by RepairMasterSync: execute each tab out of sync", AreaE1Jobs.DataSync),
+            ["datasync-check"] = ("datasync-check [data] [shots-folder] the sync dialog's check-in-advance preview of the checked staff, copied", AreaE1Jobs.DataSyncCheck),
+            ["datasync-detail"] = ("datasync-detail [data] [shots-folder] the sync dialog's staff detail: next, previous, execute one staff", AreaE1Jobs.DataSyncDetail),
             ["screen-preload"] = ("screen-preload [data]               the same screen with its masters preloaded before the main form", AreaDJobs.ScreenPreload),
         };
 

@@ -101,7 +101,7 @@ namespace PayTests
             Assert.Contains("CompareMasterSync Comp,Org,Post,PayItemName,Staff: ok; not in sync: yes", text);
             Assert.Contains("  Pay no pair: Post 2, Org 3, Staff 3", text);
             Assert.Contains("  Jk no pair: Post 2", text);
-            Assert.Contains("  Pay sync id differs: Org 1, Staff 2", text);
+            Assert.Contains("  Pay sync id differs: Org 1, Staff 1, Staff 2", text);
             Assert.Contains("  Pay [100 本社] / Jk [100 総務部] (Both)" + Environment.NewLine + "    部門名: 本社 | 総務部", text);
             Assert.Contains("  Pay [0002 佐藤 花子] / Jk [0002 佐藤 花子] (Both)" + Environment.NewLine + "    ﾌﾘｶﾞﾅ（姓）: サトウ | ", text);
             Assert.Contains("  Pay [0003 鈴木 一郎] / Jk [-] (PayOnlyExist)", text);
@@ -109,7 +109,7 @@ namespace PayTests
             Assert.Contains("Comp copied to Pay: 001 トルメト商事 トルメトショウジ 160-0023; differences left: 0", text);
             Assert.Contains("Post differences: コード 10 | 100", text);
             Assert.Contains("Post copied to Jk: 10 部長; differences left: 0", text);
-            Assert.Contains("Staff copied to Jk: 0002 佐藤 花子 19900815; differences left: 0", text);
+            Assert.Contains("Staff copied to Jk: 0001 山田 太郎 19550402; differences left: 0", text);
         }
 
         [Fact]

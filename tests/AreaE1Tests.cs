@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -28,6 +29,31 @@ namespace PayTests
             Assert.Contains("master sync repaired: yes", text);
             Assert.Contains("compared again: ok; not in sync: no", text);
             Assert.Contains("Pay out of integration: Org 3", text);
+        }
+
+        [Fact]
+        public void DataSyncDetailMovesBetweenStaffAndExecutesTheStaffInFront()
+        {
+            var text = HostRun.Verb("datasync-detail", HostRun.SampleData);
+            Assert.Contains("detail: 0001 山田 太郎" + Environment.NewLine + "detail tab 基本情報: PCA人事管理→PCA給与" + Environment.NewLine + "  | ﾌﾘｶﾞﾅ（姓） | 　 | 　ヤマダ", text);
+            Assert.Contains("ButtonNext: 0002 佐藤 花子" + Environment.NewLine + "ButtonPrevious: 0001 山田 太郎", text);
+            Assert.Contains("[Information] 連動データの同期: 社員の同期が正常に終了しました。", text);
+            // only the staff in front is synced: Jk's kana reaches Pay, the other staff stays out of sync
+            Assert.Contains("  Pay 0001 kana: ヤマダ タロウ", text);
+            Assert.Contains("1 0001 山田 太郎 (sync 00000401, pair 1)", text.Substring(text.IndexOf("Pay staff:")));
+            Assert.Contains("  Pay sync id differs: Org 1, Staff 2", text);
+        }
+
+        [Fact]
+        public void DataSyncCheckShowsBeforeAndAfterOfTheCheckedStaffAndCopiesThem()
+        {
+            var text = HostRun.Verb("datasync-check", HostRun.SampleData);
+            Assert.Contains("check tab 基本情報:" + Environment.NewLine + "  |  | 0001 山田 太郎 | ﾌﾘｶﾞﾅ（姓） | 給与 修正 |  | ヤマダ", text);
+            Assert.Contains("  |  | 0002 佐藤 花子 | ﾌﾘｶﾞﾅ（姓） | 給与 修正 | サトウ | ", text);
+            Assert.Contains("clipboard:" + Environment.NewLine + "0001 山田 太郎\tﾌﾘｶﾞﾅ（姓）\t給与 修正\t\tヤマダ", text);
+            Assert.Contains("0002 佐藤 花子\t旧姓\t給与 修正\t鈴木", text);
+            // nothing executed
+            Assert.Contains("  Pay sync id differs: Org 1, Staff 1, Staff 2", text);
         }
 
         [Fact]

@@ -100,6 +100,13 @@ namespace TORMETO.Controls
                 }
                 index++;
             }
+            // Mono's tab control shows a page only when the selected index changes: the page that takes the place of a removed one is shown again
+            if (TabPages.Count > 0)
+            {
+                int selected = Math.Max(0, SelectedIndex);
+                SelectedIndex = -1;
+                SelectedIndex = selected;
+            }
         }
     }
 }

@@ -89,7 +89,6 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             }
 
             PageStaff.ClickStaffRefButton += PageStaff_ClickStaffRefButton;
-            PageStaff.ClickCheckInAdvance += PageStaff_ClickCheckInAdvance;
 
         }
         #endregion
