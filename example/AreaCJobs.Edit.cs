@@ -156,7 +156,8 @@ namespace PayHost
                 + Sync(PaySync(JPIntegrationMasterType.PayItemName, t.TaikeiKihon.Id)));
             controller.FindJPMasterSync(new List<JPIntegrationMasterType> { JPIntegrationMasterType.PayItemName });
             var jk = controller.FindPayItemName() is BusinessEntityResult<List<BEPayItemName>> names
-                ? names.Target.Select(p => p.Id + " " + p.Code + " " + p.Name + Sync(controller.GetJPMasterSyncPayItemName(p.Id))) : Enumerable.Empty<string>();
+                ? names.Target.Select(p => p.Id + " " + p.Code + " " + p.Name + Sync(controller.GetJPMasterSyncPayItemName(p.Id))
+                    + " [" + string.Join("/", p.ShikyuList.Select(shikyu => shikyu.Name).Where(name => !string.IsNullOrEmpty(name))) + "]") : Enumerable.Empty<string>();
             host.Output.WriteLine("  Pay pay systems: {0}", string.Join(", ", pay));
             host.Output.WriteLine("  Jk pay item names: {0}", string.Join(", ", jk));
         }

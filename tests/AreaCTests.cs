@@ -101,7 +101,7 @@ namespace PayTests
             Assert.Contains("CompareMasterSync Comp,Org,Post,PayItemName,Staff: ok; not in sync: yes", text);
             Assert.Contains("  Pay no pair: Post 2, Org 3, Staff 3", text);
             Assert.Contains("  Jk no pair: Post 2", text);
-            Assert.Contains("  Pay sync id differs: Org 1, Staff 1, Staff 2", text);
+            Assert.Contains("  Pay sync id differs: PayItemName 1, Org 1, Staff 1, Staff 2", text);
             Assert.Contains("  Pay [100 本社] / Jk [100 総務部] (Both)" + Environment.NewLine + "    部門名: 本社 | 総務部", text);
             Assert.Contains("  Pay [0002 佐藤 花子] / Jk [0002 佐藤 花子] (Both)" + Environment.NewLine + "    ﾌﾘｶﾞﾅ（姓）: サトウ | ", text);
             Assert.Contains("  Pay [0003 鈴木 一郎] / Jk [-] (PayOnlyExist)", text);

@@ -14,11 +14,15 @@ namespace PayTests
         {
             var text = HostRun.Verb("datasync", HostRun.SampleData);
             Assert.Contains("connect 0003: new", text);
-            Assert.Contains("sync dialog tabs: 役職, 部門, 社員", text);
+            Assert.Contains("sync dialog tabs: 役職, 給与体系, 部門, 社員", text);
             // Post: a Pay-only post is created in Jk, a Jk-only post in Pay, and both get one sync id
             Assert.Contains("[Information] 連動データの同期: 役職の同期が正常に終了しました。", text);
             Assert.Contains("Pay posts: 1 10 部長 (sync 00000101, pair 1), 2 20 一般", text);
             Assert.Matches(@"Pay posts: .*2 20 一般 \(sync (\w+), pair 4\).*\r?\n  Jk posts: .*4 20 一般 \(sync \1, pair 2\)", text);
+            // PayItemName: Pay's code and item print names go to Jk
+            Assert.Contains("  | False | 　役付手当 | 　役職手当 |  | ", text);
+            Assert.Contains("[Information] 連動データの同期: 給与体系の同期が正常に終了しました。", text);
+            Assert.Contains("  Jk pay item names: 1 01 一般体系 (sync 00000291, pair 1) [基本給/役付手当]", text);
             // Org: the whole tree goes one way; the row made out of integration stays out
             Assert.Contains("chose 100110111 営業一課: 連動対象外に変更", text);
             Assert.Contains("[Information] 連動データの同期: 部門の同期が正常に終了しました。", text);
@@ -41,7 +45,7 @@ namespace PayTests
             // only the staff in front is synced: Jk's kana reaches Pay, the other staff stays out of sync
             Assert.Contains("  Pay 0001 kana: ヤマダ タロウ", text);
             Assert.Contains("1 0001 山田 太郎 (sync 00000401, pair 1)", text.Substring(text.IndexOf("Pay staff:")));
-            Assert.Contains("  Pay sync id differs: Org 1, Staff 2", text);
+            Assert.Contains("  Pay sync id differs: PayItemName 1, Org 1, Staff 2", text);
         }
 
         [Fact]
@@ -53,7 +57,7 @@ namespace PayTests
             Assert.Contains("clipboard:" + Environment.NewLine + "0001 山田 太郎\tﾌﾘｶﾞﾅ（姓）\t給与 修正\t\tヤマダ", text);
             Assert.Contains("0002 佐藤 花子\t旧姓\t給与 修正\t鈴木", text);
             // nothing executed
-            Assert.Contains("  Pay sync id differs: Org 1, Staff 1, Staff 2", text);
+            Assert.Contains("  Pay sync id differs: PayItemName 1, Org 1, Staff 1, Staff 2", text);
         }
 
         [Fact]
