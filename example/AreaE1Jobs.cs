@@ -194,9 +194,17 @@ namespace PayHost
                 {
                     AreaE2Jobs.SelectRow(form, code);
                     host.Output.WriteLine("connect {0}: {1}", code, choice);
+                    if (choice == "cancel")
+                    {
+                        form.Close();
+                        return;
+                    }
                     UiScript.ClickOk(form);
                 });
-                script.Then("StaffConnectionIndividualDialog", form => AreaE2Jobs.Choose(host, form, choice));
+                if (choice != "cancel")
+                {
+                    script.Then("StaffConnectionIndividualDialog", form => AreaE2Jobs.Choose(host, form, choice));
+                }
             }
         }
 

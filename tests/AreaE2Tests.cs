@@ -48,5 +48,21 @@ namespace PayTests
             Assert.Contains("dialog: Pay [0011　高橋 健] " + dialog, text);
             Assert.Contains("state: Shown", text);
         }
+
+        [Fact]
+        public void AConnectionCanceledFromDataSyncLeavesTheStaffUnpairedAndTheSyncGoesOn()
+        {
+            var data = JObject.Parse(File.ReadAllText(HostRun.SampleData));
+            data["StaffConnection"]["Choices"]["0003"] = "cancel";
+            var file = Path.Combine(Path.GetTempPath(), "datasync-cancel.json");
+            File.WriteAllText(file, data.ToString());
+
+            var text = HostRun.Verb("datasync", file);
+            Assert.Contains("connect 0003: cancel", text);
+            Assert.DoesNotContain("社員の関連付けが完了しました。", text);
+            Assert.Contains("[Information] 連動データの同期: 社員の同期が正常に終了しました。", text);
+            Assert.Contains("3 0003 鈴木 一郎 (sync 00000493, pair 0)", text);
+            Assert.Contains("  Pay no pair: Staff 3", text);
+        }
     }
 }
