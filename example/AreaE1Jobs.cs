@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using TORMETO.Controls;
 using TORMETO.Pay.BusinessEntity.Master;
+using TORMETO.Pay.BusinessEntity.Rendo;
 using TORMETO.Pay.BusinessEntity.Shain;
 using TORMETO.Pay.ClientProxy;
 using TORMETO.Pay.ClTools.JkAutoIntegration.Controller;
@@ -34,12 +35,13 @@ namespace PayHost
         /// </summary>
         public static int DataSync(HostContext host, string[] args)
         {
+            // when every difference is a sync id alone, RepairMasterSync updates them and shows no dialog
             return RunScreen(host, (script, jk) => script.Then("JPDataSyncDialog", dialog =>
             {
                 Shoot(args, dialog);
                 ExecuteTabs(host, dialog, jk());
                 dialog.Close();
-            }));
+            }, optional: true));
         }
 
         /// <summary>
@@ -185,6 +187,11 @@ namespace PayHost
         /// <summary>The staff connection dialogs RepairMasterSync shows first: one list and one individual dialog per unpaired Pay staff.</summary>
         private static void AddStaffConnectionSteps(HostContext host, UiScript script)
         {
+            if (host.Data.JinjiRendo.AutoFlag_StaffBasic != AutoIntegrationFlag.Valid)
+            {
+                // the screen doesn't compare the staff: no staff to connect
+                return;
+            }
             var pairedIds = new HashSet<int>(PayServer.Table<BEJPMasterSync>().Find(sync => sync.MasterType == JPIntegrationMasterType.Staff && sync.PairMasterId > 0).Select(sync => sync.MasterId));
             foreach (var shain in PayServer.Table<BEShainInformation>().Find().Where(shain => !pairedIds.Contains(shain.Id)).OrderBy(shain => shain.Shain.Code))
             {

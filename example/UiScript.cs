@@ -18,7 +18,7 @@ namespace PayHost
     public sealed class UiScript
     {
         private static readonly Dictionary<Thread, UiScript> s_Scripts = new Dictionary<Thread, UiScript>();
-        private readonly Queue<(string FormName, string Title, Action<Form> Act)> m_Steps = new Queue<(string, string, Action<Form>)>();
+        private readonly Queue<(string FormName, string Title, Action<Form> Act, bool Optional)> m_Steps = new Queue<(string, string, Action<Form>, bool)>();
         private readonly Func<string, bool> m_Answer;
         private readonly List<string> m_Log = new List<string>();
         private DateTime m_LastProgress;
@@ -38,10 +38,10 @@ namespace PayHost
         /// <summary>What stopped the run (a step waited too long, or an exception), or null.</summary>
         public string Failure { get; private set; }
 
-        /// <summary>Adds a step for the form of that type name (and that title, when given).</summary>
-        public UiScript Then(string formName, Action<Form> act, string title = null)
+        /// <summary>Adds a step for the form of that type name (and that title, when given); an optional one may not come when the window closes.</summary>
+        public UiScript Then(string formName, Action<Form> act, string title = null, bool optional = false)
         {
-            m_Steps.Enqueue((formName, title, act));
+            m_Steps.Enqueue((formName, title, act, optional));
             return this;
         }
 
@@ -84,9 +84,9 @@ namespace PayHost
                         s_Scripts.Remove(Thread.CurrentThread);
                     }
                 }
-                if (Failure == null && m_Steps.Count > 0)
+                if (Failure == null && m_Steps.Any(step => !step.Optional))
                 {
-                    Failure = "the window closed before the step for " + m_Steps.Peek().FormName;
+                    Failure = "the window closed before the step for " + m_Steps.First(step => !step.Optional).FormName;
                 }
             });
             thread.SetApartmentState(ApartmentState.STA);

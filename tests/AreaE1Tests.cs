@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -58,6 +59,29 @@ namespace PayTests
             Assert.Contains("0002 佐藤 花子\t旧姓\t給与 修正\t鈴木", text);
             // nothing executed
             Assert.Contains("  Pay sync id differs: PayItemName 1, Org 1, Staff 1, Staff 2", text);
+        }
+
+        [Fact]
+        public void ASyncIdAloneDifferingIsUpdatedWithNoDialog()
+        {
+            // the screen compares only the pay item names, and Pay's match Jk's but for the sync id
+            var file = JkTestData.Write("datasync-syncid", data =>
+            {
+                foreach (var flag in new[] { "AutoFlag_Post", "AutoFlag_Org", "AutoFlag_StaffBasic" })
+                {
+                    data["JinjiRendo"][flag] = "CanNotDownload";
+                    data["Jk"]["DataAreas"][0]["PayIntegrationSetting"][flag] = 2;
+                }
+                data["Jk"]["DataAreas"][0]["PayItemName"][0]["Code"] = "01";
+                var item = data["KyuyoTaikei"][0]["TaikeiKoumoku"]["Koumokus"].First(k => (string)k["Code"] == "S101");
+                item["Name"] = item["PrintName"] = "役職手当";
+            });
+
+            var text = HostRun.Verb("datasync", file);
+            Assert.Contains("[Information] 連動データの同期: 同期が正常に終了しました。 / 各項目の内容は一致しています。", text);
+            Assert.DoesNotContain("sync dialog tabs", text);
+            Assert.Contains("master sync repaired: yes", text);
+            Assert.Contains("  Pay sync id differs: Org 1, Staff 1, Staff 2", text);
         }
 
         [Fact]
