@@ -81,7 +81,7 @@ namespace PayHost
         /// <summary>The Jk masters the screen locks and checks when it starts.</summary>
         public static List<JPIntegrationMasterType> JkMasters => new List<JPIntegrationMasterType>
         {
-            JPIntegrationMasterType.Comp, JPIntegrationMasterType.Org, JPIntegrationMasterType.Post, JPIntegrationMasterType.PayItemName, JPIntegrationMasterType.Staff,
+            JPIntegrationMasterType.Comp, JPIntegrationMasterType.Org, JPIntegrationMasterType.Post, JPIntegrationMasterType.PayItemName, JPIntegrationMasterType.Staff, JPIntegrationMasterType.StaffWork,
         };
 
         /// <summary>Starts the Jk auto-integration: Initialize, then the start-up that locks the screen's Jk programs.</summary>

@@ -136,7 +136,7 @@ namespace PayHost
 
         /// <summary>
         /// Loads the staff input screen with the sync dialog's steps that <paramref name="addSteps"/> adds (it gets the script
-        /// and the screen's Jk controller) after the staff connection's, then compares the masters again.
+        /// and the screen's Jk controller) after the staff connection's, then compares the screen's masters (those linked) again.
         /// </summary>
         private static int RunScreen(HostContext host, Action<UiScript, Func<JkAutoIntegrationController>> addSteps)
         {
@@ -162,7 +162,7 @@ namespace PayHost
                     }
                     host.Output.WriteLine("master sync repaired: {0}", controller.IsMasterSyncRepaired ? "yes" : "no");
                     var jk = controller.JkAutoIntegrationController;
-                    var compared = jk.CompareMasterSync(data.JkClient.LockMasters, form);
+                    var compared = jk.CompareMasterSync(ShainScreen.JkMasters.Where(type => jk.AutoFlagDict[type] == AutoIntegrationFlag.Valid).ToList(), form);
                     host.Output.WriteLine("compared again: {0}; not in sync: {1}", AreaCJobs.Outcome(compared), compared.Target.ExistsNotSyncData() ? "yes" : "no");
                     AreaCJobs.PrintSyncData(host, "Pay", compared.Target.PayData);
                     AreaCJobs.PrintSyncData(host, "Jk", compared.Target.JkData);
@@ -181,6 +181,7 @@ namespace PayHost
         {
             AreaDJobs.FillScreenServer(data);
             AreaE2Jobs.FillStaffSyncIds(data);
+            data.DataSync.ShainReserve.ForEach(reserve => PayServer.Table<BEShainReserve>().Create(reserve));
             PayServer.Table<BEPayAreaUser>().Create(data.StaffConnection.PayAreaUser);
         }
 
@@ -302,6 +303,10 @@ namespace PayHost
                     break;
                 case "Org":
                     AreaCJobs.PrintOrgs(host, controller);
+                    break;
+                case "StaffReserve":
+                    AreaCJobs.PrintStaff(host, controller);
+                    host.Output.WriteLine("  Pay reserves: {0}", string.Join(", ", PayServer.Table<BEShainReserve>().Find().Select(r => $"{r.ShainId} {r.ItemType} {r.Content} {r.AnnounceDay}")));
                     break;
                 default:
                     AreaCJobs.PrintStaff(host, controller);

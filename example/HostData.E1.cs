@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using TORMETO.Pay.BusinessEntity.Shain;
 
 namespace PayHost
 {
@@ -15,5 +16,8 @@ namespace PayHost
     public class DataSyncData
     {
         public Dictionary<string, List<string>> Choices { get; set; } = new Dictionary<string, List<string>>();
+
+        /// <summary>Pay's staff reserves (changes announced for a day to come).</summary>
+        public List<BEShainReserve> ShainReserve { get; set; } = new List<BEShainReserve>();
     }
 }

@@ -62,6 +62,26 @@ namespace PayTests
         }
 
         [Fact]
+        public void AReservePayHasAndJkLacksIsErasedFromTheStaffReserveTab()
+        {
+            // with the work information linked, the screen checks it too: 0001's work differs, and Pay holds a leave reserve Jk lacks
+            var file = JkTestData.Write("datasync-reserve", data =>
+            {
+                data["JinjiRendo"]["AutoFlag_StaffWork"] = "Valid";
+                data["Jk"]["DataAreas"][0]["PayIntegrationSetting"]["AutoFlag_StaffWork"] = 1;
+            });
+
+            var text = HostRun.Verb("datasync", file);
+            Assert.Contains("sync dialog tabs: 役職, 給与体系, 部門, 社員, 社員予約", text);
+            Assert.Contains("  | False | 　 | 　 | 就労情報 | 入社日が一致していません。 | PCA人事管理→PCA給与 |  | ", text);
+            Assert.Contains("tab 社員予約:" + Environment.NewLine + "  | True | 0001 山田 太郎 |  |  | " + Environment.NewLine
+                + "  | False | 　就労状況 |  | 給与の予約が人事にありません。 | 予約を削除", text);
+            Assert.Contains("[Information] 連動データの同期: 社員予約の同期が正常に終了しました。", text);
+            Assert.Contains("  Pay reserves: " + Environment.NewLine, text);
+            Assert.Contains("compared again: ok; not in sync: no", text);
+        }
+
+        [Fact]
         public void ASyncIdAloneDifferingIsUpdatedWithNoDialog()
         {
             // the screen compares only the pay item names, and Pay's match Jk's but for the sync id
@@ -81,7 +101,7 @@ namespace PayTests
             Assert.Contains("[Information] 連動データの同期: 同期が正常に終了しました。 / 各項目の内容は一致しています。", text);
             Assert.DoesNotContain("sync dialog tabs", text);
             Assert.Contains("master sync repaired: yes", text);
-            Assert.Contains("  Pay sync id differs: Org 1, Staff 1, Staff 2", text);
+            Assert.Contains("compared again: ok; not in sync: no", text);
         }
 
         [Fact]

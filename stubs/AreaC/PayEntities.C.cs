@@ -61,18 +61,25 @@ namespace TORMETO.Pay.BusinessEntity.Shain
     public enum ItemType
     {
         /// <summary>部門。</summary>
+        [EnumFieldText("部門")]
         Bumon = 1,
         /// <summary>役職。</summary>
+        [EnumFieldText("役職")]
         Yakushoku = 2,
         /// <summary>職種。</summary>
+        [EnumFieldText("職種")]
         Syokusyu = 3,
         /// <summary>給与体系。</summary>
+        [EnumFieldText("給与体系")]
         KyuyoTaikei = 4,
         /// <summary>就労状況。</summary>
+        [EnumFieldText("就労状況")]
         Shurojokyo = 5,
         /// <summary>休職事由。</summary>
+        [EnumFieldText("休職事由")]
         KyushokuJiyu = 6,
         /// <summary>退職日。</summary>
+        [EnumFieldText("退職日")]
         TaishokuDate = 7,
     }
 

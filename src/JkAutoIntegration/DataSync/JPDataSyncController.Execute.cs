@@ -133,7 +133,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                     callback = this.ExecuteStaff;
                     break;
                 case DataSyncMasterType.StaffReserve:
-                    state = new WorkerState<BEShainInformation, BEJPStaff> { TargetEntities = container.ShainInfoEntityList, EntityName = "社員（反映抑止）" };
+                    state = new WorkerState<BEShainInformation, BEJPStaff> { TargetEntities = container.ShainInfoEntityList, EntityName = "社員予約" };
                     callback = this.ExecuteStaffReserve;
                     break;
                 default:

@@ -17,5 +17,18 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             : base(targetTable)
         {
         }
+
+        /// <summary>
+        /// 予約の行の同期方向のセルには、予約の操作（予約を追加、人事日付を登録、予約を変更、予約を削除）を入れます。
+        /// </summary>
+        protected override CellData GetOperationCellData(IRowData rowData, TormetoRowCell rowCell)
+        {
+            var cellData = base.GetOperationCellData(rowData, rowCell);
+            if (rowData is StaffReserveRow reserveRow && reserveRow.ReflectOperation.OperationType != SyncOperationType.None)
+            {
+                cellData.CellValue = new ComboItemReserveOperation(reserveRow.ReflectOperation.OperationType, reserveRow.SourceAnnounceDay);
+            }
+            return cellData;
+        }
     }
 }
