@@ -139,7 +139,7 @@ namespace PayHost
             }
         }
 
-        private static void PrintProgramLocks(HostContext host, string label)
+        internal static void PrintProgramLocks(HostContext host, string label)
         {
             var area = (IntegrationRegistry.Find(host.Data.JkClient.IntegrationAppId ?? string.Empty) as JkApplication)?.GetDataArea(host.Data.JinjiRendo.DatabaseName ?? string.Empty);
             var jkLocks = area == null ? new List<string>() : area.ProgramLocks();

@@ -9,6 +9,7 @@ using TORMETO.Pay.BusinessEntity.Rendo;
 using TORMETO.Pay.BusinessEntity.Shain;
 using TORMETO.Pay.ClientProxy;
 using TORMETO.Pay.ClTools.JkAutoIntegration.Controller;
+using TORMETO.UITools;
 
 namespace PayHost
 {
@@ -146,6 +147,7 @@ namespace PayHost
             var clientInfo = AreaDJobs.ScreenClientInfo(data);
             ShainInputController controller = null;
             var script = new UiScript(text => true);
+            var logBefore = PayServer.Table<OperationLogEntry>().Find().Count;
             AddStaffConnectionSteps(host, script);
             addSteps(script, () => controller.JkAutoIntegrationController);
             script.Run(() =>
@@ -161,11 +163,13 @@ namespace PayHost
                         return;
                     }
                     host.Output.WriteLine("master sync repaired: {0}", controller.IsMasterSyncRepaired ? "yes" : "no");
+                    AreaCJobs.PrintProgramLocks(host, "program locks after the sync");
                     var jk = controller.JkAutoIntegrationController;
                     var compared = jk.CompareMasterSync(ShainScreen.JkMasters.Where(type => jk.AutoFlagDict[type] == AutoIntegrationFlag.Valid).ToList(), form);
                     host.Output.WriteLine("compared again: {0}; not in sync: {1}", AreaCJobs.Outcome(compared), compared.Target.ExistsNotSyncData() ? "yes" : "no");
                     AreaCJobs.PrintSyncData(host, "Pay", compared.Target.PayData);
                     AreaCJobs.PrintSyncData(host, "Jk", compared.Target.JkData);
+                    PayServer.Table<OperationLogEntry>().Find().Skip(logBefore).ToList().ForEach(entry => host.Output.WriteLine("operation log: {0} {1} {2}", entry.Log.ProgramName, entry.Log.Type, entry.Log.Summary));
                 }
             });
             if (script.Failure != null)
@@ -221,6 +225,15 @@ namespace PayHost
         {
             var tabs = UiScript.Field<TabControl>(dialog, "TabMain");
             host.Output.WriteLine("sync dialog tabs: {0}", string.Join(", ", tabs.TabPages.Cast<TabPage>().Select(t => t.Text)));
+            // the message of a finished execute comes while the tab's programs are locked
+            EventHandler<ShownMessageEventArgs> whileLocked = (s, e) =>
+            {
+                if (e.Text.EndsWith("の同期が正常に終了しました。", StringComparison.Ordinal))
+                {
+                    AreaCJobs.PrintProgramLocks(host, "  program locks while executing");
+                }
+            };
+            MessageBoxRecord.Shown += whileLocked;
             foreach (var (master, tabName, pageName) in s_Tabs)
             {
                 var tab = UiScript.Field<TabPage>(dialog, tabName);
@@ -236,7 +249,9 @@ namespace PayHost
                 (choices ?? new List<string>()).ForEach(choice => Choose(host, table, choice));
                 UiScript.Click((Button)page.Controls.Find(UiScript.Field<string>(page, "OkButtonName"), true).Single());
                 PrintSides(host, master, controller);
+                AreaCJobs.PrintProgramLocks(host, "  program locks after");
             }
+            MessageBoxRecord.Shown -= whileLocked;
         }
 
         /// <summary>With a shots folder as the verb's argument, saves a picture of the dialog there under its type name.</summary>

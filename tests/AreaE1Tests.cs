@@ -18,6 +18,10 @@ namespace PayTests
             Assert.Contains("sync dialog tabs: 役職, 給与体系, 部門, 社員", text);
             // Post: a Pay-only post is created in Jk, a Jk-only post in Pay, and both get one sync id
             Assert.Contains("[Information] 連動データの同期: 役職の同期が正常に終了しました。", text);
+            // the tab's programs are locked on both sides while it executes, and released after
+            Assert.Matches(@"program locks while executing: Jk \[[^\]]*PA_PAN: 連動データの同期 - 役職[^\]]*\], Pay \[P210: 連動データの同期 - 役職 \(C-0001\)\]", text);
+            Assert.Matches(@"program locks after the sync: Jk \[(?![^\]]*連動データの同期)[^\]]*\], Pay \[\]", text);
+            Assert.Contains("operation log: 連動データの同期 Start 処理を開始" + Environment.NewLine + "operation log: 連動データの同期 End 処理を終了", text);
             Assert.Contains("Pay posts: 1 10 部長 (sync 00000101, pair 1), 2 20 一般", text);
             Assert.Matches(@"Pay posts: .*2 20 一般 \(sync (\w+), pair 4\).*\r?\n  Jk posts: .*4 20 一般 \(sync \1, pair 2\)", text);
             // PayItemName: Pay's code and item print names go to Jk
@@ -77,7 +81,9 @@ namespace PayTests
             Assert.Contains("tab 社員予約:" + Environment.NewLine + "  | True | 0001 山田 太郎 |  |  | " + Environment.NewLine
                 + "  | False | 　就労状況 |  | 給与の予約が人事にありません。 | 予約を削除", text);
             Assert.Contains("[Information] 連動データの同期: 社員予約の同期が正常に終了しました。", text);
-            Assert.Contains("  Pay reserves: " + Environment.NewLine, text);
+            // Pay's reserve is erased; 0001 stays locked after the staff tab until its reserve is synced too
+            Assert.Matches(@"社員の同期が正常に終了しました。(.|\n)*program locks after: Jk \[[^\]]*\], Pay \[P110: 連動データの同期 - 社員 \(C-0001\)\]", text);
+            Assert.Matches(@"  Pay reserves: \r?\n  program locks after: Jk \[[^\]]*\], Pay \[\]", text);
             Assert.Contains("compared again: ok; not in sync: no", text);
         }
 

@@ -123,7 +123,13 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             {
                 return new BusinessResult();
             }
-            return CPJPMasterSyncFactory.Create().BatchModifyNotAutoSetUpdateTime(m_ClientInfo.CallerId, payMasterSyncList);
+            var result = CPJPMasterSyncFactory.Create().BatchModifyNotAutoSetUpdateTime(m_ClientInfo.CallerId, payMasterSyncList);
+            if (result.Status == BusinessStatus.Success)
+            {
+                // 読み込んだ給与側の同期情報も登録した内容にします（実行後の未同期状態はこれから作り直します）
+                payMasterSyncList.ForEach(sync => m_PayJPMasterSyncDict[Tuple.Create(sync.MasterType, sync.MasterId)] = sync);
+            }
+            return result;
         }
 
         /// <summary>
