@@ -31,12 +31,12 @@ namespace PayHost
         /// datasync [data] [shots-folder]: the staff input screen's controller loads with Pay and Jk differing on the masters; the start-up
         /// question is answered yes and RepairMasterSync first connects the unpaired Pay staff (the staff connection dialog,
         /// the data file's StaffConnection choices), then opens the sync dialog: on each tab out of sync the rows are printed,
-        /// the data file's choices picked and Execute pressed; both sides are printed after each execute. Then, with the
-        /// screen still open, the masters are compared again.
+        /// the data file's choices picked and Execute pressed; both sides and the program locks are printed after each execute.
+        /// When every difference is a sync id alone, RepairMasterSync updates them and shows no dialog. Then, with the
+        /// screen still open, the masters are compared again and the operation log printed.
         /// </summary>
         public static int DataSync(HostContext host, string[] args)
         {
-            // when every difference is a sync id alone, RepairMasterSync updates them and shows no dialog
             return RunScreen(host, (script, jk) => script.Then("JPDataSyncDialog", dialog =>
             {
                 Shoot(args, dialog);
