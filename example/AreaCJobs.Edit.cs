@@ -347,6 +347,15 @@ namespace PayHost
             return erase ? "may be erased" : referred.Status == BusinessStatus.Success ? "refused" : Outcome(referred);
         }
 
+        internal static void PrintComp(HostContext host, JkAutoIntegrationController controller)
+        {
+            var kaisha = PayServer.Table<BEKaisha>().Find().First();
+            var jk = controller.GetComp(false) as BusinessEntityResult<BEJPComp>;
+            var jkSync = controller.FindJPMasterSync(new List<JPIntegrationMasterType> { JPIntegrationMasterType.Comp }).Target?.FirstOrDefault();
+            host.Output.WriteLine("  Pay company: {0} {1}{2}", kaisha.Code, kaisha.Name, Sync(PaySync(JPIntegrationMasterType.Comp, kaisha.Id)));
+            host.Output.WriteLine("  Jk company: {0} {1}{2}", jk?.Target.Code, jk?.Target.Name, Sync(jkSync));
+        }
+
         internal static void PrintPosts(HostContext host, JkAutoIntegrationController controller)
         {
             var pay = PayServer.Table<BEYakushoku>().Find().Select(y => y.Id + " " + y.Code + " " + y.Name + Sync(PaySync(JPIntegrationMasterType.Post, y.Id)));

@@ -9,6 +9,7 @@ using TORMETO.Pay.BusinessEntity.Rendo;
 using TORMETO.Pay.BusinessEntity.Shain;
 using TORMETO.Pay.ClientProxy;
 using TORMETO.Pay.ClTools.JkAutoIntegration.Controller;
+using TORMETO.Pay.ClTools.JkAutoIntegration.DataSync;
 using TORMETO.UITools;
 
 namespace PayHost
@@ -43,6 +44,61 @@ namespace PayHost
                 ExecuteTabs(host, dialog, jk());
                 dialog.Close();
             }, optional: true));
+        }
+
+        /// <summary>
+        /// datasync-menu [data] [shots-folder]: the Jk link setting program's 「ファイル」-「連動データの同期」, where the start-up sends the
+        /// person when Comp is out of sync: the link starts (a Comp out of sync doesn't stop it here), every linked master is
+        /// compared, and RepairMasterSync runs as in datasync (the Comp tab too); the update information it returns is printed.
+        /// </summary>
+        public static int DataSyncMenu(HostContext host, string[] args)
+        {
+            var data = host.Data;
+            LoadDataSync(data);
+            var clientInfo = AreaDJobs.ScreenClientInfo(data);
+            clientInfo.ProgramId = "P110";
+            clientInfo.Caption = "人事連動設定";
+            int exitCode = 0;
+            var script = new UiScript(text => true);
+            var logBefore = PayServer.Table<OperationLogEntry>().Find().Count;
+            using (var controller = new JkAutoIntegrationController(clientInfo))
+            {
+                AddStaffConnectionSteps(host, script);
+                script.Then("JPDataSyncDialog", dialog =>
+                {
+                    Shoot(args, dialog);
+                    ExecuteTabs(host, dialog, controller);
+                    dialog.Close();
+                }, optional: true);
+                script.Run(() =>
+                {
+                    using (AreaDJobs.PrintMessages(host))
+                    using (var form = new Form { Text = clientInfo.Caption })
+                    {
+                        form.Show();
+                        host.Output.WriteLine("Initialize: {0}", AreaCJobs.Outcome(controller.Initialize()));
+                        var started = controller.StartUp(Enum.GetValues(typeof(JPIntegrationMasterType)).Cast<JPIntegrationMasterType>().ToList());
+                        host.Output.WriteLine("StartUp: Comp in sync: {0}", started.IsCompSynced ? "yes" : "no");
+                        var masters = controller.AutoFlagDict.Where(flag => flag.Value == AutoIntegrationFlag.Valid).Select(flag => flag.Key).ToList();
+                        var compared = controller.CompareMasterSync(masters, form);
+                        host.Output.WriteLine("compared {0}: {1}; not in sync: {2}", string.Join(",", masters), AreaCJobs.Outcome(compared), compared.Target.ExistsNotSyncData() ? "yes" : "no");
+                        var updates = new JPDataSyncController(controller, clientInfo).RepairMasterSync(form, compared.Target, true);
+                        updates.ForEach(update => host.Output.WriteLine("update information: {0} {1}: {2}", update.IsKaisha ? "Kaisha" : update.IsYakushoku ? "Yakushoku"
+                            : update.IsKyuyoTaikei ? "KyuyoTaikei" : update.IsBumon ? "Bumon" : "Shain", update.Id, update.GetRequestUpdateState()));
+                        AreaCJobs.PrintProgramLocks(host, "program locks after the sync");
+                        compared = controller.CompareMasterSync(masters, form);
+                        host.Output.WriteLine("compared again: {0}; not in sync: {1}", AreaCJobs.Outcome(compared), compared.Target.ExistsNotSyncData() ? "yes" : "no");
+                        PayServer.Table<OperationLogEntry>().Find().Skip(logBefore).ToList().ForEach(entry => host.Output.WriteLine("operation log: {0} {1} {2}", entry.Log.ProgramName, entry.Log.Type, entry.Log.Summary));
+                    }
+                });
+                controller.Shutdown();
+            }
+            if (script.Failure != null)
+            {
+                host.Output.WriteLine("failed: {0}", script.Failure);
+                exitCode = 2;
+            }
+            return exitCode;
         }
 
         /// <summary>
@@ -310,6 +366,9 @@ namespace PayHost
         {
             switch (master)
             {
+                case "Comp":
+                    AreaCJobs.PrintComp(host, controller);
+                    break;
                 case "Post":
                     AreaCJobs.PrintPosts(host, controller);
                     break;

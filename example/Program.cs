@@ -49,6 +49,7 @@ namespace PayHost
             ["load-helpers"] = ("load-helpers [data]                 masters and staff loaded by load helpers into a holder; a missing master's error box", AreaDJobs.LoadHelpers),
             ["screen-load"] = ("screen-load [data]                  an input screen's controller loads (Jk start-up, masters, staff), with and without background loading", AreaDJobs.ScreenLoad),
             ["datasync"] = ("datasync [data] [shots-folder]      the sync dialog opened by RepairMasterSync: execute each tab out of sync", AreaE1Jobs.DataSync),
+            ["datasync-menu"] = ("datasync-menu [data] [shots-folder] the Jk link setting's 連動データの同期: every linked master, the Comp tab, the update information", AreaE1Jobs.DataSyncMenu),
             ["datasync-check"] = ("datasync-check [data] [shots-folder] the sync dialog's check-in-advance preview of the checked staff, copied", AreaE1Jobs.DataSyncCheck),
             ["datasync-detail"] = ("datasync-detail [data] [shots-folder] the sync dialog's staff detail: next, previous, execute one staff", AreaE1Jobs.DataSyncDetail),
             ["screen-preload"] = ("screen-preload [data]               the same screen with its masters preloaded before the main form", AreaDJobs.ScreenPreload),

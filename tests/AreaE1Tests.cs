@@ -41,6 +41,36 @@ namespace PayTests
         }
 
         [Fact]
+        public void TheSettingMenuSyncsACompOutOfSyncEitherWayAndReturnsTheUpdateInformation()
+        {
+            // Pay's company has another name and sync id: the start-up of a screen refuses, the setting's menu syncs it
+            Action<JObject> compOutOfSync = data =>
+            {
+                data["JPMasterSync"][0]["SyncId"] = data["Kaisha"]["JPMasterSyncId"] = "2b8d6a40-5c1e-4f7a-9e3b-000000000002";
+                data["Kaisha"]["Name"] = "トルメト商事株式会社";
+            };
+
+            var text = HostRun.Verb("datasync-menu", JkTestData.Write("datasync-comp", compOutOfSync));
+            Assert.Contains("StartUp: Comp in sync: no", text);
+            Assert.Contains("sync dialog tabs: 会社基本情報, 役職, 給与体系, 部門, 社員", text);
+            Assert.Contains("  | False | 会社名 | 　トルメト商事株式会社 | 　トルメト商事 |  | ", text);
+            // Jk's company is newer: its name and sync id reach Pay
+            Assert.Contains("[Information] 連動データの同期: 会社基本情報の同期が正常に終了しました。", text);
+            Assert.Contains("  Pay company: 001 トルメト商事 (sync 00000001, pair 1)" + Environment.NewLine + "  Jk company: 001 トルメト商事 (sync 00000001, pair 1)", text);
+            Assert.Contains("update information: Kaisha 1: LoadEntity", text);
+            Assert.Contains("update information: Shain 1: LoadEntity", text);
+            Assert.Contains("compared again: ok; not in sync: no", text);
+
+            text = HostRun.Verb("datasync-menu", JkTestData.Write("datasync-comp-tojk", data =>
+            {
+                compOutOfSync(data);
+                data["DataSync"]["Choices"]["Comp"] = new JArray("001 トルメト商事株式会社=PCA給与→PCA人事管理");
+            }));
+            Assert.Contains("  Pay company: 001 トルメト商事株式会社 (sync 00000002, pair 1)" + Environment.NewLine + "  Jk company: 001 トルメト商事株式会社 (sync 00000002, pair 1)", text);
+            Assert.Contains("update information: Kaisha 1: None", text);
+        }
+
+        [Fact]
         public void DataSyncDetailMovesBetweenStaffAndExecutesTheStaffInFront()
         {
             var text = HostRun.Verb("datasync-detail", HostRun.SampleData);

@@ -124,6 +124,23 @@ namespace TORMETO.Pay.ClientProxy
         }
     }
 
+    public partial class CPKaisha
+    {
+        /// <summary>会社基本情報を更新します。</summary>
+        public BusinessEntityResult<BEKaisha> Modify(string callerId, BEKaisha kaisha)
+        {
+            var result = new BusinessEntityResult<BEKaisha>();
+            var status = PayServer.Table<BEKaisha>().Modify(kaisha, out var stored);
+            if (status != BusinessStatus.Success)
+            {
+                result.SetErrorInfo("PAY-KSH-" + status, "他のユーザーによって会社基本情報が更新されています。");
+                return result;
+            }
+            result.Target = stored;
+            return result;
+        }
+    }
+
     public partial class CPYakushoku
     {
         /// <summary>役職を登録します。ほかの役職が使っているコードでは登録できません。</summary>

@@ -113,7 +113,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             switch (executeInfo.DataSyncMasterType)
             {
                 case DataSyncMasterType.Comp:
-                    state = new WorkerState<BEKaisha, BEJPComp> { TargetEntities = container.KaishaEntityList, EntityName = "会社" };
+                    state = new WorkerState<BEKaisha, BEJPComp> { TargetEntities = container.KaishaEntityList, EntityName = "会社基本情報" };
                     callback = this.ExecuteComp;
                     break;
                 case DataSyncMasterType.Post:
@@ -163,7 +163,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
         }
 
         /// <summary>
-        /// 会社の同期を実行します（給与の会社の内容を人事へ反映）。
+        /// 会社の同期を実行します（反映方向の会社の内容を反映）。
         /// </summary>
         private void ExecuteComp(WaitContext context, object executeState)
         {
@@ -175,14 +175,44 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                     return;
                 }
                 BESyncContent content = entity.UnsyncContentDict[JPIntegrationMasterType.Comp];
-                BusinessResult result = m_JkIntegrationController.ModifyComp(entity.PayEntity);
-                if (result.Status != BusinessStatus.Success)
+                if (content.DirectionType == AutoIntegrationDirectionType.ToPay)
                 {
-                    state.Result = new BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult>(new BusinessResult(), result);
-                    return;
+                    BusinessResult payResult = this.ModifyKaisha(entity.PayEntity, entity.JkEntity);
+                    if (payResult.Status != BusinessStatus.Success)
+                    {
+                        state.Result = new BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult>(payResult, new BusinessResult());
+                        return;
+                    }
+                }
+                else
+                {
+                    BusinessResult result = m_JkIntegrationController.ModifyComp(entity.PayEntity);
+                    if (result.Status != BusinessStatus.Success)
+                    {
+                        state.Result = new BIPayJkAutoIntegrationResult<BusinessResult, BusinessResult>(new BusinessResult(), result);
+                        return;
+                    }
                 }
                 state.SuccessEntityList.Add(content);
             }
+        }
+
+        /// <summary>
+        /// 人給の会社の内容を給与の会社へ反映し、給与側の同期情報を人給の同期IDにします。
+        /// </summary>
+        private BusinessResult ModifyKaisha(BEKaisha payEntity, BEJPComp jkEntity)
+        {
+            var cloneEntity = (BEKaisha)payEntity.CloneBySerializer();
+            JkIntegrationValueCopier_ToPay.CopyToKaisha(cloneEntity, jkEntity);
+            BusinessEntityResult<BEKaisha> result = CPKaishaFactory.Create().Modify(m_ClientInfo.CallerId, cloneEntity);
+            if (result.Status != BusinessStatus.Success)
+            {
+                return result;
+            }
+
+            // ローカルデータの更新
+            m_MasterInfo.Kaisha = result.Target;
+            return this.UpdateJPMasterSyncPay(new List<BEJPMasterSync> { this.CreateJPMasterSyncPay(JPIntegrationMasterType.Comp, cloneEntity.Id, jkEntity.Id, cloneEntity.JPMasterSyncId) });
         }
 
         /// <summary>
