@@ -108,6 +108,7 @@ namespace PayHost
             }
             AreaCJobs.LoadPay(data);
             data.Sikyubi.ForEach(s => PayServer.Table<BESikyubi>().Create(s));
+            PayServer.Table<BEShakaiHoken>().Create(data.ShakaiHoken);
             data.Shuyaku.ForEach(s => PayServer.Table<BEShuyaku>().Create(s));
             data.KoumokuPtn.ForEach(p => PayServer.Table<BEKoumokuPtn>().Create(p));
             data.Bank.ForEach(b => PayServer.Table<BEBank>().Create(b));

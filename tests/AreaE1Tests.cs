@@ -73,14 +73,26 @@ namespace PayTests
         [Fact]
         public void DataSyncDetailMovesBetweenStaffAndExecutesTheStaffInFront()
         {
-            var text = HostRun.Verb("datasync-detail", HostRun.SampleData);
+            // with the work, address and insurance information linked, 0001 differs on each
+            var text = HostRun.Verb("datasync-detail", JkTestData.Write("datasync-detail", data =>
+            {
+                foreach (var flag in new[] { "AutoFlag_StaffWork", "AutoFlag_StaffAddress", "AutoFlag_StaffShaho" })
+                {
+                    data["JinjiRendo"][flag] = "Valid";
+                    data["Jk"]["DataAreas"][0]["PayIntegrationSetting"][flag] = 1;
+                }
+            }));
             Assert.Contains("detail: 0001 山田 太郎" + Environment.NewLine + "detail tab 基本情報: PCA人事管理→PCA給与" + Environment.NewLine + "  | ﾌﾘｶﾞﾅ（姓） | 　 | 　ヤマダ", text);
+            Assert.Contains("detail tab 就労情報: PCA人事管理→PCA給与", text);
+            Assert.Contains("detail tab 住所: PCA人事管理→PCA給与" + Environment.NewLine + "  | 郵便番号 | 　 | 　160-0023", text);
+            Assert.Contains("detail tab 社会保険・雇用保険: PCA人事管理→PCA給与" + Environment.NewLine + "  | 健康保険加入 | 　未加入 | 　加入", text);
             Assert.Contains("ButtonNext: 0002 佐藤 花子" + Environment.NewLine + "ButtonPrevious: 0001 山田 太郎", text);
             Assert.Contains("[Information] 連動データの同期: 社員の同期が正常に終了しました。", text);
-            // only the staff in front is synced: Jk's kana reaches Pay, the other staff stays out of sync
-            Assert.Contains("  Pay 0001 kana: ヤマダ タロウ", text);
+            // only the staff in front is synced: Jk's kana and address reach Pay, the other staff stays out of sync;
+            // 0001's work stays out of sync with its reserve
+            Assert.Contains("  Pay 0001 kana: ヤマダ タロウ, address: 160-0023 東京都新宿区西新宿1-1", text);
             Assert.Contains("1 0001 山田 太郎 (sync 00000401, pair 1)", text.Substring(text.IndexOf("Pay staff:")));
-            Assert.Contains("  Pay sync id differs: PayItemName 1, Org 1, Staff 2", text);
+            Assert.Contains("  Pay sync id differs: PayItemName 1, Org 1, StaffWork 1, Staff 2,", text);
         }
 
         [Fact]

@@ -39,6 +39,7 @@ namespace TORMETO.Pay.ClientProxy
         public BusinessEntityResult<BEShainInformation> Modify(string callerId, BEShainInformation shain, ShainAcquireType acquireType)
         {
             var result = new BusinessEntityResult<BEShainInformation>();
+            var before = PayServer.Table<BEShainInformation>().Find(other => other.Id == shain.Id).FirstOrDefault();
             var status = PayServer.Table<BEShainInformation>().Modify(shain, out var stored);
             if (status != BusinessStatus.Success)
             {
@@ -46,16 +47,20 @@ namespace TORMETO.Pay.ClientProxy
                     ? "他のユーザーによって社員情報が更新されています。" : "選択された社員は他のユーザーによって削除されています。");
                 return result;
             }
-            WriteSyncIds(stored);
+            WriteSyncIds(stored, before);
             result.Target = stored;
             return result;
         }
 
-        /// <summary>社員情報の同期IDのうち変わったものを、給与の人給マスター同期情報に書き込みます（更新日時も新しくなります）。</summary>
-        private static void WriteSyncIds(BEShainInformation shain)
+        /// <summary>
+        /// 社員情報の同期IDのうちこの更新で変わったものを、給与の人給マスター同期情報に書き込みます（更新日時も新しくなります）。
+        /// 変わらない同期IDは書きません（同期情報だけがほかで更新されていることがあります）。
+        /// </summary>
+        private static void WriteSyncIds(BEShainInformation shain, BEShainInformation before)
         {
             var table = PayServer.Table<BEJPMasterSync>();
-            foreach (var pair in shain.ShainSyncIdDictionary.Where(pair => pair.Value != Guid.Empty))
+            foreach (var pair in shain.ShainSyncIdDictionary.Where(pair => pair.Value != Guid.Empty
+                && (before == null || !before.ShainSyncIdDictionary.TryGetValue(pair.Key, out var old) || old != pair.Value)))
             {
                 var sync = table.Find(row => row.MasterType == pair.Key && row.MasterId == shain.Id).FirstOrDefault();
                 if (sync != null && sync.SyncId != pair.Value)
