@@ -155,8 +155,8 @@ namespace PayHost
                     var clicked = new DataGridViewCellEventArgs(grid.Columns[button.Name].Index, 0);
                     typeof(TormetoView).GetMethod("Grid_CellContentClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(table, new object[] { grid, clicked });
                     PrintSides(host, "Staff", jk());
-                    PayServer.Table<BEShainInformation>().Find().ForEach(shain => host.Output.WriteLine("  Pay {0} kana: {1} {2}, address: {3} {4}",
-                        shain.Shain.Code, shain.Shain.SeiKana, shain.Shain.MeiKana, shain.ShainName.YubinNo, shain.ShainName.Address1));
+                    PayServer.Table<BEShainInformation>().Find().ForEach(shain => host.Output.WriteLine("  Pay {0} kana: {1} {2}, address: {3} {4}, family: {5}", shain.Shain.Code,
+                        shain.Shain.SeiKana, shain.Shain.MeiKana, shain.ShainName.YubinNo, shain.ShainName.Address1, string.Join("/", shain.ShainFuyou.Select(fuyou => fuyou.Name))));
                     dialog.Close();
                 });
                 script.Then("JPDataSyncIndividualDialog", dialog =>
