@@ -155,8 +155,9 @@ namespace PayHost
                     var clicked = new DataGridViewCellEventArgs(grid.Columns[button.Name].Index, 0);
                     typeof(TormetoView).GetMethod("Grid_CellContentClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(table, new object[] { grid, clicked });
                     PrintSides(host, "Staff", jk());
-                    PayServer.Table<BEShainInformation>().Find().ForEach(shain => host.Output.WriteLine("  Pay {0} kana: {1} {2}, address: {3} {4}, family: {5}", shain.Shain.Code,
-                        shain.Shain.SeiKana, shain.Shain.MeiKana, shain.ShainName.YubinNo, shain.ShainName.Address1, string.Join("/", shain.ShainFuyou.Select(fuyou => fuyou.Name))));
+                    PayServer.Table<BEShainInformation>().Find().ForEach(shain => host.Output.WriteLine("  Pay {0} kana: {1} {2}, address: {3} {4}, family: {5}, images: {6}", shain.Shain.Code,
+                        shain.Shain.SeiKana, shain.Shain.MeiKana, shain.ShainName.YubinNo, shain.ShainName.Address1, string.Join("/", shain.ShainFuyou.Select(fuyou => fuyou.Name)),
+                        string.Join("/", PayServer.Table<BEShainImage>().Find(image => image.ShainId == shain.Id).Select(image => image.Type + " " + image.Image?.Length + " bytes"))));
                     dialog.Close();
                 });
                 script.Then("JPDataSyncIndividualDialog", dialog =>

@@ -55,6 +55,7 @@ namespace PayHost
                 Put(area, "PayItemName", data.PayItemName);
                 Put(area, "JPOrg", data.JPOrg);
                 Put(area, "JPStaff", data.JPStaff);
+                Put(area, "JPStaffImage", data.JPStaffImage);
                 data.ProgramLocks.ForEach(l => area.AddProgramLock(l.ProgramId, l.ProgramName, l.UserId, l.UserName, l.ComputerName));
             }
             IntegrationRegistry.Register(app);
@@ -94,6 +95,8 @@ namespace PayHost
         public List<BEPayItemName> PayItemName { get; set; }
         public List<BEJPOrg> JPOrg { get; set; }
         public List<BEJPStaff> JPStaff { get; set; }
+        /// <summary>The staff's images (StaffId, BuiltinType 1 = face, Image in base64).</summary>
+        public List<BEJPStaffImage> JPStaffImage { get; set; }
         /// <summary>Programs that other Jk clients are running.</summary>
         public List<BEJkProgramLock> ProgramLocks { get; set; } = new List<BEJkProgramLock>();
     }

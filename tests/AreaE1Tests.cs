@@ -73,16 +73,21 @@ namespace PayTests
         [Fact]
         public void DataSyncDetailMovesBetweenStaffAndExecutesTheStaffInFront()
         {
-            // with the work, address, insurance and family information linked, 0001 differs on each
+            // with the face image, work, address, insurance and family information linked, 0001 differs on each (Jk has a face image of 0001)
             var text = HostRun.Verb("datasync-detail", JkTestData.Write("datasync-detail", data =>
             {
-                foreach (var flag in new[] { "AutoFlag_StaffWork", "AutoFlag_StaffAddress", "AutoFlag_StaffShaho", "AutoFlag_StaffFamily" })
+                foreach (var flag in new[] { "AutoFlag_StaffFaceImage", "AutoFlag_StaffWork", "AutoFlag_StaffAddress", "AutoFlag_StaffShaho", "AutoFlag_StaffFamily" })
                 {
                     data["JinjiRendo"][flag] = "Valid";
                     data["Jk"]["DataAreas"][0]["PayIntegrationSetting"][flag] = 1;
                 }
+                var png = "89504E470D0A1A0A0000000D4948445200000002000000020802000000FDD49A730000001049444154789C636868F80F440C100A0035F607FD49"
+                    + "2843CC0000000049454E44AE426082";
+                data["Jk"]["DataAreas"][0]["JPStaffImage"] = new JArray(new JObject { ["StaffId"] = 1, ["BuiltinType"] = 1, ["Image"] = png });
+                data["Jk"]["DataAreas"][0]["JPStaff"][0]["JPMasterSyncId"]["JPMasterSyncId_FaceImage"] = "2b8d6a40-5c1e-4f7a-9e3b-000000000429";
             }));
             Assert.Contains("detail: 0001 山田 太郎" + Environment.NewLine + "detail tab 基本情報: PCA人事管理→PCA給与" + Environment.NewLine + "  | ﾌﾘｶﾞﾅ（姓） | 　 | 　ヤマダ", text);
+            Assert.Contains("detail tab 顔写真: PCA人事管理→PCA給与" + Environment.NewLine + "  | 顔写真 | 　未設定 | 　設定あり", text);
             Assert.Contains("detail tab 就労情報: PCA人事管理→PCA給与", text);
             Assert.Contains("detail tab 住所: PCA人事管理→PCA給与" + Environment.NewLine + "  | 郵便番号 | 　 | 　160-0023", text);
             Assert.Contains("detail tab 社会保険・雇用保険: PCA人事管理→PCA給与" + Environment.NewLine + "  | 健康保険加入 | 　未加入 | 　加入", text);
@@ -91,12 +96,12 @@ namespace PayTests
             Assert.Contains("[Information] 連動データの同期: 社員の同期が正常に終了しました。", text);
             // only the staff in front is synced: Jk's kana, address and family reach Pay, the other staff stays out of sync;
             // 0001's work stays out of sync with its reserve
-            Assert.Contains("  Pay 0001 kana: ヤマダ タロウ, address: 160-0023 東京都新宿区西新宿1-1, family: 山田" + new string(' ', 18) + "花子", text);
+            Assert.Contains("  Pay 0001 kana: ヤマダ タロウ, address: 160-0023 東京都新宿区西新宿1-1, family: 山田" + new string(' ', 18) + "花子, images: Face 73 bytes", text);
             Assert.Contains("1 0001 山田 太郎 (sync 00000401, pair 1)", text.Substring(text.IndexOf("Pay staff:")));
             var differs = System.Text.RegularExpressions.Regex.Match(text, "  Pay sync id differs: (.*)").Groups[1].Value.Trim().Split(new[] { ", " }, StringSplitOptions.None);
             Assert.Contains("StaffWork 1", differs);
             Assert.Contains("Staff 2", differs);
-            Assert.Empty(differs.Where(master => new[] { "Staff 1", "StaffAddress 1", "StaffShaho 1", "StaffFamily 1" }.Contains(master)));
+            Assert.Empty(differs.Where(master => new[] { "Staff 1", "FaceImage 1", "StaffAddress 1", "StaffShaho 1", "StaffFamily 1" }.Contains(master)));
         }
 
         [Fact]

@@ -35,7 +35,7 @@ namespace TORMETO.Pay.ClientProxy
             return result;
         }
 
-        /// <summary>社員情報を更新します（acquireType は返す社員情報の範囲です）。</summary>
+        /// <summary>社員情報を更新します（acquireType は返す社員情報の範囲です。画像を含むときは社員の画像も置き換えます）。</summary>
         public BusinessEntityResult<BEShainInformation> Modify(string callerId, BEShainInformation shain, ShainAcquireType acquireType)
         {
             var result = new BusinessEntityResult<BEShainInformation>();
@@ -48,6 +48,11 @@ namespace TORMETO.Pay.ClientProxy
                 return result;
             }
             WriteSyncIds(stored, before);
+            if (acquireType.HasFlag(ShainAcquireType.ShainImage) && shain.ShainImage != null)
+            {
+                PayServer.Table<BEShainImage>().EraseWhere(image => image.ShainId == shain.Id);
+                shain.ShainImage.ForEach(image => PayServer.Table<BEShainImage>().Create(PayServer.Copy(image)));
+            }
             result.Target = stored;
             return result;
         }

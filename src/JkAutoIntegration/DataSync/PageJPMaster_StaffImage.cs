@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using TORMETO.BaseFramework;
 using TORMETO.Pay.BusinessEntity.Master;
 using TORMETO.Pay.BusinessEntity.Rendo;
 using TORMETO.Pay.BusinessEntity.Shain;
@@ -63,7 +64,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
 
             var jkImageType = (short)JPDataSyncTool.ConvertToJkImageType(this.MasterType);
             var jkImage = entity.JkEntity?.ImageList?.Find(target => target.BuiltinType == jkImageType);
-            this.SetImage(this.PictureBoxJk, string.IsNullOrEmpty(jkImage?.Image) ? null : Convert.FromBase64String(jkImage.Image));
+            this.SetImage(this.PictureBoxJk, string.IsNullOrEmpty(jkImage?.Image) ? null : StringTool.StringToByteArray(jkImage.Image));
 
             var syncContent = entity.UnsyncContentDict[this.MasterType];
             this.ToolTipAddress.SetToolTip(this.PictureBoxPay, syncContent.ItemList?.FirstOrDefault()?.PayDisplayText);
