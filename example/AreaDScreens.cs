@@ -82,7 +82,7 @@ namespace PayHost
         public static List<JPIntegrationMasterType> JkMasters => new List<JPIntegrationMasterType>
         {
             JPIntegrationMasterType.Comp, JPIntegrationMasterType.Org, JPIntegrationMasterType.Post, JPIntegrationMasterType.PayItemName, JPIntegrationMasterType.Staff, JPIntegrationMasterType.StaffWork,
-            JPIntegrationMasterType.FaceImage, JPIntegrationMasterType.StaffAddress, JPIntegrationMasterType.StaffShaho, JPIntegrationMasterType.StaffFamily,
+            JPIntegrationMasterType.FaceImage, JPIntegrationMasterType.StaffAddress, JPIntegrationMasterType.StaffShaho, JPIntegrationMasterType.StaffFamily, JPIntegrationMasterType.StaffPay,
         };
 
         /// <summary>Starts the Jk auto-integration: Initialize, then the start-up that locks the screen's Jk programs.</summary>

@@ -73,10 +73,10 @@ namespace PayTests
         [Fact]
         public void DataSyncDetailMovesBetweenStaffAndExecutesTheStaffInFront()
         {
-            // with the face image, work, address, insurance and family information linked, 0001 differs on each (Jk has a face image of 0001)
+            // with the face image, work, address, insurance, pay and family information linked, 0001 differs on each (Jk has a face image of 0001)
             var text = HostRun.Verb("datasync-detail", JkTestData.Write("datasync-detail", data =>
             {
-                foreach (var flag in new[] { "AutoFlag_StaffFaceImage", "AutoFlag_StaffWork", "AutoFlag_StaffAddress", "AutoFlag_StaffShaho", "AutoFlag_StaffFamily" })
+                foreach (var flag in new[] { "AutoFlag_StaffFaceImage", "AutoFlag_StaffWork", "AutoFlag_StaffAddress", "AutoFlag_StaffShaho", "AutoFlag_StaffPay", "AutoFlag_StaffFamily" })
                 {
                     data["JinjiRendo"][flag] = "Valid";
                     data["Jk"]["DataAreas"][0]["PayIntegrationSetting"][flag] = 1;
@@ -91,15 +91,18 @@ namespace PayTests
             Assert.Contains("detail tab 就労情報: PCA人事管理→PCA給与", text);
             Assert.Contains("detail tab 住所: PCA人事管理→PCA給与" + Environment.NewLine + "  | 郵便番号 | 　 | 　160-0023", text);
             Assert.Contains("detail tab 社会保険・雇用保険: PCA人事管理→PCA給与" + Environment.NewLine + "  | 健康保険加入 | 　未加入 | 　加入", text);
+            Assert.Contains("detail tab 給与データ: PCA人事管理→PCA給与" + Environment.NewLine + "  |  | 2025/ 4/ 1 | 2025/ 4/ 1 | 金額が一致していません。 | PCA人事管理→PCA給与"
+                + Environment.NewLine + "  | 基本給 | 　0 | 　300,000 |  | ", text);
             Assert.Contains("detail tab 家族: PCA人事管理→PCA給与" + Environment.NewLine + "  |  | - | 山田 花子 1958/ 3/10 | 氏名、生年月日が一致していません。 | PCA給与に追加", text);
             Assert.Contains("ButtonNext: 0002 佐藤 花子" + Environment.NewLine + "ButtonPrevious: 0001 山田 太郎", text);
             Assert.Contains("[Information] 連動データの同期: 社員の同期が正常に終了しました。", text);
             // only the staff in front is synced: Jk's kana, address and family reach Pay, the other staff stays out of sync;
-            // 0001's work stays out of sync with its reserve
+            // 0001's work and pay stay out of sync with their reserves
             Assert.Contains("  Pay 0001 kana: ヤマダ タロウ, address: 160-0023 東京都新宿区西新宿1-1, family: 山田" + new string(' ', 18) + "花子, images: Face 73 bytes", text);
             Assert.Contains("1 0001 山田 太郎 (sync 00000401, pair 1)", text.Substring(text.IndexOf("Pay staff:")));
             var differs = System.Text.RegularExpressions.Regex.Match(text, "  Pay sync id differs: (.*)").Groups[1].Value.Trim().Split(new[] { ", " }, StringSplitOptions.None);
             Assert.Contains("StaffWork 1", differs);
+            Assert.Contains("StaffPay 1", differs);
             Assert.Contains("Staff 2", differs);
             Assert.Empty(differs.Where(master => new[] { "Staff 1", "FaceImage 1", "StaffAddress 1", "StaffShaho 1", "StaffFamily 1" }.Contains(master)));
         }
