@@ -38,12 +38,7 @@ namespace PayHost
         /// </summary>
         public static int DataSync(HostContext host, string[] args)
         {
-            return RunScreen(host, (script, jk) => script.Then("JPDataSyncDialog", dialog =>
-            {
-                Shoot(args, dialog);
-                ExecuteTabs(host, dialog, jk());
-                dialog.Close();
-            }, optional: true));
+            return RunScreen(host, (script, jk) => AddSyncDialogStep(host, args, script, jk));
         }
 
         /// <summary>
@@ -64,12 +59,7 @@ namespace PayHost
             using (var controller = new JkAutoIntegrationController(clientInfo))
             {
                 AddStaffConnectionSteps(host, script);
-                script.Then("JPDataSyncDialog", dialog =>
-                {
-                    Shoot(args, dialog);
-                    ExecuteTabs(host, dialog, controller);
-                    dialog.Close();
-                }, optional: true);
+                AddSyncDialogStep(host, args, script, () => controller);
                 script.Run(() =>
                 {
                     using (AreaDJobs.PrintMessages(host))
@@ -85,10 +75,7 @@ namespace PayHost
                         var updates = new JPDataSyncController(controller, clientInfo).RepairMasterSync(form, compared.Target, true);
                         updates.ForEach(update => host.Output.WriteLine("update information: {0} {1}: {2}", update.IsKaisha ? "Kaisha" : update.IsYakushoku ? "Yakushoku"
                             : update.IsKyuyoTaikei ? "KyuyoTaikei" : update.IsBumon ? "Bumon" : "Shain", update.Id, update.GetRequestUpdateState()));
-                        AreaCJobs.PrintProgramLocks(host, "program locks after the sync");
-                        compared = controller.CompareMasterSync(masters, form);
-                        host.Output.WriteLine("compared again: {0}; not in sync: {1}", AreaCJobs.Outcome(compared), compared.Target.ExistsNotSyncData() ? "yes" : "no");
-                        PayServer.Table<OperationLogEntry>().Find().Skip(logBefore).ToList().ForEach(entry => host.Output.WriteLine("operation log: {0} {1} {2}", entry.Log.ProgramName, entry.Log.Type, entry.Log.Summary));
+                        PrintAfterSync(host, controller, masters, form, logBefore);
                     }
                 });
                 controller.Shutdown();
@@ -221,13 +208,8 @@ namespace PayHost
                         return;
                     }
                     host.Output.WriteLine("master sync repaired: {0}", controller.IsMasterSyncRepaired ? "yes" : "no");
-                    AreaCJobs.PrintProgramLocks(host, "program locks after the sync");
                     var jk = controller.JkAutoIntegrationController;
-                    var compared = jk.CompareMasterSync(ShainScreen.JkMasters.Where(type => jk.AutoFlagDict[type] == AutoIntegrationFlag.Valid).ToList(), form);
-                    host.Output.WriteLine("compared again: {0}; not in sync: {1}", AreaCJobs.Outcome(compared), compared.Target.ExistsNotSyncData() ? "yes" : "no");
-                    AreaCJobs.PrintSyncData(host, "Pay", compared.Target.PayData);
-                    AreaCJobs.PrintSyncData(host, "Jk", compared.Target.JkData);
-                    PayServer.Table<OperationLogEntry>().Find().Skip(logBefore).ToList().ForEach(entry => host.Output.WriteLine("operation log: {0} {1} {2}", entry.Log.ProgramName, entry.Log.Type, entry.Log.Summary));
+                    PrintAfterSync(host, jk, ShainScreen.JkMasters.Where(type => jk.AutoFlagDict[type] == AutoIntegrationFlag.Valid).ToList(), form, logBefore);
                 }
             });
             if (script.Failure != null)
@@ -236,6 +218,28 @@ namespace PayHost
                 exitCode = 2;
             }
             return exitCode;
+        }
+
+        /// <summary>The step for the sync dialog (when it comes): a picture, then each tab out of sync executed.</summary>
+        private static void AddSyncDialogStep(HostContext host, string[] args, UiScript script, Func<JkAutoIntegrationController> jk)
+        {
+            script.Then("JPDataSyncDialog", dialog =>
+            {
+                Shoot(args, dialog);
+                ExecuteTabs(host, dialog, jk());
+                dialog.Close();
+            }, optional: true);
+        }
+
+        /// <summary>After the sync: the program locks, the masters compared again, and the operation log written since <paramref name="logBefore"/>.</summary>
+        private static void PrintAfterSync(HostContext host, JkAutoIntegrationController jk, List<JPIntegrationMasterType> masters, Form owner, int logBefore)
+        {
+            AreaCJobs.PrintProgramLocks(host, "program locks after the sync");
+            var compared = jk.CompareMasterSync(masters, owner);
+            host.Output.WriteLine("compared again: {0}; not in sync: {1}", AreaCJobs.Outcome(compared), compared.Target.ExistsNotSyncData() ? "yes" : "no");
+            AreaCJobs.PrintSyncData(host, "Pay", compared.Target.PayData);
+            AreaCJobs.PrintSyncData(host, "Jk", compared.Target.JkData);
+            PayServer.Table<OperationLogEntry>().Find().Skip(logBefore).ToList().ForEach(entry => host.Output.WriteLine("operation log: {0} {1} {2}", entry.Log.ProgramName, entry.Log.Type, entry.Log.Summary));
         }
 
         /// <summary>The Pay program's database of the screen (with a sync id for every staff master) and the log-on Pay user.</summary>
