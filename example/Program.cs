@@ -38,7 +38,7 @@ namespace PayHost
             ["report-items"] = ("report-items [data]                 payroll item values formatted for reports", AreaJJobs.ReportItems),
             ["jk-link"] = ("jk-link [data]                      start and end the link with Jk step by step", AreaBJobs.JkLink),
             ["jk-masters"] = ("jk-masters [data]                   create, find, modify, erase the Jk masters", AreaBJobs.JkMasters),
-            ["mynumber"] = ("mynumber [data] [continue]          log on to Mn, licence query; continue: what lies behind it", AreaMJobs.MyNumber),
+            ["mynumber"] = ("mynumber [data]                     log on to Mn, licence query (stops at not licensed)", AreaMJobs.MyNumber),
             ["jk-start"] = ("jk-start [data]                     start the auto-integration of a Pay program, its mode, shut down", AreaCJobs.JkStart),
             ["jk-setting"] = ("jk-setting [data]                   the Jk link setting: data areas, read, lock, change, write, check", AreaCJobs.JkSetting),
             ["jk-status"] = ("jk-status [data]                    the Jk integration status dialog of a Pay program", AreaCJobs.JkStatus),

@@ -122,7 +122,7 @@ namespace PayTests
             Assert.Equal(70, PayShainTool.CalcAge(IntDate.Empty, new IntDate(19560402), new IntDate(20260401)));
             Assert.False(PayShainTool.IsShahoAge70(IntDate.Empty, IntDate.Empty, new IntDate(19500101)));
 
-            var center = new BEShain { Shurojokyo = Shurojokyo.center };
+            var center = new BEShain { Shurojokyo = Shurojokyo.Taishoku };
             Assert.True(PayShainTool.IsAge70Fugaito(center, ShahoSoshitsuGeninType.t70over, new IntDate(19560101), new IntDate(20260101), IntDate.Empty));
             Assert.False(PayShainTool.IsAge70Fugaito(center, ShahoSoshitsuGeninType.sibo, new IntDate(19560101), new IntDate(20260101), IntDate.Empty));
             Assert.False(PayShainTool.IsAge70Fugaito(new BEShain(), ShahoSoshitsuGeninType.t70over, new IntDate(19560101), new IntDate(20260101), IntDate.Empty));

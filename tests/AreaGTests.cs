@@ -105,7 +105,7 @@ namespace PayTests
         public void Age70FugaitoOnDeathOfA70PlusEmployee()
         {
             var shain = NewShain(1);
-            shain.Shain.Shurojokyo = Shurojokyo.center;
+            shain.Shain.Shurojokyo = Shurojokyo.Taishoku;
             shain.Shain.Birthday = new IntDate(19500101);
             var soshitsu = new BEShikakuSoshitsuShain
             {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using PayHost;
+using TORMETO.ApplicationIntegration;
 using TORMETO.BaseFramework;
 using TORMETO.ClientTemplates.MyNumberLinkage;
 using TORMETO.Pay.ClTools;
@@ -25,26 +26,45 @@ namespace PayTests
         }
 
         [Fact]
-        public void MyNumberVerbGoesOnBehindTheLicenceCheck()
+        public void MyNumbersAreSyncedWrittenReadAndLoggedBehindTheLicenceCheck()
         {
-            var text = HostRun.Verb("mynumber", HostRun.SampleData, AreaMJobs.ContinueArgument);
-            Assert.Contains("GetProductServiceLicense: not licensed", text);
-            Assert.Contains("SelectDataArea M_TORMETO01: ok", text);
-            Assert.Contains("GetCompProtectionMethod: Password [ok]", text);
-            Assert.Contains("AuthenticateMyNumber: ok", text);
-            Assert.Contains("SynchronizeStaff: 同期できなかった社員がいます。 (MN-StaffSyncInfo-800)", text);
-            Assert.Contains("  3: ok 管理番号 MN-0003 で登録しました。", text);
-            Assert.Contains("  3 0003 鈴木 一郎: synced 管理番号 MN-0003 で登録しました。", text);
-            Assert.Contains("  0001 山田 太郎: Success", text);
-            Assert.Contains("  0002 佐藤 花子: MyNumberExist", text);
-            Assert.Contains("  0003 鈴木 一郎: MyNumberFailed", text);
-            Assert.Contains("Lock MN-0002: 他のユーザー（鈴木 三郎）が使用中です。 (MN-StaffMyNumber-601)", text);
-            Assert.Contains("  MN-0001: state 1 123456789018 identified 20250401 運転免許証, confirmed 20250401", text);
-            Assert.Contains("  MN-0002: state 6 ", text);
-            Assert.Contains("  MN-0003: state 3 ", text);
-            Assert.Contains("Mn operation log: sato 1 MN-0001 個人番号連動; sato 3 MN-0001; sato 3 MN-0002; sato 3 MN-0003", text);
-            Assert.Contains("GetVersion: 2.0 revision 2.05", text);
-            Assert.EndsWith("LogOffSystem: ok", text.TrimEnd());
+            var data = JkTestData.Load(HostRun.SampleData);
+            var manager = BehindLicence(data);
+            Assert.Equal(BusinessStatus.Success, manager.AuthenticateMyNumber(data.MnClient.Password).Status);
+            var shains = data.Shain.Select(s => s.Shain).ToList();
+            var synced = manager.SynchronizeStaff(new BEApiStaffSyncInfo
+            {
+                StaffList = shains.Select(s => new BEApiStaffSyncItem { StaffId = s.Id, StaffCode = s.Code, StaffName = s.Name }).ToList(),
+            });
+            Assert.Equal("MN-StaffSyncInfo-800", synced.ErrorCode);
+            Assert.Contains(synced.Target.ResultList, r => r.StaffId == 3 && r.Succeeded && r.Message == "管理番号 MN-0003 で登録しました。");
+            Assert.Equal(new[] { "MN-0001 0001", "MN-0002 0002", "MN-0003 0003" }, manager.FindStaffMyNumberByCondition(
+                new BEApiStaffMyNumberCondition { CodeList = shains.Select(s => s.Code).ToList() }).Target.Select(s => s.ManagementNo + " " + s.Code));
+
+            var modified = manager.ModifyMyNumber(new MnIntegrationDef.BEMyNumberModifyCondition
+            {
+                BEVersion = 1,
+                TargetList = shains.Select(s => new MnIntegrationDef.BEMyNumberModifyStaff
+                {
+                    Code = s.Code,
+                    LastName = s.Name.Split(' ')[0],
+                    FirstName = s.Name.Split(' ')[1],
+                    BirthDate = s.Birthday,
+                    PersonType = 1,
+                    MyNumber = data.MnClient.MyNumbers[s.Code],
+                }).ToList(),
+            });
+            Assert.Equal(new[] { "Success", "MyNumberExist", "MyNumberFailed" }, modified.Target.Select(r => ((MnIntegrationDef.MyNumberModifyErrorType)r.ErrorType).ToString()));
+
+            var targets = new[] { "MN-0001", "MN-0003" }.Select(no => new MnIntegrationDef.BEMyNumberTargetStaff { ManagementNo = no }).ToList();
+            var values = manager.GetMyNumber(new MnIntegrationDef.BEMyNumberGetCondition { BEVersion = MnIntegrationDef.Version.GetCondition, TargetList = targets },
+                MnIntegrationDef.LogOperationType.Display, data.MnClient.Caption);
+            Assert.Equal(new[] { "1 123456789018", "3 " }, values.Target.Select(v => v.NumberState + " " + v.MyNumber));
+            Assert.Equal(BusinessStatus.Success, manager.EntryMyNumberOpLog(targets, MnIntegrationDef.LogOperationType.Print).Status);
+            Assert.Equal(new[] { "sato 1 MN-0001 個人番号連動", "sato 3 MN-0001", "sato 3 MN-0003" },
+                (IntegrationRegistry.Find("Mn") as MnApplication).GetDataArea(data.MnClient.DataArea).OperationLog);
+            Assert.Equal("2.0 2.05", manager.GetVersion() + " " + manager.GetRevision());
+            manager.LogOffSystem();
         }
 
         [Fact]

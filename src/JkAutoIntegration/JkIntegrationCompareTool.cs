@@ -806,11 +806,11 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
 
                 // 退職関連以外は発令日の最小値に基づき、同期対象を絞り込む。
                 // ItemType.Shurojokyo : 
-                // 　(Shurojokyo = Shurojokyo.center)の予約は無視
+                // 　(Shurojokyo = Shurojokyo.Taishoku)の予約は無視
                 // ItemType.KyushokuJiyu : なし
                 // ItemType.TaishokuDate : なし
                 IntDate payMinDate = FindCompareMinDate(
-                    payReserveLookups[ItemType.Shurojokyo].Where((reserve) => { return reserve.Content != (Int32)Shurojokyo.center; }).ToList(), retireAddStandardDate);
+                    payReserveLookups[ItemType.Shurojokyo].Where((reserve) => { return reserve.Content != (Int32)Shurojokyo.Taishoku; }).ToList(), retireAddStandardDate);
 
                 // 退職関連以外の同期対象を絞り込むのに使用する基準日を、JK雇用履歴と比較する。
                 // 基準日以前の比較は行わない。
@@ -821,7 +821,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
                 var jkStaffWorkReserveLookups = jkStaffLayoffs.ToLookup((reserve) => { return reserve.ItemType; });
 
                 // AddMinDateの選出基準
-                // (1)発令日の最小値 (Shurojokyo = Shurojokyo.center)の予約は発令日の最小値選出において無視
+                // (1)発令日の最小値 (Shurojokyo = Shurojokyo.Taishoku)の予約は発令日の最小値選出において無視
                 // (2)退職関連以外の比較・予約追加が行なわれる基準日
                 AddMinDate = jkSyncStandardDate;
                 var minDateSource = payStaffChangeReserveList.Where((reserve) => { return reserve.AnnounceDay != IntDate.Empty; });
@@ -856,18 +856,18 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
 
                 var reserveList = new List<BEShainReserve>();
 
-                Boolean isMiddleState = payEntity.Shain.Shurojokyo == Shurojokyo.center && jkEntity.Work.WorkingState == 30;
+                Boolean isMiddleState = payEntity.Shain.Shurojokyo == Shurojokyo.Taishoku && jkEntity.Work.WorkingState == 30;
                 var payRetireReserves = payReserveList.Where((reserve) => {
                     return reserve.AnnounceDay != IntDate.Empty && reserve.ItemType == ItemType.Shurojokyo && reserve.Content == 1; });
                 Boolean isComparedRetireNow = false;
                 if (jkEntity.Work.RetireDate != IntDate.Empty && payEntity.Shain.TaishokuDate != jkEntity.Work.RetireDate) {
                     reserveList.Add(new BEShainReserve() { ShainId = payEntity.Shain.Id,
-                        AnnounceDay = jkEntity.Work.RetireDate, ItemType = ItemType.Shurojokyo, Content = (Int32)Shurojokyo.center });
+                        AnnounceDay = jkEntity.Work.RetireDate, ItemType = ItemType.Shurojokyo, Content = (Int32)Shurojokyo.Taishoku });
                     reserveList.Add(new BEShainReserve() { ShainId = payEntity.Shain.Id, 
                         AnnounceDay = jkEntity.Work.RetireDate, ItemType = ItemType.TaishokuDate, Content = (Int32)jkEntity.Work.RetireDate });
                     isComparedRetireNow = true;
                 }
-                if (isComparedRetireNow && payEntity.Shain.Shurojokyo == Shurojokyo.center && jkEntity.Work.EnterDate != IntDate.Empty && 
+                if (isComparedRetireNow && payEntity.Shain.Shurojokyo == Shurojokyo.Taishoku && jkEntity.Work.EnterDate != IntDate.Empty && 
                     payEntity.Shain.TaishokuDate < jkEntity.Work.EnterDate) {
 
                     var syncTargetReserve = payRetireReserves.FirstOrDefault((reserve) => { return reserve.AnnounceDay == jkEntity.Work.EnterDate; });
@@ -928,7 +928,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
                 var adjustedReserveList = new List<BEShainReserve>();
                 foreach (var lookupPair in reserveList.ToLookup((reserve) => { return reserve.AnnounceDay; })) {
                     var taishokuReserveList = lookupPair.Where((reserve) => {
-                         return reserve.ItemType == ItemType.Shurojokyo && reserve.Content == (Int32)Shurojokyo.center || reserve.ItemType == ItemType.TaishokuDate;
+                         return reserve.ItemType == ItemType.Shurojokyo && reserve.Content == (Int32)Shurojokyo.Taishoku || reserve.ItemType == ItemType.TaishokuDate;
                     });
                     if (taishokuReserveList.Any()) {
                         adjustedReserveList.AddRange(taishokuReserveList);
@@ -952,7 +952,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
                 if (!jkEntity.Work.RetireDate.IsEmpty() &&
                     !isComparedRetireNow && adjustedReserveList.Any((reserve) => { return reserve.AnnounceDay < jkEntity.Work.RetireDate; })) {
 
-                    adjustedReserveList.Add(new BEShainReserve() { ShainId = payEntity.Shain.Id, AnnounceDay = jkEntity.Work.RetireDate, ItemType = ItemType.Shurojokyo, Content = (Int32)Shurojokyo.center });
+                    adjustedReserveList.Add(new BEShainReserve() { ShainId = payEntity.Shain.Id, AnnounceDay = jkEntity.Work.RetireDate, ItemType = ItemType.Shurojokyo, Content = (Int32)Shurojokyo.Taishoku });
                     adjustedReserveList.Add(new BEShainReserve() { ShainId = payEntity.Shain.Id, AnnounceDay = jkEntity.Work.RetireDate, ItemType = ItemType.TaishokuDate, Content = (Int32)jkEntity.Work.RetireDate });
                     isComparedRetireNow = true;
                 }
@@ -980,7 +980,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
                             case Shurojokyo.Kyushoku:
                                 kyushokuorTaishokuContent = mitiyukiGroup[ItemType.KyushokuJiyu].FirstOrDefault((reserve) => { return reserve.AnnounceDay == createShuroReserve.AnnounceDay; });
                                 break;
-                            case Shurojokyo.center:
+                            case Shurojokyo.Taishoku:
                             default:
                                 ItemType kyushokuorTaishokuType = createShuroReserve.Content == (Int32)Shurojokyo.Kyushoku ? ItemType.KyushokuJiyu : ItemType.TaishokuDate;
                                 kyushokuorTaishokuContent = mitiyukiGroup[kyushokuorTaishokuType].FirstOrDefault((reserve) => { return reserve.AnnounceDay == createShuroReserve.AnnounceDay; });
@@ -994,7 +994,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
                             case Shurojokyo.ippan:
                                 break;
                             case Shurojokyo.Kyushoku:
-                            case Shurojokyo.center:
+                            case Shurojokyo.Taishoku:
                             default:
                                 BESyncContentReserve eraseKyushokuOrTaishokuContent = null;
                                 var eraseItemType = eraseShuroReserve.Content == (Int32)Shurojokyo.Kyushoku ? ItemType.KyushokuJiyu : ItemType.TaishokuDate;
@@ -1012,7 +1012,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
                                     var addReserveWhenErased = kyushokuorTaishokuContent.CreateReserveList.FirstOrDefault();
                                     if (createShuroReserve == null && addReserveWhenErased != null) {
                                         var syncTarget = new BEShainReserve() { ShainId = addReserveWhenErased.ShainId, ItemType = ItemType.Shurojokyo,
-                                            Content = addReserveWhenErased.ItemType == ItemType.KyushokuJiyu ? (Int32)Shurojokyo.Kyushoku : (Int32)Shurojokyo.center,
+                                            Content = addReserveWhenErased.ItemType == ItemType.KyushokuJiyu ? (Int32)Shurojokyo.Kyushoku : (Int32)Shurojokyo.Taishoku,
                                             AnnounceDay = addReserveWhenErased.AnnounceDay, ApplicationType = addReserveWhenErased.ApplicationType,
                                             ApplicationTime = addReserveWhenErased.ApplicationTime};
                                         kyushokuorTaishokuContent.CreateReserveList.Add(syncTarget);
@@ -1067,7 +1067,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
 
                                     if (kyushokuorTaishokuContent.EraseReserveList.Any() && !shuroContent.EraseReserveList.Any()) {
                                         var shurojokyoReserve = kyushokuorTaishokuContent.EraseReserveList.First();
-                                        int targetShurojokyo = shurojokyoReserve.ItemType == ItemType.KyushokuJiyu ? (Int32)Shurojokyo.Kyushoku : (Int32)Shurojokyo.center;
+                                        int targetShurojokyo = shurojokyoReserve.ItemType == ItemType.KyushokuJiyu ? (Int32)Shurojokyo.Kyushoku : (Int32)Shurojokyo.Taishoku;
                                         var eraseShurojo = paySourceLookups[shuroContent.SourceAnnounceDay].Where((reserve) => {
                                             return reserve.ItemType == ItemType.Shurojokyo && reserve.Content == targetShurojokyo; }).ToList();
                                         kyushokuorTaishokuContent.EraseReserveList.AddRange(eraseShurojo);
@@ -1103,7 +1103,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
                         }).ToList();
 
                         foreach (var remainContent in kyushokuTaishokuContents) {
-                            Shurojokyo targetShurojokyo = remainContent.ItemType == ItemType.KyushokuJiyu ? Shurojokyo.Kyushoku : Shurojokyo.center;
+                            Shurojokyo targetShurojokyo = remainContent.ItemType == ItemType.KyushokuJiyu ? Shurojokyo.Kyushoku : Shurojokyo.Taishoku;
                             var sourceReserve = paySourceLookups[remainContent.SourceAnnounceDay].FirstOrDefault((reserve) => {
                                 return reserve.ItemType == ItemType.Shurojokyo && reserve.Content == (Int32)targetShurojokyo;
                             });
@@ -1139,7 +1139,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
                     return "在職";
                 case Shurojokyo.Kyushoku:
                     return "休職";
-                case Shurojokyo.center:
+                case Shurojokyo.Taishoku:
                     return "退職";
                 default:
                     return String.Empty;

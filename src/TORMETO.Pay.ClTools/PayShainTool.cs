@@ -195,7 +195,7 @@ namespace TORMETO.Pay.ClTools
         {
             fugaitoKijunbi = IntDate.Empty;
 
-            if (shain.Shurojokyo != Shurojokyo.center || birthday == IntDate.Empty)
+            if (shain.Shurojokyo != Shurojokyo.Taishoku || birthday == IntDate.Empty)
             {
                 return false;
             }

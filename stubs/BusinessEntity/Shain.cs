@@ -44,7 +44,8 @@ namespace TORMETO.Pay.BusinessEntity.Shain
     public enum Shurojokyo
     {
         ippan = 0,
-        center = 1,
+        /// <summary>退職。</summary>
+        Taishoku = 1,
         /// <summary>休職。</summary>
         Kyushoku = 2,
     }
