@@ -179,6 +179,31 @@ namespace PayHost
                     myna.SetElementValue("SoftwareId", Data.SoftwareId);
                     myna.SetElementValue("Password", Data.Password);
                     config.Save(configPath);
+                    InstallInputForm(host);
+                }
+            }
+
+            /// <summary>
+            /// Installs the unified input form's resource assembly (the stand-in built beside the host) where the Pay program's
+            /// setup puts it and MynaXmlDocumentBase.Load reads it: CommonApplicationData/TORMETO/Shared (/usr/share under Mono).
+            /// </summary>
+            private static void InstallInputForm(HostContext host)
+            {
+                const string fileName = "TORMETO.MynaInputForm.dll";
+                var source = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, fileName);
+                var folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "TORMETO", "Shared");
+                var target = Path.Combine(folder, fileName);
+                try
+                {
+                    if (!File.Exists(target) || !File.ReadAllBytes(target).SequenceEqual(File.ReadAllBytes(source)))
+                    {
+                        Directory.CreateDirectory(folder);
+                        File.Copy(source, target, true);
+                    }
+                }
+                catch (UnauthorizedAccessException ex)
+                {
+                    host.Output.WriteLine("{0} not installed in {1}: {2}", fileName, folder, ex.Message);
                 }
             }
 
@@ -264,6 +289,8 @@ namespace PayHost
                 foreach (var set in m_Server.GetApplicationSets())
                 {
                     output.WriteLine("received {0} {1} login={2} remarks={3} procedures=[{4}]", set.ReferenceNumber, set.Format, set.Login, set.Remarks, string.Join(", ", set.Procedures));
+                    set.Values.ForEach(value => output.WriteLine("  form: " + value));
+                    set.Records.ForEach(record => output.WriteLine("  staff: " + record));
                     foreach (var file in set.Files)
                     {
                         var signatures = file.Key.Contains("/kousei") && !file.Key.EndsWith("/kousei.xml")

@@ -43,6 +43,38 @@ namespace PayTests
             Assert.Equal(5, text.Split('\n').Count(l => l.Contains("/kousei2") && l.Contains("0 signatures")));
         }
 
+        [Theory]
+        [InlineData("cert", "login=10000001")]
+        [InlineData("gbiz", "login=gBizID:7010001000001")]
+        public void KenpoDestinationSendsTheSocialInsuranceProcedureInTheUnifiedInputForm(string login, string sender)
+        {
+            var data = JkTestData.Write("myna-kenpo", d => d["EGov"]["TeishutsuModes"] = "Kenpo");
+            var text = HostRun.Verb("myna-send", data, login);
+            // employment insurance still goes to the 安定所 in the e-Gov format (its tab takes the attachment)
+            Assert.Matches("received \\d{17} submit_previous_application_set " + sender + " remarks=雇用　資格喪失", text);
+            Assert.Matches("received \\d{17} submit_application_set " + sender + " remarks=健保　資格取得 procedures=\\[健康保険組合への届出/トルメト健康保険組合\\]", text);
+            Assert.Contains("  form: 資格取得届の件数=2", text);
+            Assert.Contains("  form: 保険者番号=06139012", text);
+            var staff = text.Split('\n').Where(l => l.StartsWith("  staff: 2200700,")).ToList();
+            Assert.Equal(2, staff.Count);
+            Assert.Contains(",タナカ ジロウ,田中　次郎,", staff[0]);
+            Assert.Contains("  SHFD0006.CSV (431 bytes)", text);
+        }
+
+        [Fact]
+        public void InquiryVerbListsTheProcedureSentToAHealthInsuranceSociety()
+        {
+            var data = JkTestData.Write("myna-kenpo-only", d =>
+            {
+                d["EGov"]["TeishutsuModes"] = "Kenpo";
+                d["Myna"]["TodokeFlag"] = "ShahoShutoku";
+            });
+            var text = HostRun.Verb("myna-inquiry", data);
+            Assert.Matches("apply \\d{17} \\d{4}/\\d\\d/\\d\\d 健保　資格取得 \\[申請受付\\] messages=1", text);
+            Assert.Contains("procedure 健康保険組合への届出 | トルメト健康保険組合 | 06139012 | 申請受付", text);
+            Assert.Contains("受け付けたファイル：SHFD0006.CSV、RISHOKU.PDF", text);
+        }
+
         [Fact]
         public void InquiryVerbListsProceduresReadsTheMessageAndSavesTheOfficialDocument()
         {

@@ -6,8 +6,11 @@
 // sent with it, that a certificate belongs to the account it claims, the access key and its login, and that the files
 // the application set lists are in its zip. The gBizID login is a browser's: the server calls the client's local
 // listener (redirect_url) back itself with the user's access key, or with error_code E0902 for a corporate number
-// that has no gBizID account. The inquiries answer from what was submitted: a set's reference number is ready shortly
-// after it arrived, and each procedure gets a message and an official document (a notice of what arrived).
+// that has no gBizID account. A set in the Mynaportal format (a health insurance society's procedure) is read from its
+// unified input form: the procedure, the destination, every item filled (by the item's name in the form), and the data
+// records (the staff) of the CSV files its attachment form names. The inquiries answer from what was submitted: a set's
+// reference number is ready shortly after it arrived, and each procedure gets a message and an official document (a
+// notice of what arrived).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -90,6 +93,8 @@ namespace TORMETO.Stubs.Myna
                     Login = a.Owner,
                     Remarks = a.Remarks,
                     Procedures = a.Procedures.ConvertAll(p => p.ProcedureName + "/" + p.SubmissionName),
+                    Values = a.Procedures.SelectMany(p => p.Values).ToList(),
+                    Records = a.Procedures.SelectMany(p => p.Records).ToList(),
                     Files = new Dictionary<string, byte[]>(a.Files),
                 });
             }
@@ -424,9 +429,14 @@ namespace TORMETO.Stubs.Myna
             var attachment = LoadXml(attachmentData);
             var procedure = new Procedure
             {
-                ProcedureName = "健康保険組合への届出",
+                ProcedureName = input.SelectSingleNode("//*[local-name()='OriginProcedure'][@selected='yes']/@name")?.Value,
                 SubmissionName = input.SelectSingleNode("//*[local-name()='SubmissionColumn'][@columnid='S091']/*[local-name()='Value']")?.InnerText,
+                AgencyNumber = input.SelectSingleNode("//*[local-name()='Fragment'][@id='9dcce030-4224-43fc-b5f2-e21a2e71a718']/*[local-name()='Value']")?.InnerText,
             };
+            foreach (XmlNode value in input.SelectNodes("//*[local-name()='Value'][normalize-space()]"))
+            {
+                procedure.Values.Add(value.ParentNode.Attributes["name"]?.Value + "=" + value.InnerText);
+            }
             foreach (XmlNode node in attachment.SelectNodes("//*[local-name()='OriginProcedure'][@selected='yes']//*[local-name()='Attachment']"))
             {
                 var name = node.SelectSingleNode("*[local-name()='Value']")?.InnerText;
@@ -434,9 +444,15 @@ namespace TORMETO.Stubs.Myna
                 {
                     continue;
                 }
-                if (!files.ContainsKey(name))
+                if (!files.TryGetValue(name, out var data))
                 {
                     errors.Add(ErrorItem("E0404", name + " がありません。"));
+                }
+                else if (name.EndsWith(".csv", StringComparison.OrdinalIgnoreCase))
+                {
+                    // the FD layout: the management records, then the data records after [data]
+                    var lines = Encoding.GetEncoding("Shift_JIS").GetString(data).Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+                    procedure.Records.AddRange(lines.SkipWhile(line => line != "[data]").Skip(1));
                 }
                 procedure.FileNames.Add(name);
             }
@@ -737,6 +753,10 @@ namespace TORMETO.Stubs.Myna
             public string AgencyNumber;
             public string StatusName;
             public readonly List<string> FileNames = new List<string>();
+            /// <summary>The items filled in the unified input form, as "name=value".</summary>
+            public readonly List<string> Values = new List<string>();
+            /// <summary>The data records of the CSV files attached to the unified input form.</summary>
+            public readonly List<string> Records = new List<string>();
             public readonly List<Message> Messages = new List<Message>();
         }
 
@@ -764,6 +784,10 @@ namespace TORMETO.Stubs.Myna
         public string Remarks;
         /// <summary>Each procedure as "procedure name/submission name".</summary>
         public List<string> Procedures;
+        /// <summary>The items filled in a Mynaportal format's unified input form, as "name=value".</summary>
+        public List<string> Values;
+        /// <summary>The data records (the staff) of the CSV files its attachment form names.</summary>
+        public List<string> Records;
         public Dictionary<string, byte[]> Files;
     }
 }

@@ -149,6 +149,9 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
                     return EGovDocumentName.GetList(sendItemType).Concat(names).ToList();
 
                 case DenshiShinseiSendType.Myna:
+                    if (DenshiShinseiSendTool.IsKoyoProcedure(sendItemType))
+                        return EGovDocumentName.GetList(sendItemType).Concat(names).ToList();
+
                     switch (teishutsusaki)
                     {
                         case TeishutsuModes.Shaho:
