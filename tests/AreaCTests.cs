@@ -65,6 +65,21 @@ namespace PayTests
         }
 
         [Fact]
+        public void JkStatusDialogHoldsItsLastRowAndItsCloseButton()
+        {
+            using (var dialog = new JkIntegrationStatusDialog(new BEJinjiRendo { AutoFlag = AutoIntegrationFlag.Valid }))
+            {
+                dialog.Show();
+                System.Windows.Forms.Application.DoEvents();
+                foreach (var name in new[] { "TextStaffFamily", "ButtonCancel" })
+                {
+                    var control = PayHost.UiScript.Field<System.Windows.Forms.Control>(dialog, name);
+                    Assert.True(dialog.ClientRectangle.Contains(dialog.RectangleToClient(control.RectangleToScreen(control.ClientRectangle))), name);
+                }
+            }
+        }
+
+        [Fact]
         public void JkEditVerbWritesEachEditThroughWithOneSyncIdOnBothSides()
         {
             var text = HostRun.Verb("jk-edit", HostRun.SampleData);

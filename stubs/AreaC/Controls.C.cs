@@ -1,6 +1,6 @@
 // Stand-in for parts of the maker's control libraries TORMETO.Controls and TORMETO.UITools that the Jk status dialog
 // uses: the panels (the WinForms panels), more of TormetoLabeledTextBox, and the layout of TormetoDialog's OK / Cancel /
-// Help buttons along its bottom edge (below BottomControl).
+// Help buttons along its bottom edge (below BottomControl, the dialog sized to hold them).
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -71,6 +71,11 @@ namespace TORMETO.UITools
 
         private void ArrangeButtons()
         {
+            if (m_BottomControl != null)
+            {
+                // ボタンは BottomControl の下の余白に置くため、その下端まで（上と同じ余白を付けて）ダイアログに収めます。
+                ClientSize = new Size(ClientSize.Width, m_BottomControl.Bottom + m_BottomControl.Top);
+            }
             int top = m_BottomControl == null ? ClientSize.Height - 30
                 : Math.Max(m_BottomControl.Bottom - m_BottomControl.Padding.Bottom + 6, 0);
             int right = ClientSize.Width - 8;

@@ -13,7 +13,7 @@ namespace TORMETO.UITools
     public partial class TormetoDialog
     {
         private bool m_InOkClick;
-        private DialogResult m_PendingResult;
+        private DialogResult? m_PendingResult;
 
         /// <summary>
         /// ダイアログの結果。OK ボタンの処理の中で設定された結果は、処理を終えてから適用します（処理の途中で OK にしてから
@@ -21,7 +21,7 @@ namespace TORMETO.UITools
         /// </summary>
         public new DialogResult DialogResult
         {
-            get { return m_InOkClick ? m_PendingResult : base.DialogResult; }
+            get { return m_InOkClick ? m_PendingResult ?? DialogResult.None : base.DialogResult; }
             set
             {
                 if (m_InOkClick)
@@ -39,7 +39,7 @@ namespace TORMETO.UITools
         private void PerformOkClick()
         {
             m_InOkClick = true;
-            m_PendingResult = DialogResult.None;
+            m_PendingResult = null;
             try
             {
                 ClickOkButton();
@@ -48,9 +48,9 @@ namespace TORMETO.UITools
             {
                 m_InOkClick = false;
             }
-            if (m_PendingResult != DialogResult.None)
+            if ((m_PendingResult ?? DialogResult.None) != DialogResult.None)
             {
-                base.DialogResult = m_PendingResult;
+                base.DialogResult = m_PendingResult.Value;
             }
         }
 

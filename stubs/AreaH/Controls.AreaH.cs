@@ -131,6 +131,8 @@ namespace TORMETO.Controls
     /// <summary>フローレイアウトパネル。</summary>
     public partial class TormetoFlowLayoutPanel : FlowLayoutPanel
     {
+        /// <summary>外側の余白はありません（デザイナは入れ子のパネルを前の行のすぐ下に置きます）。</summary>
+        protected override Padding DefaultMargin => Padding.Empty;
     }
 
     /// <summary>グループボックス。</summary>
@@ -175,7 +177,15 @@ namespace TORMETO.Controls
         {
             Controls.Add(m_TextBox);
             Controls.Add(m_Label);
-            Height = 20;
+        }
+
+        /// <summary>行の間は空けません（デザイナは行を入力欄の高さごとに並べます）。</summary>
+        protected override Padding DefaultMargin => Padding.Empty;
+
+        /// <summary>高さは入力欄の高さ（フォントで決まります）です。</summary>
+        protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
+        {
+            base.SetBoundsCore(x, y, width, m_TextBox.PreferredHeight, specified);
         }
 
         /// <summary>入力欄（ステータスメッセージやフォーカスの対象）。</summary>
@@ -362,7 +372,8 @@ namespace TORMETO.Controls
     public partial class TormetoLabeledDate : UserControl
     {
         private readonly Label m_Label = new Label { AutoSize = false, TextAlign = ContentAlignment.MiddleLeft, Dock = DockStyle.Left, Width = 100 };
-        private readonly DateTimePicker m_Picker = new DateTimePicker { Dock = DockStyle.Fill, Format = DateTimePickerFormat.Short };
+        // 日本の利用者の日付の形（2026/12/11）で、マシンのカルチャによらず表示します
+        private readonly DateTimePicker m_Picker = new DateTimePicker { Dock = DockStyle.Fill, Format = DateTimePickerFormat.Custom, CustomFormat = "yyyy/MM/dd" };
         private int m_MaxLabelLength;
 
         public TormetoLabeledDate()

@@ -46,9 +46,11 @@ namespace TORMETO.UITools
 
         public TormetoDialog()
         {
-            ButtonOK = new Button { Text = "OK(F5)", Size = new Size(75, 23), Name = "ButtonOK" };
-            ButtonCancel = new Button { Text = "キャンセル", Size = new Size(75, 23), Name = "ButtonCancel", DialogResult = DialogResult.Cancel };
-            ButtonHelp = new Button { Text = "ヘルプ", Size = new Size(75, 23), Name = "ButtonHelp" };
+            // ボタンは右下に付きます（ダイアログの高さを変えると一緒に動きます）。
+            var anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+            ButtonOK = new Button { Text = "OK(F5)", Size = new Size(75, 23), Name = "ButtonOK", Anchor = anchor };
+            ButtonCancel = new Button { Text = "キャンセル", Size = new Size(75, 23), Name = "ButtonCancel", DialogResult = DialogResult.Cancel, Anchor = anchor };
+            ButtonHelp = new Button { Text = "ヘルプ", Size = new Size(75, 23), Name = "ButtonHelp", Anchor = anchor };
             StatusBar = new StatusStrip { Name = "StatusBar" };
             StatusBar.Items.Add(new ToolStripStatusLabel("\u3000") { Spring = false });
             ButtonOK.Click += (s, e) => PerformOkClick();
@@ -95,10 +97,16 @@ namespace TORMETO.UITools
             set { StatusBar.Visible = value; }
         }
 
-        /// <summary>OK ボタンが押されたときの処理：ダイアログの結果を OK にします（派生側が None に戻すと閉じません）。</summary>
+        /// <summary>
+        /// OK ボタンが押されたときの処理：ダイアログの結果を OK にします（派生側が None に戻すと閉じません）。
+        /// 派生側がこの前に結果を決めていれば（None なら閉じません）、その結果を残します。
+        /// </summary>
         protected virtual void ClickOkButton()
         {
-            DialogResult = DialogResult.OK;
+            if (!m_InOkClick || m_PendingResult == null)
+            {
+                DialogResult = DialogResult.OK;
+            }
         }
 
         /// <summary>コントロールのステータスメッセージを設定します。</summary>

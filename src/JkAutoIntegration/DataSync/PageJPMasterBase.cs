@@ -113,6 +113,17 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             return control.PointToScreen(new Point(0, control.Height));
         }
 
+        /// <summary>
+        /// 表を前面に移します。ドッキングは背面のコントロールから決まるため、前面の表は、派生ページが上下に置いたパネル
+        /// （見出しなど）の残りを埋めます。
+        /// </summary>
+        /// <param name="e">イベントデータ</param>
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            this.TableMain.BringToFront();
+        }
+
         #endregion
         #region イベント
 

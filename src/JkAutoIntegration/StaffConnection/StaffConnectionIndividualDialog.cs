@@ -217,9 +217,6 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection
         /// </summary>
         protected override void ClickOkButton()
         {
-            // ダイアログを閉じます。
-            base.ClickOkButton();
-
             WaitCursorExtension.WaitCursorScope( this, () =>
             {
 
@@ -234,6 +231,9 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection
                 DialogResult = eventArgs.ConnectResult;
 
             } );
+
+            // ダイアログを閉じます。
+            base.ClickOkButton();
 
         }
 
