@@ -46,7 +46,7 @@ namespace PayHost
                 var result = run.Send(script);
                 run.Print(script);
                 host.Output.WriteLine("registered: {0} {1}", run.Data.UserId, run.Certificates(run.Data.UserId));
-                return script.Failure == null ? 0 : 1;
+                return script.Failure == null ? 0 : 2;
             }
         }
 
@@ -59,7 +59,7 @@ namespace PayHost
                 var result = run.Send(script);
                 run.Print(script);
                 run.PrintSent(result);
-                return script.Failure == null ? 0 : 1;
+                return script.Failure == null ? 0 : 2;
             }
         }
 
@@ -127,7 +127,7 @@ namespace PayHost
                 });
                 run.Print(script);
                 host.Output.Write(report.ToString());
-                return script.Failure == null ? 0 : 1;
+                return script.Failure == null ? 0 : 2;
             }
         }
 
@@ -172,7 +172,7 @@ namespace PayHost
                 });
                 run.Send(script);
                 run.Print(script);
-                return script.Failure == null ? 0 : 1;
+                return script.Failure == null ? 0 : 2;
             }
         }
 
@@ -345,28 +345,30 @@ namespace PayHost
                 };
                 var setting = data.DenshiShinsei;
                 var todokeFlag = Data.TodokeFlag;
+                // 手続きごとに FD通番を振ります（設定の FdNum から順に）
+                var fdNum = setting.FdNum;
                 if (todokeFlag.HasFlag(TodokeFlag.ShahoShutoku))
                 {
                     var shutoku = data.GetShikakuShutokuShainList();
                     var condition = new DenshiShinseiShikakuShutokuCondition { ShikakuShutokuShainList = shutoku };
-                    Fill(condition, shutoku.Select(item => (item.Shain, item.ShainShaho)));
+                    Fill(condition, shutoku.Select(item => (item.Shain, item.ShainShaho)), fdNum++);
                     info.SetData(DenshiShinseiData.CreateShahoShutoku(condition, setting.CreateDate));
                 }
                 if (todokeFlag.HasFlag(TodokeFlag.ShahoSoshitsu))
                 {
                     var soshitsu = data.GetShikakuSoshitsuShainList(setting.ShikakuSoshitsu);
                     var condition = new DenshiShinseiShikakuSoshitsuCondition { ShikakuSoshitsuShain = soshitsu };
-                    Fill(condition, soshitsu.Select(item => (item.Shain, item.ShainShaho)));
+                    Fill(condition, soshitsu.Select(item => (item.Shain, item.ShainShaho)), fdNum++);
                     info.SetData(DenshiShinseiData.CreateShahoSoshitsu(condition, setting.CreateDate));
                 }
                 if (todokeFlag.HasFlag(TodokeFlag.KoyoShutoku))
                 {
-                    info.SetData(DenshiShinseiData.CreateKoyoShutoku((short)(setting.FdNum + 1), setting.CreateDate, data.ShakaiHoken, data.KoyoHoken,
+                    info.SetData(DenshiShinseiData.CreateKoyoShutoku(fdNum++, setting.CreateDate, data.ShakaiHoken, data.KoyoHoken,
                         data.GetShikakuShutokuShainList(), setting.MyNumbers, setting.RenkishikiKoumokuVersion, setting.CheckDataMode));
                 }
                 if (todokeFlag.HasFlag(TodokeFlag.KoyoSoshitsu))
                 {
-                    info.SetData(DenshiShinseiData.CreateKoyoSoshitsu((short)(setting.FdNum + 2), setting.CreateDate, data.ShakaiHoken, data.KoyoHoken,
+                    info.SetData(DenshiShinseiData.CreateKoyoSoshitsu(fdNum++, setting.CreateDate, data.ShakaiHoken, data.KoyoHoken,
                         data.GetShikakuSoshitsuShainList(setting.ShikakuSoshitsu), setting.MyNumbers, setting.RenkishikiKoumokuVersion, setting.CheckDataMode));
                 }
                 foreach (var sendItemType in Enum.GetValues(typeof(TodokeFlag)).Cast<TodokeFlag>().Where(f => f != TodokeFlag.None && todokeFlag.HasFlag(f)).Select(DenshiShinseiSendTool.ConvertToSendItemType))
@@ -383,10 +385,10 @@ namespace PayHost
             }
 
             /// <summary>The Pay program's part of a social-insurance condition (as area G's shaho-csv fills it).</summary>
-            private void Fill(DenshiShinseiConditionBase condition, IEnumerable<(TORMETO.Pay.BusinessEntity.Shain.BEShain Shain, TORMETO.Pay.BusinessEntity.Shain.BEShainShaho Shaho)> shainList)
+            private void Fill(DenshiShinseiConditionBase condition, IEnumerable<(TORMETO.Pay.BusinessEntity.Shain.BEShain Shain, TORMETO.Pay.BusinessEntity.Shain.BEShainShaho Shaho)> shainList, short fdNum)
             {
                 var setting = Host.Data.DenshiShinsei;
-                condition.FdNum = setting.FdNum;
+                condition.FdNum = fdNum;
                 condition.TeishutuMode = Data.TeishutsuModes;
                 condition.Kaisha = Host.Data.Kaisha;
                 condition.ShakaiHoken = Host.Data.ShakaiHoken;
@@ -454,6 +456,8 @@ namespace PayHost
             public void Dispose()
             {
                 m_Server?.Dispose();
+                // 作業フォルダー（証明書の秘密鍵、zip）は実行の終わりに消します
+                Directory.Delete(WorkDirectory, true);
             }
         }
     }

@@ -31,7 +31,7 @@ namespace PayHost
                 var result = run.Inner.Send(script);
                 run.Inner.Print(script);
                 run.PrintSent(result);
-                return script.Failure == null ? 0 : 1;
+                return script.Failure == null ? 0 : 2;
             }
         }
 
@@ -96,7 +96,7 @@ namespace PayHost
                 });
                 run.Inner.Print(script);
                 host.Output.Write(report.ToString());
-                return script.Failure == null ? 0 : 1;
+                return script.Failure == null ? 0 : 2;
             }
         }
 
@@ -140,7 +140,7 @@ namespace PayHost
                 });
                 run.Inner.Print(script);
                 host.Output.Write(report.ToString());
-                return script.Failure == null ? 0 : 1;
+                return script.Failure == null ? 0 : 2;
             }
         }
 

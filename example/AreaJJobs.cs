@@ -105,7 +105,8 @@ namespace PayHost
             var names = manager.GetCatalogDisplayNames(OutputDesignType.Print, OutputFormFlags.NotSpecified, OutputInfoFlags.NotSpecified);
             host.Output.WriteLine("P540 designs: " + string.Join(", ", names));
             host.Output.WriteLine("P530 designs: " + string.Join(", ", manager.GetCatalogDisplayNames("P530", OutputDesignType.Print, OutputFormFlags.NotSpecified, OutputInfoFlags.NotSpecified)));
-            var layout = manager.GetOutputDesignLayout(OutputDesignType.Print, names.First(), OutputFormFlags.Standard, OutputInfoFlags.NotSpecified);
+            // デザインがない年度では、名前を指定せずに探して、マネージャー自身の「見つかりませんでした」を表示します
+            var layout = manager.GetOutputDesignLayout(OutputDesignType.Print, names.FirstOrDefault(), OutputFormFlags.Standard, OutputInfoFlags.NotSpecified);
             PrintLayout(host, "layout", layout.Page, layout.GetItemCollection(OutputClass.Header));
             PayDesiginLayoutTool.SetSmallTitle(layout, true);
             PrintLayout(host, "small title", layout.Page, layout.GetItemCollection(OutputClass.Header));

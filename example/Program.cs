@@ -83,7 +83,17 @@ namespace PayHost
                 rest.RemoveAt(0);
             }
             var host = new HostContext(HostData.Load(dataFile), output);
-            return verb.Job(host, rest.ToArray());
+            try
+            {
+                return verb.Job(host, rest.ToArray());
+            }
+            catch (Exception ex) when (ex is TORMETO.BaseFramework.TormetoException || ex is TORMETO.BaseFramework.TormetoArgumentException)
+            {
+                // Pay のプログラムと同じく、コードの検査が投げた例外はエラーボックスに表示します
+                TORMETO.UITools.TormetoBusinessErrorBox.Show(null, new TORMETO.BaseFramework.BusinessResult { ErrorMessage = ex.Message });
+                output.WriteLine("[Error] " + ex.Message);
+                return 2;
+            }
         }
     }
 

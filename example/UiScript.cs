@@ -98,11 +98,11 @@ namespace PayHost
         {
             var forms = Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList();
             var top = forms.LastOrDefault();
-            if (m_Steps.Count == 0 || top == null)
+            if (top == null)
             {
                 return;
             }
-            var step = m_Steps.Peek();
+            var step = m_Steps.FirstOrDefault();
             // the window must have stayed in front (with no window opened or closed) for a moment: a person waits for it
             if (top != m_Candidate || forms.Count != m_CandidateForms)
             {
@@ -124,13 +124,16 @@ namespace PayHost
                     }
                     catch (Exception ex)
                     {
-                        Fail("step " + step.FormName + ": " + ex);
+                        // the code's exception under a click (made through reflection) ends the run with the code's own message
+                        var error = ex is TargetInvocationException && ex.InnerException != null ? ex.InnerException : ex;
+                        Fail("step " + step.FormName + ": " + error.GetType().Name + ": " + error.Message);
                     }
                 }));
             }
-            else if ((DateTime.Now - m_LastProgress).TotalSeconds > 60)
+            else if (Failure != null || (DateTime.Now - m_LastProgress).TotalSeconds > 60)
             {
-                Fail("timed out waiting for " + step.FormName + " (front: " + top.GetType().Name + " " + top.Text + ")");
+                // a window nobody answers (no step is left for it) is closed after the timeout, at once when the run failed already
+                Fail("timed out waiting for " + (step.FormName ?? "no step") + " (front: " + top.GetType().Name + " " + top.Text + ")");
             }
         }
 

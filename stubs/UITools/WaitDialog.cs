@@ -1,7 +1,9 @@
 // Stand-in for TORMETO.UITools.WaitDialog / WaitContext of the maker's UI library: a real modal WinForms dialog
-// that runs its callback on a worker thread, shows the message the callback sets, and closes when it returns.
+// that runs its callback on a worker thread, shows the message the callback sets, and closes when it returns; an
+// exception the callback throws is thrown again to the caller of ShowDialog, on the calling thread.
 using System;
 using System.Drawing;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -33,6 +35,7 @@ namespace TORMETO.UITools
         private readonly Label m_Label = new Label { Dock = DockStyle.Top, Height = 40, TextAlign = ContentAlignment.MiddleCenter };
         private readonly ProgressBar m_ProgressBar = new ProgressBar { Dock = DockStyle.Bottom };
         private readonly Button m_CancelButton = new Button { Text = "キャンセル", Dock = DockStyle.Bottom };
+        private ExceptionDispatchInfo m_CallbackError;
 
         public WaitDialog()
         {
@@ -87,6 +90,14 @@ namespace TORMETO.UITools
             }
         }
 
+        /// <summary>ダイアログを表示し、処理が終わると閉じます。処理の例外は呼び出し元のスレッドで投げ直します。</summary>
+        public new DialogResult ShowDialog(IWin32Window owner)
+        {
+            var result = base.ShowDialog(owner);
+            m_CallbackError?.Throw();
+            return result;
+        }
+
         protected override void OnShown(EventArgs e)
         {
             base.OnShown(e);
@@ -96,6 +107,10 @@ namespace TORMETO.UITools
                 try
                 {
                     Callback?.Invoke(context, ExecuteState);
+                }
+                catch (Exception ex)
+                {
+                    m_CallbackError = ExceptionDispatchInfo.Capture(ex);
                 }
                 finally
                 {
