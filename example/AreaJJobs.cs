@@ -376,17 +376,16 @@ namespace PayHost
     /// <summary>The shortest barcode document: the staff code is drawn as a Code39 barcode on each page.</summary>
     public class StaffBarcodeDocument : PayBarcodeOutputDocument
     {
-        private readonly KoyomiMode m_Koyomi;
-
+        /// <summary>The document is given the company's calendar: the engine prints its dates in it.</summary>
         public StaffBarcodeDocument(KoyomiMode koyomi)
         {
-            m_Koyomi = koyomi;
+            KoyomiMode = koyomi;
         }
 
         /// <summary>日付の出力値（CSV は書式化した文字列、印刷は日付）。</summary>
         public object FormatDate(OutputType outputType, IntDate date, DateFormatType dateFormatType)
         {
-            return GetOutputDateValue(outputType, date, m_Koyomi, dateFormatType);
+            return GetOutputDateValue(outputType, date, KoyomiMode, dateFormatType);
         }
 
         protected override void OnPrintItem(DocumentContext context)
@@ -398,7 +397,7 @@ namespace PayHost
             }
             else if (context.Item.Value is IntDate date)
             {
-                context.Item.Value = GetOutputDateValue(context.OutputType, date, m_Koyomi, DateFormatType.JapaneseSaparate);
+                context.Item.Value = GetOutputDateValue(context.OutputType, date, KoyomiMode, DateFormatType.JapaneseSaparate);
             }
         }
     }

@@ -68,6 +68,8 @@ namespace TORMETO.OutputTools
 
         public OutputDesignLayout DesignLayout { get; set; }
         public IList DataSource { get; set; }
+        /// <summary>印刷する日付の暦（帳票の暦）。</summary>
+        public KoyomiMode KoyomiMode { get; set; }
 
         protected virtual void OnBeginPage(DocumentContext context) { }
         protected virtual void OnPrintItem(DocumentContext context) { }
@@ -214,7 +216,7 @@ namespace TORMETO.OutputTools
                         }
                         using (var font = new Font(layout.Page.BaseFontName, item.FontSize > 0 ? item.FontSize : layout.Page.BaseFontSize, GraphicsUnit.Point))
                         {
-                            g.DrawString(ToText(item.Value), font, Brushes.Black, item.Rect.Location);
+                            g.DrawString(ToText(item.Value, document.KoyomiMode), font, Brushes.Black, item.Rect.Location);
                         }
                     }
                     document.RaiseBeforeEndPage(new DrawContext(g, layout, renderer));
@@ -246,11 +248,11 @@ namespace TORMETO.OutputTools
             return record?.GetType().GetProperty(column)?.GetValue(record);
         }
 
-        private static string ToText(object value)
+        private static string ToText(object value, KoyomiMode koyomi)
         {
             if (value is IntDate date)
             {
-                return date.ToDisplayString(KoyomiMode.Seireki, IntDateDisplayStyle.Full);
+                return date.ToDisplayString(koyomi, IntDateDisplayStyle.Full);
             }
             return Convert.ToString(value);
         }
@@ -265,7 +267,7 @@ namespace TORMETO.OutputTools
                 var context = new DocumentContext { OutputType = OutputType.Csv, Record = record };
                 document.RaiseBeginPage(context);
                 var items = FillItems(document, context).Where(i => !string.IsNullOrEmpty(i.ColumnName));
-                lines.Add(string.Join(",", items.Select(i => Quote(ToText(i.Value)))));
+                lines.Add(string.Join(",", items.Select(i => Quote(ToText(i.Value, document.KoyomiMode)))));
             }
             File.WriteAllLines(path, lines, new UTF8Encoding(true));
         }
