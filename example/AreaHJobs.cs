@@ -126,6 +126,11 @@ namespace PayHost
                     }
                 });
                 run.Print(script);
+                // the person reads the error reports the form saved, before the run's work folder goes
+                foreach (var file in Directory.GetFiles(run.WorkDirectory, "*.htm", SearchOption.AllDirectories))
+                {
+                    report.AppendLine("error report: " + System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(file), "<[^>]+>", " ").Trim());
+                }
                 host.Output.Write(report.ToString());
                 return script.Failure == null ? 0 : 2;
             }

@@ -44,6 +44,17 @@ namespace PayTests
         }
 
         [Fact]
+        public void SendVerbGivesEachProcedureItsFdNumberAndDeletesItsWorkFolder()
+        {
+            var data = JkTestData.Write("egov-shaho", d => d["EGov"]["TodokeFlag"] = "ShahoShutoku, ShahoSoshitsu");
+            var text = HostRun.Verb("egov-send", data);
+            Assert.Contains("ShahoShutokuTodoke FD7 2件", text);
+            Assert.Contains("ShahoSoushitsuTodoke FD8 1件", text);
+            // the run's work folder (the certificates with their private keys, the zips) is gone
+            Assert.False(Directory.Exists(Tool.ApplicationDataRoot));
+        }
+
+        [Fact]
         public void InquiryVerbShowsTheFailedProcedureReportAndDownloadsTheOfficialDocument()
         {
             var text = HostRun.Verb("egov-inquiry", HostRun.SampleData);
@@ -53,7 +64,7 @@ namespace PayTests
             var message = text.Split('\n').Single(l => l.Contains("一部の申請が失敗しています"));
             var report = message.Substring(message.IndexOf(" /") + 1).Trim();
             Assert.EndsWith(".htm", report);
-            Assert.Contains("提出先が見つかりません。", File.ReadAllText(report));
+            Assert.Contains("提出先が見つかりません。", text.Split('\n').Single(l => l.StartsWith("error report: ")));
             Assert.Contains("downloaded=True 受理通知書.zip [受理通知書.txt]", text);
             Assert.Contains("コメント", text);
             Assert.Contains("公文書0/1 コメント0/1", text);

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml.Linq;
+using Newtonsoft.Json.Linq;
 using PayHost;
 using TORMETO.Pay.ClTools.DenshiShinsei;
 using Xunit;
@@ -94,19 +95,14 @@ namespace PayTests
         [Fact]
         public void GBizIdLoginOfACompanyWithoutAGBizIdAccountIsRefusedAndNothingIsSent()
         {
-            var output = new StringWriter();
-            var host = new HostContext(HostData.Load(HostRun.SampleData), output);
-            host.Data.Myna.GBizIdCorporateNumbers.Clear();
-            using (var run = new AreaIJobs.MynaRun(host, false))
-            {
-                var script = run.SendScript(true).Then("DenshiShinseiSendForm", form => form.Close());
-                var result = run.Inner.Send(script);
-                Assert.Null(script.Failure);
-                Assert.Contains("[Exclamation] gBizIDで認証できませんでした。（法人番号不一致）", script.Log);
-                Assert.False(result.Succeeded);
-                run.PrintSent(result);
-                Assert.DoesNotContain("received", output.ToString());
-            }
+            var data = JkTestData.Write("no-gbizid", d => d["Myna"]["GBizIdCorporateNumbers"] = new JArray());
+            // the send form the refusal leaves open is answered by nobody: the script closes it after its timeout
+            var text = HostRun.Verb(out int code, "myna-send", data, "gbiz");
+            Assert.Equal(2, code);
+            Assert.Contains("[Exclamation] gBizIDで認証できませんでした。（法人番号不一致）", text);
+            Assert.Contains("FAILED: timed out waiting for no step (front: DenshiShinseiSendForm", text);
+            Assert.Contains("result: succeeded=False", text);
+            Assert.DoesNotContain("received", text);
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using TORMETO.BaseFramework;
 using TORMETO.BaseFramework.ClientProxy;
 using TORMETO.ClientTemplates.OutputClients;
@@ -84,6 +85,35 @@ namespace PayTests
             Assert.Contains("small title: header 112pt; Title top 0 350x48 10pt, CodeLabel top 32 80x20", text);
             Assert.Contains("rows on a page: 34", text);
             Assert.Contains("rows 20: font 16pt, Title 24pt, Detail 31pt, fixed rows 1", text);
+        }
+
+        [Fact]
+        public void CodeChecksEndInTheCodesOwnMessageAndExit2()
+        {
+            var cases = new[]
+            {
+                ("report-design", JkTestData.Write("two-designs", d => d["OutputDesigns"][0]["ProgramId"] = "P540_2026"), "指定された条件のデザインカタログが複数見つかりました。"),
+                ("report-design", JkTestData.Write("no-design", d => d["Kaisha"]["Nendo"] = 2027), "指定された条件のデザインカタログが見つかりませんでした。"),
+                ("oplog", JkTestData.Write("no-destination", d => ((JObject)d["OperationLog"]["Outputs"][0]).Remove("OutputDestination")), new TormetoException().Message),
+            };
+            foreach (var (verb, data, message) in cases)
+            {
+                var text = HostRun.Verb(out int code, verb, data);
+                Assert.Equal(2, code);
+                Assert.Contains("[Error] " + message, text);
+            }
+        }
+
+        [Fact]
+        public void PrintedDatesAreInTheCalendarTheDocumentWasGiven()
+        {
+            NewController().Dispose();
+            var manager = new PayOutputDesignManager();
+            Assert.True(manager.Initialize(new ClientProcessInfo { ProgramId = "P540", CallerId = "P540" }));
+            var layout = manager.GetOutputDesignLayout(OutputDesignType.Print, "社員バーコード一覧表", OutputFormFlags.NotSpecified, OutputInfoFlags.NotSpecified);
+            Func<object, byte[]> print = birthday => File.ReadAllBytes(new TORMETO.OutputTools.OutputEngine()
+                .Preview(new PayHost.StaffBarcodeDocument(KoyomiMode.Wareki) { DesignLayout = layout, DataSource = new[] { new { Code = "0001", Birthday = birthday } } }).Pages[0]);
+            Assert.Equal(print("昭和63年7月13日"), print(new IntDate(19880713)));
         }
 
         [Fact]
