@@ -105,7 +105,8 @@ namespace PayHost
             var names = manager.GetCatalogDisplayNames(OutputDesignType.Print, OutputFormFlags.NotSpecified, OutputInfoFlags.NotSpecified);
             host.Output.WriteLine("P540 designs: " + string.Join(", ", names));
             host.Output.WriteLine("P530 designs: " + string.Join(", ", manager.GetCatalogDisplayNames("P530", OutputDesignType.Print, OutputFormFlags.NotSpecified, OutputInfoFlags.NotSpecified)));
-            var layout = manager.GetOutputDesignLayout(OutputDesignType.Print, names.First(), OutputFormFlags.Standard, OutputInfoFlags.NotSpecified);
+            // デザインがない年度では、名前を指定せずに探して、マネージャー自身の「見つかりませんでした」を表示します
+            var layout = manager.GetOutputDesignLayout(OutputDesignType.Print, names.FirstOrDefault(), OutputFormFlags.Standard, OutputInfoFlags.NotSpecified);
             PrintLayout(host, "layout", layout.Page, layout.GetItemCollection(OutputClass.Header));
             PayDesiginLayoutTool.SetSmallTitle(layout, true);
             PrintLayout(host, "small title", layout.Page, layout.GetItemCollection(OutputClass.Header));
@@ -375,17 +376,16 @@ namespace PayHost
     /// <summary>The shortest barcode document: the staff code is drawn as a Code39 barcode on each page.</summary>
     public class StaffBarcodeDocument : PayBarcodeOutputDocument
     {
-        private readonly KoyomiMode m_Koyomi;
-
+        /// <summary>The document is given the company's calendar: the engine prints its dates in it.</summary>
         public StaffBarcodeDocument(KoyomiMode koyomi)
         {
-            m_Koyomi = koyomi;
+            KoyomiMode = koyomi;
         }
 
         /// <summary>日付の出力値（CSV は書式化した文字列、印刷は日付）。</summary>
         public object FormatDate(OutputType outputType, IntDate date, DateFormatType dateFormatType)
         {
-            return GetOutputDateValue(outputType, date, m_Koyomi, dateFormatType);
+            return GetOutputDateValue(outputType, date, KoyomiMode, dateFormatType);
         }
 
         protected override void OnPrintItem(DocumentContext context)
@@ -397,7 +397,7 @@ namespace PayHost
             }
             else if (context.Item.Value is IntDate date)
             {
-                context.Item.Value = GetOutputDateValue(context.OutputType, date, m_Koyomi, DateFormatType.JapaneseSaparate);
+                context.Item.Value = GetOutputDateValue(context.OutputType, date, KoyomiMode, DateFormatType.JapaneseSaparate);
             }
         }
     }
