@@ -220,7 +220,7 @@ namespace PayHost
                 bumon.JPMasterSyncId = bumon.JPMasterSyncId != Guid.Empty ? bumon.JPMasterSyncId : sync?.SyncId ?? Guid.Empty;
                 bumon.Children = bumonList.Where(child => child.ParentId == bumon.Id).ToList();
             }
-            var tree = bumonList.Where(bumon => bumon.ParentId == 0).ToList();
+            var tree = bumonList.Where(bumon => bumon.ParentId == 1).ToList();
             var paySyncs = PayServer.Table<BEJPMasterSync>().Find();
             var checkedResult = controller.CheckConstraintsOrg(tree, paySyncs);
             if (checkedResult.Status != BusinessStatus.Success)

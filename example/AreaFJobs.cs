@@ -135,7 +135,7 @@ namespace PayHost
             var jkSyncs = controller.FindJPMasterSync(host.Data.JkApi.Masters).Target;
             foreach (var type in new[] { JPIntegrationMasterType.Comp, JPIntegrationMasterType.Org })
             {
-                var paySync = PaySync(type, 1);
+                var paySync = PayServer.Table<BEJPMasterSync>().Find(s => s.MasterType == type && s.PairMasterId == 1).First();
                 var jkSync = jkSyncs.FirstOrDefault(s => s.MasterType == type && s.MasterId == paySync.PairMasterId);
                 output.WriteLine("CheckSyncMatch {0} Pay {1}{2} / Jk {3}{4}: {5}", type, paySync.MasterId, Sync(paySync), jkSync?.MasterId, Sync(jkSync),
                     Outcome(controller.CheckSyncMatch(paySync, jkSync)));
@@ -189,7 +189,7 @@ namespace PayHost
             output.WriteLine("CheckSyncMatch Org Pay {0}{1} / Jk {2}{3}: {4}", bumon.Id, Sync(PaySync(JPIntegrationMasterType.Org, bumon.Id)), jkOrgId, Sync(jkSync),
                 Outcome(controller.CheckSyncMatch(PaySync(JPIntegrationMasterType.Org, bumon.Id), jkSync)));
 
-            foreach (var payBumon in new[] { table.Get(1), bumon })
+            foreach (var payBumon in new[] { table.Find(b => b.ParentId == 1).First(), bumon })
             {
                 var sync = PaySync(JPIntegrationMasterType.Org, payBumon.Id);
                 var payReferred = PayReferred(payBumon);

@@ -1,8 +1,8 @@
 // Stand-in for the Pay server's write side that the data sync (area E1) calls through TORMETO.Pay.ClientProxy:
 // creating, modifying and re-coding staff (one or a batch; a code another staff uses is refused; a batch is checked
 // whole before any row is written), adding / modifying / erasing staff reserves, modifying, re-coding and erasing
-// posts, and writing a department tree in one batch. Rows are kept in the PayServer tables; a row changed by someone
-// else since it was read is an update conflict (PayTable.Modify).
+// posts, and writing a department tree in one batch (an erased department's sync rows go with it). Rows are kept in
+// the PayServer tables; a row changed by someone else since it was read is an update conflict (PayTable.Modify).
 // Also the framework bits the sync reads beside them: the pair state of a pair id, a process lock's started flag,
 // the "attendance only" user permission, the erase flag that lets a staff skip validation, and a department tree
 // rebuilt from its flat list.
@@ -207,7 +207,7 @@ namespace TORMETO.Pay.ClientProxy
 
     public partial class CPBumon
     {
-        /// <summary>部門の木をまとめて保存します（木にない部門は削除し、Id のない部門は登録します）。</summary>
+        /// <summary>部門の木をまとめて保存します（木にない部門はその同期情報とともに削除し、Id のない部門は登録します）。</summary>
         public BusinessEntityBatchModifyResult<List<BEBumon>> BatchModify(string callerId, List<BEBumon> treeBumonList)
         {
             var result = new BusinessEntityBatchModifyResult<List<BEBumon>> { Target = new List<BEBumon>() };
@@ -217,6 +217,7 @@ namespace TORMETO.Pay.ClientProxy
             foreach (var erased in table.Find(bumon => !keptIds.Contains(bumon.Id) && bumon.Level > 0))
             {
                 table.Erase(erased.Id);
+                PayServer.Table<BEJPMasterSync>().EraseWhere(sync => sync.MasterType == JPIntegrationMasterType.Org && sync.MasterId == erased.Id);
             }
             foreach (var bumon in parallel)
             {

@@ -1,6 +1,6 @@
 // Stand-in for the Pay server parts that the staff connection (area E2) calls through TORMETO.Pay.ClientProxy:
 // the log-on Pay area user, getting a staff record with a record lock (BEExclusiveRecord, released through
-// CPExclusiveRecordFactory), erasing a staff, changing a staff code (a code another staff holds is refused),
+// CPExclusiveRecordFactory), erasing a staff (with its sync rows), changing a staff code (a code another staff holds is refused),
 // the staff images and reservations, and the id / master-id conditions of the finds. Everything is kept in the
 // in-memory PayServer tables.
 using System;
@@ -217,7 +217,7 @@ namespace TORMETO.Pay.ClientProxy
             return result;
         }
 
-        /// <summary>社員情報を削除します（社員の画像と予約情報も削除します）。</summary>
+        /// <summary>社員情報を削除します（社員の画像と予約情報、社員マスターの同期情報も削除します）。</summary>
         public BusinessResult Erase(string callerId, BEShainInformation shain)
         {
             var result = new BusinessResult();
@@ -228,6 +228,7 @@ namespace TORMETO.Pay.ClientProxy
             }
             PayServer.Table<BEShainImage>().EraseWhere(image => image.ShainId == shain.Id);
             PayServer.Table<BEShainReserve>().EraseWhere(reserve => reserve.ShainId == shain.Id);
+            PayServer.Table<BEJPMasterSync>().EraseWhere(sync => sync.MasterId == shain.Id && BEShainInformation.StaffJPIntegrationMasterTypes.Contains(sync.MasterType));
             return result;
         }
 

@@ -110,7 +110,16 @@ namespace TORMETO.Pay.BusinessEntity.Shain
     {
         public int Id { get; set; }
         public string Code { get; set; }
-        public string Name { get; set; }
+
+        private string m_Name;
+
+        /// <summary>氏名：姓と名を、登録された氏名と同じ空白（全角か半角）で区切ったもの（姓も名もないときは登録された氏名）。</summary>
+        public string Name
+        {
+            get { return string.IsNullOrEmpty(Sei + Mei) ? m_Name : (Sei + ((m_Name ?? string.Empty).Contains("\u3000") ? "\u3000" : " ") + Mei).Trim(); }
+            set { m_Name = value; }
+        }
+
         public IntDate Birthday { get; set; }
         public Shurojokyo Shurojokyo { get; set; }
         public BESikyubi Sikyubi { get; set; }
