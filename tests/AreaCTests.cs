@@ -75,7 +75,7 @@ namespace PayTests
             }
             Assert.Equal(Sync(text, "Pay posts", "3 35 主任"), Sync(text, "Jk posts", "4 35 主任"));
             Assert.Equal(Sync(text, "Pay pay systems", "2 03 アルバイト体系"), Sync(text, "Jk pay item names", "2 03 アルバイト体系"));
-            Assert.Equal(Sync(text, "Pay departments", "4 120 技術開発部"), Sync(text, "Jk orgs", "4 120 技術開発部"));
+            Assert.Equal(Sync(text, "Pay departments", "5 120 技術開発部"), Sync(text, "Jk orgs", "4 120 技術開発部"));
             Assert.Equal(Sync(text, "Pay staff", "4 0005 髙橋 健"), Sync(text, "Jk staff", "3 0005 髙橋 健"));
             Assert.Contains("CheckReferredPost 10 部長: refused", text);
             Assert.Contains("CheckReferredPayItemName 01 一般体系: refused", text);
@@ -101,7 +101,7 @@ namespace PayTests
             Assert.Contains("CompareMasterSync Comp,Org,Post,PayItemName,Staff: ok; not in sync: yes", text);
             Assert.Contains("  Pay no pair: Post 2, Org 3, Staff 3", text);
             Assert.Contains("  Jk no pair: Post 2", text);
-            Assert.Contains("  Pay sync id differs: PayItemName 1, Org 1, Staff 1, Staff 2", text);
+            Assert.Contains("  Pay sync id differs: PayItemName 1, Org 4, Staff 1, Staff 2", text);
             Assert.Contains("  Pay [100 本社] / Jk [100 総務部] (Both)" + Environment.NewLine + "    部門名: 本社 | 総務部", text);
             Assert.Contains("  Pay [0002 佐藤 花子] / Jk [0002 佐藤 花子] (Both)" + Environment.NewLine + "    ﾌﾘｶﾞﾅ（姓）: サトウ | ", text);
             Assert.Contains("  Pay [0003 鈴木 一郎] / Jk [-] (PayOnlyExist)", text);

@@ -54,7 +54,7 @@ namespace PayTests
         public void StaffOfAMissingDepartmentStopsTheScreenWithTheReAggregateError()
         {
             var data = Path.Combine(Path.GetTempPath(), "payhost-aread-nobumon.json");
-            File.WriteAllText(data, File.ReadAllText(HostRun.SampleData).Replace("{\"ShainCode\": \"0003\", \"BumonId\": 1,", "{\"ShainCode\": \"0003\", \"BumonId\": 9,"));
+            File.WriteAllText(data, File.ReadAllText(HostRun.SampleData).Replace("{\"ShainCode\": \"0003\", \"BumonId\": 4,", "{\"ShainCode\": \"0003\", \"BumonId\": 9,"));
 
             var sections = Sections(HostRun.Verb(out int code, "screen-load", data));
             Assert.Equal(2, code);

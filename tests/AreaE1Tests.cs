@@ -31,7 +31,7 @@ namespace PayTests
             // Org: the whole tree goes one way; the row made out of integration stays out
             Assert.Contains("chose 100110111 営業一課: 連動対象外に変更", text);
             Assert.Contains("[Information] 連動データの同期: 部門の同期が正常に終了しました。", text);
-            Assert.Matches(@"Pay departments: 1 100 総務部 \(sync (\w+), pair 1\).*\r?\n  Jk orgs: 1 100 総務部 \(sync \1, pair 1\)", text);
+            Assert.Matches(@"Pay departments: 4 100 総務部 \(sync (\w+), pair 1\).*\r?\n  Jk orgs: 1 100 総務部 \(sync \1, pair 4\)", text);
             // Staff: Jk's newer basic information is copied to Pay with Jk's sync id
             Assert.Contains("[Information] 連動データの同期: 社員の同期が正常に終了しました。", text);
             Assert.Contains("2 0002 佐藤 花子 (sync 00000402, pair 2)", text.Substring(text.IndexOf("Pay staff:")));
@@ -116,7 +116,7 @@ namespace PayTests
             Assert.Contains("clipboard:" + Environment.NewLine + "0001 山田 太郎\tﾌﾘｶﾞﾅ（姓）\t給与 修正\t\tヤマダ", text);
             Assert.Contains("0002 佐藤 花子\t旧姓\t給与 修正\t鈴木", text);
             // nothing executed
-            Assert.Contains("  Pay sync id differs: PayItemName 1, Org 1, Staff 1, Staff 2", text);
+            Assert.Contains("  Pay sync id differs: PayItemName 1, Org 4, Staff 1, Staff 2", text);
         }
 
         [Fact]
@@ -165,6 +165,22 @@ namespace PayTests
         }
 
         [Fact]
+        public void PayDepartmentsReflectedToJkKeepTheirTreeAndJksStaffNameIsShownInPay()
+        {
+            // Pay's tree goes to Jk with 営業一課 out of the link; Jk's newer given name of 0002 goes to Pay
+            var text = HostRun.Verb("datasync", JkTestData.Write("datasync-org-tojk", data =>
+            {
+                data["Jk"]["DataAreas"][0]["JPStaff"][1]["Personal"]["FirstName"] = "華子";
+                data["DataSync"]["Choices"]["Org"] = new JArray("100 本社=PCA給与→PCA人事管理", "100110111 営業一課=連動対象外に変更", "200 営業部=PCA人事管理から削除");
+            }));
+            Assert.Contains("[Information] 連動データの同期: 部門の同期が正常に終了しました。", text);
+            Assert.Matches(@"Pay departments: 2 110 営業部 \(sync (\w+), pair 2\), 3 111 営業一課 \(sync \w+, pair -1\), 4 100 本社 \(sync (\w+), pair 1\)\r?\n"
+                + @"  Jk orgs: 1 100 本社 \(sync \2, pair 4\), 2 110 営業部 \(sync \1, pair 2\)\r?\n", text);
+            Assert.Matches(@"Pay staff: [^\n]*2 0002 佐藤 華子 \(sync 00000402, pair 2\)", text);
+            Assert.Contains("compared again: ok; not in sync: no", text);
+        }
+
+        [Fact]
         public void OrgRowsReflectedBothWaysAreRefused()
         {
             var data = JObject.Parse(File.ReadAllText(HostRun.SampleData));
@@ -174,7 +190,7 @@ namespace PayTests
 
             var text = HostRun.Verb("datasync", file);
             Assert.Contains("[Exclamation] 社員: 部門は、すべての行を同じ方向に反映してください。", text);
-            Assert.Contains("Pay sync id differs: Org 1", text);
+            Assert.Contains("Pay sync id differs: Org 4", text);
         }
     }
 }

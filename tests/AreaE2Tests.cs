@@ -64,5 +64,14 @@ namespace PayTests
             Assert.Contains("3 0003 鈴木 一郎 (sync 00000493, pair 0)", text);
             Assert.Contains("  Pay no pair: Staff 3", text);
         }
+
+        [Fact]
+        public void AStaffErasedAtTheConnectionLeavesNoSyncRowsBehind()
+        {
+            var text = HostRun.Verb("datasync", JkTestData.Write("datasync-erase", data => data["StaffConnection"]["Choices"]["0003"] = "delete"));
+            Assert.Contains("connect 0003: delete", text);
+            Assert.Contains("compared again: ok; not in sync: no", text);
+            Assert.Contains("  Pay no pair: " + System.Environment.NewLine, text);
+        }
     }
 }

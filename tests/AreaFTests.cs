@@ -26,12 +26,12 @@ namespace PayTests
             Assert.Contains("StartUp Comp,Org,Staff,StaffShaho,FaceImage: ok; started: yes", text);
             Assert.Contains("PA_STF: 社員 - 社員（TORMETO給与で実行中） (@JkPayIntegration)", text);
             Assert.Contains("CheckSyncCodeLength (Pay 3/4): ok", text);
-            Assert.Contains("CheckSyncMatch Org Pay 1 (sync 00000390) / Jk 1 (sync 00000301): Error [API950] データが人事と同期していないため、自動連動できません。", text);
+            Assert.Contains("CheckSyncMatch Org Pay 4 (sync 00000390) / Jk 1 (sync 00000301): Error [API950] データが人事と同期していないため、自動連動できません。", text);
             Assert.Contains("  second caller StartUp: Error [API970] 人事で次のプログラムが実行中のため、自動連動できません。", text);
             Assert.Contains("  third caller StartUpWithoutCodeLengthAndComp: ok", text);
             Assert.Contains("  third caller CreateAPIResultFromLockJk: Error [API965] 人事のデータを他のユーザーが使用中のため、自動連動できません。", text);
             Assert.Contains("  Jk orgs: 1 100 総務部 (sync 00000301), 2 200 営業部 (sync 00000302), 3 310 経営企画部", text);
-            var match = Lines(text, "CheckSyncMatch Org Pay 4").Single();
+            var match = Lines(text, "CheckSyncMatch Org Pay 5").Single();
             Assert.EndsWith(": ok", match);
             Assert.Contains("CheckReferred 100 本社: Error [API633] 部門は社員で使用されているため、削除できません。", text);
             Assert.Contains("EraseOrg 310: ok", text);

@@ -1,5 +1,5 @@
 // Stand-in for entities of TORMETO.Pay.BusinessEntity.Shain (the Pay program's staff information and its parts):
-// plain property classes with the members that src reads and writes.
+// plain property classes with the members that src reads and writes (the staff name is built from the family and given names).
 using System;
 using System.Collections.Generic;
 using TORMETO.BaseFramework;
