@@ -358,7 +358,9 @@ namespace PayHost
                 {
                     // the person moves to the row's reflect cell (its choices are set for the row) and picks one
                     table.SetCellFocus(row, comboCell.Name);
-                    var item = ((object[])comboCell.SelectItems).First(option => option.ToString() == parts[1]);
+                    var options = (object[])comboCell.SelectItems;
+                    var item = options.FirstOrDefault(option => option.ToString() == parts[1])
+                        ?? throw new InvalidOperationException(string.Format("{0} is not offered for {1} (offered: {2})", parts[1], parts[0], string.Join(", ", options)));
                     // what the grid does when the person picks an item of the cell's list
                     var picked = new DataGridViewCellValueEventArgs(grid.Columns[comboCell.Name].Index, row) { Value = item };
                     typeof(TormetoView).GetMethod("Grid_CellValuePushed", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(table, new object[] { grid, picked });

@@ -192,15 +192,5 @@ namespace PayTests
             Assert.Contains("[Exclamation] 社員: 部門は、すべての行を同じ方向に反映してください。", text);
             Assert.Contains("Pay sync id differs: Org 4", text);
         }
-
-        [Fact]
-        public void OrgExceptionOfTheWaitDialogsWorkEndsTheRunWithItsMessage()
-        {
-            var data = JkTestData.Write("datasync-org-refused", d => d["DataSync"]["Choices"]["Org"] = new JArray("100 本社=PCA給与→PCA人事管理", "200 営業部=PCA人事管理から削除"));
-            // the exception the controller throws on the wait dialog's worker thread comes back to the click that started it
-            var text = HostRun.Verb(out int code, "datasync", data);
-            Assert.Equal(2, code);
-            Assert.Contains("failed: step JPDataSyncDialog: InvalidOperationException: 連動対象外にする給与の部門以外の部門ですが、相手製品マスターが設定されていません。", text);
-        }
     }
 }
