@@ -250,7 +250,7 @@ namespace PayHost
             PrintSync(host, "JPMasterSync find", found);
             var renewed = (found.Target ?? new List<TORMETO.Pay.BusinessEntity.Rendo.BEIntegrationMasterSync>()).Select(sync => new BEJPMasterSync
             {
-                MasterType = (JPIntegrationMasterType)sync.MasterType, MasterId = sync.MasterId, PairMasterId = sync.MasterId, SyncId = Guid.NewGuid(),
+                MasterType = (JPIntegrationMasterType)sync.MasterType, MasterId = sync.MasterId, PairMasterId = sync.PairMasterId, SyncId = Guid.NewGuid(),
             }).ToList();
             PrintSync(host, "JPMasterSync modify", proxy.BatchModify(renewed, true));
             PrintSync(host, "JPMasterSync find", proxy.FindByCondition(types));

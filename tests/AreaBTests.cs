@@ -49,7 +49,7 @@ namespace PayTests
             var syncAfter = text.Substring(text.LastIndexOf("JPMasterSync find"), text.IndexOf("PayIntegrationSetting") - text.LastIndexOf("JPMasterSync find"));
             Assert.Contains("Comp 1 pair 0: 2b8d6a40-5c1e-4f7a-9e3b-000000000001", syncBefore);
             Assert.DoesNotContain("2b8d6a40-5c1e-4f7a-9e3b-000000000001", syncAfter);
-            Assert.Contains("Comp 1 pair 1: ", syncAfter);
+            Assert.Contains("Comp 1 pair 0: ", syncAfter);
             Assert.Contains("PayIntegrationSetting: comp 001 トルメト商事, data area P_TORMETO01, auto 1, min version 1.0 2.00 [ok]", text);
             Assert.Contains("1 0001 山田 太郎: synced 連携しました", text);
         }
