@@ -111,7 +111,7 @@ namespace PayHost
             PayDesiginLayoutTool.SetSmallTitle(layout, true);
             PrintLayout(host, "small title", layout.Page, layout.GetItemCollection(OutputClass.Header));
 
-            var builder = new OutputDesignBuilder(manager.GetOutputDesignLayout(OutputDesignType.Print, names.First(), OutputFormFlags.NotSpecified, OutputInfoFlags.NotSpecified));
+            var builder = new OutputDesignBuilder(manager.GetOutputDesignLayout(OutputDesignType.Print, names.FirstOrDefault(), OutputFormFlags.NotSpecified, OutputInfoFlags.NotSpecified));
             var engine = new OutputEngine();
             int rows = args.Length > 0 ? int.Parse(args[0]) : 20;
             host.Output.WriteLine("rows on a page: {0}", engine.CalculateRowCount(builder.ToDesignLayout()));
