@@ -1037,6 +1037,7 @@ namespace TORMETO.Pay.ClTools
                             if (!shainInfoDic.ContainsKey(loadedShain.Id))
                             {
                                 // 辞書型にない場合は追加して終了
+                                notExistsIdList.Remove(loadedShain.Id);
                                 targetShainList.Add(loadedShain);
                                 return;
                             }
@@ -1158,7 +1159,10 @@ namespace TORMETO.Pay.ClTools
                                 {
                                     return shain.Id == id;
                                 });
-                                targetShainList.RemoveAt(removeIndex);
+                                if (removeIndex >= 0)
+                                {
+                                    targetShainList.RemoveAt(removeIndex);
+                                }
                             });
                         }
                     }
