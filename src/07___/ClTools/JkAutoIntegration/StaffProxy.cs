@@ -71,7 +71,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                 foreach (BEJPStaffImageIndex imageInfo in staff.ImageIndexList)
                 {
                     // 職員のイメージが読み込み対象ではない場合はスキップ
-                    if (!imageTargetDict[(BuiltinTypeFlags)imageInfo.BuiltinType].Contains(staff.Id))
+                    if (!imageTargetDict.TryGetValue((BuiltinTypeFlags)imageInfo.BuiltinType, out List<int> targetStaffIdList) || !targetStaffIdList.Contains(staff.Id))
                     {
                         continue;
                     }
