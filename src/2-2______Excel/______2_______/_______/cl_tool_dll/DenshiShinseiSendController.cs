@@ -179,7 +179,8 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
                 if (refResult.Status != BusinessStatus.Success)
                 {
                     result.Status = BusinessStatus.Error;
-                    result.SetErrorInfo(refResult.ErrorCode, "【" + Tool.GetEnumFieldText(condition.SendItemType) + "】" + Environment.NewLine + refResult.ErrorMessage);
+                    result.SetErrorInfo(refResult.ErrorCode, "【" + Tool.GetEnumFieldText(condition.SendItemType) + "】" + Environment.NewLine + refResult.ErrorMessage
+                        + (referenceNumberList.Count > 0 ? Environment.NewLine + "送信済みの手続の参照番号：" + string.Join("、", referenceNumberList.Where(referenceNumber => !string.IsNullOrEmpty(referenceNumber))) : string.Empty));
                     return result;
                 }
                 referenceNumberList.Add((refResult as BusinessStringResult)?.BusinessValue);
