@@ -440,11 +440,6 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
         private int CalcTotalAttachedDocumentSize(SendItemType type)
         {
             var totalSize = m_AttachDocumentSizeDict.Values.Sum();
-            if (type == SendItemType.Shaho70TotatsuTodoke)
-            {
-                var dataCount = m_Controller.DenshiShinseiInfo.Shaho70TotatsuData.DataCount;
-                totalSize *= dataCount;
-            }
             return totalSize;
         }
 
