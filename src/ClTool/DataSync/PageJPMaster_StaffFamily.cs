@@ -144,7 +144,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                                             BEShainFuyou shainFuyou, SyncItemFlags syncItemFlags)
         {
             var list = new List<DirectionColumnStyle>();
-            if (syncItemFlags == SyncItemFlags.ShogaiType) {
+            if (syncItemFlags == SyncItemFlags.ShogaiType && shainFuyou != null) {
                 if (shainFuyou.FuyouNo == 0
                     ? shainFuyou.HaigushaFlg == HaigushaType.Taishogai       // 初期値から変わってない
                     : shainFuyou.FuyouFlg == FuyouType.nashi)
