@@ -70,7 +70,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             level.Add(this.Level, this);
             int parentId = this.ParentOldId;
             //最上層の部門になるまで
-            while (1 < parentId)
+            while (RootOldId < parentId)
             {
                 BEJPOrg parentOrg;
                 //親を取得
