@@ -197,7 +197,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
     // ユーザーベースであるBEの格納クラス
     // ========================
 
-    public sealed class JPMasterData : JkEntityDataSingleBase<BEMasterKind>
+    public sealed class JPMasterData : JkEntityDataSingleBase<BEMasterKind>, IJkEntityData
     {
         public List<BEMasterData> MasterDataList { get; }
 
@@ -209,6 +209,12 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
         public BEMasterData FindEntity(int masterId)
         {
             return MasterDataList.Find(masterData => masterData.Id == masterId);
+        }
+
+        public new void Clear()
+        {
+            base.Clear();
+            MasterDataList.Clear();
         }
     }
 
