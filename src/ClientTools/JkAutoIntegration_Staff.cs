@@ -494,7 +494,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                         .CompareStaffPayTaikei(payEntity, jkEntity, reserveList, m_ComparePayInfo).ToList();
                 case JPIntegrationMasterType.StaffShaho:
                     BEShakaiHoken shaho = null;
-                    if (!m_ShakaiHokenDict.TryGetValue(payEntity.ShainShaho.ShahoId, out shaho))
+                    if (payEntity != null && !m_ShakaiHokenDict.TryGetValue(payEntity.ShainShaho.ShahoId, out shaho))
                         throw new TormetoArgumentException("社会保険マスターが必要ですが、読み込まれていません。");
                     return JkIntegrationCompareTool.CompareStaffShaho(payEntity, jkEntity, shaho, Koyomi);
                 case JPIntegrationMasterType.StaffFamily:
