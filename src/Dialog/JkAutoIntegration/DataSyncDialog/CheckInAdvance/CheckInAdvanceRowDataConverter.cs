@@ -128,7 +128,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSyncDialog.CheckInAdvance
                 case SyncOperationType.Modify:
                     if (hasWithoutIntegration)
                     {
-                        list.Add(new CheckInAdvanceRowData(masterType, masterText) { Operation = "連動対象", IsOld = isOld });
+                        list.Add(new CheckInAdvanceRowData(masterType, masterText) { Operation = "連動対象外", IsOld = isOld });
                     }
 
                     var convertedListFromItem
