@@ -197,7 +197,7 @@ namespace TORMETO.Pay.ClTools
 				if (hashSetAll.Count == 0)
 				{
 					/* 新しく取得する給与体系はなかった */
-					result.Target = this.m_dicKyuyoTaikei.Values.ToList();
+					result.Target = actList.Select(kihon => this.m_dicKyuyoTaikei[kihon.Id]).ToList();
 					return result;
 				}
 
@@ -211,6 +211,7 @@ namespace TORMETO.Pay.ClTools
 				IAsyncResult keisanTableAR = null;
 				IAsyncResult koumokuAR = null;
 				IAsyncResult meisaishoAR = null;
+				BETaikeiMeisaishoLayoutCondition meisaishoCondition = null;
 				if (this.KyuyoTaikeiAcquireFlags == (this.KyuyoTaikeiAcquireFlags | KyuyoTaikeiAcquireFlags.Keisanshiki) && hashSetKeisanshiki.Count > 0)
 				{
 					cpKeisanshiki = CPKeisanshikiFactory.Create();
@@ -281,7 +282,7 @@ namespace TORMETO.Pay.ClTools
 				if (this.KyuyoTaikeiAcquireFlags == (this.KyuyoTaikeiAcquireFlags | KyuyoTaikeiAcquireFlags.MeisaishoLayout))
 				{
 					cpMeisaishoLayout = CPTaikeiMeisaishoLayoutFactory.Create();
-					BETaikeiMeisaishoLayoutCondition meisaishoCondition = new BETaikeiMeisaishoLayoutCondition()
+					meisaishoCondition = new BETaikeiMeisaishoLayoutCondition()
 					{
 						KyuyoTaikeiIdCollection = hashSetMeisaisho.ToList(),
 						KyuyoTaikeiIdOperator = WhereQueryOperator.Or,
@@ -293,24 +294,41 @@ namespace TORMETO.Pay.ClTools
 						},
 						ByCache = true
 					};
-					meisaishoAR = cpMeisaishoLayout.BeginFind(
-						callerId, meisaishoCondition, null, null
-					);
 				}
 				if (this.KyuyoTaikeiAcquireFlags == (this.KyuyoTaikeiAcquireFlags | KyuyoTaikeiAcquireFlags.MeisaishoStructure))
 				{
-					cpMeisaishoLayout = CPTaikeiMeisaishoLayoutFactory.Create();
-					BETaikeiMeisaishoLayoutCondition meisaishoCondition = new BETaikeiMeisaishoLayoutCondition()
+					if (cpMeisaishoLayout == null)
 					{
-						KyuyoTaikeiIdCollection = hashSetMeisaisho.ToList(),
-						KyuyoTaikeiIdOperator = WhereQueryOperator.Or,
-						MeisaishoKubunCollection = new List<MeisaishoKubun>()
+						cpMeisaishoLayout = CPTaikeiMeisaishoLayoutFactory.Create();
+					}
+					if (meisaishoCondition == null)
+					{
+						meisaishoCondition = new BETaikeiMeisaishoLayoutCondition()
 						{
+							KyuyoTaikeiIdCollection = hashSetMeisaisho.ToList(),
+							KyuyoTaikeiIdOperator = WhereQueryOperator.Or,
+							MeisaishoKubunCollection = new List<MeisaishoKubun>()
+							{
+								MeisaishoKubun.Denkagaku,
+								MeisaishoKubun.Chingin
+							},
+							ByCache = true
+						};
+					}
+					else
+					{
+						meisaishoCondition.MeisaishoKubunCollection = new List<MeisaishoKubun>()
+						{
+							MeisaishoKubun.Shiwake,
+							MeisaishoKubun.ToFile,
+							MeisaishoKubun.Seikyu,
 							MeisaishoKubun.Denkagaku,
 							MeisaishoKubun.Chingin
-						},
-						ByCache = true
-					};
+						};
+					}
+				}
+				if (meisaishoCondition != null)
+				{
 					meisaishoAR = cpMeisaishoLayout.BeginFind(
 						callerId, meisaishoCondition, null, null
 					);
@@ -480,7 +498,7 @@ namespace TORMETO.Pay.ClTools
 				}
 
 				/* キャッシュを返す */
-				result.Target = this.m_dicKyuyoTaikei.Values.ToList();
+				result.Target = actList.Select(kihon => this.m_dicKyuyoTaikei[kihon.Id]).ToList();
 				return result;
 			};
 		}
