@@ -51,7 +51,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             }
             this.BumonKeta = bumonKeta;
             this.OrgKeta = dataCache.PayIntegrationSetting.Target.LatestOrgHistoryCodeLength;
-            this.YakusyokuNoEditId = masterInfo.YakushokuList.Find(yakushoku => yakushoku.Code == "999").Id;
+            this.YakusyokuNoEditId = masterInfo.YakushokuList.Find(yakushoku => yakushoku.Code == "999")?.Id ?? -1;
             this.BumonDict = masterInfo.BumonList.ToDictionary(entity => entity.Id);
             this.YakushokuDict = masterInfo.YakushokuList.ToDictionary(yakusyoku => yakusyoku.Id);
 
