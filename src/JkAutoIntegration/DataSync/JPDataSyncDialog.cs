@@ -359,7 +359,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                     var staffPayDict = currentContent.StaffPayContentList?.ToDictionary(target => Tuple.Create(target.PayEntity?.UniqueId, target.JkEntity?.LineDistinctionNumber));
                     newContent.StaffPayContentList?.ForEach(target =>
                     {
-                        if (staffPayDict.TryGetValue(Tuple.Create(target.PayEntity?.UniqueId, target.JkEntity?.LineDistinctionNumber), out var currentPayContent))
+                        if (staffPayDict != null && staffPayDict.TryGetValue(Tuple.Create(target.PayEntity?.UniqueId, target.JkEntity?.LineDistinctionNumber), out var currentPayContent))
                         {
                             target.OperationType = currentPayContent.OperationType;
                             target.DirectionType = currentPayContent.DirectionType;
@@ -370,7 +370,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
                     var staffFamilyDict = currentContent.StaffFamilyContentList?.ToDictionary(target => Tuple.Create(target.PayEntity?.UniqueId, target.JkEntity?.LineDistinctionNumber));
                     newContent.StaffFamilyContentList?.ForEach(target =>
                     {
-                        if (staffFamilyDict.TryGetValue(Tuple.Create(target.PayEntity?.UniqueId, target.JkEntity?.LineDistinctionNumber), out var currentFamilyContent))
+                        if (staffFamilyDict != null && staffFamilyDict.TryGetValue(Tuple.Create(target.PayEntity?.UniqueId, target.JkEntity?.LineDistinctionNumber), out var currentFamilyContent))
                         {
                             target.OperationType = currentFamilyContent.OperationType;
                             target.DirectionType = currentFamilyContent.DirectionType;
