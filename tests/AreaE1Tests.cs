@@ -91,7 +91,7 @@ namespace PayTests
             Assert.Contains("detail tab 就労情報: PCA人事管理→PCA給与", text);
             Assert.Contains("detail tab 住所: PCA人事管理→PCA給与" + Environment.NewLine + "  | 郵便番号 | 　 | 　160-0023", text);
             Assert.Contains("detail tab 社会保険・雇用保険: PCA人事管理→PCA給与" + Environment.NewLine + "  | 健康保険加入 | 　未加入 | 　加入", text);
-            Assert.Contains("detail tab 給与データ: PCA人事管理→PCA給与" + Environment.NewLine + "  |  | 2025/ 4/ 1 | 2025/ 4/ 1 | 金額が一致していません。 | PCA人事管理→PCA給与"
+            Assert.Contains("detail tab 給与データ: PCA人事管理→PCA給与" + Environment.NewLine + "  |  | 2025/ 4/ 1 | 2025/ 4/ 1 | 給与体系が一致していません。 | PCA人事管理→PCA給与"
                 + Environment.NewLine + "  | 基本給 | 　0 | 　300,000 |  | ", text);
             Assert.Contains("detail tab 家族: PCA人事管理→PCA給与" + Environment.NewLine + "  |  | - | 山田 花子 1958/ 3/10 | 氏名、生年月日が一致していません。 | PCA給与に追加", text);
             Assert.Contains("ButtonNext: 0002 佐藤 花子" + Environment.NewLine + "ButtonPrevious: 0001 山田 太郎", text);

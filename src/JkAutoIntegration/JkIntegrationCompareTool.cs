@@ -387,11 +387,11 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration {
             var taikeiChangePayList = BEJPStaffPay.FindTaikeiChangeStaffPayList(jkEntity.PayList);
             var staffPayStartDateList = taikeiChangePayList.Select((staffPay) => { return staffPay.StartDate; }).ToList();
             var jkSyncStandardDate = JkAutoIntegrationTool.FindContainsDate(staffPayStartDateList, syncStandardDate);
-            if (jkSyncStandardDate != IntDate.Empty) {
+            if (jkSyncStandardDate == IntDate.Empty) {
                 yield break;
             }
             var syncTargetStaffPay = taikeiChangePayList.FirstOrDefault((staffPay) => { return staffPay.StartDate == jkSyncStandardDate; });
-            var syncTargetCorssPayId = compareInfo.FindCrossKyuyoTaikeiId(syncTargetStaffPay.PayItemNameId);
+            var syncTargetCorssPayId = compareInfo.FindCrossKyuyoTaikeiId(syncTargetStaffPay == null ? -1 : syncTargetStaffPay.PayItemNameId);
             if (syncTargetCorssPayId != payEntity.Shain.KyuyoTaikeiId) {
                 var label = "給与体系";
                 BEKyuyoTaikei payKyuyoTaikei = null;
