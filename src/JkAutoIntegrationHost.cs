@@ -222,6 +222,13 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
                     result.ErrorLevel = BusinessErrorLevel.Information;
                     return result;
                 }
+
+                if (ret.IsRequiredVersionLater == false)
+                {
+                    result.SetErrorInfo(string.Empty, $"{JkAutoIntegrationDefine.JkAppName}のバージョンが連携に必要なバージョンより古いため、連携できません。");
+                    result.ErrorLevel = BusinessErrorLevel.Information;
+                    return result;
+                }
             }
 
             // ログオン処理で実行中のアプリケーション存在判定用変数
