@@ -503,7 +503,7 @@ namespace TORMETO.Pay.ClTools
         if (result.Status == BusinessStatus.Aborted)
         {
           TormetoBusinessErrorBox.Show(base.MainForm, result, this.Caption);
-          ret = false;
+          return false;
         }
 
         this.MasterInfo.Kaisha = this.m_KaishaCachedList[0].Clone();
