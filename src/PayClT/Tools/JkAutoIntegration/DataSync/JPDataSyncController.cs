@@ -440,7 +440,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             //既にロック済みの場合は、成功したことを表す値を返す
             if (m_LockedPayProcessDict.TryGetValue(masterType, out lockedProcess))
             {
-                if (lockedProcess != null || lockedProcess.Id > 0)
+                if (lockedProcess != null && lockedProcess.Id > 0)
                 {
                     return new BIExclusiveProcessResult { StartedProcess = lockedProcess };
                 }
@@ -468,7 +468,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             //既にロック済みの場合は、成功したことを表す値を返す
             if (m_LockedJkProcessDict.TryGetValue(masterType, out lockedProcess))
             {
-                if (lockedProcess != null || lockedProcess.Id > 0)
+                if (lockedProcess != null && lockedProcess.Id > 0)
                 {
                     return new BIExclusiveProcessResult { StartedProcess = lockedProcess };
                 }
