@@ -144,7 +144,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.ShakaiHoken
             bangoValue = StringTool.ToHankakuKana(bangoValue);  //健保の事業所番号チェック用半角変換
 
             // 固定長に変換
-            bangoValue = RecordTool.ConvertForUnicodeLength(bangoValue, 4);
+            bangoValue = RecordTool.ConvertForUnicodeLength(bangoValue, 10);
 
             return bangoValue;
         }
