@@ -607,7 +607,10 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             {
                 jkStaffPay.LineOperationType = (short)OperationType.Modify;
             }
-            jkStaffPay.PayItemNameId = payItemNameId;
+            if (jkStaffPay != null)
+            {
+                jkStaffPay.PayItemNameId = payItemNameId;
+            }
         }
 
         #endregion
