@@ -230,7 +230,10 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration
             {
                 IdList = jpStaffIdList,
             };
-            condition.JPStaffDataCondition.TargetItemGroupList.AddRange(targetItemGroupList);
+            if (targetItemGroupList != null)
+            {
+                condition.JPStaffDataCondition.TargetItemGroupList.AddRange(targetItemGroupList);
+            }
 
             var findResult = this.FindByCondition(condition);
 
