@@ -160,16 +160,16 @@ namespace TORMETO.Pay.ClTools
             Image image = null;
             if (extension == ImageFileFormat.Extensions.Icon)
             {
-                using (var icon = new Icon(fileName))
+                try
                 {
-                    try
+                    using (var icon = new Icon(fileName))
                     {
                         image = icon.ToBitmap();
                     }
-                    catch
-                    {
-                        return new ResizeImageResult() { Target = null, State = ResizeImageState.Failure };
-                    }
+                }
+                catch
+                {
+                    return new ResizeImageResult() { Target = null, State = ResizeImageState.Failure };
                 }
             }
             else
@@ -377,7 +377,7 @@ namespace TORMETO.Pay.ClTools
                     return binary;
                 }
 
-                return reducedValue;
+                return reducedValue ?? binary;
             }
         }
 
