@@ -247,6 +247,7 @@ namespace TORMETO.Pay.ClTools
                 var shuyaku = default(BEShuyaku);
                 if (shuyakuDictionary.TryGetValue(ptnCell.KoumokuCode, out shuyaku) == false)
                 {
+                    result.Add(string.Empty);
                     return;
                 }
 
