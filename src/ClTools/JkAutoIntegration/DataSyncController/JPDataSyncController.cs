@@ -276,7 +276,12 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             var dict = staff.ImageList.ToDictionary(target => target.BuiltinType);
             staffImageList.ForEach(image =>
             {
-                var payImage = dict[image.BuiltinType];
+                BEJPStaffImage payImage;
+                if (!dict.TryGetValue(image.BuiltinType, out payImage))
+                {
+                    staff.ImageList.Add(image);
+                    return;
+                }
                 payImage.Image = image.Image;
 
                 if (image.ImageHash?.Length > 0)

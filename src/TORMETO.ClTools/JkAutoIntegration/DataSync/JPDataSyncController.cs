@@ -646,13 +646,13 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync {
 
 			// 参照イメージ情報のハッシュを取得し、画像情報検索処理を行います。
 			var imageHashDict = jkEntity.ImageList.ToDictionary(target => target.BuiltinType, target => target.ImageHash);
-			var findResult = this.FindStaffImage(imageMasterTypeList, jkEntity.Id);
+			var findResult = this.FindStaffImage(notFoundTypeList, jkEntity.Id);
 			if (findResult.Status != BusinessStatus.Success) {
 				return findResult;
 			}
 
 			// ハッシュ、参照イメージ情報をそれぞれ給振情報に設定します。
-			findResult.Target.ForEach(target => target.ImageHash = imageHashDict[target.BuiltinType]);
+			findResult.Target.ForEach(target => target.ImageHash = imageHashDict.ContainsKey(target.BuiltinType) ? imageHashDict[target.BuiltinType] : target.ImageHash);
 			SetStaffImageByteData(jkEntity, findResult.Target);
 
 			return findResult;
