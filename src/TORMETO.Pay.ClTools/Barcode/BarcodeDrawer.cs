@@ -89,7 +89,7 @@ namespace TORMETO.Pay.ClTools
                 graph.Clear(Color.White);
                 DrawBarcode(
                     code,
-                    new RectangleF(preMargin, 0, img.Width, img.Height), 
+                    new RectangleF(preMargin, 0, img.Width - preMargin, img.Height), 
                     type,
                     graph, 
                     condition
