@@ -191,6 +191,7 @@ namespace TORMETO.Pay.ClTools
 
             var prePageUnit = m_Graphics.PageUnit;
             m_Graphics.PageUnit = GraphicsUnit.Pixel;
+            try {
 
             int firstIndex = 0;
             int lastIndex = m_Code.Length;
@@ -231,8 +232,11 @@ namespace TORMETO.Pay.ClTools
                 }
             }
 
-            m_Graphics.Transform = preMatrix;
-            m_Graphics.PageUnit = prePageUnit;
+            }
+            finally {
+                m_Graphics.Transform = preMatrix;
+                m_Graphics.PageUnit = prePageUnit;
+            }
         }
 
         /// <summary>
