@@ -298,7 +298,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
                     outOfIntegrationFamilyList.AddRange(nfuyouList);
 
                     IEnumerable<Tuple<string, string, IntDate>> candidateList = shainInfo.ShainFuyou
-                        .Where(fuyou => !newFuyouUniqueIdHash.Contains(fuyou.UniqueId))
+                        .Where(fuyou => newFuyouUniqueIdHash.Contains(fuyou.UniqueId))
                         .Select(fuyou => Tuple.Create(fuyou.Name.GetStartSubString(20).TrimEnd(), fuyou.Name.GetSubString(20, 20).TrimEnd(), fuyou.Birthday))
                         .Intersect(outOfIntegrationFamilyList);
 
