@@ -96,7 +96,13 @@ namespace TORMETO.Pay.ClTools.DenshiShinsei
                 return config;
             }
 
-            var element = XDocument.Load(path).Root.Element("Myna").Elements();
+            var mynaElement = XDocument.Load(path).Root.Element("Myna");
+            if (mynaElement == null)
+            {
+                return config;
+            }
+
+            var element = mynaElement.Elements();
             var elementDictionary = element.ToDictionary(element2 => element2.Name.ToString(), element2 => element2.Value);
             var configReader = new XmlConfigReader(elementDictionary);
 
