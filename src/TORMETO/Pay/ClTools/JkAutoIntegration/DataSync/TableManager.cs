@@ -399,7 +399,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.DataSync
             }
 
             // 通常の明細・ヘッダー行など
-            return getSpecifyColumnStyle(this.m_NarrowedDirectionTypes.Single());
+            return getSpecifyColumnStyle(this.m_NarrowedDirectionTypes.FirstOrDefault());
         }
 
         /// <summary>
