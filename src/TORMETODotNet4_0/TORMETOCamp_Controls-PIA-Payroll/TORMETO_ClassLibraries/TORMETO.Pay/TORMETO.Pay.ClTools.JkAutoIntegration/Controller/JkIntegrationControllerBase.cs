@@ -206,6 +206,10 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             {
                 if (jkStaffDic.TryGetValue(image.StaffId, out targetStaff))
                 {
+                    if (targetStaff.ImageList == null)
+                    {
+                        targetStaff.ImageList = new List<BEJPStaffImage>();
+                    }
                     targetStaff.ImageList.RemoveAll(target => target.BuiltinType == image.BuiltinType);
                     targetStaff.ImageList.Add(image);
                 }
@@ -433,7 +437,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
         {
             if (jkIdList == null || jkIdList.Count == 0)
             {
-                return UnlockPayItemName();
+                return UnlockStaff();
             }
 
             var hsJkId = new HashSet<int>(jkIdList);
