@@ -194,7 +194,8 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.StaffConnection {
             var staffStateDict = staffSyncFindResult.Target.ToDictionary(sync => sync.MasterId, sync => sync.JPPairMasterIdState);
             bool isMismatch = targetShainList.Exists(shain => staffDict.ContainsKey(shain.Shain.Code) && !EqualsByMultipleKey(shain, staffDict[shain.Shain.Code]));
             bool isOutOfIntegration = targetShainList.Exists(shain => staffDict.ContainsKey(shain.Shain.Code)
-                && staffStateDict?[staffDict[shain.Shain.Code].Id] == JPPairMasterIdState.OutOfIntegration);
+                && staffStateDict.ContainsKey(staffDict[shain.Shain.Code].Id)
+                && staffStateDict[staffDict[shain.Shain.Code].Id] == JPPairMasterIdState.OutOfIntegration);
             StaffConnectionListGuideType guideType;
             if (isMismatch && isOutOfIntegration) {
                 guideType = StaffConnectionListGuideType.ComplexPair;
