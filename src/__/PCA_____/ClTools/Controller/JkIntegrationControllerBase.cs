@@ -63,7 +63,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             {
                 var jkStartDateList = staff.PayList.Select(staffPay => staffPay.StartDate).ToList();
                 IntDate jkStartDateContainsToday = JkAutoIntegrationTool.FindContainsDate(jkStartDateList, IntDate.Today);
-                if (jkStartDateContainsToday == IntDate.Empty)
+                if (jkStartDateContainsToday != IntDate.Empty)
                 {
                     BEJPStaffPay targetStaffPay = staff.PayList.Find(staffPay => staffPay.StartDate == jkStartDateContainsToday);
                     if (targetStaffPay != null && targetStaffPay.PayItemNameId != -1)
