@@ -78,7 +78,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             UpdateDataCashStaffForModify(masterTypeList, result.Target);
 
             // 上記、上記より下が実行されたら、「JP_マスタ同期」を更新する
-            UpdateLocalJPMasterSync(masterTypeList.ToArray(), jpStaffList);
+            UpdateLocalJPMasterSync((masterTypeList == null) ? BusinessEntity.Shain.BEShainInformation.StaffJPIntegrationMasterTypes.ToArray() : masterTypeList.ToArray(), jpStaffList);
 
             return result;
         }
