@@ -275,7 +275,7 @@ namespace TORMETO.Pay.ClTools.JkAutoIntegration.Controller
             var createReserveLookup = (createList ?? new List<BEShainReserve>()).ToLookup(reserve => reserve.ShainId);
             var modifyReserveLookup = (modifyList ?? new List<BEShainReserve>()).ToLookup(reserve => reserve.ShainId);
             var eraseReserveLookup = (eraseList ?? new List<BEShainReserve>()).ToLookup(reserve => reserve.ShainId);
-            foreach (var shainId in pairPayMasterDictionary.Keys)
+            foreach (var shainId in pairPayMasterDictionary.Keys.Where(id => shainInfoDictionary.ContainsKey(id)))
             {
                 var pairMasterId = pairPayMasterDictionary[shainId].PairMasterId;
 
