@@ -111,7 +111,7 @@ namespace TORMETO.Pay.ClTools.DenshiShinseiTool.Record.ShakaiHoken
         {
             List<string> errorMessageList = new List<string>();
 
-            if (teishutsuMode != TeishutsuModes.Shaho)
+            if (teishutsuMode != TeishutsuModes.Kenpo)
             {
                 RecordTool.SetErrorMessage(errorMessageList, ShakaiHoken_Record_TodofukenCode.ErrorCheck(shakaiHoken));
                 RecordTool.SetErrorMessage(errorMessageList, ShakaiHoken_Record_GunshikuFugo.ErrorCheck(shakaiHoken));
