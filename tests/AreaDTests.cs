@@ -67,20 +67,22 @@ namespace PayTests
             var table = PayServer.Table<BEKyuyoTaikei>();
             table.Create(NewTaikei("01", "F1"));
             table.Create(NewTaikei("02", "F2"));
+            table.Create(NewTaikei("04", "F4"));
             var flags = KyuyoTaikeiAcquireFlags.Keisanshiki | KyuyoTaikeiAcquireFlags.Koumoku;
 
             // 最初の読込は給与体系を丸ごと取得します
             var first = new KyuyoTaikeiLoadFunction(flags, false, true, null);
             Assert.Equal(BusinessStatus.Success, first.EndLoad(first.BeginLoad("T", LoadMasterState.Standard)).Status);
             var last = (List<BEKyuyoTaikei>)first.LoadedEntity;
-            Assert.Equal(2, last.Count);
+            Assert.Equal(3, last.Count);
 
-            // 画面が持っている計算式に印を付けておき、サーバーでは 02 を変更し 03 を追加します
+            // 画面が持っている計算式に印を付けておき、サーバーでは 02 を変更し 03 を追加し 04 を削除します
             last.ForEach(t => t.Keisanshikis[0].Code = "cached");
             var changed = table.Get(2);
             changed.Keisanshikis[0].Code = "F2b";
             Assert.Equal(BusinessStatus.Success, table.Modify(changed, out _));
             table.Create(NewTaikei("03", "F3"));
+            table.Erase(3);
 
             var second = new KyuyoTaikeiLoadFunction(flags, false, true, last);
             Assert.Equal(BusinessStatus.Success, second.EndLoad(second.BeginLoad("T", LoadMasterState.Standard)).Status);
@@ -88,6 +90,7 @@ namespace PayTests
             Assert.Equal("cached", loaded["01"]);
             Assert.Equal("F2b", loaded["02"]);
             Assert.Equal("F3", loaded["03"]);
+            Assert.False(loaded.ContainsKey("04"));
             // 取得しなかった部分（計算テーブル）は、取得フラグがなければ作りません
             Assert.All((List<BEKyuyoTaikei>)second.LoadedEntity, t => Assert.Null(t.KeisanTables));
         }
