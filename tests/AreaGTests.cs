@@ -129,6 +129,33 @@ namespace PayTests
         }
 
         [Fact]
+        public void LossNoticeChecksThePensionOfficeAndWritesTheSocietysWholeOfficeNumber()
+        {
+            var shain = NewShain(1);
+            var soshitsu = new BEShikakuSoshitsuShain
+            {
+                Shain = shain.Shain,
+                ShainShaho = shain.ShainShaho,
+                ShainName = shain.ShainName,
+                ShikakuSoshitsu = new BEShikakuSoshitsu { ShahoSoshitsuGenin = ShahoSoshitsuGeninType.sibo, Deathday = new IntDate(20261115) },
+            };
+            soshitsu.ShainShaho.KenkoHokenSoshitsubi = new IntDate(20261116);
+            var condition = new DenshiShinseiShikakuSoshitsuCondition { ShikakuSoshitsuShain = new List<BEShikakuSoshitsuShain> { soshitsu } };
+            Fill(condition, TeishutsuModes.Shaho);
+            condition.ShakaiHoken.ShakaiHokenJoho.NenkinJigyoshoNum = 0;
+
+            var shaho = DenshiShinseiData.CreateShahoSoshitsu(condition, CreateDate);
+            condition.TeishutuMode = TeishutsuModes.Kenpo;
+            condition.ShakaiHoken.ShakaiHokenJoho.KenkoJigyoshoNum = "123456";
+            var kenpo = DenshiShinseiData.CreateShahoSoshitsu(condition, CreateDate);
+
+            Assert.Equal(0, shaho.DataCount);
+            Assert.Contains("　「社会保険の登録」で厚生年金保険の「事業所番号」が設定されていません。", shaho.ErrorList);
+            Assert.Equal(1, kenpo.DataCount);
+            Assert.Contains(kenpo.Data.Split(new[] { "\r\n" }, System.StringSplitOptions.None), line => line.StartsWith("123456,003,"));
+        }
+
+        [Fact]
         public void KoyoReacquisitionNeedsTheInsuredNumberAndWritesTheChangedName()
         {
             var saishutoku = Shutoku(NewShain(1));
