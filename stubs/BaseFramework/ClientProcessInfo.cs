@@ -1,7 +1,7 @@
 // Stand-in for TORMETO.BaseFramework.ClientProcessInfo of the maker's framework: what the host program hands to a
 // client tool about itself (program id, caller id, caption) and its call receiver (the host process, the logged-on
 // Pay user and data area, the account to use toward an integrated application, the menu). The host fills it in.
-// Other areas add the members they use through partial declarations.
+// Other stand-in files add the members they use through partial declarations.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,5 @@
 // Stand-in for the table controls of the maker's UI library (TORMETO.Controls: TormetoView, TormetoTable and their
-// columns, cells, row styles and events) that the data sync dialogs (area E1) use. A working WinForms grid: each
+// columns, cells, row styles and events) that the data sync dialogs use. A working WinForms grid: each
 // body cell of the columns is one grid column; the grid asks DemandCellData for every cell's value and row style
 // (and keeps what it was given until UpdateTable / RedrawRow), edits of check box and combo cells are kept as the
 // cell's value, and the grid raises the cell events (CellValueChanged, ValidatedCell, EnterInputRow, ClickButtonCell,

@@ -1,5 +1,5 @@
 // Stand-in for the parts of the maker's UI library (TORMETO.Controls / TORMETO.UITools) that the data sync dialogs
-// (area E1) use beyond what earlier areas brought: a labelled combo box, the tab control's showing of a chosen set of
+// use beyond what the other stand-in files hold: a labelled combo box, the tab control's showing of a chosen set of
 // pages, and the wait dialog's cancel request and owner as the worker sees them.
 using System;
 using System.Collections.Generic;

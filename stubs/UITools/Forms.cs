@@ -1,6 +1,6 @@
-// Stand-in for the forms of the maker's UI library TORMETO.UITools that the e-Gov electronic application (area H)
+// Stand-in for the forms of the maker's UI library TORMETO.UITools that the e-Gov electronic application
 // uses: the dialog base (OK / cancel / help buttons, F5 and Esc, a status bar with the focused control's message),
-// the screen base, the answers of the question message box per UI thread (stubs/AreaJ/MessageBoxes.J.cs asks them),
+// the screen base, the answers of the question message box per UI thread (stubs/UITools/MessageBoxes.QuestionForm.cs asks them),
 // and the wait-cursor scope.
 using System;
 using System.Collections.Generic;

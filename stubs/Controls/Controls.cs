@@ -1,5 +1,5 @@
 // Stand-in for the controls of the maker's UI library TORMETO.Controls that the e-Gov electronic application
-// (area H) uses: working WinForms controls (labels, check boxes, text boxes with a label, a path box with a browse
+// uses: working WinForms controls (labels, check boxes, text boxes with a label, a path box with a browse
 // button, a date box, panels, a tab control, the function-key bar and the command manager that routes menu, tool bar
 // and function-key clicks to one Command event).
 using System;

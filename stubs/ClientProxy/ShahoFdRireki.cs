@@ -1,4 +1,4 @@
-// Stand-in for the TORMETO.Pay.ClientProxy proxy that the e-Gov electronic application (area H) calls to register the
+// Stand-in for the TORMETO.Pay.ClientProxy proxy that the e-Gov electronic application calls to register the
 // social-insurance FD history (社保FD履歴) on the Pay server: it stores the entity in the in-memory Pay server's table.
 using TORMETO.BaseFramework;
 using TORMETO.Pay.BusinessEntity.Master;

@@ -1,6 +1,6 @@
 // Stand-in for more of the maker's UI library TORMETO.UITools: the question form of TormetoMessageBox (an instance
 // with text, caption and an optional "don't show again" check box), recorded like the other boxes
-// (stubs/AreaK/MessageBoxes.cs) and answered by the user: the answers the host queued (MessageBoxRecord.Answer),
+// (stubs/UITools/MessageBoxes.cs) and answered by the user: the answers the host queued (MessageBoxRecord.Answer),
 // or a real dialog when the host asks for dialogs. Also TormetoBusinessErrorBox without a caption, the printer
 // settings entity and WakeupAndForeground.
 using System;

@@ -1,4 +1,4 @@
-// Stand-in for the Pay server's write side that the data sync (area E1) calls through TORMETO.Pay.ClientProxy:
+// Stand-in for the Pay server's write side that the data sync calls through TORMETO.Pay.ClientProxy:
 // creating, modifying and re-coding staff (one or a batch; a code another staff uses is refused; a batch is checked
 // whole before any row is written), adding / modifying / erasing staff reserves, modifying, re-coding and erasing
 // posts, and writing a department tree in one batch (an erased department's sync rows go with it). Rows are kept in

@@ -2,7 +2,7 @@
 // starts another client program of the host with a kick parameter, the started program talks back to the program that
 // kicked it through NotifyUpdate, and UpdateMultipleClients tells running programs that their caller has taken the
 // data in. The host knows the programs it can start (here: P340, the social-insurance check screen of the Pay
-// program, a plain stand-in in ShahoTaishoCheckProgram.K2.cs). Also TormetoMessageBox.ShowLaunchResult of TORMETO.UITools.
+// program, a plain stand-in in stubs/ClCommon/ShahoTaishoCheckProgram.cs). Also TormetoMessageBox.ShowLaunchResult of TORMETO.UITools.
 using System;
 using System.Collections.Generic;
 using System.Linq;

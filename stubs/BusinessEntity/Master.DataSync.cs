@@ -1,5 +1,5 @@
-// Stand-in for parts of TORMETO.Pay.BusinessEntity.Master that the data sync (area E1) uses: the post and pay-system
-// search conditions narrowed to a list of ids (the proxies' Find in stubs/AreaJ/MasterProxies.J.cs keeps only those ids),
+// Stand-in for parts of TORMETO.Pay.BusinessEntity.Master that the data sync uses: the post and pay-system
+// search conditions narrowed to a list of ids (the proxies' Find in stubs/ClientProxy/MasterProxies.cs keeps only those ids),
 // and the refresh of a master holder with every master another holder holds.
 using System.Collections.Generic;
 using TORMETO.BaseFramework;

@@ -1,4 +1,4 @@
-// Stand-in for the Pay server parts that the staff connection (area E2) calls through TORMETO.Pay.ClientProxy:
+// Stand-in for the Pay server parts that the staff connection calls through TORMETO.Pay.ClientProxy:
 // the log-on Pay area user, getting a staff record with a record lock (BEExclusiveRecord, released through
 // CPExclusiveRecordFactory), erasing a staff (with its sync rows), changing a staff code (a code another staff holds is refused),
 // the staff images and reservations, and the id / master-id conditions of the finds. Everything is kept in the

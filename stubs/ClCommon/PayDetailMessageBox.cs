@@ -1,5 +1,5 @@
 // Stand-in for TORMETO.Pay.ClCommon.PayDetailMessageBox: a message with a detail text (the staff the data sync left
-// out and why). It is recorded like the other message boxes (stubs/AreaK/MessageBoxes.cs) and shown when the host asks.
+// out and why). It is recorded like the other message boxes (stubs/UITools/MessageBoxes.cs) and shown when the host asks.
 using System;
 using System.Windows.Forms;
 using TORMETO.UITools;

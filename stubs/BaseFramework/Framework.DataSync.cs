@@ -1,4 +1,4 @@
-// Stand-in for the maker's framework helpers the data sync's detail dialog and check-in-advance dialog (area E1) call:
+// Stand-in for the maker's framework helpers the data sync's detail dialog and check-in-advance dialog call:
 // the per-application work folder under the user's temp folder, directory checks and removal, running a file action
 // with its I/O failures turned into TormetoFileIOException, and putting copied text on the clipboard.
 using System;

@@ -1,4 +1,4 @@
-// Stand-in for the Pay server parts that the data sync (area E1) calls through TORMETO.Pay.ClientProxy and the
+// Stand-in for the Pay server parts that the data sync calls through TORMETO.Pay.ClientProxy and the
 // framework's exclusive records: locking a whole master or a batch of its records for the sync (a record another
 // caller holds is refused; one the caller already holds is a repeated lock), releasing a batch of locks, the result
 // types these return, the batch-modify result, and the default refund / collection setting (還付徴収設定) a new staff

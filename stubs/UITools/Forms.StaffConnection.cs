@@ -1,5 +1,5 @@
 // Stand-in for the parts of the maker's UI library (TORMETO.UITools / TORMETO.Controls) that the staff connection
-// dialogs (area E2) use beyond what earlier areas brought: the dialog's help request (F1 / help button -> OnHelp),
+// dialogs use beyond what the other stand-in files hold: the dialog's help request (F1 / help button -> OnHelp),
 // its layout hook and loaded flag, the command manager's UpdateCommandUI (raised when the UI is idle, so a command
 // item's Enabled follows the state of the screen), the guide label's height mode, and the trimming / zero filling
 // that a code text box applies when its input is completed.

@@ -10,17 +10,17 @@ namespace TORMETO.Pay.Tools
         /// <summary>元号（数値が元号の順番：明治 0、大正 1、昭和 2、平成 3、令和 4）。</summary>
         public enum TORMETOEra
         {
-            /// <summary>元号なし（area H の送信画面が「制限なし」に使います）。</summary>
+            /// <summary>元号なし（e-Gov の送信画面が「制限なし」に使います）。</summary>
             [EnumFieldText("")]
             Unknown = -1,
-            /// <summary>昭和（area H の送信画面が「平成より前」の文言に使います）。</summary>
+            /// <summary>昭和（e-Gov の送信画面が「平成より前」の文言に使います）。</summary>
             [EnumFieldText("昭和")]
             Showa = 2,
             [EnumFieldText("平成")]
             Heisei = 3,
             [EnumFieldText("令和")]
             Reiwa = 4,
-            /// <summary>e-Gov の届書で使える最新の元号（area H）。</summary>
+            /// <summary>e-Gov の届書で使える最新の元号。</summary>
             [EnumFieldText("令和")]
             EGov = Reiwa,
         }

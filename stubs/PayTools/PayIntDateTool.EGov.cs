@@ -1,5 +1,5 @@
-// Stand-in for more of the date tool of TORMETO.Pay.Tools (stubs/AreaG/PayIntDateTool.cs) that
-// the e-Gov electronic application (area H) calls: the era and the year of a date in the eras e-Gov's forms know.
+// Stand-in for more of the date tool of TORMETO.Pay.Tools (stubs/PayTools/PayIntDateTool.cs) that
+// the e-Gov electronic application calls: the era and the year of a date in the eras e-Gov's forms know.
 using System;
 using System.ComponentModel;
 using TORMETO.BaseFramework;

@@ -1,4 +1,4 @@
-// Stand-in for parts of TORMETO.Pay.BusinessEntity.Shain that the data sync (area E1) reads and writes: the search
+// Stand-in for parts of TORMETO.Pay.BusinessEntity.Shain that the data sync reads and writes: the search
 // conditions of staff reserves (by a list of staff and of reserve items) and of staff images (by image types), and the
 // copy of a staff's information onto another without its master references (department, post, pay system, pay day),
 // and a dependant's name for display (Pay keeps the family name in the first 20 characters and the given name after it).

@@ -1,5 +1,5 @@
 // Stand-in for the list parts of the maker's UI library TORMETO.UITools / TORMETO.Controls that the staff connection
-// dialogs (area E2) use: a virtual-mode list view (TormetoListView, a WinForms ListView), the helper that binds a list of
+// dialogs use: a virtual-mode list view (TormetoListView, a WinForms ListView), the helper that binds a list of
 // row entities to it (ListViewHelper: columns from ListItem definitions, virtual items, sort by column, selection),
 // the column definitions (ListItem / ListItemCollection / EntityItem) and the ordered comparer base (OrderedComparer),
 // plus the control size unit that scales column widths to the font.

@@ -1,7 +1,7 @@
 // Stand-in for the parts of the maker's framework TORMETO.BaseFramework that the e-Gov electronic application
-// (area H) calls, beside the other areas' parts: ClientGuid and the app options of ClientProcessInfo, Tool / StringTool /
+// calls, beside the parts the other stand-in files hold: ClientGuid and the app options of ClientProcessInfo, Tool / StringTool /
 // DateTime helpers, the XML config reader, the web proxy settings, the text file reader of the submission-destination
-// dictionaries, the roaming user profile (on area J's profile), the data-area fields and a few result and entity interfaces.
+// dictionaries, the roaming user profile (on the common profile of stubs/BaseFramework/Framework.Reports.cs), the data-area fields and a few result and entity interfaces.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -224,7 +224,7 @@ namespace TORMETO.BaseFramework
     }
 
     /// <summary>
-    /// 利用者のローミングプロファイル：area J の共通プロファイル（メモリ上の設定）を、ClientProcessInfo の利用者と保存単位ごとに持ちます。
+    /// 利用者のローミングプロファイル：共通プロファイル（メモリ上の設定）を、ClientProcessInfo の利用者と保存単位ごとに持ちます。
     /// </summary>
     public partial class ProfileSettings
     {

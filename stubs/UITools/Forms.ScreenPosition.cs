@@ -1,4 +1,4 @@
-// Stand-in for the parts of TORMETO.UITools.TormetoDialog that the data sync dialogs (area E1) use: keeping the dialog
+// Stand-in for the parts of TORMETO.UITools.TormetoDialog that the data sync dialogs use: keeping the dialog
 // inside the working area of its screen, and the automatic start position (a dialog placed by hand is moved inside
 // the screen when it is shown, unless the caller turns this off and places it itself).
 using System;

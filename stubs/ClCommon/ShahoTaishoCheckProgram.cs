@@ -1,7 +1,7 @@
 // Stand-in for program P340 of the Pay program (the social-insurance target check screen, 社会保険対象者チェック) and its
 // kick contract in TORMETO.Pay.ClCommon (P340KickCondition / P340KickSeparateTsukiCodeCondition that a caller starts it
 // with, P340KickDeleteShainShahoCheckRirekiResult and P340KickEndResult that it sends back). A plain stand-in, started
-// by the launcher (ClientLauncher.K2.cs): it reads the staff and the findings of the Pay server stand-in
+// by the launcher (stubs/BaseFramework/ClientLauncher.cs): it reads the staff and the findings of the Pay server stand-in
 // (CPShahoTaishoCheckInfo: age-based insurance changes, the next standard pay that has come due), does what the person
 // at the screen would do (sets the care-insurance flag the findings name, records the check history of each staff with
 // findings, erases the history of staff with none), sends the NotifyUpdate messages to the program that kicked it, and

@@ -1,5 +1,5 @@
 // Stand-in for the part of the Pay entities (TORMETO.Pay.BusinessEntity.Master) that the Mynaportal electronic
-// application (area I) reads: BEDenshiShinsei, the common base of the electronic-application parts of the social and
+// application reads: BEDenshiShinsei, the common base of the electronic-application parts of the social and
 // employment insurance settings, with the applicant's telephone and mail address the Mynaportal login sends; the
 // health-insurance-society (健康保険組合) items of BEShakaiHokenDenshiShinsei that the Mynaportal input form carries.
 using System;

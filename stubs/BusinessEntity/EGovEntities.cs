@@ -1,5 +1,5 @@
 // Stand-in for the entities of the Pay program (TORMETO.Pay.BusinessEntity.*) that the e-Gov electronic application
-// (area H) reads and writes: social / employment insurance settings with their electronic-application parts, the
+// reads and writes: social / employment insurance settings with their electronic-application parts, the
 // labour-insurance declaration settings, the FD history, data areas, and the Pay program's data checker and converter.
 // Plain property classes with the members that src reads and writes.
 using System;

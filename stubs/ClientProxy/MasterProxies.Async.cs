@@ -1,7 +1,7 @@
 // Stand-in for the asynchronous forms (BeginXxx / EndXxx, the .NET asynchronous programming model) of the Pay server
 // proxies of TORMETO.Pay.ClientProxy that the load helpers and load functions call: each Begin runs the proxy's own
 // synchronous call on the thread pool and returns the task as the IAsyncResult; End waits for it and returns its result.
-// Also the masters whose proxies the load code reaches and area J did not need: staff images, staff reservations,
+// Also the masters whose proxies the load code reaches and MasterProxies.cs does not hold: staff images, staff reservations,
 // monthly wage input, and the staff lock that ShainOrderDateLoadFunction takes.
 using System;
 using System.Collections.Generic;
