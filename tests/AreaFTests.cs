@@ -187,14 +187,14 @@ namespace PayTests
         private static HostData Load(string name, Action<JObject> change)
         {
             var data = JkTestData.Load(JkTestData.Write(name, change));
-            AreaCJobs.LoadPay(data);
+            JkAutoIntegrationJobs.LoadPay(data);
             return data;
         }
 
         /// <summary>A web-API caller's controller, initialized.</summary>
         private static JkAutoIntegrationControllerForAPI Controller(HostData data)
         {
-            var controller = new JkAutoIntegrationControllerForAPI(AreaFJobs.CreateProcessInfo(data), data.JkApi.Masters, true) { ErrorCode = AreaFJobs.ErrorCodePrefix };
+            var controller = new JkAutoIntegrationControllerForAPI(JkApiJobs.CreateProcessInfo(data), data.JkApi.Masters, true) { ErrorCode = JkApiJobs.ErrorCodePrefix };
             Assert.Equal(BusinessStatus.Success, controller.Initialize().Status);
             return controller;
         }

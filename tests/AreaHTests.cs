@@ -103,7 +103,7 @@ namespace PayTests
         {
             var output = new StringWriter();
             var host = new HostContext(HostData.Load(HostRun.SampleData), output);
-            using (var run = new AreaHJobs.EGovRun(host, false))
+            using (var run = new EGovJobs.EGovRun(host, false))
             {
                 BusinessResult found = null;
                 var script = new UiScript(text => true)

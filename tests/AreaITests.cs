@@ -142,7 +142,7 @@ namespace PayTests
         {
             var output = new StringWriter();
             var host = new HostContext(HostData.Load(HostRun.SampleData), output);
-            using (var run = new AreaIJobs.MynaRun(host, false))
+            using (var run = new MynaportalJobs.MynaRun(host, false))
             {
                 var script = run.SendScript(false)
                     .Then("DenshiShinseiSendForm", form => UiScript.Field<ToolStripItem>(form, "ToolItemCertificate").PerformClick())
@@ -168,7 +168,7 @@ namespace PayTests
         {
             var output = new StringWriter();
             var host = new HostContext(HostData.Load(HostRun.SampleData), output);
-            using (var run = new AreaIJobs.MynaRun(host, false))
+            using (var run = new MynaportalJobs.MynaRun(host, false))
             {
                 var configPath = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "TORMETO.Pay.EGovApi.config");
                 var config = XDocument.Load(configPath);

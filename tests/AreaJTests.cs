@@ -132,7 +132,7 @@ namespace PayTests
         private static TestReportController NewController()
         {
             var data = PayHost.HostData.Load(HostRun.SampleData);
-            PayHost.AreaJJobs.FillServer(data);
+            PayHost.ReportJobs.FillServer(data);
             var info = new ClientProcessInfo { AppId = "PayTest", ProgramId = "P540", CallerId = "P540", Caption = "テスト帳票" };
             return new TestReportController(new PayHost.ReportMainForm(info));
         }

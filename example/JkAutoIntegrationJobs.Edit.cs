@@ -10,7 +10,7 @@ using TORMETO.Pay.ClTools.JkAutoIntegration.Controller;
 
 namespace PayHost
 {
-    public static partial class AreaCJobs
+    public static partial class JkAutoIntegrationJobs
     {
         private static readonly List<JPIntegrationMasterType> s_EditMasters = new List<JPIntegrationMasterType>
         {

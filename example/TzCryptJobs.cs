@@ -6,7 +6,7 @@ using TORMETO.Pay.ClTools;
 namespace PayHost
 {
     /// <summary>Jobs of the TzCrypt file encryption.</summary>
-    public static class AreaLJobs
+    public static class TzCryptJobs
     {
         /// <summary>
         /// crypt: TzCryptTools.Encrypt of a text to a file with a password, then Decrypt of that file

@@ -14,13 +14,13 @@ using TORMETO.Stubs.Myna;
 namespace PayHost
 {
     /// <summary>
-    /// Jobs of area I, the Mynaportal electronic application: the send form with the Mynaportal as destination (login by
+    /// Jobs of the Mynaportal electronic application: the send form with the Mynaportal as destination (login by
     /// certificate or by gBizID), the inquiry of what was sent, the update of the user's certificate. Each run starts its
     /// own Mynaportal API stand-in (the config file's Myna section points at it), uses the e-Gov run's data, certificates
     /// (A: the user's, C: a renewed one) and attachment, and plays the person at the screen.
     /// The argument "trial" runs with the app option Trial (the demo proxy, no server).
     /// </summary>
-    public static class AreaIJobs
+    public static class MynaportalJobs
     {
         /// <summary>myna-send [gbiz|trial]: the send form for the procedures of the data file, logging in by certificate A (or by gBizID).</summary>
         public static int Send(HostContext host, string[] args)
@@ -166,7 +166,7 @@ namespace PayHost
                 Data = host.Data.Myna;
                 host.Data.EGov.TodokeFlag = Data.TodokeFlag;
                 host.Data.EGov.KoyoHokenDenshiShinsei.AnteishoId = Data.AnteishoId;
-                Inner = new AreaHJobs.EGovRun(host, trial) { SendType = DenshiShinseiSendType.Myna };
+                Inner = new EGovJobs.EGovRun(host, trial) { SendType = DenshiShinseiSendType.Myna };
                 if (!trial)
                 {
                     m_Server = MynaApiServer.Start();
@@ -208,7 +208,7 @@ namespace PayHost
             }
 
             /// <summary>The e-Gov run whose data, certificates, process information and send form the Mynaportal jobs use.</summary>
-            public AreaHJobs.EGovRun Inner { get; }
+            public EGovJobs.EGovRun Inner { get; }
             public MynaHostData Data { get; }
             /// <summary>Whether the run plays the trial version (the demo proxy, no server).</summary>
             public bool Trial => m_Server == null;

@@ -10,7 +10,7 @@ using TORMETO.Pay.ClTools.JkAutoIntegration.Controller;
 
 namespace PayHost
 {
-    public static partial class AreaCJobs
+    public static partial class JkAutoIntegrationJobs
     {
         /// <summary>
         /// jk-compare: compares Pay's and Jk's sync ids (CompareMasterSync) and data (the sync-info creators and the

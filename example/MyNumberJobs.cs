@@ -6,7 +6,7 @@ using TORMETO.Pay.ClTools;
 namespace PayHost
 {
     /// <summary>Jobs of the link with the My Number application Mn.</summary>
-    public static class AreaMJobs
+    public static class MyNumberJobs
     {
         /// <summary>mynumber: LogOnSystem and the product-service licence query; "not licensed" stops the job as the code does.</summary>
         public static int MyNumber(HostContext host, string[] args)

@@ -5,7 +5,7 @@ using TORMETO.Pay.BusinessEntity.Shain;
 
 namespace PayHost
 {
-    /// <summary>The data file's section for the sessionless (API) link with Jk (area F).</summary>
+    /// <summary>The data file's section for the sessionless (API) link with Jk.</summary>
     public partial class HostData
     {
         /// <summary>What the web-API caller of jk-api sends.</summary>

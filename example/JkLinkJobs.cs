@@ -10,7 +10,7 @@ using TORMETO.Pay.ClTools.JkAutoIntegration;
 namespace PayHost
 {
     /// <summary>Jobs of the link with the HR application Jk: starting the link, reading and writing the Jk masters.</summary>
-    public static class AreaBJobs
+    public static class JkLinkJobs
     {
         /// <summary>jk-link: the start and end of the link, step by step, as a Pay program runs them.</summary>
         public static int JkLink(HostContext host, string[] args)

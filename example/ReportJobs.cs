@@ -17,8 +17,8 @@ using TORMETO.UITools;
 
 namespace PayHost
 {
-    /// <summary>Jobs of area J: a report with Code39 barcodes, report designs, item formatting.</summary>
-    public static class AreaJJobs
+    /// <summary>Jobs of the reports: a report with Code39 barcodes, report designs, item formatting.</summary>
+    public static class ReportJobs
     {
         private const string AppId = "Pay";
         private const string ReportProgramId = "P540";

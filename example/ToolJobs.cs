@@ -10,7 +10,7 @@ using TORMETO.Pay.ClTools;
 namespace PayHost
 {
     /// <summary>Jobs of the foundation tools: periods, payment rounds, images, staff age.</summary>
-    public static class AreaAJobs
+    public static class ToolJobs
     {
         /// <summary>kikan: PayKikanStringCreater for the rounds named on the command line.</summary>
         public static int Kikan(HostContext host, string[] args)

@@ -16,7 +16,7 @@ namespace PayHost
     /// The sessionless (API) link with Jk, run the way a web-API caller runs it: a process info instead of a client
     /// process, a Jk session per request carrying its user, then the controller's checks and writes.
     /// </summary>
-    public static class AreaFJobs
+    public static class JkApiJobs
     {
         /// <summary>The error-code prefix the web-API caller gives the controller.</summary>
         public const string ErrorCodePrefix = "API";
@@ -29,7 +29,7 @@ namespace PayHost
         public static int JkApi(HostContext host, string[] args)
         {
             var output = host.Output;
-            AreaCJobs.LoadPay(host.Data);
+            JkAutoIntegrationJobs.LoadPay(host.Data);
             var info = CreateProcessInfo(host.Data);
             if (!CallerSession(host, info))
             {
@@ -338,6 +338,6 @@ namespace PayHost
             return sync == null ? " (no sync id)" : string.Format(" (sync {0})", sync.SyncId.ToString().Substring(28));
         }
 
-        private static string Outcome(BusinessResult result) => AreaCJobs.Outcome(result);
+        private static string Outcome(BusinessResult result) => JkAutoIntegrationJobs.Outcome(result);
     }
 }

@@ -20,7 +20,7 @@ namespace PayHost
         public string CertificatePassword { get; set; } = "pass1234";
         public TeishutsuModes TeishutsuModes { get; set; }
         public string FdLayoutVersion { get; set; }
-        /// <summary>送信する届書。データは area G の組み立て（DenshiShinseiData）で DenshiShinsei の社員から作ります。</summary>
+        /// <summary>送信する届書。データは電子申請の CSV の組み立て（DenshiShinseiData）で DenshiShinsei の社員から作ります。</summary>
         public TodokeFlag TodokeFlag { get; set; }
         /// <summary>社会保険の登録の電子申請の項目（申請者・連絡先・提出先）。</summary>
         public BEShakaiHokenDenshiShinsei ShakaiHokenDenshiShinsei { get; set; } = new BEShakaiHokenDenshiShinsei();

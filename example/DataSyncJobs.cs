@@ -14,8 +14,8 @@ using TORMETO.UITools;
 
 namespace PayHost
 {
-    /// <summary>Jobs of area E1: the data sync dialog ("連動データの同期") that RepairMasterSync opens.</summary>
-    public static class AreaE1Jobs
+    /// <summary>Jobs of the data sync dialog ("連動データの同期") that RepairMasterSync opens.</summary>
+    public static class DataSyncJobs
     {
         /// <summary>The tabs of the sync dialog in order: the master, the tab page field, the page field.</summary>
         private static readonly (string Master, string Tab, string Page)[] s_Tabs =
@@ -50,7 +50,7 @@ namespace PayHost
         {
             var data = host.Data;
             LoadDataSync(data);
-            var clientInfo = AreaDJobs.ScreenClientInfo(data);
+            var clientInfo = MasterLoadJobs.ScreenClientInfo(data);
             clientInfo.ProgramId = "P110";
             clientInfo.Caption = "人事連動設定";
             int exitCode = 0;
@@ -62,16 +62,16 @@ namespace PayHost
                 AddSyncDialogStep(host, args, script, () => controller);
                 script.Run(() =>
                 {
-                    using (AreaDJobs.PrintMessages(host))
+                    using (MasterLoadJobs.PrintMessages(host))
                     using (var form = new Form { Text = clientInfo.Caption })
                     {
                         form.Show();
-                        host.Output.WriteLine("Initialize: {0}", AreaCJobs.Outcome(controller.Initialize()));
+                        host.Output.WriteLine("Initialize: {0}", JkAutoIntegrationJobs.Outcome(controller.Initialize()));
                         var started = controller.StartUp(Enum.GetValues(typeof(JPIntegrationMasterType)).Cast<JPIntegrationMasterType>().ToList());
                         host.Output.WriteLine("StartUp: Comp in sync: {0}", started.IsCompSynced ? "yes" : "no");
                         var masters = controller.AutoFlagDict.Where(flag => flag.Value == AutoIntegrationFlag.Valid).Select(flag => flag.Key).ToList();
                         var compared = controller.CompareMasterSync(masters, form);
-                        host.Output.WriteLine("compared {0}: {1}; not in sync: {2}", string.Join(",", masters), AreaCJobs.Outcome(compared), compared.Target.ExistsNotSyncData() ? "yes" : "no");
+                        host.Output.WriteLine("compared {0}: {1}; not in sync: {2}", string.Join(",", masters), JkAutoIntegrationJobs.Outcome(compared), compared.Target.ExistsNotSyncData() ? "yes" : "no");
                         var updates = new JPDataSyncController(controller, clientInfo).RepairMasterSync(form, compared.Target, true);
                         updates.ForEach(update => host.Output.WriteLine("update information: {0} {1}: {2}", update.IsKaisha ? "Kaisha" : update.IsYakushoku ? "Yakushoku"
                             : update.IsKyuyoTaikei ? "KyuyoTaikei" : update.IsBumon ? "Bumon" : "Shain", update.Id, update.GetRequestUpdateState()));
@@ -189,7 +189,7 @@ namespace PayHost
             var data = host.Data;
             LoadDataSync(data);
             int exitCode = 0;
-            var clientInfo = AreaDJobs.ScreenClientInfo(data);
+            var clientInfo = MasterLoadJobs.ScreenClientInfo(data);
             ShainInputController controller = null;
             var script = new UiScript(text => true);
             var logBefore = PayServer.Table<OperationLogEntry>().Find().Count;
@@ -197,9 +197,9 @@ namespace PayHost
             addSteps(script, () => controller.JkAutoIntegrationController);
             script.Run(() =>
             {
-                using (AreaDJobs.PrintMessages(host))
+                using (MasterLoadJobs.PrintMessages(host))
                 using (var form = new InputMainForm(host.Output))
-                using (controller = new ShainInputController(form, clientInfo, AreaDJobs.ScreenKijunbi(data), host.Output))
+                using (controller = new ShainInputController(form, clientInfo, MasterLoadJobs.ScreenKijunbi(data), host.Output))
                 {
                     if (!controller.Load())
                     {
@@ -234,19 +234,19 @@ namespace PayHost
         /// <summary>After the sync: the program locks, the masters compared again, and the operation log written since <paramref name="logBefore"/>.</summary>
         private static void PrintAfterSync(HostContext host, JkAutoIntegrationController jk, List<JPIntegrationMasterType> masters, Form owner, int logBefore)
         {
-            AreaCJobs.PrintProgramLocks(host, "program locks after the sync");
+            JkAutoIntegrationJobs.PrintProgramLocks(host, "program locks after the sync");
             var compared = jk.CompareMasterSync(masters, owner);
-            host.Output.WriteLine("compared again: {0}; not in sync: {1}", AreaCJobs.Outcome(compared), compared.Target.ExistsNotSyncData() ? "yes" : "no");
-            AreaCJobs.PrintSyncData(host, "Pay", compared.Target.PayData);
-            AreaCJobs.PrintSyncData(host, "Jk", compared.Target.JkData);
+            host.Output.WriteLine("compared again: {0}; not in sync: {1}", JkAutoIntegrationJobs.Outcome(compared), compared.Target.ExistsNotSyncData() ? "yes" : "no");
+            JkAutoIntegrationJobs.PrintSyncData(host, "Pay", compared.Target.PayData);
+            JkAutoIntegrationJobs.PrintSyncData(host, "Jk", compared.Target.JkData);
             PayServer.Table<OperationLogEntry>().Find().Skip(logBefore).ToList().ForEach(entry => host.Output.WriteLine("operation log: {0} {1} {2}", entry.Log.ProgramName, entry.Log.Type, entry.Log.Summary));
         }
 
         /// <summary>The Pay program's database of the screen (with a sync id for every staff master) and the log-on Pay user.</summary>
         private static void LoadDataSync(HostData data)
         {
-            AreaDJobs.FillScreenServer(data);
-            AreaE2Jobs.FillStaffSyncIds(data);
+            MasterLoadJobs.FillScreenServer(data);
+            StaffConnectionJobs.FillStaffSyncIds(data);
             data.DataSync.ShainReserve.ForEach(reserve => PayServer.Table<BEShainReserve>().Create(reserve));
             PayServer.Table<BEPayAreaUser>().Create(data.StaffConnection.PayAreaUser);
         }
@@ -266,7 +266,7 @@ namespace PayHost
                 host.Data.StaffConnection.Choices.TryGetValue(code, out var choice);
                 script.Then("StaffConnectionListDialog", form =>
                 {
-                    AreaE2Jobs.SelectRow(form, code);
+                    StaffConnectionJobs.SelectRow(form, code);
                     host.Output.WriteLine("connect {0}: {1}", code, choice);
                     if (choice == "cancel")
                     {
@@ -277,7 +277,7 @@ namespace PayHost
                 });
                 if (choice != "cancel")
                 {
-                    script.Then("StaffConnectionIndividualDialog", form => AreaE2Jobs.Choose(host, form, choice));
+                    script.Then("StaffConnectionIndividualDialog", form => StaffConnectionJobs.Choose(host, form, choice));
                 }
             }
         }
@@ -292,7 +292,7 @@ namespace PayHost
             {
                 if (e.Text.EndsWith("の同期が正常に終了しました。", StringComparison.Ordinal))
                 {
-                    AreaCJobs.PrintProgramLocks(host, "  program locks while executing");
+                    JkAutoIntegrationJobs.PrintProgramLocks(host, "  program locks while executing");
                 }
             };
             MessageBoxRecord.Shown += whileLocked;
@@ -311,7 +311,7 @@ namespace PayHost
                 (choices ?? new List<string>()).ForEach(choice => Choose(host, table, choice));
                 UiScript.Click((Button)page.Controls.Find(UiScript.Field<string>(page, "OkButtonName"), true).Single());
                 PrintSides(host, master, controller);
-                AreaCJobs.PrintProgramLocks(host, "  program locks after");
+                JkAutoIntegrationJobs.PrintProgramLocks(host, "  program locks after");
             }
             MessageBoxRecord.Shown -= whileLocked;
         }
@@ -375,23 +375,23 @@ namespace PayHost
             switch (master)
             {
                 case "Comp":
-                    AreaCJobs.PrintComp(host, controller);
+                    JkAutoIntegrationJobs.PrintComp(host, controller);
                     break;
                 case "Post":
-                    AreaCJobs.PrintPosts(host, controller);
+                    JkAutoIntegrationJobs.PrintPosts(host, controller);
                     break;
                 case "PayItemName":
-                    AreaCJobs.PrintPayItemNames(host, controller);
+                    JkAutoIntegrationJobs.PrintPayItemNames(host, controller);
                     break;
                 case "Org":
-                    AreaCJobs.PrintOrgs(host, controller);
+                    JkAutoIntegrationJobs.PrintOrgs(host, controller);
                     break;
                 case "StaffReserve":
-                    AreaCJobs.PrintStaff(host, controller);
+                    JkAutoIntegrationJobs.PrintStaff(host, controller);
                     host.Output.WriteLine("  Pay reserves: {0}", string.Join(", ", PayServer.Table<BEShainReserve>().Find().Select(r => $"{r.ShainId} {r.ItemType} {r.Content} {r.AnnounceDay}")));
                     break;
                 default:
-                    AreaCJobs.PrintStaff(host, controller);
+                    JkAutoIntegrationJobs.PrintStaff(host, controller);
                     break;
             }
         }

@@ -9,8 +9,8 @@ using TORMETO.UITools;
 
 namespace PayHost
 {
-    /// <summary>Jobs of area D that start an input screen: its controller deriving from PayControllerBase or PayControllerPreLoadAsyncBase.</summary>
-    public static partial class AreaDJobs
+    /// <summary>Jobs of the master loading that start an input screen: its controller deriving from PayControllerBase or PayControllerPreLoadAsyncBase.</summary>
+    public static partial class MasterLoadJobs
     {
         /// <summary>
         /// screen-load [data]: the staff input screen's controller loads as the Pay program starts the screen, once with the
@@ -95,7 +95,7 @@ namespace PayHost
             return 0;
         }
 
-        /// <summary>The Pay program's database for the staff input screen: what area C's Jk jobs load, and the screen's other masters.</summary>
+        /// <summary>The Pay program's database for the staff input screen: what the Jk auto-integration jobs load, and the screen's other masters.</summary>
         internal static void FillScreenServer(HostData data)
         {
             foreach (var shain in data.Shain)
@@ -106,7 +106,7 @@ namespace PayHost
                     shain.Shain.SikyubiId = shozoku.SikyubiId;
                 }
             }
-            AreaCJobs.LoadPay(data);
+            JkAutoIntegrationJobs.LoadPay(data);
             data.Sikyubi.ForEach(s => PayServer.Table<BESikyubi>().Create(s));
             PayServer.Table<BEShakaiHoken>().Create(data.ShakaiHoken);
             data.Shuyaku.ForEach(s => PayServer.Table<BEShuyaku>().Create(s));

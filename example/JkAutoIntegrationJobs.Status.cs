@@ -8,7 +8,7 @@ using TORMETO.UITools;
 
 namespace PayHost
 {
-    public static partial class AreaCJobs
+    public static partial class JkAutoIntegrationJobs
     {
         /// <summary>jk-status: the integration status dialog of a Pay program, opened after Initialize.</summary>
         public static int JkStatus(HostContext host, string[] args)

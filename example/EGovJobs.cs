@@ -15,12 +15,12 @@ using TORMETO.Stubs.EGov;
 namespace PayHost
 {
     /// <summary>
-    /// Jobs of area H, the e-Gov electronic application: the user id, the send form, the inquiry of what was sent, the
+    /// Jobs of the e-Gov electronic application: the user id, the send form, the inquiry of what was sent, the
     /// certificate change. Each run starts its own e-Gov API stand-in (the config file's Url points at it), makes its own
     /// self-signed certificates (A: the user's, B: a second signer, C: a renewed one) and plays the person at the screen.
     /// The argument "trial" runs with the app option Trial (the demo proxy, no server).
     /// </summary>
-    public static class AreaHJobs
+    public static class EGovJobs
     {
         /// <summary>egov-userid: registers the user id with certificate A; ids the dialog refuses first.</summary>
         public static int UserId(HostContext host, string[] args)
@@ -244,7 +244,7 @@ namespace PayHost
             public string CertB { get; }
             public string CertC { get; }
             public ClientProcessInfo ClientInfo { get; }
-            /// <summary>The send form's destination (area I sends the same data to the Mynaportal).</summary>
+            /// <summary>The send form's destination (the Mynaportal jobs send the same data to the Mynaportal).</summary>
             public DenshiShinseiSendType SendType { get; set; } = DenshiShinseiSendType.EGov;
             private DenshiShinseiResult m_Result;
 
@@ -389,7 +389,7 @@ namespace PayHost
                 }
             }
 
-            /// <summary>The Pay program's part of a social-insurance condition (as area G's shaho-csv fills it).</summary>
+            /// <summary>The Pay program's part of a social-insurance condition (as shaho-csv fills it).</summary>
             private void Fill(DenshiShinseiConditionBase condition, IEnumerable<(TORMETO.Pay.BusinessEntity.Shain.BEShain Shain, TORMETO.Pay.BusinessEntity.Shain.BEShainShaho Shaho)> shainList, short fdNum)
             {
                 var setting = Host.Data.DenshiShinsei;

@@ -9,7 +9,7 @@ using TORMETO.Pay.ClTools.DenshiShinsei;
 namespace PayHost
 {
     /// <summary>Jobs of the electronic-application CSV records: social insurance and employment insurance.</summary>
-    public static class AreaGJobs
+    public static class InsuranceCsvJobs
     {
         /// <summary>shaho-csv: 資格取得届・資格喪失届 of each 提出先 (or the ones named), then the 70歳到達届 checks.</summary>
         public static int ShahoCsv(HostContext host, string[] args)

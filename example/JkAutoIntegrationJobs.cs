@@ -19,7 +19,7 @@ namespace PayHost
     /// Jobs of the Jk auto-integration controllers, run the way a Pay screen runs them: start the integration, the link
     /// setting, the status dialog, the write-through of master edits, the compare and copy of Pay and Jk data.
     /// </summary>
-    public static partial class AreaCJobs
+    public static partial class JkAutoIntegrationJobs
     {
         /// <summary>jk-start: Initialize, StartUpWithLockProgram for the program's masters, the mode, then Shutdown.</summary>
         public static int JkStart(HostContext host, string[] args)

@@ -9,7 +9,7 @@ using TORMETO.Pay.ClTools.JkAutoIntegration.Controller;
 
 namespace PayHost
 {
-    public static partial class AreaCJobs
+    public static partial class JkAutoIntegrationJobs
     {
         /// <summary>
         /// jk-setting: the backend of the Jk link setting screen: log on as the current user, list and select the Jk data

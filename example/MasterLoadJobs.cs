@@ -10,8 +10,8 @@ using TORMETO.UITools;
 
 namespace PayHost
 {
-    /// <summary>Jobs of area D: master loading through load helpers and load functions, and the screen controller bases.</summary>
-    public static partial class AreaDJobs
+    /// <summary>Jobs of the master loading through load helpers and load functions, and of the screen controller bases.</summary>
+    public static partial class MasterLoadJobs
     {
         private const string AppId = "Pay";
 
@@ -70,7 +70,7 @@ namespace PayHost
         /// <summary>Puts the data file's masters and staff into the Pay server stand-in.</summary>
         public static void FillServer(HostData data)
         {
-            AreaJJobs.FillServer(data);
+            ReportJobs.FillServer(data);
             PayServer.Table<BEShakaiHoken>().Create(data.ShakaiHoken);
             PayServer.Table<BEKoyoHoken>().Create(data.KoyoHoken);
             data.Shuyaku.ForEach(s => PayServer.Table<BEShuyaku>().Create(s));

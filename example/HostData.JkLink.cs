@@ -9,7 +9,7 @@ using TORMETO.Pay.ClTools.JkAutoIntegration;
 
 namespace PayHost
 {
-    /// <summary>The data file's sections for the link with the HR application Jk (area B).</summary>
+    /// <summary>The data file's sections for the link with the HR application Jk.</summary>
     public partial class HostData
     {
         /// <summary>The installed Jk application (none: Jk is not installed).</summary>

@@ -16,8 +16,8 @@ using TORMETO.UITools;
 
 namespace PayHost
 {
-    /// <summary>Jobs of area K: permissions, operation logs, the result of a master copy, the social-insurance check.</summary>
-    public static class AreaKJobs
+    /// <summary>Jobs of the tools a Pay screen calls: permissions, operation logs, the result of a master copy, the social-insurance check.</summary>
+    public static class ScreenToolJobs
     {
         /// <summary>permission: the rules a staff-information screen (P210) sets up, checked for the commands given.</summary>
         public static int Permission(HostContext host, string[] args)
@@ -215,7 +215,7 @@ namespace PayHost
         private static void LoadShahoCheck(HostContext host)
         {
             var data = host.Data.ShahoCheck;
-            AreaCJobs.LoadPay(host.Data);
+            JkAutoIntegrationJobs.LoadPay(host.Data);
             var sikyubiTable = PayServer.Table<BESikyubi>();
             foreach (var sikyubi in host.Data.Sikyubi)
             {

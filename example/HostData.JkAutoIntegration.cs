@@ -4,7 +4,7 @@ using TORMETO.Pay.BusinessEntity.Master;
 
 namespace PayHost
 {
-    /// <summary>The data file's sections for the Jk auto-integration controllers (area C).</summary>
+    /// <summary>The data file's sections for the Jk auto-integration controllers.</summary>
     public partial class HostData
     {
         /// <summary>The Pay database's system area (compared with Jk's).</summary>

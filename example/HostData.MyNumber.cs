@@ -4,7 +4,7 @@ using TORMETO.BaseFramework;
 
 namespace PayHost
 {
-    /// <summary>The data file's sections for the link with the My Number application Mn (area M).</summary>
+    /// <summary>The data file's sections for the link with the My Number application Mn.</summary>
     public partial class HostData
     {
         /// <summary>The installed Mn application (none: Mn is not installed).</summary>

@@ -16,11 +16,11 @@ using TORMETO.UITools;
 namespace PayHost
 {
     /// <summary>
-    /// Job of area E2, the staff connection: the Pay staff that have no partner in Jk are listed, and the person at the
+    /// Job of the staff connection: the Pay staff that have no partner in Jk are listed, and the person at the
     /// screen corrects each of them in the individual dialog (connect to the existing Jk staff, create a new Jk staff,
     /// delete the Pay staff, or change the code and create a new Jk staff).
     /// </summary>
-    public static class AreaE2Jobs
+    public static class StaffConnectionJobs
     {
         /// <summary>
         /// staffconn [data] [shots-folder]: ExecuteStaffConnect for the unpaired Pay staff, each row handled as the data file's
@@ -38,7 +38,7 @@ namespace PayHost
             {
                 var initialized = controller.Initialize();
                 var started = initialized.Status == BusinessStatus.Success ? controller.StartUpWithLockProgram(data.JkClient.LockMasters) : initialized;
-                output.WriteLine("start: {0}", AreaCJobs.Outcome(started));
+                output.WriteLine("start: {0}", JkAutoIntegrationJobs.Outcome(started));
                 if (started.Status != BusinessStatus.Success)
                 {
                     return 2;
@@ -115,7 +115,7 @@ namespace PayHost
         /// <summary>Puts the Pay program's data, the unpaired staff of the data file and their Jk staff into the stand-ins.</summary>
         internal static void LoadStaffConnection(HostData data)
         {
-            AreaCJobs.LoadPay(data);
+            JkAutoIntegrationJobs.LoadPay(data);
             data.StaffConnection.Shain.ForEach(shain => PayServer.Table<BEShainInformation>().Create(shain));
             FillStaffSyncIds(data);
             PayServer.Table<BEPayAreaUser>().Create(data.StaffConnection.PayAreaUser);
