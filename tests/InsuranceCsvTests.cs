@@ -9,7 +9,7 @@ using Xunit;
 
 namespace PayTests
 {
-    public class AreaGTests
+    public class InsuranceCsvTests
     {
         private static readonly IntDate CreateDate = new IntDate(20261210);
 

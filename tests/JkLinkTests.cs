@@ -11,7 +11,7 @@ using Xunit;
 namespace PayTests
 {
     [Collection("Jk stand-in")]
-    public class AreaBTests
+    public class JkLinkTests
     {
         [Fact]
         public void JkLinkVerbLogsOnLocksUnlocksAndLogsOff()

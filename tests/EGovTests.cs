@@ -8,9 +8,9 @@ using Xunit;
 
 namespace PayTests
 {
-    /// <summary>The e-Gov electronic application (area H): each verb runs a scripted person against its own e-Gov API stand-in.</summary>
+    /// <summary>The e-Gov electronic application: each verb runs a scripted person against its own e-Gov API stand-in.</summary>
     [Collection("EGov")]
-    public class AreaHTests
+    public class EGovTests
     {
         [Fact]
         public void UserIdVerbRefusesShortAndSameCharIdsThenRegistersWithTheCertificate()

@@ -6,7 +6,7 @@ namespace PayTests
 {
     /// <summary>The staff connection (JPStaffConnectionController and its dialogs), through staffconn.</summary>
     [Collection("Jk stand-in")]
-    public class AreaE2Tests
+    public class StaffConnectionTests
     {
         [Fact]
         public void StaffConnVerbRunsTheFourChoicesAndWritesBothSides()

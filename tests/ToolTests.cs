@@ -11,7 +11,7 @@ using Xunit;
 
 namespace PayTests
 {
-    public class AreaATests
+    public class ToolTests
     {
         [Fact]
         public void KikanVerbPrintsPeriodStrings()

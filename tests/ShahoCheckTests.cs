@@ -16,7 +16,7 @@ namespace PayTests
 {
     /// <summary>The social-insurance check before input (PayShahoCheckManager, P340 and the next grade), through shaho-check.</summary>
     [Collection("Jk stand-in")]
-    public class AreaK2Tests
+    public class ShahoCheckTests
     {
         [Fact]
         public void ShahoCheckVerbKicksP340AndReflectsTheNextGrade()

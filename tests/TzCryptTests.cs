@@ -8,7 +8,7 @@ using Xunit;
 
 namespace PayTests
 {
-    public class AreaLTests
+    public class TzCryptTests
     {
         [Fact]
         public void CryptVerbEncryptsTextToFileAndDecryptsItBack()

@@ -13,7 +13,7 @@ using Xunit;
 namespace PayTests
 {
     [Collection("Jk stand-in")]
-    public class AreaCTests
+    public class JkAutoIntegrationTests
     {
         [Fact]
         public void JkStartVerbStartsTheIntegrationInAutoModeAndShutsDown()

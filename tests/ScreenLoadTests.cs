@@ -5,7 +5,7 @@ using Xunit;
 
 namespace PayTests
 {
-    public class AreaDScreenTests
+    public class ScreenLoadTests
     {
         private const string Loaded = "Kaisha: トルメト商事 (2026)";
         private const string JoinedStaff = "Shain 3: 0001 山田 太郎 [営業一課/部長/月給], 0002 佐藤 花子 [営業部/一般/月給], 0003 鈴木 一郎 [本社/一般/日給]";

@@ -10,9 +10,9 @@ using Xunit;
 
 namespace PayTests
 {
-    /// <summary>The Mynaportal electronic application (area I): each verb runs a scripted person against its own Mynaportal API stand-in.</summary>
+    /// <summary>The Mynaportal electronic application: each verb runs a scripted person against its own Mynaportal API stand-in.</summary>
     [Collection("EGov")]
-    public class AreaITests
+    public class MynaportalTests
     {
         [Fact]
         public void SendVerbLogsInByCertificateAndShowsTheReferenceNumbers()

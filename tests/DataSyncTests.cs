@@ -8,7 +8,7 @@ namespace PayTests
 {
     /// <summary>The data sync dialog (JPDataSyncController and its pages), through datasync.</summary>
     [Collection("Jk stand-in")]
-    public class AreaE1Tests
+    public class DataSyncTests
     {
         [Fact]
         public void DataSyncVerbExecutesEachTabOutOfSyncAndLeavesBothSidesInSync()

@@ -19,7 +19,7 @@ using Xunit;
 
 namespace PayTests
 {
-    public class AreaJTests
+    public class ReportTests
     {
         private static string TempFile(string name)
         {

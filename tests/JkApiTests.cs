@@ -13,7 +13,7 @@ using Xunit;
 namespace PayTests
 {
     [Collection("Jk stand-in")]
-    public class AreaFTests
+    public class JkApiTests
     {
         [Fact]
         public void JkApiVerbRunsTheWebApiCallerOnTheSample()

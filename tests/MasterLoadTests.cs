@@ -11,7 +11,7 @@ using Xunit;
 
 namespace PayTests
 {
-    public class AreaDTests
+    public class MasterLoadTests
     {
         [Fact]
         public void LoadHelpersVerbFillsTheHolderAndShowsTheErrorBoxOfAMissingMaster()

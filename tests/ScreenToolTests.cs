@@ -12,7 +12,7 @@ using Xunit;
 
 namespace PayTests
 {
-    public class AreaKTests
+    public class ScreenToolTests
     {
         [Fact]
         public void PermissionVerbDeniesWithTheRulesMessage()
@@ -118,15 +118,15 @@ namespace PayTests
         [Fact]
         public void CopyResultCountsDeletedDestinationsAndFindsFailuresByEntityId()
         {
-            var table = PayServer.Table<KCopyRow>();
-            table.Create(new KCopyRow { Id = 1, Code = "01", Name = "元" });
-            table.Create(new KCopyRow { Id = 2, Code = "02", Name = "先A" });
-            table.Create(new KCopyRow { Id = 3, Code = "03", Name = "先B" });
+            var table = PayServer.Table<CopyRow>();
+            table.Create(new CopyRow { Id = 1, Code = "01", Name = "元" });
+            table.Create(new CopyRow { Id = 2, Code = "02", Name = "先A" });
+            table.Create(new CopyRow { Id = 3, Code = "03", Name = "先B" });
             var before = table.Find();
-            var analyzer = new PayEntityCopyResultAnalyzer<KCopyRow>("行");
+            var analyzer = new PayEntityCopyResultAnalyzer<CopyRow>("行");
             var copied = new List<int>();
             analyzer.SuccessedCopy += (s, e) => copied.Add(e.Target.Id);
-            Action<KCopyRow, KCopyRow> copy = (src, dest) => dest.Name = src.Name;
+            Action<CopyRow, CopyRow> copy = (src, dest) => dest.Name = src.Name;
 
             // 削除済みのコピー先は数えられ、ほかはコピーされる
             var messages = Record(() => analyzer.Analize(null, PayMasterCopy.Copy("KTEST", 1, new[] { 2, 9, 3 }, copy), "コピー", before));
@@ -135,7 +135,7 @@ namespace PayTests
 
             // DemandEntityId がなければ IEntityId で失敗したコピー先を探す
             analyzer.DemandEntityCodeAndName += (s, e) => { e.Code = e.Target.Code; e.Name = e.Target.Name; };
-            PayServer.LockRecords("KOTHER", typeof(KCopyRow).Name, new[] { 3 });
+            PayServer.LockRecords("KOTHER", typeof(CopyRow).Name, new[] { 3 });
             messages = Record(() => analyzer.Analize(null, PayMasterCopy.Copy("KTEST", 1, new[] { 2, 3 }, copy), "コピー", before));
             PayServer.UnlockRecords("KOTHER");
             Assert.StartsWith("'03 先B' でエラーが発生したため、", messages.Single().Text);
@@ -182,7 +182,7 @@ namespace PayTests
     }
 
     [Serializable]
-    public class KCopyRow : IEntityId
+    public class CopyRow : IEntityId
     {
         public int Id { get; set; }
         public string Code { get; set; }

@@ -11,7 +11,7 @@ namespace PayTests
 {
     /// <summary>The link with the My Number application (the registered Mn stand-in is shared: never beside the other link tests).</summary>
     [Collection("Jk stand-in")]
-    public class AreaMTests
+    public class MyNumberTests
     {
         [Fact]
         public void MyNumberVerbStopsAtTheLicenceQuery()
