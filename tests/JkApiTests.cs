@@ -51,7 +51,7 @@ namespace PayTests
         [Fact]
         public void WithoutJkTheCallerKeepsToTheManualLink()
         {
-            var data = JkTestData.Write("f-nojk", d => d["Jk"] = null);
+            var data = JkTestData.Write("nojk", d => d["Jk"] = null);
             var text = HostRun.Verb("jk-api", data);
             Assert.Contains("IsAppInstalled: no", text);
             Assert.Contains("Initialize: ok; Jk installed: no; data area given: yes", text);

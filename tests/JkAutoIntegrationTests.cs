@@ -58,7 +58,7 @@ namespace PayTests
         [Fact]
         public void JkStatusVerbHidesTheMastersWhenTheLinkIsManual()
         {
-            var data = JkTestData.Write("c-manual", d => d["JinjiRendo"]["AutoFlag"] = "CanNotDownload");
+            var data = JkTestData.Write("manual", d => d["JinjiRendo"]["AutoFlag"] = "CanNotDownload");
             var text = HostRun.Verb("jk-status", data);
             Assert.Contains("  連動方法: 手動", text);
             Assert.DoesNotContain("会社基本情報:", text);
@@ -130,7 +130,7 @@ namespace PayTests
         [Fact]
         public void JkStartWarnsWhenTheSystemAreasDiffer()
         {
-            var data = JkTestData.Write("c-area", d => d["CommonSystem"]["SystemAreaIdentity"] = "00000000-0000-0000-0000-000000000000");
+            var data = JkTestData.Write("systemarea", d => d["CommonSystem"]["SystemAreaIdentity"] = "00000000-0000-0000-0000-000000000000");
             var text = HostRun.Verb(out int code, "jk-start", data);
             Assert.Equal(2, code);
             Assert.Contains("message box (Exclamation, 社員): 人事自動連動が有効ですが、TORMETO人事とシステム領域が異なっています。", text);

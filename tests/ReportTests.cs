@@ -23,7 +23,7 @@ namespace PayTests
     {
         private static string TempFile(string name)
         {
-            var dir = Path.Combine(Path.GetTempPath(), "payhost-areaj-test");
+            var dir = Path.Combine(Path.GetTempPath(), "payhost-report-test");
             Directory.CreateDirectory(dir);
             return Path.Combine(dir, name);
         }

@@ -53,7 +53,7 @@ namespace PayTests
         [Fact]
         public void StaffOfAMissingDepartmentStopsTheScreenWithTheReAggregateError()
         {
-            var data = Path.Combine(Path.GetTempPath(), "payhost-aread-nobumon.json");
+            var data = Path.Combine(Path.GetTempPath(), "payhost-screen-nobumon.json");
             File.WriteAllText(data, File.ReadAllText(HostRun.SampleData).Replace("{\"ShainCode\": \"0003\", \"BumonId\": 4,", "{\"ShainCode\": \"0003\", \"BumonId\": 9,"));
 
             var sections = Sections(HostRun.Verb(out int code, "screen-load", data));

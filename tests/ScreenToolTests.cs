@@ -100,8 +100,8 @@ namespace PayTests
             var log = PayOperationLog.CreateListLog(OutputMethodType.Excel, "部門", "b.xlsx");
             int before = PayServer.Table<OperationLogEntry>().Find().Count;
             PayOperationLog.Write(null, log);
-            PayOperationLog.Write("KTEST", null);
-            PayOperationLog.BatchWrite("KTEST", new List<BEOperationLog>());
+            PayOperationLog.Write("TEST", null);
+            PayOperationLog.BatchWrite("TEST", new List<BEOperationLog>());
             Assert.Equal(before, PayServer.Table<OperationLogEntry>().Find().Count);
         }
 
@@ -129,25 +129,25 @@ namespace PayTests
             Action<CopyRow, CopyRow> copy = (src, dest) => dest.Name = src.Name;
 
             // 削除済みのコピー先は数えられ、ほかはコピーされる
-            var messages = Record(() => analyzer.Analize(null, PayMasterCopy.Copy("KTEST", 1, new[] { 2, 9, 3 }, copy), "コピー", before));
+            var messages = Record(() => analyzer.Analize(null, PayMasterCopy.Copy("TEST", 1, new[] { 2, 9, 3 }, copy), "コピー", before));
             Assert.Equal(new[] { 2, 3 }, copied);
             Assert.Equal("1件の行は、他のユーザーによって削除されていました。" + Environment.NewLine + "2件の行をコピーしました。", messages.Single().Text);
 
             // DemandEntityId がなければ IEntityId で失敗したコピー先を探す
             analyzer.DemandEntityCodeAndName += (s, e) => { e.Code = e.Target.Code; e.Name = e.Target.Name; };
-            PayServer.LockRecords("KOTHER", typeof(CopyRow).Name, new[] { 3 });
-            messages = Record(() => analyzer.Analize(null, PayMasterCopy.Copy("KTEST", 1, new[] { 2, 3 }, copy), "コピー", before));
-            PayServer.UnlockRecords("KOTHER");
+            PayServer.LockRecords("OTHER", typeof(CopyRow).Name, new[] { 3 });
+            messages = Record(() => analyzer.Analize(null, PayMasterCopy.Copy("TEST", 1, new[] { 2, 3 }, copy), "コピー", before));
+            PayServer.UnlockRecords("OTHER");
             Assert.StartsWith("'03 先B' でエラーが発生したため、", messages.Single().Text);
             Assert.Equal(ShownMessageKind.Error, messages.Single().Kind);
 
             // コピー元がなければ全体のエラー
-            messages = Record(() => analyzer.Analize(null, PayMasterCopy.Copy("KTEST", 7, new[] { 2 }, copy), "コピー", before));
+            messages = Record(() => analyzer.Analize(null, PayMasterCopy.Copy("TEST", 7, new[] { 2 }, copy), "コピー", before));
             Assert.Equal("コピー元は、他のユーザーによって削除されていました。" + Environment.NewLine + "エラーコード: AlreadyDeleted", messages.Single().Text);
 
             // 終了メッセージを呼び出し元が表示するときは、ここでは表示しない
             analyzer.ShowFinishEntityCopyMessage += (s, e) => { };
-            Assert.Empty(Record(() => analyzer.Analize(null, PayMasterCopy.Copy("KTEST", 1, new[] { 2 }, copy), "コピー", before)));
+            Assert.Empty(Record(() => analyzer.Analize(null, PayMasterCopy.Copy("TEST", 1, new[] { 2 }, copy), "コピー", before)));
         }
 
         [Fact]
